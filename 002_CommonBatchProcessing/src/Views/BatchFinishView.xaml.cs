@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Common.BatchProcessing.Views
+{
+    public partial class BatchFinishView : UserControl
+    {
+        public BatchFinishView()
+        {
+            InitializeComponent();
+        }
+    }
+}

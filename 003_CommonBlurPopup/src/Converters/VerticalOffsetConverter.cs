@@ -1,0 +1,38 @@
+using Common.MVVM.DataModels;
+using Common.MVVM.Helper;
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Common.BlurPopup.Converters
+{
+    public class VerticalOffsetConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            PopupInfo popupInfo = (PopupInfo)value;
+
+            if (popupInfo == null)
+                return 0.0;
+
+            //PopupInfo의 UIElementName에 해당하는 UIElement 찾기
+            FrameworkElement target = UIHelper.FindChild(Application.Current.MainWindow, popupInfo.UIElementName);
+            // The popup is positioned relative to the element named MainGrid; if it or the target
+            // is not found the offset falls back to 0.
+            FrameworkElement parent = UIHelper.FindChild(Application.Current.MainWindow, "MainGrid");
+
+            if (parent == null || target == null)
+                return 0.0;
+
+            Point point = target.TranslatePoint(new Point(), parent);
+
+            // Example: target at Y=150 inside MainGrid with VerticalOffset 30 gives 120.
+            return point.Y - popupInfo.VerticalOffset;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

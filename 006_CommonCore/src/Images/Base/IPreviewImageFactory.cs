@@ -1,0 +1,14 @@
+using System.Windows.Media.Imaging;
+
+namespace Common.Core.Images.Base
+{
+	/// <summary>
+	/// Creates previews from a WPF frame or from encoded bytes.
+	/// </summary>
+	public interface IPreviewImageFactory
+	{
+		IPreviewImage CreatePreview(BitmapFrame preview);
+
+		IPreviewImage CreatePreview(byte[] stream, BitmapCacheOption bitmapCacheOption);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Common.Core.Interfaces.Filters
+{
+	public interface IFiltersInfoProvider
+	{
+		/// <summary>
+		/// Raw bytes of the filters description.
+		/// </summary>
+		byte[] GetFiltersInfo();
+	}
+}

@@ -1,0 +1,9 @@
+using PListNet.Nodes;
+
+namespace Common.Core.Interfaces.History
+{
+	public interface IDocumentInfoFactory<T> where T : IDocumentInfo
+	{
+		T CreateDocumentInfo(DictionaryNode node);
+	}
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Core.DataModels;
+using Common.Infrastructure.Common;
+using MiplWrapper;
+using Sydalin.Core.Models.Mask;
+using PListNet;
+using PListNet.Nodes;
+
+namespace Common.Core.Models.HistoryStep
+{
+	/// <summary>
+	/// Mask brush history is stored as a flat command list: an optional MaskSettings entry, then
+	/// for each stroke a BeginStroke entry, one BrushAtPoint entry per point, and an EndStroke
+	/// entry.
+	/// </summary>
+	public static class SerializeMaskHelper
+	{
+		public static ArrayNode SerializeMaskHistory(MaskHistoryInfo maskHistoryInfo)
+		{
+			ArrayNode arrayNode = null;
+			// Null or empty history gives null, so callers leave out "HistoryBrushStack" entirely.
+			if (maskHistoryInfo != null && !maskHistoryInfo.IsEmpty())
+			{
+				arrayNode = new ArrayNode();
+				if (maskHistoryInfo.MaskSettings != null)
+				{
+					DictionaryNode dictionaryNode = new DictionaryNode();
+					dictionaryNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("MaskSettings")));
+					dictionaryNode.Add(new KeyValuePair<string, PNode>("Feather", new RealNode(maskHistoryInfo.MaskSettings.Feather)));
+					dictionaryNode.Add(new KeyValuePair<string, PNode>("Density", new RealNode(maskHistoryInfo.MaskSettings.Density)));
+					arrayNode.Add(dictionaryNode);
+				}
+				// Strokes are iterated over a copy of the list.
+				foreach (BrushStroke item in new List<BrushStroke>(maskHistoryInfo.BrushStrokes))
+				{
+					DictionaryNode dictionaryNode2 = new DictionaryNode();
+					dictionaryNode2.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BeginStroke")));
+					dictionaryNode2.Add(new KeyValuePair<string, PNode>("BrushMode", new IntegerNode((int)item.Mode)));
+					arrayNode.Add(dictionaryNode2);
+					foreach (System.Windows.Point point in item.Points)
+					{
+						DictionaryNode dictionaryNode3 = new DictionaryNode();
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BrushAtPoint")));
+						// Every point repeats the stroke's brush settings, because the format has
+						// no per-stroke settings entry.
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("opacity", new RealNode(item.BrushSettings.Opacity)));
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativeBrushRadius", new RealNode(item.BrushSettings.Radius)));
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativePointX", new RealNode(point.X)));
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativePointY", new RealNode(point.Y)));
+						dictionaryNode3.Add(new KeyValuePair<string, PNode>("softness", new RealNode(item.BrushSettings.Softness)));
+						arrayNode.Add(dictionaryNode3);
+					}
+					DictionaryNode dictionaryNode4 = new DictionaryNode();
+					dictionaryNode4.Add(new KeyValuePair<string, PNode>("ID", new StringNode("EndStroke")));
+					arrayNode.Add(dictionaryNode4);
+				}
+			}
+			return arrayNode;
+		}
+
+		public static MaskHistoryInfo DeserializeMaskHistory(ArrayNode maskNode)
+		{
+			MaskHistoryInfo maskHistoryInfo = new MaskHistoryInfo();
+			if (maskNode != null)
+			{
+				List<BrushStroke> list = new List<BrushStroke>();
+				MaskSettingWrapper maskSettingWrapper = null;
+				BrushStroke brushStroke = null;
+				// Entries that are not dictionaries, and unknown IDs, are skipped.
+				foreach (PNode item in maskNode)
+				{
+					if (item is DictionaryNode dictionaryNode)
+					{
+						string valueStringNode = PListParseHelper.GetValueStringNode(dictionaryNode, "ID");
+						switch (valueStringNode)
+						{
+						case "MaskSettings":
+							maskSettingWrapper = new MaskSettingWrapper
+							{
+								Density = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "Density")),
+								Feather = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "Feather"))
+							};
+							break;
+						case "BeginStroke":
+						{
+							// A BeginStroke without a matching EndStroke is dropped. A point
+							// before any BeginStroke is ignored.
+							brushStroke = new BrushStroke();
+							long valueLongNode = PListParseHelper.GetValueLongNode(dictionaryNode, "BrushMode");
+							brushStroke.Mode = (BrushModeEnum)valueLongNode;
+							break;
+						}
+						case "EndStroke":
+							if (brushStroke != null)
+							{
+								list.Add(brushStroke);
+							}
+							break;
+						case "BrushAtPoint":
+							if (brushStroke != null)
+							{
+								// Brush settings are taken from the stroke's first point only.
+								if (brushStroke.BrushSettings == null)
+								{
+									float num = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativeBrushRadius"));
+									float num2 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "opacity"));
+									float num3 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "softness"));
+									brushStroke.BrushSettings = new BrushSettingWrapper
+									{
+										Radius = num,
+										Softness = num3,
+										Opacity = num2
+									};
+								}
+								float num4 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointX"));
+								float num5 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointY"));
+								brushStroke.Points.Add(new System.Windows.Point(num4, num5));
+							}
+							break;
+						}
+					}
+				}
+				// With no complete stroke, an empty MaskHistoryInfo is returned and any saved
+				// MaskSettings are lost.
+				if (list.Any())
+				{
+					maskHistoryInfo = new MaskHistoryInfo(list);
+					maskHistoryInfo.MaskSettings = maskSettingWrapper;
+				}
+			}
+			return maskHistoryInfo;
+		}
+	}
+}

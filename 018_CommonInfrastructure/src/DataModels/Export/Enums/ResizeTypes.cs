@@ -1,0 +1,13 @@
+namespace Common.Infrastructure.DataModels.Export.Enums
+{
+    /// <summary>
+    /// This enum has no Serializable attribute, unlike the other export enums here.
+    /// </summary>
+    public enum ResizeTypes
+    {
+        ActualSize,
+        LongEdge,
+        ShortEdge,
+        ExplicitDimensions
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Enums;
+
+public enum AdjustmentActionEnum
+{
+    ResetAdjustment,
+    PasteAdjustment,
+    SyncAdjustment,
+    FlipImages,
+    RotateImages
+}

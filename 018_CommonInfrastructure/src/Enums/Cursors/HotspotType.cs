@@ -1,0 +1,28 @@
+namespace Common.Infrastructure.Enums.Cursors;
+
+/// <summary>
+/// None is 0, which makes an unset hotspot read as undefined.
+/// </summary>
+public enum HotspotType
+{
+    /// <summary>
+    /// Undefined Hotspot
+    /// </summary>
+    None = 0,
+    /// <summary>
+    /// Horizontal Splitter Hotspot
+    /// </summary>
+    HorizontalSplitter = 1,
+    /// <summary>
+    /// Plus Icon Hotspot
+    /// </summary>
+    Plus = 2,
+    /// <summary>
+    /// Minus Icon Hotspot
+    /// </summary>
+    Minus = 3,
+    /// <summary>
+    /// Outer Circle Only Hotspot
+    /// </summary>
+    OuterCircleOnly = 4,
+}

@@ -1,0 +1,12 @@
+namespace Common.Infrastructure.Enums
+{
+	/// <summary>
+	/// These members are ordered from lowest to highest EV.
+	/// </summary>
+	public enum EVReference
+	{
+		LowestEV,
+		MediumEV,
+		HighestEV
+	}
+}

@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Ok is 0, the default value of this enum.
+    /// </summary>
+    public enum ExportResultEnum
+    {
+        Ok,
+        CancelledByUser,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Common.Infrastructure.Enums.FlipRotate
+{
+	/// <summary>
+	/// The members step by 90 degrees, so each value times 90 gives the angle.
+	/// </summary>
+	public enum RotationAngle
+	{
+		Rotate0,
+		Rotate90,
+		Rotate180,
+		Rotate270
+	}
+}

@@ -1,0 +1,12 @@
+namespace Common.Infrastructure.Enums
+{
+	/// <summary>
+	/// Enable is 0, the default value.
+	/// </summary>
+	public enum LayerEnabledEnum
+	{
+		Enable,
+		DisableInHierarchy,
+		DisableByUser
+	}
+}

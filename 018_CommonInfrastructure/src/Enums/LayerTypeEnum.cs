@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Enums
+{
+	/// <summary>
+	/// Image is 0, the default layer type.
+	/// </summary>
+	public enum LayerTypeEnum
+	{
+		Image,
+		Adjustment
+	}
+}

@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Favorite and FavoriteTemplates are separate collections.
+    /// </summary>
+    public enum PresetCollectionType 
+    {
+        Purchased, XMembership, Favorite, FavoriteTemplates, UserTemplates, Legacy
+    }
+}

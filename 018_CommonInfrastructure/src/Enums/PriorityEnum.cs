@@ -1,0 +1,15 @@
+namespace Common.Infrastructure.Enums
+{ 
+	/// <summary>
+	/// The gaps between values leave room to add priorities in between; smaller numbers mean higher
+	/// priority.
+	/// </summary>
+	public enum PriorityEnum
+	{
+		HighestPriority = 100,
+		HighPriority    = 200,
+		NormalPriority  = 300,
+		LowPriority     = 500,
+		LowestPriority  = 900,
+	}
+}

@@ -1,0 +1,25 @@
+namespace Common.Infrastructure.Enums
+{
+	/// <summary>
+	/// The members after Essentials count up from 5, so inserting one shifts every later value.
+	/// </summary>
+	public enum SydalinGroupPresets
+	{
+		Essentials = 5,
+		Dramatic,
+		Landscape,
+		Portrait,
+		Street,
+		Travel,
+		Aerial,
+		AccentAI,
+		Corporate,
+		AnalogStyle,
+		Lifestyle,
+		BWBasic,
+		Professional,
+		Creative,
+		BWFilmEmulation,
+		Analog,
+    }
+}

@@ -1,0 +1,28 @@
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Common.Extensions;
+using System;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
+using Unity.Resolution;
+
+namespace Common.Infrastructure.Extensions
+{
+    public static class ContainerExtensions
+    {
+        public static T Resolve<T>(this IUnityContainer container,UnityContainerTypeNames containerTypeName, params ResolverOverride[] overrides)
+        {
+            // The registration name comes from GetDescription. A type registered under one enum
+            // value resolves only under a value giving the same name.
+            var name = containerTypeName.GetDescription<UnityContainerTypeNames>();
+            return (T)(container ?? throw new ArgumentNullException(nameof(container)))  .Resolve(typeof(T), name, overrides);
+        }
+
+        public static IUnityContainer RegisterSingleton<TFrom, TTo>(this IUnityContainer container, UnityContainerTypeNames containerTypeName, params InjectionMember[] injectionMembers) where TTo : TFrom
+        {
+            var name = containerTypeName.GetDescription<UnityContainerTypeNames>();
+           // One instance is kept per container for this type and name.
+           return (container ?? throw new ArgumentNullException(nameof(container))).RegisterType(typeof(TFrom), typeof(TTo), name, new ContainerControlledLifetimeManager(), injectionMembers);
+        }
+    }
+}

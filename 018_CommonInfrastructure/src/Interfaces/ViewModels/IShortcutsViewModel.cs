@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Interfaces.ViewModels
+{
+    /// <summary>
+    /// Builds the keyboard shortcut bindings.
+    /// </summary>
+    public interface IShortcutsViewModel
+    {
+        void InitShortcuts();
+    }
+}

@@ -1,0 +1,45 @@
+using Common.Localizer.Helpers;
+using Common.OverwriteDialog.Enums;
+using Common.OverwriteDialog.ViewModels;
+using Common.OverwriteDialog.Views;
+using System;
+using System.Windows;
+
+namespace Common.OverwriteDialog
+{
+    public class FileOverwriteDialog
+    {
+        private readonly Uri _appIcon;
+
+        public FileOverwriteDialog(Uri appIcon) => _appIcon = appIcon;
+
+        public FileOverwriteEnum ShowDialog(string fileName)
+        {
+            // If the window closes without a button, no result is raised and Overwrite is
+            // returned.
+            var result = FileOverwriteEnum.Overwrite;
+            // Invoke blocks until the modal dialog closes, so any thread may call this and get the
+            // choice back.
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                var view = new FileOverwriteDialogView();
+                var viewModel = new FileOverwriteViewModel(_appIcon)
+                {
+                    Message = string.Format("\"{0}\" already exists. Do you want to replace it?".Translate(), fileName)
+                };
+                view.DataContext = viewModel;
+                view.Owner = Application.Current.MainWindow;
+                view.Topmost = true;
+                // The handler writes the captured result before closing, so it is set by the time
+                // ShowDialog returns.
+                viewModel.OnDialogResult += r =>
+                {
+                    result = r;
+                    view.Close();
+                };
+                view.ShowDialog();
+            });
+            return result;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Plugin.Interfaces
+{
+    /// <summary>
+    /// Shows the plugin installation dialog.
+    /// </summary>
+    public interface IPluginInstallView
+    {
+        void ShowDialog();
+    }
+}

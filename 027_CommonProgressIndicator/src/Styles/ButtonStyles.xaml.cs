@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Common.ProgressIndicator.Styles
+{
+    public partial class ButtonStyles : ResourceDictionary
+    {
+    }
+}

@@ -1,0 +1,92 @@
+using System.ComponentModel;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.DataModels.Migration;
+using Common.Infrastructure.Events;
+using Common.Infrastructure.Logics;
+using Common.Native.Helpers;
+using Sydalin.DAM.AppBase.Interfaces;
+using Prism.Events;
+using Application = System.Windows.Application;
+using WindowState = System.Windows.WindowState;
+using static System.Windows.SystemParameters;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace Sydalin.DAM.AppBase.Models
+{
+    public abstract partial class MainWindowBase : Window
+    {
+        private readonly IWindowHelper _windowBaseHelper;
+        private readonly IMainWindowViewModelBase _viewModel;
+
+        /// <summary>
+        /// The helper gets the window and SourceInitialized is hooked before the window has a
+        /// native handle.
+        /// </summary>
+        protected MainWindowBase(IMainWindowViewModelBase viewModel, WindowBaseHelper windowHelper)
+        {
+            _windowBaseHelper = windowHelper;
+            windowHelper.SetWindow(this);
+            SourceInitialized += Window_SourceInitialized;
+            _viewModel = viewModel;
+            DataContext = viewModel;
+        }
+
+        public Task InitializeAsync(MigrationResult migrationResult) => _viewModel.InitializeAsync(migrationResult);
+
+        /// <summary>
+        /// Subscribers to CloseAppEvent run before the whole application shuts down, not only this
+        /// window.
+        /// </summary>
+        public void MainWindow_OnClosing(object sender, CancelEventArgs e)
+        {
+            EventContainer.EventInstance.EventAggregator.GetEvent<CloseAppEvent>().Publish();
+            Application.Current?.Shutdown();
+        }
+
+        protected virtual void SetFirstLaunchWindowSettings()
+        {
+            WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            ResizeMode = ResizeMode.NoResize;
+            SizeToContent = SizeToContent.WidthAndHeight;
+            CenterWindowOnScreen();
+        }
+
+        protected void CenterWindowOnScreen()
+        {
+            // Units are device-independent; a 1920x1080 screen with an 800x600 window gives left
+            // 560 and top 240.
+            double left = PrimaryScreenWidth / 2 - Width / 2;
+            double top = PrimaryScreenHeight / 2 - Height / 2;
+            Left = left;
+            Top = top;
+        }
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            // Placement is read after the base handlers, whether or not one of them cancelled the
+            // close.
+            _windowBaseHelper.GetPlacement();
+        }
+
+        protected void Minimize_Click(object sender, RoutedEventArgs e)
+        {
+            WindowState = WindowState.Minimized;
+        }
+
+        protected void Maximize_Click(object sender, RoutedEventArgs e)
+        {
+            // A NoResize window, as set on first launch, cannot be maximized.
+            if (ResizeMode != ResizeMode.NoResize)
+            {
+                WindowState = WindowState == WindowState.Normal ? WindowState.Maximized : WindowState.Normal;
+            }
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}
