@@ -1,0 +1,10 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: brush settings.
+namespace MiplWrapper
+{
+    public class BrushSettingWrapper
+    {
+        public float Radius { get; set; }
+        public float Softness { get; set; }
+        public float Opacity { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: one layer of a copied processor.
+namespace MiplWrapper
+{
+    public class CopyProcessorLayer
+    {
+        public CopyProcessorLayer(MiplLayer layer)
+        {
+            Layer = layer;
+        }
+
+        public MiplLayer Layer { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: converts engine images to WPF images.
+namespace MiplWrapper
+{
+    public interface IConvertImageHelper
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: one key/value entry of a result log.
+namespace MiplWrapper
+{
+    public interface ILogPayload
+    {
+        string Key { get; }
+        string Value { get; }
+    }
+}

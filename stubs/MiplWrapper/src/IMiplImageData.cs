@@ -1,0 +1,8 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: image pixel data.
+namespace MiplWrapper
+{
+    public interface IMiplImageData
+    {
+        System.Drawing.Size GetSize();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: an uncompressed mask.
+using System.Collections.Generic;
+
+namespace MiplWrapper
+{
+    public interface IMiplMaskImage
+    {
+        List<byte> CompressMaskData();
+    }
+}

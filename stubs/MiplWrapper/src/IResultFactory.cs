@@ -1,0 +1,8 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: makes empty results.
+namespace MiplWrapper
+{
+    public interface IResultFactory
+    {
+        IResult<T> CreateResult<T>();
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the MiplWrapper image engine library, written for this project.
+namespace MiplWrapper
+{
+    public delegate void ImageInpaintProgressDelegate(int progress);
+}

@@ -1,0 +1,9 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: layer image mapping.
+namespace MiplWrapper
+{
+    public enum ImageMappingModes
+    {
+        FillImage,
+        ZoomFill
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: mask settings.
+namespace MiplWrapper
+{
+    public class MaskSettingWrapper
+    {
+        public float Feather { get; set; }
+        public float Density { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: reads EXIF data.
+namespace MiplWrapper
+{
+    public class MiplExifReader : IMiplExifReader
+    {
+    }
+}

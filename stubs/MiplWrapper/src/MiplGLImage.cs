@@ -1,0 +1,10 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: a rendered image ready for a GL texture.
+namespace MiplWrapper
+{
+    public class MiplGLImage : MiplGLImageBase
+    {
+        internal MiplGLImage(uint width, uint height) : base(width, height)
+        {
+        }
+    }
+}

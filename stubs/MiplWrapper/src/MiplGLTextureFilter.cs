@@ -1,0 +1,9 @@
+// Stand-in for the MiplWrapper image engine library, written for this project.
+namespace MiplWrapper
+{
+    public enum MiplGLTextureFilter
+    {
+        MIPL_FILTER_NEAREST,
+        MIPL_FILTER_BILINEAR
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: starts and stops the engine.
+namespace MiplWrapper
+{
+    public static class MiplInit
+    {
+        public static MiplInitErrorCode Initialize(MiplContext context, string settingsFolder)
+        {
+            return MiplInitErrorCode.Ok;
+        }
+
+        public static void TearDown()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the MiplWrapper image engine library, written for this project.
+namespace MiplWrapper
+{
+    public enum MiplInitErrorCode
+    {
+        Ok
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: timing marks.
+namespace MiplWrapper
+{
+    public static class MiplProfiler
+    {
+        public static void ProfileBegin(string name)
+        {
+        }
+
+        public static void ProfileEnd()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: a timing mark for a scope.
+namespace MiplWrapper
+{
+    public class MiplScopeProfiler : System.IDisposable
+    {
+        public MiplScopeProfiler(string name)
+        {
+            MiplProfiler.ProfileBegin(name);
+        }
+
+        public void Dispose()
+        {
+            MiplProfiler.ProfileEnd();
+        }
+    }
+}

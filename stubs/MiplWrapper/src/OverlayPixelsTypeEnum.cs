@@ -1,0 +1,10 @@
+// Stand-in for the MiplWrapper image engine library, written for this project.
+namespace MiplWrapper
+{
+    public enum OverlayPixelsTypeEnum
+    {
+        NotUsing,
+        All,
+        BgraAllZeroIfMatteIs255
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the MiplWrapper image engine library, written for this project: the images a transform is shown with.
+using System.Windows.Media.Imaging;
+
+namespace MiplWrapper
+{
+    public class TransformImages
+    {
+        public IResult<BitmapSource> Foreground { get; set; }
+        public IResult<BitmapSource> Background { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the SharpGL OpenGL library, written for this project: the arguments of a render call.
+namespace SharpGL.SceneGraph
+{
+    public class OpenGLEventArgs : System.EventArgs
+    {
+        public OpenGLEventArgs(OpenGL gl)
+        {
+            OpenGL = gl;
+        }
+
+        public OpenGL OpenGL { get; }
+    }
+}
