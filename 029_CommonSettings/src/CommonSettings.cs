@@ -6,7 +6,9 @@ using System.Reflection;
 using System.Windows.Media;
 using Common.Files.Export;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
+using Common.Settings.FeaturesDiscoverability;
 using Prism.Events;
 using Unity;
 
@@ -68,9 +70,24 @@ namespace Common.Settings
             get { return LoaderSettings.RecentFiltersBufferCapacity; }
         }
 
-        public IEnumerable<string> GetFavoritePresets()
+        public IEnumerable<(string uuid, DateTime created, double order)> GetFavoritePresets()
         {
             return _settings.FavoritePresets;
+        }
+
+        public IEnumerable<(string uuid, DateTime created, double order)> GetFavoritePresetCollections()
+        {
+            return _settings.FavoritePresetCollections;
+        }
+
+        public IEnumerable<(string uuid, double order)> GetUserPresets()
+        {
+            return _settings.UserPresets;
+        }
+
+        public IReadOnlyList<string> GetFavoriteTools()
+        {
+            return _settings.FavoriteTools;
         }
 
         public int GetLastSelectedGroupPresetId()
@@ -106,16 +123,133 @@ namespace Common.Settings
 
         public void AddFavoritePreset(string uuid)
         {
-            // Duplicates are not checked here, so adding the same uuid twice stores it twice,
-            // while Remove drops only the first copy.
-            _settings.FavoritePresets.Add(uuid);
+            AddFavoritePreset(uuid, DateTime.Now, 0d);
+        }
+
+        /// <summary>
+        /// A uuid already stored is replaced, so each uuid appears once.
+        /// </summary>
+        public void AddFavoritePreset(string uuid, DateTime created, double order)
+        {
+            RemoveByUuid(_settings.FavoritePresets, x => x.uuid == uuid);
+            _settings.FavoritePresets.Add((uuid, created, order));
             _settings.Save();
         }
 
         public void DeleteFavoritePreset(string uuid)
         {
-            _settings.FavoritePresets.Remove(uuid);
+            RemoveByUuid(_settings.FavoritePresets, x => x.uuid == uuid);
             _settings.Save();
+        }
+
+        public void UpdateFavoritePresetOrder(string uuid, double order)
+        {
+            var item = _settings.FavoritePresets.FirstOrDefault(x => x.uuid == uuid);
+            if (item.uuid == null)
+            {
+                return;
+            }
+
+            AddFavoritePreset(uuid, item.created, order);
+        }
+
+        public void AddFavoritePresetCollection(string uuid, DateTime created, double order)
+        {
+            RemoveByUuid(_settings.FavoritePresetCollections, x => x.uuid == uuid);
+            _settings.FavoritePresetCollections.Add((uuid, created, order));
+            _settings.Save();
+        }
+
+        public void DeleteFavoritePresetCollection(string uuid)
+        {
+            RemoveByUuid(_settings.FavoritePresetCollections, x => x.uuid == uuid);
+            _settings.Save();
+        }
+
+        public void UpdatePresetCollectionFavoriteOrder(string uuid, double order)
+        {
+            var item = _settings.FavoritePresetCollections.FirstOrDefault(x => x.uuid == uuid);
+            if (item.uuid == null)
+            {
+                return;
+            }
+
+            AddFavoritePresetCollection(uuid, item.created, order);
+        }
+
+        public void AddUserPreset(string uuid, double order)
+        {
+            RemoveByUuid(_settings.UserPresets, x => x.uuid == uuid);
+            _settings.UserPresets.Add((uuid, order));
+            _settings.Save();
+        }
+
+        public void DeleteUserPreset(string uuid)
+        {
+            RemoveByUuid(_settings.UserPresets, x => x.uuid == uuid);
+            _settings.Save();
+        }
+
+        public void UpdateUserPresetOrder(string uuid, double order)
+        {
+            if (_settings.UserPresets.All(x => x.uuid != uuid))
+            {
+                return;
+            }
+
+            AddUserPreset(uuid, order);
+        }
+
+        public void AddFavoriteTool(string tool)
+        {
+            if (_settings.FavoriteTools.Contains(tool))
+            {
+                return;
+            }
+
+            _settings.FavoriteTools.Insert(0, tool);
+            _settings.Save();
+        }
+
+        public void DeleteFavoriteTool(string tool)
+        {
+            _settings.FavoriteTools.Remove(tool);
+            _settings.Save();
+        }
+
+        public void AddDiscoveredFeature(DiscoverableFeatures feature)
+        {
+            if (_settings.NewFeaturesDiscovered.Contains(feature))
+            {
+                return;
+            }
+
+            _settings.NewFeaturesDiscovered.Add(feature);
+            _settings.Save();
+        }
+
+        public IReadOnlySet<FilterType> GetLegacyFiltersSeen()
+        {
+            return new HashSet<FilterType>(_settings.LegacyFiltersSeen);
+        }
+
+        public void AddLegacyFilterSeen(FilterType filter)
+        {
+            if (_settings.LegacyFiltersSeen.Contains(filter))
+            {
+                return;
+            }
+
+            _settings.LegacyFiltersSeen.Add(filter);
+            _settings.Save();
+        }
+
+        private static void RemoveByUuid<T>(ICollection<T> items, Func<T, bool> match)
+        {
+            foreach (var item in items.Where(match).ToList())
+            {
+                items.Remove(item);
+            }
         }
 
         public string GetCustomSkyTexture()
@@ -251,6 +385,31 @@ namespace Common.Settings
                 _settings.HardwareSent = value;
                 _settings.Save();
             }
+        }
+
+        public bool ShowImageInfo
+        {
+            get { return _settings.ShowImageInfo; }
+            set
+            {
+                _settings.ShowImageInfo = value;
+                _settings.Save();
+            }
+        }
+
+        public bool IsDefaultFavoriteToolsAdded
+        {
+            get { return _settings.IsDefaultFavoriteToolsAdded; }
+            set
+            {
+                _settings.IsDefaultFavoriteToolsAdded = value;
+                _settings.Save();
+            }
+        }
+
+        public int LoadImageTasksCount
+        {
+            get { return _settings.LoadImageTasksCount; }
         }
 
         public bool TutorialShowed

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Media;
 using Common.Files.Export;
+using Common.Infrastructure.Enums;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace Common.Settings
 {
@@ -14,6 +17,9 @@ namespace Common.Settings
         int RecentFiltersMaxCount { get; }
         bool OnContinueTrialShowed { get; set; }
         bool HardwareSent { get; set; }
+        bool ShowImageInfo { get; set; }
+        bool IsDefaultFavoriteToolsAdded { get; set; }
+        int LoadImageTasksCount { get; }
         bool TutorialShowed { get; set; }
         VisibilitySettings VisibilitySettings { get; }
         ExportParameters ExportParameters { get; }
@@ -26,7 +32,10 @@ namespace Common.Settings
         string DefaultWorkspaceId { get; set; }
         string WindowPlacementXmlBase64 { get; set; }
 
-        IEnumerable<string> GetFavoritePresets();
+        IEnumerable<(string uuid, DateTime created, double order)> GetFavoritePresets();
+        IEnumerable<(string uuid, DateTime created, double order)> GetFavoritePresetCollections();
+        IEnumerable<(string uuid, double order)> GetUserPresets();
+        IReadOnlyList<string> GetFavoriteTools();
         int GetLastSelectedGroupPresetId();
         void SetRightPanelVisibility(bool isVisible);
         void SetLeftPanelVisibility(bool isVisible);
@@ -34,6 +43,22 @@ namespace Common.Settings
         void SetImageAttributesPanelVisibility(bool isVisible);
         void AddFavoritePreset(string uuid);
         void DeleteFavoritePreset(string uuid);
+        void AddFavoritePreset(string uuid, DateTime created, double order);
+        void UpdateFavoritePresetOrder(string uuid, double order);
+        void AddFavoritePresetCollection(string uuid, DateTime created, double order);
+        void DeleteFavoritePresetCollection(string uuid);
+        void UpdatePresetCollectionFavoriteOrder(string uuid, double order);
+        void AddUserPreset(string uuid, double order);
+        void DeleteUserPreset(string uuid);
+        void UpdateUserPresetOrder(string uuid, double order);
+        /// <summary>
+        /// New tools go to the front; a tool already in the list is not added again.
+        /// </summary>
+        void AddFavoriteTool(string tool);
+        void DeleteFavoriteTool(string tool);
+        void AddDiscoveredFeature(DiscoverableFeatures feature);
+        IReadOnlySet<FilterType> GetLegacyFiltersSeen();
+        void AddLegacyFilterSeen(FilterType filter);
         string GetCustomSkyTexture();
         void SetCustomSkyTexture(string pathToFile);
         IEnumerable<string> GetRecentLutFiles();

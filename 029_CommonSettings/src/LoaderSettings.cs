@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using Common.Files.Export;
+using Common.Infrastructure.Common.Collections;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace Common.Settings
 {
@@ -31,11 +34,32 @@ namespace Common.Settings
         public bool TutorialShowed { get; set; }
         public bool OnContinueTrialShowed { get; set; }
         public bool HardwareSent { get; set; }
+        public bool IsPrivacyAllowed { get; set; }
+        public bool IsDefaultFavoriteToolsAdded { get; set; }
+        public bool NeedShowAiBgRemoval { get; set; }
+        public int LoadImageTasksCount { get; set; }
+        public int LastSessionExitCode { get; set; }
+        public int NextSessionErrorCode { get; set; }
+        public string BlackListCreatedVersion { get; set; }
+        public string LastLaunchAppVersion { get; set; }
+        public DateTime LastTechnicalAnalytics { get; set; }
+        public string PresetsSortSettings { get; set; }
+        public ExportType ExportType { get; set; }
 
         public string BackgroundColorHEX { get; set; }
-        public List<string> FavoritePresets { get; set; }
+        public ExtendedHashSet<(string uuid, DateTime created, double order)> FavoritePresets { get; set; }
+        public ExtendedHashSet<(string uuid, DateTime created, double order)> FavoritePresetCollections { get; set; }
+        public ExtendedHashSet<(string uuid, double order)> UserPresets { get; set; }
+        public List<string> FavoriteTools { get; set; }
+        public List<string> CollapsedFilterGroups { get; set; }
+        public List<string> CollapsedExtensions { get; set; }
+        public List<DiscoverableFeatures> NewFeaturesDiscovered { get; set; }
+        public List<FilterType> LegacyFiltersSeen { get; set; }
+        public List<string> RecentCropRatios { get; set; }
         public List<string> RecentLutFiles { get; set; }
         public string CustomSkyTexture { get; set; }
+        public string CustomColorTransferTexture { get; set; }
+        public string CustomOverlayTexture { get; set; }
         public string AugmentedSkyTexture { get; set; }
         public List<string> FavoriteFilterIdentifiers { get; set; }
         public List<string> RecentPsPluginsPathes { get; set; }
@@ -73,10 +97,23 @@ namespace Common.Settings
             TutorialShowed = false;
             OnContinueTrialShowed = false;
             HardwareSent = false;
+            BlackListCreatedVersion = string.Empty;
+            LastLaunchAppVersion = string.Empty;
+            PresetsSortSettings = string.Empty;
             BackgroundColorHEX = BackgroundColors.DefaultHex;
-            FavoritePresets = new List<string>();
+            FavoritePresets = new ExtendedHashSet<(string uuid, DateTime created, double order)>();
+            FavoritePresetCollections = new ExtendedHashSet<(string uuid, DateTime created, double order)>();
+            UserPresets = new ExtendedHashSet<(string uuid, double order)>();
+            FavoriteTools = new List<string>();
+            CollapsedFilterGroups = new List<string>();
+            CollapsedExtensions = new List<string>();
+            NewFeaturesDiscovered = new List<DiscoverableFeatures>();
+            LegacyFiltersSeen = new List<FilterType>();
+            RecentCropRatios = new List<string>();
             RecentLutFiles = new List<string>();
             CustomSkyTexture = string.Empty;
+            CustomColorTransferTexture = string.Empty;
+            CustomOverlayTexture = string.Empty;
             AugmentedSkyTexture = string.Empty;
             FavoriteFilterIdentifiers = new List<string>();
             RecentPsPluginsPathes = new List<string>();
@@ -156,10 +193,31 @@ namespace Common.Settings
             TutorialShowed = uiSettings.TutorialShowed;
             OnContinueTrialShowed = uiSettings.OnContinueTrialShowed;
             HardwareSent = uiSettings.HardwareSent;
+            IsPrivacyAllowed = uiSettings.IsPrivacyAllowed;
+            IsDefaultFavoriteToolsAdded = uiSettings.IsDefaultFavoriteToolsAdded;
+            NeedShowAiBgRemoval = uiSettings.NeedShowAiBgRemoval;
+            LoadImageTasksCount = uiSettings.LoadImageTasksCount;
+            LastSessionExitCode = uiSettings.LastSessionExitCode;
+            NextSessionErrorCode = uiSettings.NextSessionErrorCode;
+            BlackListCreatedVersion = uiSettings.BlackListCreatedVersion;
+            LastLaunchAppVersion = uiSettings.LastLaunchAppVersion;
+            LastTechnicalAnalytics = uiSettings.LastTechnicalAnalytics;
+            PresetsSortSettings = uiSettings.PresetsSortSettings;
+            ExportType = uiSettings.ExportType;
             BackgroundColorHEX = uiSettings.BackgroundColorHEX;
             FavoritePresets = uiSettings.FavoritePresets;
+            FavoritePresetCollections = uiSettings.FavoritePresetCollections;
+            UserPresets = uiSettings.UserPresets;
+            FavoriteTools = uiSettings.FavoriteTools;
+            CollapsedFilterGroups = uiSettings.CollapsedFilterGroups;
+            CollapsedExtensions = uiSettings.CollapsedExtensions;
+            NewFeaturesDiscovered = uiSettings.NewFeaturesDiscovered;
+            LegacyFiltersSeen = uiSettings.LegacyFiltersSeen;
+            RecentCropRatios = uiSettings.RecentCropRatios;
             RecentLutFiles = uiSettings.RecentLutFiles;
             CustomSkyTexture = uiSettings.CustomSkyTexture;
+            CustomColorTransferTexture = uiSettings.CustomColorTransferTexture;
+            CustomOverlayTexture = uiSettings.CustomOverlayTexture;
             AugmentedSkyTexture = uiSettings.AugmentedSkyTexture;
             // XmlSerializer fills this list through the parameterless LimitedUniqueList
             // constructor, so the capacity after load depends on that type, not on

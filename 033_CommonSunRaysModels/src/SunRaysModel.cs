@@ -13,7 +13,7 @@ using Common.Core.Models;
 using Common.Core.Models.Image;
 using Common.Infrastructure;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Common.Cursors.Helpers;
 using Common.Infrastructure.Helpers;
-using Common.UserControls.Consts;
+using Common.UI.Consts;
 using Vector = System.Windows.Vector;
 
 namespace Common.UserControls.Controls

@@ -5,7 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Common.UserControls.Consts;
+using Common.UI.Consts;
 
 namespace Common.UserControls.Controls
 {

@@ -4,7 +4,7 @@ using System.Threading;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
 using Common.Infrastructure.DataModels;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Localizer.Helpers;

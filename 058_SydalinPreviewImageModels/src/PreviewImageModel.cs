@@ -3,7 +3,7 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.EventArgs;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Models.FlipRotate;
 using Sydalin.DAM.Core.DataModels;

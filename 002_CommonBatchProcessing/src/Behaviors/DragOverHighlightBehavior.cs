@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 using System.Windows.Media;
 using Common.BatchProcessing.ViewModels;
 using Common.UserControls.CommonResources.DataTemplates.BatchProcessing;

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 using Common.BatchProcessing.ViewModels;
 using Common.BatchProcessing.Views;
 

@@ -6,7 +6,7 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 using Common.Plugin;

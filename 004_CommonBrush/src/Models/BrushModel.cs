@@ -8,7 +8,7 @@ using Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;

@@ -9,6 +9,9 @@ namespace Common.Core.Enums
 		None,
 		AllOfPresetsAdded,
 		SomeOfPresetsAdded,
-		NoneOfPresetsAdded
+		NoneOfPresetsAdded,
+		Fail,
+		LowCompatibilityLevel,
+		MostFilterNotCompatible
 	}
 }

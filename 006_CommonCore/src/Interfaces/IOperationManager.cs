@@ -5,6 +5,10 @@ namespace Common.Core.Interfaces {
     /// Undo/redo history of revertible operations, which also creates them.
     /// </summary>
     public interface IOperationManager : IOperationFactory {
+        /// <summary>
+        /// Raised for each step added, with the redo and undo of that step.
+        /// </summary>
+        event System.Action<(System.Action Execute, System.Action Unexecute)> StepAdded;
         void Add<D, M>(IRevertibleOperation<D, M> operation, IMemento memento);
         Task ExecuteAsync<D, M>(IRevertibleOperation<D, M> operation);
         bool CanUndo();

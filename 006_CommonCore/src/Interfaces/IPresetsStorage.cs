@@ -36,6 +36,16 @@ namespace Common.Core.Interfaces
         /// </summary>
         IFiltersGroupDTO UpdatePresetByUuid(IFiltersGroupDTO preset, int idGroup);
         bool IsUserPresetExist(string presetName);
+        /// <summary>
+        /// Order and favourite data kept in the settings.
+        /// </summary>
+        void UpdateUserPresetOrder(string uuid, double order);
+        void AddUserPreset(string uuid);
+        void RemoveUserPreset(string uuid);
+        void UpdatePresetFavoriteOrder(string uuid, double order);
+        void UpdatePresetFavorite(string uuid, bool isFavorite, System.DateTime date, double order);
+        (string uuid, double order) GetUserPreset(string uuid);
+        (string uuid, System.DateTime created, double order) GetIsFavorite(string uuid);
     }
 
 }

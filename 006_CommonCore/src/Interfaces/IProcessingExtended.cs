@@ -81,6 +81,11 @@ namespace Common.Core.Interfaces {
 		/// operationID labels the render.
 		/// </summary>
 		IRenderResult Render(long operationID, RenderSetting renderSetting);
+		/// <summary>
+		/// While render is disabled, Render produces no result.
+		/// </summary>
+		void DisableRender();
+		void ResumeRender();
 		void ShowMaskLayerInResult(uint idLayer);
 		/// <summary>
 		/// Create the brush controller for the layer before the StartBrush, Stroke and FinishBrush

@@ -11,5 +11,10 @@ namespace Common.Core.Interfaces
 		/// Не дорогостоящая операция для установки состояния объекта
 		/// </summary>
 		Task<IMemento<T>> SetStateAsync(IMemento<T> state);
+
+		/// <summary>
+		/// Folds the given state into the current one.
+		/// </summary>
+		void MergeState(IMemento<T> state);
 	}
 }

@@ -18,6 +18,8 @@ namespace Common.Core.Managers
 
         public bool IsHistoryEmpty => !_actionManager.CanUndo && !_actionManager.CanRedo;
 
+        public bool IsLocalHistoryStarted { get; protected set; }
+
         public BaseToolLocalHistoryManager()
         {
             _actionManager = new ActionsManager();
@@ -42,7 +44,7 @@ namespace Common.Core.Managers
 
                        return Task.CompletedTask;
                    },
-               executeAction: true);
+               canExecuteWhenAdd: true);
 
                 _actionManager.RecordAction(action);
             }
@@ -69,7 +71,7 @@ namespace Common.Core.Managers
 
                        return Task.CompletedTask;
                    },
-               executeAction: false);
+               canExecuteWhenAdd: false);
 
                 _actionManager.RecordAction(action);
             }
@@ -83,6 +85,19 @@ namespace Common.Core.Managers
 
         public bool CanRedo() => _actionManager.CanRedo;
 
-        public virtual void Clear() => _actionManager.Clear();
+        /// <summary>
+        /// Starts a tool session on an empty history.
+        /// </summary>
+        public virtual void StartLocalHistory()
+        {
+            _actionManager.Clear();
+            IsLocalHistoryStarted = true;
+        }
+
+        public virtual void Clear()
+        {
+            _actionManager.Clear();
+            IsLocalHistoryStarted = false;
+        }
     }
 }

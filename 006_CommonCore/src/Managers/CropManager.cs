@@ -11,7 +11,7 @@ using Common.Core.Operations.Crop;
 using Common.Core.Processing;
 using Common.Core.Processing.RenderSettings;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.CropEvents;
+using static Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 

@@ -13,7 +13,7 @@ using MiplWrapper;
 
 namespace Common.Core.Managers;
 
-public class DodgeBurnManager : BaseBrushManager
+public class DodgeBurnManager : Operations.Brush.BaseBrushManager
 {
     private readonly IBrushService _brushService;
     private readonly IImageDocument _document;

@@ -9,6 +9,8 @@ namespace Common.Core.Managers
     /// </summary>
     public class DummyOperationManager : IOperationManager, IOperationFactory
     {
+        public event System.Action<(System.Action Execute, System.Action Unexecute)> StepAdded;
+
         public IRevertibleOperation<TDTO, TManager> CreateOperation<TOperation, TDTO, TManager>(IStatefullObject<TDTO> target, IMemento<TDTO> state, TManager manager) where TOperation : IRevertibleOperation<TDTO, TManager>, new()
         {
             // Callers must cope with a null operation; no operation instance is ever created here.

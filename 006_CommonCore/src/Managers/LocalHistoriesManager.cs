@@ -16,7 +16,7 @@ namespace Common.Core.Managers {
         /// receives entries.
         /// </summary>
         public bool IsLocalHistoryStarted =>
-            _brushHistoryManager.IsLocalHistoryStarted ||
+            _brushHistoryManager.IsStartLocalHistory ||
             _cropHistoryManager.IsLocalHistoryStarted ||
             _liminosityHistoryManager.IsLocalHistoryStarted ||
             _gradientHistoryManager.IsLocalHistoryStarted;
@@ -40,7 +40,7 @@ namespace Common.Core.Managers {
             if( _liminosityHistoryManager.IsLocalHistoryStarted ) {
                 _liminosityHistoryManager.RecordAction(adder, remover);
                 return;
-            } else if( _brushHistoryManager.IsLocalHistoryStarted ) {
+            } else if( _brushHistoryManager.IsStartLocalHistory ) {
                 _brushHistoryManager.AddAction(adder, remover);
                 return;
             } else if( _cropHistoryManager.IsLocalHistoryStarted ) {
@@ -58,7 +58,7 @@ namespace Common.Core.Managers {
             if( _liminosityHistoryManager.IsLocalHistoryStarted ) {
                 _liminosityHistoryManager.RecordAction(() => setParamValue(value), () => setParamValue(oldValue));
                 return;
-            } else if( _brushHistoryManager.IsLocalHistoryStarted ) {
+            } else if( _brushHistoryManager.IsStartLocalHistory ) {
                 // The brush history gets the raw values and builds its own entry.
                 _brushHistoryManager.AddSetParam(value, oldValue, setParamValue);
                 return;
@@ -75,7 +75,7 @@ namespace Common.Core.Managers {
             if( _liminosityHistoryManager.IsLocalHistoryStarted ) {
                 _liminosityHistoryManager.RecordAction(() => setParamValue(value), () => setParamValue(oldValue));
                 return;
-            } else if( _brushHistoryManager.IsLocalHistoryStarted ) {
+            } else if( _brushHistoryManager.IsStartLocalHistory ) {
                 // The brush history builds its own entry for optional parameters as well.
                 _brushHistoryManager.AddSetOptionalParam(value, oldValue, setParamValue);
                 return;

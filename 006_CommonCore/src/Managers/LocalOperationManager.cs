@@ -1,6 +1,5 @@
 using Common.Core.Interfaces;
 using Common.Core.Models.Brush;
-using Common.Core.Models.Light;
 using Common.Core.Models.State;
 
 namespace Common.Core.Managers;
@@ -16,6 +15,8 @@ public class LocalOperationManager : OperationManager,  ILocalOperationManager
 
     public bool IsLocalHistory { get; private set; }
     public bool IsStartLocalHistory => _startLocalHistory;
+
+    public bool IsBusy { get; set; }
 
     public string? InitialEditStateId { get; set; }
 

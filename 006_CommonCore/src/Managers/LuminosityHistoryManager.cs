@@ -1,11 +1,8 @@
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Models.Brush;
-using Common.Core.Models.Common;
 using Common.Core.Models.History;
-using Common.Core.Models.Light;
 using Common.Core.Models.State;
-using Common.Core.Models.Tetra;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing.Composer;

@@ -43,6 +43,9 @@ namespace Common.Core.Managers
         private ConcurrentStack<IRevertibleOperationResult> _globalUndoStack;
         #endregion Properties
 
+        /// <inheritdoc />
+        public event System.Action<(System.Action Execute, System.Action Unexecute)> StepAdded;
+
         #region Constructors
 
         /// <summary>
@@ -76,6 +79,7 @@ namespace Common.Core.Managers
             // Records an edit that has already been applied, using the given memento as the state
             // to restore. The redo stack is left as it is.
             _undoStack.Push(new Models.State.RevertibleOperationResult(operation, memento));
+            StepAdded?.Invoke((Redo, () => Undo()));
         }
 
         /// <summary>
@@ -92,6 +96,7 @@ namespace Common.Core.Managers
             var newOperation = await operation.ExecuteAsync()
                 .ConfigureAwait(false);
             _undoStack.Push(newOperation);
+            StepAdded?.Invoke((Redo, () => Undo()));
         }
 
 
@@ -118,8 +123,15 @@ namespace Common.Core.Managers
         /// </summary>
         public void Redo()
         {
-            // Redo runs the top redo entry and pushes its result onto the undo stack.
-            ChangeState(_redoStack, _undoStack);
+            _ = RedoAsync();
+        }
+
+        /// <summary>
+        /// Redo runs the top redo entry and pushes its result onto the undo stack.
+        /// </summary>
+        public virtual async Task RedoAsync()
+        {
+            await ChangeState(_redoStack, _undoStack).ConfigureAwait(true);
         }
 
         /// <summary>
@@ -128,10 +140,16 @@ namespace Common.Core.Managers
         /// <param name="doClearRedoStack">If True - Clear the redo stack.</param>
         public void Undo(bool doClearRedoStack = false)
         {
-            // ChangeState is async void, so this call returns before the undo finishes. Clearing
-            // the redo stack below can run before the undone entry is pushed, and that entry then
-            // stays on the redo stack.
-            ChangeState(_undoStack, _redoStack);
+            _ = UndoAsync(doClearRedoStack);
+        }
+
+        /// <summary>
+        /// Performs the undo; the redo stack is cleared only after the undone entry is pushed.
+        /// </summary>
+        /// <param name="doClearRedoStack">If True - Clear the redo stack.</param>
+        public virtual async Task UndoAsync(bool doClearRedoStack = false)
+        {
+            await ChangeState(_undoStack, _redoStack).ConfigureAwait(true);
 
             if (doClearRedoStack)
             {
@@ -142,7 +160,15 @@ namespace Common.Core.Managers
         /// <summary>
         /// Clears undo and redo stacks.
         /// </summary>
-        public void Clear()
+        public virtual void Clear()
+        {
+            Clean();
+        }
+
+        /// <summary>
+        /// Empties the undo and redo stacks.
+        /// </summary>
+        protected void Clean()
         {
             using (_semaphore.UseWait())
             {
@@ -186,10 +212,9 @@ namespace Common.Core.Managers
         /// </summary>
         /// <param name="source">The source.</param>
         /// <param name="target">The target.</param>
-        private async void ChangeState(ConcurrentStack<IRevertibleOperationResult> source, ConcurrentStack<IRevertibleOperationResult> target)
+        private async Task ChangeState(ConcurrentStack<IRevertibleOperationResult> source, ConcurrentStack<IRevertibleOperationResult> target)
         {
-            // Only one undo, redo, Clear or Remove runs at a time. Exceptions other than
-            // cancellation escape this async void method and cannot be caught by the caller.
+            // Only one undo, redo, Clear or Remove runs at a time.
             using (await _semaphore.UseWaitAsync(CancellationToken.None))
             {
                 var succeeded = false;
@@ -279,6 +304,40 @@ namespace Common.Core.Managers
             // The local redo entries are dropped whether or not the local edits were merged.
             _undoStack = _globalUndoStack;
             _redoStack.Clear();
+        }
+
+        /// <summary>
+        /// Sets the current steps aside and starts fresh stacks.
+        /// </summary>
+        protected void Init()
+        {
+            StartLocalHistory();
+        }
+
+        /// <summary>
+        /// Puts the steps recorded since Init on top of the ones set aside.
+        /// </summary>
+        protected void MergeStack()
+        {
+            FinishLocalHistory(true);
+        }
+
+        /// <summary>
+        /// Keeps only the newest steps when a size is given.
+        /// </summary>
+        protected void CheckSizeLocalHistory(int? size)
+        {
+            if (size == null || _undoStack.Count <= size.Value)
+            {
+                return;
+            }
+
+            var kept = _undoStack.Take(size.Value).Reverse().ToArray();
+            _undoStack.Clear();
+            if (kept.Any())
+            {
+                _undoStack.PushRange(kept);
+            }
         }
         #endregion Methods
     }

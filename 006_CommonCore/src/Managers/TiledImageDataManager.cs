@@ -58,8 +58,8 @@ namespace Common.Core.Managers
             if (CanChangeTiledImageData(state, tiledDataDestination))
             {
                 // Unlike reset, the cache clear goes to the zoom queue instead of all main queues.
-                document.ProcessingManager.EnqueueOperationZoom(new SetTiledImageDataOperation(tiledDataDestination.ID, null, state));
-                document.ProcessingManager.EnqueueOperationZoom(new ClearCacheOperation(true));
+                document.ProcessingManager.EnqueueOperationZoomAsync(new SetTiledImageDataOperation(tiledDataDestination.ID, null, state));
+                document.ProcessingManager.EnqueueOperationZoomAsync(new ClearCacheOperation(true));
                 result = true;
                 SetTiledImageDataToDocument(document, tiledDataDestination, state);
             }
@@ -96,7 +96,7 @@ namespace Common.Core.Managers
         static void SetTiledDataToDocumentAndRender(IImageDocument document, ILayer tiledDataDestination, byte[] tiledImageData, Guid state)
         {
             var operation = new SetTiledImageDataOperation(tiledDataDestination.ID, tiledImageData, state);
-            document.ProcessingManager.EnqueueOperationZoom(operation);
+            document.ProcessingManager.EnqueueOperationZoomAsync(operation);
             document.ProcessingManager.EnqueueOperationAllMain(new ClearCacheOperation(true));
         }
 

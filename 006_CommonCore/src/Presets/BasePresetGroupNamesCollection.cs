@@ -21,7 +21,7 @@ namespace Common.Core.Presets
 
         protected abstract string GetResourceImageName(TEnumGroups groups);
 
-        public virtual GroupPreset GetPresetByName(string groupName)
+        public virtual GroupPreset GetGroup(string groupName)
         {
             return Data.FirstOrDefault(x => x.Name == groupName);
         }
@@ -50,7 +50,7 @@ namespace Common.Core.Presets
             Data.Remove(item);
         }
         
-        public virtual GroupPreset GetPresetById(int value)
+        public virtual GroupPreset GetGroupPreset(int value)
         {
             return Data.FirstOrDefault(x => x.Id == value);
         }

@@ -82,6 +82,7 @@ namespace Common.Core.Processing
         protected volatile bool _disposed;
         protected volatile bool _canAbortRendering;
         protected volatile bool _isRenderAborted;
+        private volatile bool _isRenderDisabled;
         private IHistogramGeneratorFactory _histogramGeneratorFactory;
 
         #endregion Priavte Fields
@@ -733,7 +734,7 @@ namespace Common.Core.Processing
         /// </summary>
         public virtual IRenderResult Render(long operationID, RenderSetting renderSettings)
         {
-            if (renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.NoRenderImage))
+            if (renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.NoRenderImage) || _isRenderDisabled)
             {
                 return null;
             }
@@ -1244,6 +1245,50 @@ namespace Common.Core.Processing
         {
         }
 
+        /// <summary>
+        /// Clone and stamp members; only ProcessingCloneAndStamp does the work.
+        /// </summary>
+        public virtual void CreateMiplCloneAndStampController(uint idLayer)
+        {
+        }
+
+        public virtual void SetClonePoint(Point point)
+        {
+        }
+
+        public virtual void SetStampPoint(Point point)
+        {
+        }
+
+        public virtual void StartCloneAndStampBrush()
+        {
+        }
+
+        public virtual void StrokeCloneAndStamp(Point point)
+        {
+        }
+
+        public virtual void CancelPreviewCloneAndStamp()
+        {
+        }
+
+        public virtual void FinishCloneAndStampBrush()
+        {
+        }
+
+        public virtual void CancelCloneAndStampBrush()
+        {
+        }
+
+        public virtual void ResetCloneAndStampBrush()
+        {
+        }
+
+        public virtual IMiplImage GetCloneAndStampFullResult()
+        {
+            return null;
+        }
+
         #endregion
 
         public void SetLayerNeedReblend(uint layerId)
@@ -1261,6 +1306,16 @@ namespace Common.Core.Processing
             if (_disposed) return;
 
             ProcessorWrapper?.SetUpdateCallback(action);
+        }
+
+        public void DisableRender()
+        {
+            _isRenderDisabled = true;
+        }
+
+        public void ResumeRender()
+        {
+            _isRenderDisabled = false;
         }
 
         public bool GetCanAbortRendering()

@@ -1,6 +1,6 @@
 using Common.Core.Interfaces;
 using Common.Core.Managers;
-using Common.Infrastructure.Logics.EventContainer;
+using static Common.Infrastructure.Logics.EventContainer;
 using MiplWrapper;
 using Prism.Events;
 using System.Drawing;

@@ -6,7 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.IO.Compression;
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Core.DataModels;
 using Common.Core.Enums;
 using Common.Core.Extensions;
@@ -55,6 +55,7 @@ namespace Common.Core.Services
         protected readonly IPresetLoader _presetLoader;
         private readonly IPresetDeserializer _presetDeserializer;
         private readonly IRuntimeInfoProvider _runtimeInfoProvider;
+        private readonly ICommonSettings _commonSettings;
 
         [InjectionConstructor]
         public PresetsStorage(INumberGeneratorService numGen, IGroupPresetNamesCollection storageGroupPreset,
@@ -74,6 +75,7 @@ namespace Common.Core.Services
             _supportedPresetPackFileExtensions = AppSettings.ProcessingSettings.SupportedPresetPackExtensions;
             _numPresetGenerator = new NumberGeneratorService();
             _storage = new Storages.StoragePresets(settings);
+            _commonSettings = settings;
             _storageGroupPreset = storageGroupPreset;
             // Both preset folders are created up front so the loaders and SaveToFile can enumerate
             // them without existence checks.
@@ -269,7 +271,7 @@ namespace Common.Core.Services
             }
 
             var addPresetsResult = count == needCount
-                ? AddPresetsResultEnum.AllPresetsAdded
+                ? AddPresetsResultEnum.AllOfPresetsAdded
                 : count == 0 ? AddPresetsResultEnum.NoneOfPresetsAdded : AddPresetsResultEnum.SomeOfPresetsAdded;
 
             // None (0) means no batch has been merged yet. Any later batch with a different
@@ -785,6 +787,52 @@ namespace Common.Core.Services
             var mainPresets = GetPresetsGroup(1);
             var presetForPluginSerializer = new SerializePresetForPlugin(_pathsProvider);
             presetForPluginSerializer.Serialize(mainPresets, _storageGroupPreset);
+        }
+
+        public void UpdateUserPresetOrder(string uuid, double order)
+        {
+            _commonSettings.UpdateUserPresetOrder(uuid, order);
+        }
+
+        public void AddUserPreset(string uuid)
+        {
+            // New user presets start at order 0.
+            _commonSettings.AddUserPreset(uuid, 0d);
+        }
+
+        public void RemoveUserPreset(string uuid)
+        {
+            _commonSettings.DeleteUserPreset(uuid);
+        }
+
+        public void UpdatePresetFavoriteOrder(string uuid, double order)
+        {
+            _commonSettings.UpdateFavoritePresetOrder(uuid, order);
+        }
+
+        public void UpdatePresetFavorite(string uuid, bool isFavorite, DateTime date, double order)
+        {
+            if (isFavorite)
+            {
+                _commonSettings.AddFavoritePreset(uuid, date, order);
+            }
+            else
+            {
+                _commonSettings.DeleteFavoritePreset(uuid);
+            }
+        }
+
+        /// <summary>
+        /// When the uuid is absent, the default tuple comes back, with uuid null.
+        /// </summary>
+        public (string uuid, double order) GetUserPreset(string uuid)
+        {
+            return _commonSettings.GetUserPresets().FirstOrDefault(x => x.uuid == uuid);
+        }
+
+        public (string uuid, DateTime created, double order) GetIsFavorite(string uuid)
+        {
+            return _commonSettings.GetFavoritePresets().FirstOrDefault(x => x.uuid == uuid);
         }
     }
 }

@@ -1,5 +1,5 @@
 using Common.Infrastructure.DataModels;
-using Common.Infrastructure.Events.CropEvents;
+using static Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.Events.PopupEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;

@@ -3,7 +3,7 @@ namespace Common.Cursors.Behaviors
     using System.Windows;
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;
-    using System.Windows.Interactivity;
+    using Microsoft.Xaml.Behaviors;
     using Common.Cursors.Helpers;
 
     /// <summary>

@@ -48,8 +48,8 @@ public class ObjectSelectionCursor : ObservableItem, IDynamicCursor
         // Types other than Addition and Subtraction give an empty drawing group.
         var geometry = hotspotIcon switch
         {
-            HotspotType.Addition => GeometryHotspotGenerator.GetEvenPlus(true),
-            HotspotType.Subtraction => GeometryHotspotGenerator.GetMinus(true),
+            HotspotType.Addition => GeometryHotspotGenerator.GetEvenPlus(),
+            HotspotType.Subtraction => GeometryHotspotGenerator.GetMinus(),
             _ => null,
         };
 

@@ -9,5 +9,9 @@ namespace Common.Cursors.Enums
         Plus,
         Minus,
         OuterCircleOnly,
+        CenterLeftAligned,
+        CenterWithOffset,
+        TopLeft,
+        ModesErase,
     }
 }

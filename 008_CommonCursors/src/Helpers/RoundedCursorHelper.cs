@@ -21,8 +21,8 @@ public static class RoundedCursorHelper
         var geometry = hotspotIcon switch
         {
             HotspotType.Splitter => GeometryHotspotGenerator.GetSplitter(),
-            HotspotType.Subtraction => GeometryHotspotGenerator.GetMinus(false),
-            HotspotType.Addition => diameter % 2 == 0 ? GeometryHotspotGenerator.GetEvenPlus(false) : GeometryHotspotGenerator.GetOddPlus(),
+            HotspotType.Subtraction => GeometryHotspotGenerator.GetMinus(),
+            HotspotType.Addition => diameter % 2 == 0 ? GeometryHotspotGenerator.GetEvenPlus() : GeometryHotspotGenerator.GetOddPlus(),
             _ => null,
         };
 

@@ -11,7 +11,7 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Common.MVVM.Containers;

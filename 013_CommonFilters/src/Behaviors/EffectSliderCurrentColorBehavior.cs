@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 using System.Windows.Media;
 
 namespace Common.Filters.Behaviors

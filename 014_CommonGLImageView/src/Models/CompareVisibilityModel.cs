@@ -1,6 +1,6 @@
 using System;
 using Common.Core.Interfaces;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Core.Interfaces.ImageView;
 using Prism.Events;
 

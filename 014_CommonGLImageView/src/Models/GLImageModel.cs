@@ -4,9 +4,9 @@ using Common.Core.Interfaces;
 using MiplWrapper;
 using Common.Core.Events.DocumentEvents;
 using Common.Infrastructure.Models.FlipRotate;
-using Common.Infrastructure.Events.FlipRotateEvents;
+using static Common.Infrastructure.Events.FlipRotateEvents;
 using Prism.Events;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Core.DataModels;
 
 namespace Common.GLImageView.Models

@@ -28,7 +28,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
             }
             else
             {
-                _dispatcher.Invoke(action, priority);
+                _dispatcher.Invoke(action, (System.Windows.Threading.DispatcherPriority)priority);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
                 return func();
             }
 
-            return _dispatcher.Invoke(func, DispatcherPriority.Send);
+            return _dispatcher.Invoke(func, System.Windows.Threading.DispatcherPriority.Send);
         }
 
         public void Invoke(Action action)
@@ -57,7 +57,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
             {
                 // ConfigureAwait(false) means the caller's continuation does not resume on the UI
                 // thread.
-                await _dispatcher.BeginInvoke(action, priority).Task.ConfigureAwait(false);
+                await _dispatcher.BeginInvoke(action, (System.Windows.Threading.DispatcherPriority)priority).Task.ConfigureAwait(false);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
             }
             else
             {
-                await _dispatcher.InvokeAsync(action, priority, token).Task.ConfigureAwait(false);
+                await _dispatcher.InvokeAsync(action, (System.Windows.Threading.DispatcherPriority)priority, token).Task.ConfigureAwait(false);
             }
         }
 
@@ -87,7 +87,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
                 return func();
             }
 
-            return await _dispatcher.InvokeAsync(func, priority).Task.ConfigureAwait(false);
+            return await _dispatcher.InvokeAsync(func, (System.Windows.Threading.DispatcherPriority)priority).Task.ConfigureAwait(false);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
 
         public DispatcherTimer CreateDispatcherTimer(DispatcherPriority dispatcherPriority)
         {
-            return new DispatcherTimer(dispatcherPriority, _dispatcher);
+            return new DispatcherTimer((System.Windows.Threading.DispatcherPriority)dispatcherPriority, _dispatcher);
         }
 
         private bool CheckIsUIThread()

@@ -40,6 +40,20 @@ namespace Common.Infrastructure.ApplicationEnvironment {
 
     string GetDataFolderPath();
 
+    string GetPurchasedLutsFolderPath();
+
+    string GetPurchasedSkiesFolderPath();
+
+    string GetPurchasedOverlaysFolderPath();
+
+    string GetDefaultSignaturesFolderPath();
+
+    string GetCustomSignaturesFolderPath();
+
+    string GetDefaultLightTexturesFolderPath();
+
+    string GetDefaultShareStoragePath();
+
     string ResourcesDirectoryName { get; }
     string HistoryStepExtension { get; }
 

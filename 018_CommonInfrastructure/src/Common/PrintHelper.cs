@@ -93,7 +93,7 @@ namespace Common.Infrastructure.Common
             fixedPage.Children.Add(grid);
 
             var pageContent = new PageContent();
-            pageContent.AddChild(fixedPage);
+            ((System.Windows.Markup.IAddChild)pageContent).AddChild(fixedPage);
             // The page is measured and arranged here because it is never shown on screen, and
             // otherwise it would print without layout.
             pageContent.Measure(imageableSize);

@@ -8,6 +8,21 @@ namespace Common.Infrastructure.Enums
 		None,
 		Sydalin3,
 		SydalinFlex,
-        Sydalin4
+        Sydalin4,
+		SydalinAI4,
+		SydalinNeo,
+		SydalinAI,
+		ImageConverter,
+		MiplL5,
+		MiplL4,
+		S8,
+		LCC,
+		B612,
+		Staxx,
+		DeepSkyStacker,
+		Sydalin,
+		Rembrandt,
+		Aurora,
+		Vega,
 	}
 }

@@ -6,5 +6,6 @@ namespace Common.Infrastructure.Enums
 	public enum ApplicationTypeEnum
 	{
 		Normal,
+		Sydalin3,
 	}
 }

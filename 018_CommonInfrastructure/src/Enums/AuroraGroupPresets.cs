@@ -13,6 +13,9 @@ namespace Common.Infrastructure.Enums
 		Landscape = 9,
 		SergeRamelli = 10,
         NorlaRio = 11,
-		RandyVanDuinen = 12
+		RandyVanDuinen = 12,
+		RandyVan,
+		SergeBribetix,
+		Essential,
 	}
 }

@@ -10,5 +10,9 @@ namespace Common.Infrastructure.Enums
 		Gradient,
 		Radial,
 		DodgeBurn,
+		ControlerWithoutMask,
+		ControlerWithMask,
+		LinearGradient,
+		RadialGradient,
 	}
 }

@@ -7,5 +7,6 @@ namespace Common.Infrastructure.Enums
 	{
 		RelativeUnits,
 		AbsolutePixels,
+		Image,
 	}
 }

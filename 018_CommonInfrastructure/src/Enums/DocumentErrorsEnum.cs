@@ -9,5 +9,16 @@ namespace Common.Infrastructure.Enums
 		ParsingError,
 		PermissionRawError,
 		VersionError,
+		NoError = OK,
+		Success = OK,
+		OpenFailed,
+		Unknown,
+		NoErrors = OK,
+		CommonError,
+		DocumentRawLayerWarning,
+		NoHistoryStateFile,
+		FailedValidateRaw,
+		DocumentIsEmpty,
+		FileNotSupportError,
 	}
 }

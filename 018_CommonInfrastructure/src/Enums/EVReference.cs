@@ -7,6 +7,11 @@ namespace Common.Infrastructure.Enums
 	{
 		LowestEV,
 		MediumEV,
-		HighestEV
+		HighestEV,
+		Brightest,
+		Darkest,
+		Highest = HighestEV,
+		Medium = MediumEV,
+		Lowest = LowestEV,
 	}
 }

@@ -10,5 +10,7 @@ namespace Common.Infrastructure.Enums
 		Checkbox,
 		ToggleButton,
 		OptionalData,
+		Buffer,
+		Unknown,
 	}
 }

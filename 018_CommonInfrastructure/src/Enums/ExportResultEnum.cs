@@ -7,5 +7,8 @@ namespace Common.Infrastructure.Enums
     {
         Ok,
         CancelledByUser,
+        Success = Ok,
+        Exported = Ok,
+        Cancelled = CancelledByUser,
     }
 }

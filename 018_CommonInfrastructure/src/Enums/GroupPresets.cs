@@ -8,6 +8,10 @@ namespace Common.Infrastructure.Enums
 		All = 1,
 		User = 2,
 		Favorite = 3,
-		More = 4
+		More = 4,
+		Particular,
+		Standart,
+		MoreGroup,
+		BestLooks,
 	}
 }

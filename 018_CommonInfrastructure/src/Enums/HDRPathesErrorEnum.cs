@@ -14,5 +14,13 @@ namespace Common.Infrastructure.Enums
 		DifferentSize,
 		DifferentOrientation,
 		DifferentDepth,
+		CannotOpenFile,
+		NotSameColorDepth,
+		NotSameExtension,
+		WrongOrientation,
+		UnsupportedSize,
+		RawFormat,
+		WrongFilesCount,
+		None,
 	}
 }

@@ -10,5 +10,11 @@ namespace Common.Infrastructure.Enums
         HistogramTypeBlue = 4,
         HistogramTypeGray = 8,
         HistogramTypeMix = 23,
+        Red = HistogramTypeRed,
+        Blue = HistogramTypeBlue,
+        Green = HistogramTypeGreen,
+        Luminance = HistogramTypeGray,
+        None = 0,
+        Gray = HistogramTypeGray,
     }
 }

@@ -7,6 +7,15 @@ namespace Common.Infrastructure.Enums
 	{
 		Enable,
 		DisableInHierarchy,
-		DisableByUser
+		DisableByUser,
+		Enabled,
+		Disabled,
+		DisabledForBackward,
+		False,
+		True,
+		NoImageOverwritten,
+		Normal,
+		Active,
+		LayerMask_On,
 	}
 }

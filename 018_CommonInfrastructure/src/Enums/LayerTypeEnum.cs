@@ -6,6 +6,15 @@ namespace Common.Infrastructure.Enums
 	public enum LayerTypeEnum
 	{
 		Image,
-		Adjustment
+		Adjustment,
+		Layer,
+		AdjustmentsLayer,
+		Copy,
+		Adjustments,
+		Grade,
+		AdjustmentLayer,
+		NonImageLayer,
+		ImageLayer,
+		Regular,
 	}
 }

@@ -9,4 +9,5 @@ public enum LockedToolsDialogType
     SyncAdjustment,
     Preset,
     Export,
+    General,
 }

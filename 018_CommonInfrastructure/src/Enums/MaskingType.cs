@@ -44,4 +44,5 @@ public enum MaskingType
     /// Параметры маски не используются.
     /// </summary>
     General,
+    None,
 }

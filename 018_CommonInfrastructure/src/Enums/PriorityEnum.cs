@@ -11,5 +11,14 @@ namespace Common.Infrastructure.Enums
 		NormalPriority  = 300,
 		LowPriority     = 500,
 		LowestPriority  = 900,
+		P300,
+		Lowest3,
+		P900,
+		P500,
+		P200,
+		P100,
+		Low,
+		Optional,
+		EffectPreview,
 	}
 }

@@ -21,5 +21,13 @@ namespace Common.Infrastructure.Enums
 		Creative,
 		BWFilmEmulation,
 		Analog,
+		All,
+		User,
+		SydalinSixsLifestyle,
+		AccentAi,
+		Favorite,
+		More,
+		BW_FilmEmulation,
+		MoreSydalinLooks,
     }
 }

@@ -5,5 +5,6 @@ public enum ToolType
     /// <summary>
     /// None is explicitly 0, which makes it the default value.
     /// </summary>
-    None = 0, Extension, Feature
+    None = 0, Extension, Feature,
+    Sydalin,
 }

@@ -7,5 +7,16 @@ namespace Common.Infrastructure.Enums
 	{
 		Fit,
 		Zoom100,
+		Zoom,
+		Pan1To1,
+		FitToScreen,
+		Off,
+		MinimumSize,
+		Scale,
+		ActualSize,
+		OneToOne,
+		MinZoomMode,
+		ToFit,
+		FitToHeight,
 	}
 }

@@ -1,4 +1,5 @@
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.DataModels;
 
 namespace Common.Infrastructure.ImageProcessing;
 

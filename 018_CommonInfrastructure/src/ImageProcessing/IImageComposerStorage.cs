@@ -26,6 +26,7 @@ public interface IImageComposerStorage
     event Action ComposerLoading;
     event Action<bool /*isXMPLoaded*/> ComposerInit;
     event Action ComposerRedisplayed;
+    event Action PresetRendered;
     /// <summary>
     /// ComposerCleaning passes the composer being cleaned, and ComposerCleaned passes a string
     /// instead.

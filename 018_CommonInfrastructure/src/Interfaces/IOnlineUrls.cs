@@ -34,5 +34,41 @@ namespace Common.Infrastructure.Interfaces
 		/// The member name Marketpalce is spelled as it stands; implementers must match it.
 		/// </summary>
 		string Marketpalce               { get; }
+		string AccountCongratulationsViewURL { get; }
+		string ActivationView { get; }
+		string ActivationViewWinStore { get; }
+		string AiAssistantApiUrl { get; }
+		string AiAssistantClientName { get; }
+		string BatchStatisticEvents { get; }
+		string CloudAPIURL { get; }
+		string DynamicBannerURL { get; }
+		string FeatureFeedbackUrl { get; }
+		string FeatureFeedbackViewUrl { get; }
+		string FeedbackUrl { get; }
+		string GenEraseURL { get; }
+		string GenResultEraseURL { get; }
+		string GetPush { get; }
+		string LogOut { get; }
+		string MarketplaceArrivals { get; }
+		string MembershipPromo { get; }
+		string PortfolioAPIURL { get; }
+		string PurchaseWinStore { get; }
+		string ReferralPage { get; }
+		string RestorationApiURL { get; }
+		string ShortLinkClientName { get; }
+		string ShortLinkHost { get; }
+		string ShowListLicenses { get; }
+		string ShowNpsUrl { get; }
+		string Survey { get; }
+		string SurveyApi { get; }
+		string SurveyInteractionApi { get; }
+		string UpgradeFreemium { get; }
+		string UploadWebPage { get; }
+		string UserAuthURL { get; }
+		string UserInfo { get; }
+		string UserInfoByLicense { get; }
+		string VotingUrl { get; }
+		string WebConfigurationURL { get; }
+		string WebPage { get; }
 	}
 }

@@ -24,5 +24,9 @@ namespace Common.Infrastructure.Interfaces
         string MenuHelpContactEvderia      { get; }
         string MenuHelpTermsOfUse         { get; }
         string SupportUrl                 { get; }
+        string CloudClientName { get; }
+        string PortfolioClientName { get; }
+        string PrintingClientName { get; }
+        string PrintingUploadClientName { get; }
     }
 }

@@ -4,7 +4,7 @@ namespace Common.Infrastructure.Models
     using System.Collections.Generic;
     using System.Threading.Tasks;
 
-    using Common.Infrastructure.Images;
+    using global::Common.Infrastructure.Images;
 
     /// <summary>
     /// Contract between the desktop and a linked phone. Events are plain Action delegates with no

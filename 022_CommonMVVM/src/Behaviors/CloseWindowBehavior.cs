@@ -1,5 +1,5 @@
 using System.Windows;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 
 namespace Common.MVVM.Behaviors
 {

@@ -2,7 +2,7 @@ using Prism.Commands;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 
 namespace Common.MVVM.Behaviors
 {

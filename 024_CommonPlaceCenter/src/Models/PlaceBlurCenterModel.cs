@@ -4,7 +4,7 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Models.Image;
 using Common.Filters.Events;
 using Common.Filters.Interfaces;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Prism.Events;

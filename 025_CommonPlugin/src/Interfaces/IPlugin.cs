@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Common.Plugin.Enums;
 
-namespace Common.Plugin.Interfaces
+namespace Common.Plugin
 {
     /// <summary>
     /// Contract for one image-editor integration, keyed by its PluginEnum Id; covers install state,

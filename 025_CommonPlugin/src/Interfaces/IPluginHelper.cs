@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Plugin.Enums;
 
-namespace Common.Plugin.Interfaces
+namespace Common.Plugin
 {
     /// <summary>
     /// Reports how the application was launched and which plugins are enabled.

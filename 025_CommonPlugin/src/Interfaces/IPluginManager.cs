@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 
-namespace Common.Plugin.Interfaces
+namespace Common.Plugin
 {
     /// <summary>
     /// Coordinates the plugins, smart-object editing and applying extra filter plugins to images.

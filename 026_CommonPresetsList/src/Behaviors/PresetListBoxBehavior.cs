@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Common.MVVM.Helper;
-using Interactivity = System.Windows.Interactivity;
+using Interactivity = Microsoft.Xaml.Behaviors;
 
 namespace Common.PresetsList.Behaviors
 {

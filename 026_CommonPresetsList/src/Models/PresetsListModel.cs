@@ -21,7 +21,7 @@ using Common.Infrastructure.CommonServices;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.EventArgs;
-using Common.Infrastructure.Events.FlipRotateEvents;
+using static Common.Infrastructure.Events.FlipRotateEvents;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Extensions;

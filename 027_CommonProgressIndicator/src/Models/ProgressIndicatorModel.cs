@@ -1,5 +1,5 @@
 using Common.Infrastructure.DataModels;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 

@@ -3,7 +3,7 @@ using System.Windows;
 using CefSharp;
 using CefSharp.Wpf;
 using Prism.Commands;
-using System.Windows.Interactivity;
+using Microsoft.Xaml.Behaviors;
 using System.Windows.Threading;
 
 namespace Common.Sharing.Behaviors

@@ -6,7 +6,7 @@ using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.Navigation;
-using Common.Infrastructure.Events.ShareEvents;
+using static Common.Infrastructure.Events.ShareEvents;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.Loggers;

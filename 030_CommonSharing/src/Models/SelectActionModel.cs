@@ -1,6 +1,6 @@
-using Common.Infrastructure.Events.ExportEvents;
+using static Common.Infrastructure.Events.ExportEvents;
 using Common.Infrastructure.Events.PopupEvents;
-using Common.Infrastructure.Events.ShareEvents;
+using static Common.Infrastructure.Events.ShareEvents;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 

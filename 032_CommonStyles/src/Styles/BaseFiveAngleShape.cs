@@ -12,7 +12,7 @@ namespace Common.Styles.Styles;
 /// </summary>
 public abstract class BaseFiveAngleShape : Shape
 {
-    private readonly Path _path = new ()
+    private readonly System.Windows.Shapes.Path _path = new ()
     {
         Data = new PathGeometry { Figures = { new PathFigure() { } } }
     };

@@ -88,9 +88,9 @@ namespace Common.Styles.UserControls
             set { SetValue(PopupVerticalOffsetProperty, value); }
         }
 
-        public IValueConverter BackgroundColorList
+        public ObservableCollection<BackgroundColor> BackgroundColorList
         {
-            get { return (IValueConverter)GetValue(BackgroundColorListProperty); }
+            get { return (ObservableCollection<BackgroundColor>)GetValue(BackgroundColorListProperty); }
             set { SetValue(BackgroundColorListProperty, value); }
         }
 

@@ -27,7 +27,7 @@ namespace Common.UI.AcrylicEffect
 
         public static readonly DependencyProperty AcrylicAccentProperty =
             DependencyProperty.RegisterAttached("AcrylicAccent", typeof(Color),
-                typeof(Color), new PropertyMetadata(Colors.Transparent, AcrylicAccentChanged, CoerceAcrylicAccent));
+                typeof(Color), new PropertyMetadata(System.Windows.Media.Colors.Transparent, AcrylicAccentChanged, CoerceAcrylicAccent));
 
         public static readonly DependencyProperty FallbackColorProperty =
             DependencyProperty.RegisterAttached("FallbackColor", typeof(Color),
@@ -155,7 +155,7 @@ namespace Common.UI.AcrylicEffect
         {
             // Transparent is the unset value; it becomes the popup default for a Popup and the
             // window default for anything else, including a ToolTip.
-            if ((Color)baseValue! == Colors.Transparent)
+            if ((Color)baseValue! == System.Windows.Media.Colors.Transparent)
             {
                 return d is Popup ? DefaultPopupAccentColor : DefaultWindowAccentColor;
             }

@@ -154,6 +154,16 @@ namespace Common.UI.ApplicationEnvironment
             return InvokeAsync(action, DispatcherPriority.Normal, token);
         }
 
+        public Task InvokeAsync(Action action)
+        {
+            return InvokeAsync(action, DispatcherPriority.Normal);
+        }
+
+        public Task<TResult> InvokeAsync<TResult>(Func<TResult> func, DispatcherPriority priority)
+        {
+            return InvokeAsync(func, priority, default);
+        }
+
         /// <summary>
         /// The timer belongs to this dispatcher, so its Tick runs on that dispatcher's thread at
         /// the mapped priority.
@@ -161,6 +171,11 @@ namespace Common.UI.ApplicationEnvironment
         public IDispatcherTimer CreateDispatcherTimer(DispatcherPriority dispatcherPriority)
         {
             return new DispatcherTimerWrapper(GetPriority(dispatcherPriority), _dispatcher);
+        }
+
+        DispatcherTimer IDispatcher.CreateDispatcherTimer(DispatcherPriority dispatcherPriority)
+        {
+            return new DispatcherTimer(GetPriority(dispatcherPriority), _dispatcher);
         }
 
         private bool CheckIsUIThread()

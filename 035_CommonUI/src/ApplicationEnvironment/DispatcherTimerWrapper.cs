@@ -24,7 +24,7 @@ namespace Common.UI.ApplicationEnvironment
         /// <summary>
         /// Ticks are raised on the given dispatcher's thread at the given priority.
         /// </summary>
-        public DispatcherTimerWrapper(DispatcherPriority priority, Dispatcher dispatcher)
+        public DispatcherTimerWrapper(System.Windows.Threading.DispatcherPriority priority, Dispatcher dispatcher)
         {
             _timer = new DispatcherTimer(priority, dispatcher);
             _timer.Tick += OnTick;

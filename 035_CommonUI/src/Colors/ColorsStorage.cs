@@ -29,6 +29,17 @@ namespace Common.UI.Colors
         }
 
         /// <summary>
+        /// Colours of the onboarding highlight drawn around a button: accent border, dimmed
+        /// background and a translucent accent highlight.
+        /// </summary>
+        public static class Onboarding
+        {
+            public static Color BorderColor { get; } = (Color)ColorConverter.ConvertFromString("#FFA800")!;
+            public static Color BackgroundColor { get; } = (Color)ColorConverter.ConvertFromString("#CC222222")!;
+            public static Color HighlightColor { get; } = (Color)ColorConverter.ConvertFromString("#33FFA800")!;
+        }
+
+        /// <summary>
         /// State brushes for the main button. In "#AARRGGBB" the first byte is alpha: 0x1A =
         /// 26/255, about 10% white for the default state, and 0x33 = 51/255, about 20% white for
         /// hover. Over MainContent.Background (#222222), hover blends to roughly 0x22 +

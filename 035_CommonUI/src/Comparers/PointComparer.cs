@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows;
 using Common.Core.Interfaces;
 using Common.Core.Models.Zoom.Points;
 
@@ -37,6 +38,16 @@ namespace Common.UI.Comparers
         }
 
         public int GetHashCode(ImagePoint obj)
+        {
+            return obj.GetHashCode();
+        }
+
+        public bool Equals(Point lhs, Point rhs)
+        {
+            return Math.Abs(lhs.X - rhs.X) < _threshold && Math.Abs(lhs.Y - rhs.Y) < _threshold;
+        }
+
+        public int GetHashCode(Point obj)
         {
             return obj.GetHashCode();
         }

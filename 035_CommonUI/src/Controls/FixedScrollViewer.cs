@@ -8,7 +8,7 @@ namespace Common.UI.Controls
 	/// Scroll area whose content cannot be scrolled by the wheel; wheel and scroll-change handling
 	/// are left empty on purpose.
 	/// </summary>
-	public class FixedScrollViewer : ScrollViewer
+	public class FixedScrollViewer : System.Windows.Controls.ScrollViewer
 	{
 		protected override void OnMouseWheel( MouseWheelEventArgs e )
 		{

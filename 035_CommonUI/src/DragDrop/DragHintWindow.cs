@@ -71,7 +71,7 @@ internal class DragHintWindow : Window
 		{
 			var rect = new RECT();
 
-			Win32Helper.GetWindowRect(_hWnd, ref rect);
+			Win32Helper.GetWindowRect(_hWnd, out rect);
 			width = rect.Width;
 			height = rect.Height;
 		}

@@ -21,5 +21,11 @@ namespace Common.UI.Events
         public MonitorIdInfo MonitorIdInfo { get; set; } = new();
         public string ChangedColorProfilePath { get; set; }
         public ColorContext ColorContext { get; set; }
+
+        public MonitorColorProfileChangedEventArgs(string changedColorProfilePath, ColorContext colorContext)
+        {
+            ChangedColorProfilePath = changedColorProfilePath;
+            ColorContext = colorContext;
+        }
     }
 }

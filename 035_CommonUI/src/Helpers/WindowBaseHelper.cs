@@ -18,7 +18,7 @@ using Common.Native.Helpers;
 using Common.Native.Helpers.Enums;
 using Common.Native.Models;
 using Common.Settings;
-using Common.UI.Events.SystemEvents;
+using static Common.UI.Events.SystemEvents;
 
 namespace Common.UI.Helpers;
 
@@ -249,7 +249,7 @@ public class WindowBaseHelper : IWindowHelper
     /// <summary>
     /// Always returns zero. Whether the message was consumed is reported only through handled.
     /// </summary>
-    private IntPtr WindowProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+    public IntPtr WindowProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
     {
         HandleWindowsMessage(hWnd, msg, wParam, lParam, ref handled);
 

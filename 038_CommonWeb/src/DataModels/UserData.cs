@@ -23,6 +23,12 @@ namespace Common.Web.DataModels
 
         public string Hash { get; set; }
 
+        /// <summary>
+        /// The account session token; accounts signed in by e-mail have one, older activations
+        /// only the activation code.
+        /// </summary>
+        public string UserToken { get; set; }
+
         public HardwareInfoGenerator HardwareInfoGenerator { get; set; }
 
         public int HwIdGenerationMethod { get; set; }
@@ -35,8 +41,14 @@ namespace Common.Web.DataModels
             userData.Email = Email;
             userData.ActivationCode = ActivationCode;
             userData.Hash = Hash;
+            userData.UserToken = UserToken;
             userData.HwIdGenerationMethod = HwIdGenerationMethod;
             userData.HardwareInfoGenerator = HardwareInfoGenerator;
+        }
+
+        public bool IsNewUserData()
+        {
+            return !string.IsNullOrEmpty(UserToken);
         }
 
         public bool IsValid()

@@ -602,8 +602,8 @@ namespace Common.Web.Helpers
             var json = SpecialWebHelper.BuildRequestData(dict);
             // Only SuccessfullyValidated counts as success. Any other server result gives false,
             // and the response body is not used.
-            var (Result, Response) = await SpecialWebHelper.GetServerResultAsync(url, json);
-            return Result == Enums.SerialValidationResultEnum.SuccessfullyValidated;
+            var response = await SpecialWebHelper.GetServerResultAsync(url, json);
+            return response.Result == Enums.SerialValidationResultEnum.SuccessfullyValidated;
         }
 
         /// <summary>
@@ -664,7 +664,7 @@ namespace Common.Web.Helpers
                 case PluginEnum.Photoshop:
                     label = "as Plugin - Photoshop";
                     break;
-                case PluginEnum.PhotoshopElements:
+                case PluginEnum.PsElements:
                     label = "as Plugin - Photoshop Elements";
                     break;
                 case PluginEnum.Lightroom:

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Common.Infrastructure.DataModels.Dialogs;
 using Common.Infrastructure.Enums.Dialogs;
-using Common.Infrastructure.Events.LicenseEvents;
+using static Common.Infrastructure.Events.LicenseEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics.Special;

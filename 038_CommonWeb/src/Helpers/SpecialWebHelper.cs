@@ -18,7 +18,7 @@ using Unity;
 
 namespace Common.Web.Helpers
 {
-	public static class SpecialWebHelper
+	public partial class SpecialWebHelper : ISpecialWebHelper
 	{
 		private const string AddressTrial = "address";
 		private const string AddresLicense = "addres";

@@ -3,7 +3,7 @@ using Prism.Commands;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Events.WebEvents;
+using static Common.Infrastructure.Events.WebEvents;
 using Common.Web.Interfaces;
 
 namespace Common.WebBrowser.ViewModels;

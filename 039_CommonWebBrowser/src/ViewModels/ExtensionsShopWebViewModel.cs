@@ -5,7 +5,7 @@ using Prism.Events;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels.Dialogs;
 using Common.Infrastructure.Enums.Dialogs;
-using Common.Infrastructure.Events.WebEvents;
+using static Common.Infrastructure.Events.WebEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics.Loggers;

@@ -1,5 +1,5 @@
 using System;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using Sydalin.DAM.Onboarding.Interfaces;
 using Sydalin.DAM.Onboarding.Views;

@@ -10,7 +10,7 @@ using Common.Core.Interfaces;
 using Common.Core.Models.Image;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;

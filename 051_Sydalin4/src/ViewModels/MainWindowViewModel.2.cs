@@ -5,7 +5,7 @@ using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.DataModels.Migration;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Migration;
-using Common.Infrastructure.Events.WebEvents;
+using static Common.Infrastructure.Events.WebEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics;

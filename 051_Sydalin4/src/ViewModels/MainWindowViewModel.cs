@@ -24,7 +24,7 @@ using Common.Plugin;
 using Common.Web.Helpers;
 using Sydalin4.MainContent.Views;
 using static Common.Infrastructure.Logics.EventContainer;
-using Common.Infrastructure.Events.WebEvents;
+using static Common.Infrastructure.Events.WebEvents;
 
 
 namespace Sydalin4.ViewModels

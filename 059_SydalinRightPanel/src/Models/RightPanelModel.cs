@@ -1,6 +1,6 @@
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Sydalin.DAM.Core.Settings;
 using Prism.Events;
 

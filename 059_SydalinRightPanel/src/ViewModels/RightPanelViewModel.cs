@@ -2,7 +2,7 @@ using Common.Core.Containers;
 using Common.Histogram.ViewModels;
 using Common.Infrastructure;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.UIEvents;
+using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.MVVM;

@@ -1,5 +1,5 @@
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.Events.WebEvents;
+using static Common.Infrastructure.Events.WebEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;

@@ -211,7 +211,7 @@ namespace Common.Core.Managers.Layers
         /// </summary>
         public void EnqueueOperationOnlyForZoom(IImageDocument document, ProcessingOperation operation, bool doRender = true)
         {
-            document.ProcessingManager.EnqueueOperationZoom(operation);
+            document.ProcessingManager.EnqueueOperationZoomAsync(operation);
             if (!doRender)
             {
                 return;

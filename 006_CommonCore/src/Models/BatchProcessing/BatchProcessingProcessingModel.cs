@@ -1,4 +1,4 @@
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;

@@ -81,4 +81,12 @@ public class LocalRevertibleOperation<T> : IRevertibleOperation<T, IImageCompose
         _target = target;
         return this;
     }
+
+    /// <inheritdoc />
+    public IRevertibleOperation SetTarget(IStatefullObject target)
+    {
+        _target = target as IStatefullObject<T> ??
+                  throw new ArgumentException(nameof(target));
+        return this;
+    }
 }

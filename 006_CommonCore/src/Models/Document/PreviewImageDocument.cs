@@ -105,7 +105,7 @@ namespace Common.Core.Models.Document
         /// image; after this the document holds no image data. ProcessingManager is null-checked,
         /// so a second call does not dispose twice.
         /// </summary>
-        public void CleanDocument()
+        public virtual void CleanDocument()
         {
             ProcessingManager?.Dispose();
             ProcessingManager = null;

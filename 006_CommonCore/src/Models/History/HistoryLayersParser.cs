@@ -8,7 +8,6 @@ using Common.Core.Helpers;
 using Common.Core.Helpers.Files;
 using Common.Core.Interfaces;
 using Common.Core.Models.HistoryStep;
-using Common.Core.Models.LayerParserModels;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Document;
 using Common.Infrastructure.Enums;

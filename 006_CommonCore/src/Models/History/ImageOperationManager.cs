@@ -2,6 +2,7 @@ using Common.Core.Interfaces;
 using Common.Core.Models.History.Actions;
 
 namespace Common.Core.Models.History;
+using HistoryStep = Actions.HistoryStep;
 
 /// <summary>
 /// Image-level undo and redo over ActionsManager. Catalog steps are mirrored into it once image

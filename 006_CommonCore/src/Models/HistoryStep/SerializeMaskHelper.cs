@@ -5,6 +5,7 @@ using Common.Core.DataModels;
 using Common.Infrastructure.Common;
 using MiplWrapper;
 using Sydalin.Core.Models.Mask;
+using BrushStroke = Sydalin.Core.Models.Mask.BrushStroke;
 using PListNet;
 using PListNet.Nodes;
 

@@ -4,7 +4,7 @@ using Common.Core.Models.Instruments.Settings;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Cursors;
-using Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Filters;

@@ -3,6 +3,7 @@ using System.Windows;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Sydalin.Core.Models.Mask;
+using BrushStroke = Sydalin.Core.Models.Mask.BrushStroke;
 
 namespace Common.Core.Operations.Brush
 {

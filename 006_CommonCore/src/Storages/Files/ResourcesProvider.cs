@@ -32,6 +32,20 @@ namespace Common.Core.Storages.Files
         }
 
         public abstract string GetCustomResourcesDirectoryPath();
+
+        /// <summary>
+        /// Folders of the preview images of the resources; none unless a provider names them.
+        /// </summary>
+        public virtual string GetDefaultPreviewFolderPath()
+        {
+            return string.Empty;
+        }
+
+        public virtual string GetDefaultSelectedPreviewFolderPath()
+        {
+            return string.Empty;
+        }
+
         public abstract IEnumerable<string> GetSupportedTextureExtensions();
 
         /// <summary>

@@ -2,7 +2,7 @@ namespace Common.Cursors.Behaviors.Cursors
 {
     using System.Windows;
     using System.Windows.Input;
-    using System.Windows.Interactivity;
+    using Microsoft.Xaml.Behaviors;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using Common.Cursors.Enums;

@@ -25,4 +25,12 @@ public enum HotspotType
     /// Outer Circle Only Hotspot
     /// </summary>
     OuterCircleOnly = 4,
+    BlueDotted = 5,
+    RedDotted = 6,
+    Selection = 7,
+    InstrumentCenter = 8,
+    Default = None,
+    Addition = Plus,
+    Subtraction = Minus,
+    Splitter = HorizontalSplitter,
 }

@@ -8,5 +8,10 @@ public enum CustomMessageBoxButton
     OK = 0,
     OKCancel = 1,
     YesNoCancel = 3,
-    YesNo = 4
+    YesNo = 4,
+    No,
+    Cancel,
+    Yes,
+    OkOnly = OK,
+    OkCancel = OKCancel,
 }

@@ -8,6 +8,11 @@ namespace Common.Infrastructure.Enums.FlipRotate
 		Rotate0,
 		Rotate90,
 		Rotate180,
-		Rotate270
+		Rotate270,
+		RotateNone = Rotate0,
+		Rotation90 = Rotate90,
+		Clockwise90 = Rotate90,
+		Rotation270 = Rotate270,
+		Clockwise270 = Rotate270
 	}
 }

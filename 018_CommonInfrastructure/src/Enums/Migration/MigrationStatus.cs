@@ -11,5 +11,10 @@ namespace Common.Infrastructure.Enums.Migration
         CreateNewCatalog,
         Cancel,
         OpenExisting,
+        Success,
+        Failure,
+        Completed,
+        OldVersionNotFound,
+        OnlyNewSmartCatalogsAdded,
     }
 }

@@ -118,6 +118,13 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         string Id { get; }
 
         /// <summary>
+        /// Returns the ID under which the adjustment layer's state is stored.
+        /// </summary>
+        string StoreAdjustmentLayerState();
+
+        void RestoreAdjustmentLayerState(string stateId);
+
+        /// <summary>
         /// These three flags relate to the erase mode started by BeginEraseModeOnLayer and ended by
         /// FinishEraseMode.
         /// </summary>

@@ -16,9 +16,9 @@ namespace Common.Infrastructure.Interfaces.Managers
         Task PasteAdjustmentAsync(CancellationToken token);
         Task SyncAdjustmentsAsync(CancellationToken token);
         Task ResetAdjustmentAsync(CancellationToken token);
-        Task ChangeStateFlipAsync(FlipRotate.FlipDirection flipDirection);
+        Task ChangeStateFlipAsync(Enums.FlipRotate.FlipDirection flipDirection);
         Task ResetAdjustmentForSelectedImageAsync();
-        Task ChangeStateRotationAsync(FlipRotate.RotateDirection rotateDirection);
+        Task ChangeStateRotationAsync(Enums.FlipRotate.RotateDirection rotateDirection);
         /// <summary>
         /// Synchronous, so it has no token.
         /// </summary>

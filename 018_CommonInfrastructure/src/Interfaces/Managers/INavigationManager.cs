@@ -1,6 +1,7 @@
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using System;
+using System.Threading.Tasks;
 
 namespace Common.Infrastructure.Interfaces.Managers
 {
@@ -21,6 +22,7 @@ namespace Common.Infrastructure.Interfaces.Managers
         event Action<NavigationToViewEnum> ChangeModule;
         void NavigateToViewMode(ViewModesEnum viewMode);
         void NavigateToModule(NavigationToViewEnum navigationToViewMode);
+        Task NavigateToModuleAsync(NavigationToViewEnum navigationToViewMode);
         /// <summary>
         /// Unlike NavigateToModule, this call waits for the switch to finish.
         /// </summary>
@@ -33,12 +35,14 @@ namespace Common.Infrastructure.Interfaces.Managers
         void NavigateToPreviousModule();
         void NavigateAfterDeleteFilter();
         void ExitBrushMode();
+        Task ExitBrushModeAsync();
         NavigationToViewEnum GetCurrentModule();
         bool IsCurrentModule(NavigationToViewEnum neededModule);
         NavigationToViewEnum GetPreviousModule();
         void SetFullscreenModeAurora(bool isFullscreen);
         bool IsFullscreenModeAurora();
         bool IsInToolsMode();
+        bool IsInExtendedToolsMode();
         bool IsOnboardingMode();
         bool IsNotCropMode();
     }

@@ -8,6 +8,8 @@ namespace Common.Infrastructure.Interfaces.Models
     public interface IRightPanelNavigationModel
     {
         void SetSettingsView();
+        void SetDefaultView();
+        void ShowCurrentEditInEditsView();
         event Action<Object> CurrentViewChanged;
 
         bool IsDevelopMode { get; }

@@ -14,6 +14,7 @@ namespace Common.Infrastructure.Logics.Special
         Sydalin = 113,
         SydalinFlex= 119,
         Sydalin3cn = 121,
-        Sydalin4 = 123
+        Sydalin4 = 123,
+        Sydalin3 = Sydalin
     }
 }

@@ -81,6 +81,10 @@ namespace Common.Infrastructure.Mediators.Abstract
 
         public abstract CommandMediator ChangeDodgeBurnBrushMode { get; protected set; }
 
+        public abstract CommandMediator InvertRadialMask { get; protected set; }
+
+        public abstract CommandMediator InvertLinearMask { get; protected set; }
+
         #endregion
     }
 }

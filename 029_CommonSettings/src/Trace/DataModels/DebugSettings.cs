@@ -7,6 +7,8 @@ namespace Common.Settings.Trace.DataModels
     public struct FeatureToggling
     {
         public bool MiplStateManagement { get; set; }
+        public bool UseLocalQuestionnaire { get; set; }
+        public bool TokenLogEnable { get; set; }
     }
 
     public struct PreviewQualitySettings

@@ -22,7 +22,7 @@ public class GalaxyHost : FrameworkElement
     public Point Attractor { get; set; }
     public int DotsCount { get; set; }
 
-    private Color _color = Colors.White;
+    private Color _color = System.Windows.Media.Colors.White;
     public Color Color
     {
         get => _color;

@@ -2,7 +2,7 @@ using System;
 
 using Prism.Events;
 
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;

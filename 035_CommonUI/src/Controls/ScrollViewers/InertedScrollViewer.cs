@@ -13,7 +13,7 @@ namespace Common.UI.Controls.ScrollViewers
     /// Glides to a target offset on wheel input by easing a smoothed offset toward it once per
     /// rendered frame. Scroll bars are shown only while the pointer is over the control.
     /// </summary>
-    public class InertedScrollViewer : ScrollViewer
+    public class InertedScrollViewer : System.Windows.Controls.ScrollViewer
     {
         private const string PartVerticalScrollBar = "PART_VerticalScrollBar";
         private const string PartHorizontalScrollBar = "PART_HorizontalScrollBar";
@@ -33,7 +33,7 @@ namespace Common.UI.Controls.ScrollViewers
         /// Shared by every instance so that only one viewer at a time treats its scroll bars as
         /// shown. Whichever viewer the pointer last entered or moved over owns it.
         /// </summary>
-        private static ScrollViewer? _capturedScrollViewer;
+        private static System.Windows.Controls.ScrollViewer? _capturedScrollViewer;
 
         #endregion
 

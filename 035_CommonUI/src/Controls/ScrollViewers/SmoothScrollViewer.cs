@@ -13,7 +13,7 @@ namespace Common.UI.Controls.ScrollViewers;
 /// Animates wheel scrolling through proxy dependency properties whose change callbacks apply the
 /// offset. It also supports repeating drag scrolling.
 /// </summary>
-public class SmoothScrollViewer : ScrollViewer
+public class SmoothScrollViewer : System.Windows.Controls.ScrollViewer
 {
     /// <summary>
     /// Registered as attached on ItemsControl, so an ancestor list can set the per-notch scroll

@@ -1,5 +1,6 @@
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Interfaces;
+using Common.Settings;
 using Common.Infrastructure.Interfaces.Loggers;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.ImageProcessing;

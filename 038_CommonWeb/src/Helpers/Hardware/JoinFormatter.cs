@@ -11,9 +11,21 @@ namespace Common.Web.Helpers.Hardware
     /// </summary>
     internal class JoinFormatter : IDeviceIdFormatter
     {
+        private readonly string _separator;
+
+        public JoinFormatter()
+            : this(string.Empty)
+        {
+        }
+
+        public JoinFormatter(string separator)
+        {
+            _separator = separator;
+        }
+
         public string GetDeviceId(IEnumerable<IDeviceIdComponent> components)
         {
-            var result = string.Join("", components.Select(x => x.GetValue()));
+            var result = string.Join(_separator, components.Select(x => x.GetValue()));
 
             Encoding.UTF8.GetBytes(result);
 

@@ -17,6 +17,7 @@ namespace Common.Enums.Analytics
         [Description("inset_v")] InsetVertical,
         [Description("font")] Font,
         [Description("color")] Color,
+        FontName = Font,
     }
 
     public enum ExportCallPlaceEnum

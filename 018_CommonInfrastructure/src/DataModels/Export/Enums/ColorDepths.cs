@@ -8,5 +8,6 @@ namespace Common.Infrastructure.DataModels.Export.Enums
 	{
 		Bpp8,
 		Bpp16,
+		BitPerChannel8 = Bpp8,
 	}
 }

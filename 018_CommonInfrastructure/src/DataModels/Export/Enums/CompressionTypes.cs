@@ -9,5 +9,6 @@ namespace Common.Infrastructure.DataModels.Export.Enums
 		None,
 		LZW,
 		PackBits,
+		Lzw = LZW,
 	}
 }

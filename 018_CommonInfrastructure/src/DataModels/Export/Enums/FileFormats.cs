@@ -12,5 +12,13 @@ namespace Common.Infrastructure.DataModels.Export.Enums
 		TIFF,
 		PSD,
 		PDF,
+		Jpg = JPEG,
+		NativeRaw,
+		Jpeg = JPEG,
+		Tiff = TIFF,
+		Tif = TIFF,
+		Bmp,
+		Webp,
+		BMP,
 	}
 }

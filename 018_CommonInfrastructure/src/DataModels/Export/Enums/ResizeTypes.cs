@@ -8,6 +8,13 @@ namespace Common.Infrastructure.DataModels.Export.Enums
         ActualSize,
         LongEdge,
         ShortEdge,
-        ExplicitDimensions
+        ExplicitDimensions,
+        Dimensions,
+        Fit,
+        Original,
+        None,
+        Native,
+        Relative,
+        Absolute,
     }
 }

@@ -8,5 +8,6 @@ namespace Common.Infrastructure.DataModels.Export.Enums
 	{
 		PixelsPerInch,
 		PixelsPerCentimetre,
+		DotsPerInch = PixelsPerInch,
 	}
 }

@@ -15,6 +15,7 @@ namespace Common.Infrastructure.DataModels.Export.Enums
         MiddleRight,
         BottomLeft,
         BottomCenter,
-        BottomRight
+        BottomRight,
+        Centre = MiddleCenter,
     }
 }

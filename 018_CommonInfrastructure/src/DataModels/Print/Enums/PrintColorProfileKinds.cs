@@ -25,7 +25,8 @@ namespace Common.Infrastructure.DataModels.Print.Enums
         /// <summary>
         /// The driver performs a colorimetric color conversion using an ICC profile you specify.
         /// </summary>
-        IccProfile
+        IccProfile,
+        Status = ManagedByPrinter
     }
 
     /// <summary>
@@ -40,6 +41,7 @@ namespace Common.Infrastructure.DataModels.Print.Enums
         sRGB,
         DisplayP3,
         AdobeRGB,
-        ProPhotoRGB
+        ProPhotoRGB,
+        Display = DisplayP3
     }
 }

@@ -8,6 +8,7 @@ namespace Common.Infrastructure.DataModels.Print.Enums
         /// </summary>
         Printer,
         PdfFile,
-        JpegFile
+        JpegFile,
+        FormPrint = Printer
     }
 }

@@ -7,6 +7,7 @@ namespace Common.Infrastructure.DataModels.Print.Enums
         /// Serializable; Horizontal is 0 and is therefore the default value.
         /// </summary>
         Horizontal,
-        Vertical
+        Vertical,
+        Portrait = Vertical
     }
 }

@@ -1,4 +1,4 @@
-using Common.Core.Events.HistoryEvents;
+using static Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;

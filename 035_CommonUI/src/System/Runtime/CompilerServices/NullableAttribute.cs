@@ -3,6 +3,8 @@ namespace System.Runtime.CompilerServices
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.GenericParameter, AllowMultiple = false, Inherited = false)]
     internal sealed partial class NullableAttribute : Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>Initializes a new instance of the <see cref="NullableAttribute"/> class.</summary>
         /// <param name="flag">Nullability flag</param>
         public NullableAttribute(byte flag)

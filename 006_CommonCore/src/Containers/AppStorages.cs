@@ -1,0 +1,14 @@
+using Common.Core.Containers.Interfaces;
+
+namespace Common.Core.Containers
+{
+    /// <summary>
+    /// Application-wide objects set once at start-up and read where no container reaches.
+    /// </summary>
+    public static class AppStorages
+    {
+        public static IAppSettings AppSettings { get; set; }
+
+        public static ILoaderApp LoaderApp { get; set; }
+    }
+}

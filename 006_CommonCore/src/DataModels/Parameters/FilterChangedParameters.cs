@@ -1,0 +1,9 @@
+namespace Common.Core.DataModels.Parameters
+{
+    /// <summary>
+    /// Payload of DocumentEvents.FilterChanged.
+    /// </summary>
+    public class FilterChangedParameters
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Core.DataModels.Parameters
+{
+    /// <summary>
+    /// Payload of DocumentEvents.LayerBlendModeChanged.
+    /// </summary>
+    public class LayerBlendModeChangedParameters
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Core.DataModels.Parameters
+{
+    /// <summary>
+    /// Payload of DocumentEvents.LayerMoved.
+    /// </summary>
+    public class LayerMovedParameters
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Core.DataModels.Parameters
+{
+    /// <summary>
+    /// Payload of DocumentEvents.SetOrientationModeChanged.
+    /// </summary>
+    public class SetOrientationModeChangedParameters
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum NavigationToViewRightPanelEnum
+    {
+        Edit,
+        PDF,
+        Cairo,
+    }
+}

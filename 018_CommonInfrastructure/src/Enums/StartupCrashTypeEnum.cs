@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum StartupCrashTypeEnum
+    {
+        None,
+        Exception,
+        ApplicationControl,
+        BrokenInstall,
+        OutOfMemory,
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.Events.EventArgs
+{
+    public class CurrentLayerChangedEventArgs
+    {
+    }
+}

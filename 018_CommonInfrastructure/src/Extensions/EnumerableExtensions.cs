@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common.Infrastructure.Extensions
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>
+        /// False for null as well as for an empty sequence.
+        /// </summary>
+        public static bool HasItems<T>(this IEnumerable<T> source)
+        {
+            return source != null && source.Any();
+        }
+
+        public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source)
+        {
+            return source ?? Enumerable.Empty<T>();
+        }
+
+        /// <summary>
+        /// Does nothing for a null sequence.
+        /// </summary>
+        public static void ForEachNullSafe<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            if (source == null)
+            {
+                return;
+            }
+
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Helpers
+{
+    public enum InstallVariantEnum
+    {
+        Unknown,
+        Direct,
+        MsStore,
+        Steam,
+    }
+}

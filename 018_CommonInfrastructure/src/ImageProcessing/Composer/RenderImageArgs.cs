@@ -1,0 +1,5 @@
+namespace Common.Infrastructure.ImageProcessing.Composer;
+
+public class RenderImageArgs
+{
+}

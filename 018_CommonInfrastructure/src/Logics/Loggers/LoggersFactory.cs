@@ -1,0 +1,11 @@
+using Common.Infrastructure.Interfaces.Loggers;
+
+namespace Common.Infrastructure.Logics.Loggers
+{
+    public static class LoggersFactory
+    {
+        public static IPerformanceLogger CreatePerformanceLogger() => new PerformanceLogger();
+
+        public static IRenderTimeLogger CreateRenderTimeLogger() => new RenderTimeLogger();
+    }
+}

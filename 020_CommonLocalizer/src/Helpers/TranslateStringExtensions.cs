@@ -1,0 +1,7 @@
+namespace Common.Localizer.Helpers
+{
+    public static class TranslateStringExtensions
+    {
+        public static string Translate(this string key) => TranslatorExtension.Translate(key);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.UI.Events
+{
+    /// <summary>
+    /// Identifies the monitor a colour profile change belongs to.
+    /// </summary>
+    public class MonitorIdInfo
+    {
+    }
+}

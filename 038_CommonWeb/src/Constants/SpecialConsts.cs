@@ -1,0 +1,14 @@
+namespace Common.Web.Constants
+{
+    /// <summary>
+    /// Values shared with the web services.
+    /// </summary>
+    public static class SpecialConsts
+    {
+        /// <summary>
+        /// The key the request signatures and the local encrypted files are made with. It is shared
+        /// with the server, is not part of the sources and is set at start from the deployment.
+        /// </summary>
+        public static string MD5HashKey { get; set; } = string.Empty;
+    }
+}

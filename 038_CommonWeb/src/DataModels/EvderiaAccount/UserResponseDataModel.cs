@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+
+namespace Common.Web.DataModels.EvderiaAccount;
+
+/// <summary>
+/// The account server's answer; "success" in Status when the request was done.
+/// </summary>
+public class UserResponseDataModel
+{
+	[JsonProperty(@"status")]
+	public string Status { get; set; }
+}

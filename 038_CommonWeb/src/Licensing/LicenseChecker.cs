@@ -1,0 +1,135 @@
+using System;
+using System.IdentityModel.Tokens.Jwt;
+using System.Threading.Tasks;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Logics.Loggers;
+using Common.Web.Cloud.DataModels;
+using Common.Web.DataModels;
+using Common.Web.Helpers;
+using Unity;
+
+namespace Common.Web.Licensing
+{
+    /// <summary>
+    /// Asks the account server about the signed-in user. Paid state holds only after the server
+    /// answered with success for the current user; a refusal, a failed request or no user leaves
+    /// the application unpaid.
+    /// </summary>
+    public class LicenseChecker : ILicenseChecker
+    {
+        private static readonly Lazy<ILicenseChecker> _instance = new Lazy<ILicenseChecker>(() => IOContainer.Instance.Resolve<ILicenseChecker>());
+
+        private readonly EvderiaAPIHelper _evderiaApiHelper;
+        private readonly IOnlineUrls _onlineUrls;
+        private readonly UserData _userData;
+        private bool _isConfirmed;
+
+        public static ILicenseChecker Instance => _instance.Value;
+
+        public LicenseChecker(EvderiaAPIHelper evderiaApiHelper, IOnlineUrls onlineUrls)
+        {
+            _evderiaApiHelper = evderiaApiHelper;
+            _onlineUrls = onlineUrls;
+            _userData = new UserData();
+        }
+
+        public event Action UserLogOut;
+
+        public event Action<string> UserChanged;
+
+        public bool IsMembership => _isConfirmed && IsUserExist;
+
+        public bool IsTrial => !IsMembership;
+
+        public bool IsFreemium => !IsMembership;
+
+        public bool IsUserExist => !string.IsNullOrEmpty(_userData.UserToken);
+
+        /// <summary>
+        /// A token that is a JWT must not have expired; other tokens count while present.
+        /// </summary>
+        public bool HasValidUserToken
+        {
+            get
+            {
+                if (!IsUserExist)
+                {
+                    return false;
+                }
+
+                var handler = new JwtSecurityTokenHandler();
+                if (!handler.CanReadToken(_userData.UserToken))
+                {
+                    return true;
+                }
+
+                var validTo = handler.ReadJwtToken(_userData.UserToken).ValidTo;
+                return validTo == DateTime.MinValue || validTo > DateTime.UtcNow;
+            }
+        }
+
+        public string GetUserToken()
+        {
+            return _userData.UserToken;
+        }
+
+        public Task<bool> GetIsOnlineAsync()
+        {
+            return SpecialWebHelper.IsOnlineAsync(_onlineUrls.UserAuthURL);
+        }
+
+        /// <summary>
+        /// The server's answer also sets the paid state: only a successful answer confirms it.
+        /// </summary>
+        public async Task<WebApiResult<UserAuthDataModel>> GetUserAuthResultAsync()
+        {
+            if (!IsUserExist)
+            {
+                _isConfirmed = false;
+                return null;
+            }
+
+            try
+            {
+                var result = await _evderiaApiHelper.GetUserAuthResultAsync(_userData);
+                _isConfirmed = result?.Data?.IsSuccessful == true;
+                return result;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+                _isConfirmed = false;
+                return null;
+            }
+        }
+
+        public async Task<UserAuthDataModel> GetUserApiTokenAsync()
+        {
+            var result = await GetUserAuthResultAsync();
+            return result?.Data;
+        }
+
+        public async Task<CloudAuthDataModel> GetCloudApiTokenAsync()
+        {
+            var auth = await GetUserApiTokenAsync();
+            if (auth == null)
+            {
+                return null;
+            }
+
+            return new CloudAuthDataModel
+            {
+                IsSuccessful = auth.IsSuccessful,
+                Token = auth.Token,
+                ExpiresIn = auth.ExpiresIn,
+                ExpiresAt = auth.ExpiresAt
+            };
+        }
+
+        public Task UpdateUserExtensionsLicenseDataAsync()
+        {
+            return GetUserAuthResultAsync();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.ImageProcessing.Base.Edits
+{
+    public class ToolDescription
+    {
+    }
+}

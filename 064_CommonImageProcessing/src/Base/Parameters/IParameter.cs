@@ -1,0 +1,6 @@
+namespace Common.ImageProcessing.Base.Parameters
+{
+    public interface IParameter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.ImageProcessing
+{
+    public class PresetInfo
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.ImageProcessing.Primitives
+{
+    public enum CompositionGridEnum
+    {
+        Thirds,
+        GoldenSection,
+        GoldenSectionSpiral,
+        GoldenTriangle,
+        Center,
+    }
+}

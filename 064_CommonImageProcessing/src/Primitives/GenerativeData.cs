@@ -1,0 +1,6 @@
+namespace Common.ImageProcessing.Primitives
+{
+    public class GenerativeData
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Common.ImageProcessing.Primitives
+{
+    public interface ICommonImageInfo : IDisposable
+    {
+    }
+}

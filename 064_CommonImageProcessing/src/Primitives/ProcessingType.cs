@@ -1,0 +1,10 @@
+namespace Common.ImageProcessing.Primitives
+{
+    public enum ProcessingType
+    {
+        ProcessingPreset,
+        PreviewProcessing,
+        FullSizeProcessing,
+        FlipRotateProcessing,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.ImageProcessing.Primitives
+{
+    public enum RefinementMode
+    {
+        Remove,
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for CefSharp (the Chromium browser control): plain, it starts no browser and loads nothing.
+
+namespace CefSharp
+{
+    public class Cookie
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for CefSharp (the Chromium browser control): plain, it starts no browser and loads nothing.
+
+namespace CefSharp
+{
+    public interface IFrame
+    {
+        bool IsMain { get; }
+
+        void ExecuteJavaScriptAsync(string code);
+    }
+}

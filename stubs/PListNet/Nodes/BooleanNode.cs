@@ -1,0 +1,15 @@
+// Stand-in for PListNet, written for this project: a plist node holding a boolean.
+namespace PListNet.Nodes
+{
+    public class BooleanNode : PNode<bool>
+    {
+        public BooleanNode()
+        {
+        }
+
+        public BooleanNode(bool value)
+            : base(value)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for SmugMug.NET (client of the SmugMug web service): plain, it reaches no service; calls that would fail.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace SmugMug.NET
+{
+    public interface ISmugMugAPI
+    {
+        Task<User> GetAuthenticatedUser();
+
+        Task<List<Album>> GetAlbums(User user, int maxAlbumCount);
+
+        Task<ImagePostResponse> UploadImage(Album album, string filePath, Dictionary<string, string> imageParams);
+    }
+}

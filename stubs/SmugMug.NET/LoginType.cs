@@ -1,0 +1,9 @@
+// Stand-in for SmugMug.NET (client of the SmugMug web service): plain, it reaches no service; calls that would fail.
+
+namespace SmugMug.NET
+{
+    public enum LoginType
+    {
+        OAuth,
+    }
+}

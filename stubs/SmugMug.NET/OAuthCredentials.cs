@@ -1,0 +1,23 @@
+// Stand-in for SmugMug.NET (client of the SmugMug web service): plain, it reaches no service; calls that would fail.
+
+namespace SmugMug.NET
+{
+    public class OAuthCredentials
+    {
+        public OAuthCredentials(string consumerKey, string consumerSecret, string accessToken, string accessTokenSecret)
+        {
+            ConsumerKey = consumerKey;
+            ConsumerSecret = consumerSecret;
+            AccessToken = accessToken;
+            AccessTokenSecret = accessTokenSecret;
+        }
+
+        public string ConsumerKey { get; }
+
+        public string ConsumerSecret { get; }
+
+        public string AccessToken { get; }
+
+        public string AccessTokenSecret { get; }
+    }
+}
