@@ -2,6 +2,6 @@ namespace Common.Localizer.Helpers
 {
     public static class TranslateStringExtensions
     {
-        public static string Translate(this string key) => TranslatorExtension.Translate(key);
+        public static string Translate(this string key) => Translator.Instance.Translate(key);
     }
 }

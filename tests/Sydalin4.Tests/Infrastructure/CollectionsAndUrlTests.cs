@@ -1,0 +1,35 @@
+using Common.Infrastructure.Common;
+using Common.Infrastructure.Common.Collections;
+
+namespace Sydalin4.Tests.Infrastructure
+{
+    public class CollectionsAndUrlTests
+    {
+        [Fact]
+        public void The_limited_list_moves_a_repeated_item_to_the_front_and_drops_the_oldest_past_its_capacity()
+        {
+            var recent = new LimitedUniqueList<string>(3);
+            foreach (var id in new[] { "a", "b", "c" })
+            {
+                recent.Insert(0, id);
+            }
+
+            recent.Insert(0, "a");
+            Assert.Equal(new[] { "a", "c", "b" }, recent);
+
+            recent.Insert(0, "d");
+            Assert.Equal(new[] { "d", "a", "c" }, recent);
+            Assert.Equal(15, new LimitedUniqueList<string>().Capacity);
+        }
+
+        [Fact]
+        public void Url_query_pairs_are_read_after_the_question_mark_and_broken_pairs_are_skipped()
+        {
+            var query = UrlHelper.GetParamsFromUrl("https://host/path?id=42&c=url&broken&empty=&=x");
+
+            Assert.Equal(new Dictionary<string, string> { ["id"] = "42", ["c"] = "url" }, query);
+            Assert.Equal("1", UrlHelper.GetParamsFromUrl("a=1")["a"]);
+            Assert.Empty(UrlHelper.GetParamsFromUrl(null));
+        }
+    }
+}
