@@ -1,4 +1,5 @@
 using Common.Core.Containers.Interfaces;
+using Common.Infrastructure.Interfaces;
 
 namespace Common.Core.Containers
 {

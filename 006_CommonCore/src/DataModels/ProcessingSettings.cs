@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
-using Common.Core.Interfaces.Settings;
+using Common.Infrastructure.Interfaces;
+using MediaColor = System.Windows.Media.Color;
 
 namespace Common.Core.DataModels
 {
@@ -12,8 +13,8 @@ namespace Common.Core.DataModels
     {
         public ProcessingSettings(Color histogramBackground, string presetFileExtension, string presetGroupFileExtension, Color? curvesBackground)
         {
-            HistogramBackground = histogramBackground;
-            CurvesBackground = curvesBackground ?? histogramBackground;
+            HistogramBackground = ToMediaColor(histogramBackground);
+            CurvesBackground = ToMediaColor(curvesBackground ?? histogramBackground);
             PresetFileExtension = presetFileExtension;
             PresetGroupFileExtension = presetGroupFileExtension;
             SupportedPresetFileExtensions = new List<string> { presetFileExtension };
@@ -22,9 +23,14 @@ namespace Common.Core.DataModels
 
         public List<string> SupportedPresetFileExtensions { get; }
         public List<string> SupportedPresetPackExtensions { get; }
-        public Color HistogramBackground { get; }
-        public Color CurvesBackground { get; }
+        public MediaColor HistogramBackground { get; }
+        public MediaColor CurvesBackground { get; }
         public string PresetFileExtension { get; }
         public string PresetGroupFileExtension { get; }
+
+        private static MediaColor ToMediaColor(Color color)
+        {
+            return MediaColor.FromArgb(color.A, color.R, color.G, color.B);
+        }
     }
 }

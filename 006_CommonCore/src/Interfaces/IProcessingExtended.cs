@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Processing;
 using MiplWrapper;
 using Point = System.Windows.Point;

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Operations;
 using Common.Core.Operations.Crop;
 using Common.Core.Processing;

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.History;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Models.Document;
 using Common.Core.Processing;
 using Common.Core.Services;
@@ -58,7 +58,7 @@ namespace Common.Core.Managers
 			// parsed.
 			if (!document.CacheManager.LoadDocumentFile(path))
 			{
-				return factory.CreateResult(false, DocumentErrorsEnum.OpenFailed, string.Empty);
+				return factory.CreateResult(false, DocumentErrorsEnum.OpenFailed, string.Empty, document);
 			}
 
 			var documentParser = new DeserializeDocument();
@@ -100,7 +100,7 @@ namespace Common.Core.Managers
 		{
 			if (!document.CacheManager.LoadDocumentFile(path))
 			{
-				return factory.CreateResult(false, DocumentErrorsEnum.OpenFailed, string.Empty);
+				return factory.CreateResult(false, DocumentErrorsEnum.OpenFailed, string.Empty, document);
 			}
 
 			var documentParser = new DeserializeDocument();

@@ -1,6 +1,6 @@
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Managers.ManagersExtra;
 using Common.Core.Models.Export;
 using Common.Core.Operations;

@@ -5,7 +5,7 @@ namespace Common.Core.Managers
     using System.Drawing;
     using System.Threading.Tasks;
     using Common.Core.Interfaces;
-    using Common.Core.Interfaces.Settings;
+    using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
     using Common.Core.Models.Picker;
     using Common.Infrastructure.Events.PickerEvents;
     using Common.Infrastructure.Logics;

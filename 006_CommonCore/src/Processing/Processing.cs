@@ -9,7 +9,7 @@ using System.Windows.Media.Imaging;
 using Common.Core.DataModels;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.MiplModels;
 using Common.Core.Models;
 using Common.Core.Operations;

@@ -1,6 +1,6 @@
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Models.FlipRotate;
 using MiplWrapper;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Operations;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;

@@ -1,4 +1,5 @@
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.DataModels.Export.Enums;
 using Common.Infrastructure.DataModels.Print.Enums;
 
 namespace Common.Files.Print

@@ -54,6 +54,16 @@ namespace Common.Infrastructure.ApplicationEnvironment {
 
     string GetDefaultShareStoragePath();
 
+    string GetPurchasedTemplatesFolderPath();
+
+    string GetXMembershipLutsFolderPath();
+
+    string GetXMembershipSkiesFolderPath();
+
+    string GetXMembershipOverlaysFolderPath();
+
+    string GetXMembershipTemplatesFolderPath();
+
     string ResourcesDirectoryName { get; }
     string HistoryStepExtension { get; }
 

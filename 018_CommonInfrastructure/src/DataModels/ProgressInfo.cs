@@ -47,17 +47,6 @@ namespace Common.Infrastructure.DataModels
             TotalItems = totalItems;
         }
 
-        public void SetProgressPercent(double percent)
-        {
-            ProgressPercent = percent;
-            ProgressPercentChanged?.Invoke(percent);
-        }
-
-        public void SetProcessedItems(int processedItems)
-        {
-            ProgressTotalChanged?.Invoke(processedItems);
-        }
-
         public void Cancel()
         {
             _isCanceledByUser = true;

@@ -39,5 +39,7 @@ namespace Common.Infrastructure.Interfaces
         string AssetsCollectionExtension { get; }
 
         string DefaultPresetName { get; }
+
+        string GetPresetExtension(bool withDot = true);
     }
 }

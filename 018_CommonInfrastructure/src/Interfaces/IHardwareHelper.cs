@@ -1,4 +1,5 @@
 using System.Security.Cryptography;
+using System.Threading.Tasks;
 
 namespace Common.Infrastructure.Interfaces
 {
@@ -26,6 +27,8 @@ namespace Common.Infrastructure.Interfaces
         /// </summary>
         string GeAllResolutions();
         double GetCPUMark();
+
+        Task<double> GetCPUMarkAsync();
         /// <summary>
         /// Gathers the individual values into one IHardwareConfiguration.
         /// </summary>

@@ -106,6 +106,25 @@ namespace Common.Infrastructure.Logics
             return Task.CompletedTask;
         }
 
+        public Task EnterLookPreviewModeAsync()
+        {
+            NavigateToModule(NavigationToViewEnum.PreviewLook);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Returns to the module the look preview was entered from.
+        /// </summary>
+        public Task ExitLookPreviewModeAsync()
+        {
+            if (IsCurrentModule(NavigationToViewEnum.PreviewLook))
+            {
+                NavigateToPreviousModule();
+            }
+
+            return Task.CompletedTask;
+        }
+
         public bool IsBrushMode()
         {
             return MaskModesManager.Instance.IsMaskMode(_currentModule);

@@ -1,10 +1,10 @@
 using System;
-using Common.Core.Interfaces.Settings;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 
 namespace Common.Core.Containers.Models
 {
-    public class AppSettings : Interfaces.IAppSettings
+    public class AppSettings : IAppSettings
     {
 		/// <summary>
 		/// Settings object shared through the container; only ProcessingSettings is fixed at
@@ -40,5 +40,16 @@ namespace Common.Core.Containers.Models
 
 			return dot + "sal";
 		}
+
+		public string PresetExtensionWithDot => GetPresetExtension();
+		public string PresetExtension => GetPresetExtension(false);
+		public string TemplateExtension { get; set; }
+		public string TemplateCollectionExtension { get; set; }
+		public string AssetsCollectionExtension { get; set; }
+
+		/// <summary>
+		/// File name of the preset inside its folder, as the presets storage writes it.
+		/// </summary>
+		public string DefaultPresetName => "preset" + PresetExtensionWithDot;
     }
 }

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Threading.Tasks;
 using Common.Core.Containers;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Settings;
+using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
 using Common.Core.Operations;
 using Common.Core.Processing;
 using Common.Infrastructure.Enums;

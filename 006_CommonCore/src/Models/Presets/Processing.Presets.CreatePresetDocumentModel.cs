@@ -12,7 +12,7 @@ namespace Common.Core.Models.Presets
     using Common.Core.Interfaces;
     using Common.Core.Interfaces.Filters;
     using Common.Core.Interfaces.Presets;
-    using Common.Core.Interfaces.Settings;
+    using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
     using Common.Core.Managers;
     using Common.Core.Managers.SpecialProcessing;
     using Common.Core.Models.Document;

@@ -9,12 +9,4 @@ public enum FileOverwriteEnum
 {
     None = 0, Overwrite = 1, Skip = 2, KeepBoth = 4,
     ApplyToAll = 8,
-    CancelAll = 16,
-    Ask = None,
-    Rename = KeepBoth,
-    ApplyToSeries = ApplyToAll,
-    OverwriteForAll = Overwrite | ApplyToAll,
-    AlwaysOverwrite = Overwrite | ApplyToAll,
-    SkipForAll = Skip | ApplyToAll,
-    KeepBothForAll = KeepBoth | ApplyToAll,
 }

@@ -3,5 +3,5 @@ namespace Common.Infrastructure.Enums.Plugin
     /// <summary>
     /// None means no host plugin.
     /// </summary>
-    public enum PluginEnum{None, Photoshop, Lightroom, PhotoshopLite, PHOTOSHOP = Photoshop}
+    public enum PluginEnum{None, Photoshop, Lightroom}
 }

@@ -117,6 +117,10 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         /// </summary>
         string Id { get; }
 
+        string Name { get; }
+
+        bool IsNewLayer { get; }
+
         /// <summary>
         /// Returns the ID under which the adjustment layer's state is stored.
         /// </summary>

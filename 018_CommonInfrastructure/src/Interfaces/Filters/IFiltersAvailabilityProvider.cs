@@ -18,5 +18,6 @@ namespace Common.Infrastructure.Interfaces.Filters
         /// Raised when these lists change, so cached availability must be read again.
         /// </summary>
         event Action NotSupportedFiltersUpdated;
+        FilterType GetActiveFilterType(FilterType filterType);
     }
 }

@@ -36,6 +36,8 @@ namespace Common.Infrastructure.Interfaces.Managers
         void NavigateAfterDeleteFilter();
         void ExitBrushMode();
         Task ExitBrushModeAsync();
+        Task EnterLookPreviewModeAsync();
+        Task ExitLookPreviewModeAsync();
         NavigationToViewEnum GetCurrentModule();
         bool IsCurrentModule(NavigationToViewEnum neededModule);
         NavigationToViewEnum GetPreviousModule();

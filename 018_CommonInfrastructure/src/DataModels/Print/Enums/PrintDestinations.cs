@@ -9,6 +9,8 @@ namespace Common.Infrastructure.DataModels.Print.Enums
         Printer,
         PdfFile,
         JpegFile,
-        FormPrint = Printer
+        FormPrint = Printer,
+        Pdf = PdfFile,
+        Jpeg = JpegFile
     }
 }

@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using Common.Infrastructure.ApplicationEnvironment;
+using Sydalin.DAM.Core.Interfaces;
+using Sydalin.DAM.Core.Managers;
+using Sydalin.DAM.Core.Settings;
+
+namespace Sydalin.DAM.Core.Containers
+{
+    /// <summary>
+    /// Holds the catalog managers; InitManagersAsync opens the catalog they share.
+    /// </summary>
+    public class DAMContainer
+    {
+        private readonly IDBManager _dbManager;
+
+        public INodeManager NodeManager { get; }
+        public IImagesManager ImagesManager { get; }
+        public IFolderImporter FolderImporter { get; }
+        public GalleryManager GalleryManager { get; }
+        public BlackListManager BlackListManager { get; }
+        public IDispatcher UIDispatcher { get; }
+
+        public DAMContainer(IDBManager dbManager, INodeManager nodeManager, IImagesManager imagesManager,
+            IFolderImporter folderImporter, GalleryManager galleryManager, BlackListManager blackListManager,
+            IDispatcher uiDispatcher)
+        {
+            _dbManager = dbManager;
+            NodeManager = nodeManager;
+            ImagesManager = imagesManager;
+            FolderImporter = folderImporter;
+            GalleryManager = galleryManager;
+            BlackListManager = blackListManager;
+            UIDispatcher = uiDispatcher;
+        }
+
+        public async Task InitManagersAsync(ICatalogPathCreator pathCreator)
+        {
+            var catalogPath = await pathCreator.GetCatalogPathAsync().ConfigureAwait(false);
+            _dbManager.OpenCatalog(catalogPath);
+            SettingsProvider.DAMSettings.LastCatalogPath = catalogPath;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Prism.Events;
+using Sydalin.DAM.Core.DataModels;
+
+namespace Sydalin.DAM.Core.DAMEvents
+{
+    public class SelectedImageModelChanged : PubSubEvent<SelectedImageChangedParameters>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Sydalin.DAM.Core.Interfaces
+{
+    public interface ICropSelector
+    {
+        void GoToCrop();
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Sydalin.DAM.Core.Models.Import;
+using Sydalin.DAM.Core.Models.Nodes;
+using Sydalin.DAM.Infrastructure.Enums.Import;
+
+namespace Sydalin.DAM.Core.Interfaces
+{
+    public interface IFolderImporter
+    {
+        Task AddNewFolderAsync(string folderPath, FolderNodeModel targetNode, ImportImageActionType actionType,
+            OrganizeFoldersType organizeFoldersType, bool includeSubfolders);
+
+        Task AddNewFolderAsync(IEnumerable<AddFolderParameters> folders, IProgress<double> progress);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sydalin.DAM.Core.Interfaces
+{
+    public interface IImagesManager
+    {
+        int GetTotalImagesCount();
+
+        bool HasImages();
+    }
+}
