@@ -78,7 +78,7 @@ namespace Common.Core
         /// <summary>
         /// The reals of the array; other nodes in it are skipped.
         /// </summary>
-        public static List<double> GetListRealNode(ArrayNode array, string key)
+        public static List<double> GetListRealNode(this ArrayNode array, string key)
         {
             return array?.OfType<RealNode>().Select(x => x.Value).ToList() ?? new List<double>();
         }

@@ -1,5 +1,6 @@
 using Common.Localizer.Helpers;
-using Common.OverwriteDialog.Enums;
+using Common.Infrastructure.Enums.Dialogs;
+using Common.Infrastructure.Interfaces.Dialogs;
 using Common.OverwriteDialog.ViewModels;
 using Common.OverwriteDialog.Views;
 using System;
@@ -7,13 +8,13 @@ using System.Windows;
 
 namespace Common.OverwriteDialog
 {
-    public class FileOverwriteDialog
+    public class FileOverwriteDialog : IFileOverwriteDialog
     {
         private readonly Uri _appIcon;
 
         public FileOverwriteDialog(Uri appIcon) => _appIcon = appIcon;
 
-        public FileOverwriteEnum ShowDialog(string fileName)
+        public FileOverwriteEnum ShowDialog(string fileName, bool showApplyToAllOption = false)
         {
             // If the window closes without a button, no result is raised and Overwrite is
             // returned.

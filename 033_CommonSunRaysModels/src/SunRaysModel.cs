@@ -6,7 +6,7 @@ using System.Windows;
 using Common.Core;
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models;
@@ -136,13 +136,13 @@ namespace Common.SunRays.Models
 				return;
 			}
 
-			if (parameters.Effect.ParamName == _x?.ParamName)
+			if (parameters.UpdatedEffect.ParamName == _x?.ParamName)
 			{
-				InvertFlipRotateTransformX(FromMipl(parameters.Effect.Value));
+				InvertFlipRotateTransformX(FromMipl(parameters.UpdatedEffect.Value));
 			}
-			else if (parameters.Effect.ParamName == _y?.ParamName)
+			else if (parameters.UpdatedEffect.ParamName == _y?.ParamName)
 			{
-				InvertFlipRotateTransformY(FromMipl(parameters.Effect.Value));
+				InvertFlipRotateTransformY(FromMipl(parameters.UpdatedEffect.Value));
 			}
 		}
 

@@ -1,4 +1,5 @@
 using Common.Native.Helpers;
+using Common.UI.Helpers;
 using Sydalin.DAM.AppBase.Interfaces;
 using Sydalin.DAM.AppBase.Models;
 

@@ -14,6 +14,7 @@ using Sydalin.DAM.Core.Models.Import;
 using Sydalin.DAM.Core.Providers;
 using Sydalin.DAM.Infrastructure.Common;
 using Sydalin.DAM.Infrastructure.Interfaces;
+using IDAMCatalogPathsProvider = Sydalin.DAM.Infrastructure.Interfaces.IDAMCatalogPathsProvider;
 using Prism.Events;
 using Unity;
 
@@ -42,6 +43,19 @@ namespace Sydalin.DAM.AppBase
                                     bool isProfilePerformance)
             : base(dispatcher, eventAggregator, windowHelper, applicationName, isPlugin, isProfilePerformance)
         {
+        }
+
+        protected override void InitIOC(IUnityContainer container)
+        {
+            base.InitIOC(container);
+
+            container.RegisterFactory<IDAMPathsProvider>(c => (IDAMPathsProvider)GetPathsProvider(c));
+            container.RegisterFactory<IDAMCatalogPathsProvider>(GetCatalogPathsProvider);
+            container.RegisterFactory<IIgnorePathsProvider>(GetIgnorePathsProvider);
+            container.RegisterFactory<IEventMediatorContainer>(GetEventMediatorContainer);
+
+            InitPluginTypes(container);
+            InitPerfomanceTypes(container);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Interop;
 using Common.Native.Helpers;
+using Common.UI.Helpers;
 
 namespace Common.App.Helpers
 {

@@ -8,7 +8,9 @@ namespace Common.BatchProcessing.Enums
         Prefix,
         Base,
         Suffix,
-        Letters
+        LetterCase,
+        Directory,
+        None
     }
 
     public enum NamingLetterCase

@@ -13,7 +13,7 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Models;
-using Common.OverwriteDialog.Enums;
+using Common.Infrastructure.Enums.Dialogs;
 using Common.OverwriteDialog;
 using Common.Web.Helpers;
 using MiplWrapper;
@@ -26,7 +26,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Threading.Tasks;
 using System.Threading;
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Infrastructure.Extensions;
 
 namespace Common.BatchProcessing.Models
@@ -72,7 +72,7 @@ namespace Common.BatchProcessing.Models
                     // With "overwrite without warning" the answer is fixed for the whole run and
                     // the dialog is never shown.
                     FileOverwriteEnum overwritePermission = _data.Settings.NamingSettings.IsOverwriteWithoutWarning
-                                                                ? FileOverwriteEnum.AlwaysOverwrite
+                                                                ? FileOverwriteEnum.OverwriteForAll
                                                                 : FileOverwriteEnum.None;
 
                     // do/while assumes at least one bracket; an empty queue would make Dequeue
@@ -127,13 +127,13 @@ namespace Common.BatchProcessing.Models
                         {
                             // The dialog is shown only while no answer has been applied to the
                             // series; after that the stored answer is reused.
-                            FileOverwriteEnum check = (overwritePermission & FileOverwriteEnum.ApplyToSeries) == 0
+                            FileOverwriteEnum check = (overwritePermission & FileOverwriteEnum.ApplyToAll) == 0
                                                           ? GetOverwritePermission(_data.Settings.NamingSettings.GetMaskedName(fileName, exportParameters.FileFormat))
                                                           : overwritePermission;
 
-                            // Only an answer flagged ApplyToSeries is remembered for the following
+                            // Only an answer flagged ApplyToAll is remembered for the following
                             // files.
-                            if ((check & FileOverwriteEnum.ApplyToSeries) != 0)
+                            if ((check & FileOverwriteEnum.ApplyToAll) != 0)
                             {
                                 overwritePermission = check;
                             }
@@ -145,7 +145,7 @@ namespace Common.BatchProcessing.Models
                                 continue;
                             }
 
-                            if ((check & FileOverwriteEnum.Rename) != 0)
+                            if ((check & FileOverwriteEnum.KeepBoth) != 0)
                             {
                                 path = _data.Settings.NamingSettings.GetNewMaskedFullName(fileName, exportParameters.FileFormat);
                             }

@@ -331,7 +331,7 @@ public class SettingsViewModel : BatchBaseViewModel
         // A null result from the model leaves the list empty instead of failing.
         if (settings != null)
         {
-            Settings.AddRange(settings);
+            foreach (var item in settings) Settings.Add(item);
         }
     }
 

@@ -1,4 +1,4 @@
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels;
 using System;
 using System.Windows;
 using System.Windows.Data;

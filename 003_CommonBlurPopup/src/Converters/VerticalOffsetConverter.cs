@@ -1,4 +1,4 @@
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels;
 using Common.MVVM.Helper;
 using System;
 using System.Windows;

@@ -1,4 +1,4 @@
-using Common.Infrastructure.Events.PopupEvents;
+using static Common.Infrastructure.Events.PopupEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Prism.Events;

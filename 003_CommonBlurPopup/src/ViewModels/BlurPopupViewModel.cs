@@ -1,7 +1,7 @@
 using Common.BlurPopup.Models;
 using Common.Infrastructure.Interfaces;
 using Common.MVVM;
-using Common.MVVM.Extensions;
+using Common.Infrastructure.DataModels;
 using Prism.Commands;
 using System;
 using System.Windows.Controls;

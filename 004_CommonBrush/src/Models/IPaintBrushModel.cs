@@ -12,7 +12,7 @@ namespace Common.Brush.Models;
 /// Brush model driven by PaintBrushSettingsViewModel; BrushModeChanged carries the new mode and a
 /// cursor-update flag.
 /// </summary>
-public interface IPaintBrushModel : IBrushModel, INavigateAwareExtended
+public interface IPaintBrushModel : Common.Core.Interfaces.Brush.IBrushModel, INavigateAwareExtended
 {
     BrushModeEnum SelectedBrushMode { get; }
 

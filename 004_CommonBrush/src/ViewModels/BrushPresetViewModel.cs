@@ -1,4 +1,5 @@
 using Common.Brush.Models;
+using Common.Cursors.DynamicCursors;
 using Common.MVVM;
 using Common.MVVM.Helper;
 using Prism.Commands;
@@ -47,6 +48,7 @@ namespace Common.Brush.ViewModels
         }
 
         public ImageSource Image { get; set; }
+        public DynamicRoundCursor RoundCursor { get; } = new();
         public BrushPresetModel Model { get; private set; }
 
         public int Size
@@ -56,6 +58,7 @@ namespace Common.Brush.ViewModels
             {
                 if (value == Model.Size) return;
                 Model.Size = value;
+                RoundCursor.SetRadius(value);
                 RaisePropertyChanged();
                 RaiseBrushSettingsChanged();
             }
@@ -68,6 +71,7 @@ namespace Common.Brush.ViewModels
             {
                 if (value == Model.Softness) return;
                 Model.Softness = value;
+                RoundCursor.SetSoftness(value);
                 RaisePropertyChanged();
                 RaiseBrushSettingsChanged();
             }
@@ -136,6 +140,8 @@ namespace Common.Brush.ViewModels
         private void InitViewModel()
         {
             _mapper = new SliderMapper(SliderUIMin, SliderUIMax, InternalMin, InternalMax);
+            RoundCursor.SetRadius(Model.Size);
+            RoundCursor.SetSoftness(Model.Softness);
         }
 
         /// <summary>

@@ -129,10 +129,10 @@ namespace Common.Brush.ViewModels
         {
             // Searches the whole main window by name, so whichever toolbar is loaded must contain
             // an Expander with this name.
-            if (Application.Current.MainWindow.FindChild("Expander_BrushSettings") is Expander expander)
+            if (UIHelper.FindChild(Application.Current.MainWindow, "Expander_BrushSettings") is Expander expander)
             {
                 var currentPlaceMode = PlacementMode.Center;
-                if (expander.FindChild("PART_Popup") is Popup popup)
+                if (UIHelper.FindChild(expander, "PART_Popup") is Popup popup)
                 {
                     currentPlaceMode = popup.Placement;
                     // Opens the settings popup at the cursor; the original placement is restored
@@ -187,7 +187,7 @@ namespace Common.Brush.ViewModels
         private IControlSettings CreateControlSettings(IImageDocument imageDocument)
         {
             // Compare is off while painting; only quick compare stays available.
-            return new ControlSettings
+            return new Common.ImageView.Models.ControlSettings
             {
                 ControlType = NavigationToViewEnum.Brush,
                 IsCanQuickCompare = true,
@@ -198,7 +198,7 @@ namespace Common.Brush.ViewModels
             };
         }
 
-        private void ActionInUIThread(Delegate method, DispatcherPriority priority, params object[] args)
+        private void ActionInUIThread(Delegate method, System.Windows.Threading.DispatcherPriority priority, params object[] args)
         {
             _uiDispatcher.BeginInvoke(method, priority, args);
         }

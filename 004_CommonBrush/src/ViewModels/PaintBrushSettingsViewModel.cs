@@ -3,6 +3,7 @@ using Common.Brush.Models;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Brush;
 using Common.Core.Interfaces.Instruments;
+using Common.Core.Models.Instruments.Settings;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Cursors;
 using Common.Infrastructure.Interfaces.Cursors;

@@ -1,6 +1,6 @@
 using Common.Brush.Models;
 using Common.Core.DataModels.Parameters;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Cursors.Enums;
 using Common.Infrastructure.Enums;

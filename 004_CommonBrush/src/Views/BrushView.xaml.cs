@@ -17,13 +17,13 @@ namespace Common.Brush.Views
         /// Builds its own view model from the container; the image view must already have an
         /// IImageViewModel as its DataContext, since the view model casts it.
         /// </summary>
-        public BrushView(GLImageView imageView)
+        public BrushView(GLImageView.Views.GLImageView imageView)
         {
             InitializeComponent();
             LoadDataContext(imageView);
         }
 
-        private void LoadDataContext(GLImageView imageView)
+        private void LoadDataContext(GLImageView.Views.GLImageView imageView)
         {
             // Resolved on every construction, so each BrushView gets a fresh BrushViewModel over
             // whatever instances the container hands out.

@@ -1,4 +1,4 @@
-using Common.Infrastructure.Events.EventArgs;
+using Common.Infrastructure.ImageProcessing.Composer;
 
 namespace Common.Core.DataModels
 {

@@ -1,5 +1,4 @@
 using Common.Core.DataModels;
-using Common.Core.DataModels.Filters;
 using Common.Core.DataModels.Parameters;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
@@ -210,6 +209,18 @@ namespace Common.Core.Events
 		/// The payload is a string that identifies the document being loaded.
 		/// </summary>
 		public class StartLoadImageDocument : PubSubEvent<string>
+		{
+		}
+
+		public class DocumentLoadStarted : PubSubEvent
+		{
+		}
+
+		public class DocumentLoadStopped : PubSubEvent
+		{
+		}
+
+		public class CropOperationFinished : PubSubEvent
 		{
 		}
 

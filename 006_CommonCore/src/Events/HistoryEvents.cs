@@ -29,6 +29,13 @@ namespace Common.Core.Events
 
 		}
 
+		/// <summary>
+		/// Raised when the document has been brought to the new current step.
+		/// </summary>
+		public class CurrentStepChangeStopped : PubSubEvent
+		{
+		}
+
 		public class CurrentStepChanged : PubSubEvent<string>
 		{
 

@@ -113,5 +113,12 @@ namespace Common.Core.Interfaces
         Size GetFitToScreenImageSize(Size imageSize);
 
         ZoomModeEnum GetDefaultZoomMode();
+
+        bool IsScaleBiggerThanFitToScreen();
+
+        /// <summary>
+        /// Maps a pixel of the shown (flipped and rotated) image to the pixel of the stored image.
+        /// </summary>
+        System.Drawing.Point GetFlipRotatePixel(System.Drawing.Point pixel);
     }
 }

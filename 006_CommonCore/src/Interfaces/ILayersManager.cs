@@ -118,7 +118,7 @@ namespace Common.Core.Interfaces
         /// </summary>
         void PreviewSetEffectParameter(IImageDocument document, IEffectDTO effect, double value, OverlayPixelsTypeEnum pixelsType = default);
 
-        void PreviewSetEffectsParameters(IImageDocument document, IList<(IEffectDTO effect, double newValue)> effectValuePairs);
+        void PreviewSetEffectsParameters(IImageDocument document, IList<(IEffectDTO effect, double value)> effectValuePairs);
 
         void PreviewSetFiltersAmount(IImageDocument document, uint layerID, double newAmount);
 
@@ -145,7 +145,7 @@ namespace Common.Core.Interfaces
         /// Returns a success flag for each pair, so some values in a batch can fail while others
         /// are applied.
         /// </summary>
-        List<(IEffectDTO effect, bool success)> SetEffectsParameters(IImageDocument document, IList<(IEffectDTO effect, double newValue)> effectValuePairs);
+        List<(IEffectDTO effect, bool isValueChanged)> SetEffectsParameters(IImageDocument document, IList<(IEffectDTO effect, double value)> effectValuePairs);
 
         void SetFilterWrapped(IImageDocument document, uint layerID, uint filterID, bool isFilterWrapped);
 

@@ -1,4 +1,3 @@
-using Common.Core.Models.MoveManager;
 using MiplWrapper;
 
 namespace Common.Core.Interfaces {

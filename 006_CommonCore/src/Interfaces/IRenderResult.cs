@@ -1,6 +1,5 @@
 using Common.Core.DataModels;
 using Common.Core.Images.Base;
-using Common.Core.Images.Loaders;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Loggers;
 using MiplWrapper;

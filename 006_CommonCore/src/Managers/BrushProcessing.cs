@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Core.MiplModels;
 using Common.Core.Operations;
 using Common.Core.Operations.Layers;
-using Common.Core.Operations.Settings;
 using Common.Core.Processing;
 using Common.Core.Processing.RenderSettings;
 

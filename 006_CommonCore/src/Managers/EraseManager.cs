@@ -3,7 +3,6 @@ using Common.Core.Operations;
 using Common.Core.Operations.Brush;
 using Common.Core.Operations.Layers;
 using Common.Core.Operations.Mask;
-using Common.Core.Operations.TextOnImage.TextOnFigure;
 using Common.Core.Processing;
 using Common.Core.Processing.RenderSettings;
 using Common.Infrastructure.Models.FlipRotate;
@@ -13,9 +12,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Threading.Tasks;
 using Common.Infrastructure.Enums;
-using Common.Core.Models.Rect;
-using Common.Core.Processing.Actions;
-using Common.Core.Processing.RenderSettings.MapReduceSettings;
 
 namespace Common.Core.Managers
 {

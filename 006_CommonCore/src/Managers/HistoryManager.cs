@@ -2,8 +2,6 @@ using Common.Core.DataModels.History;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.History;
 using Common.Core.Models.History;
-using Common.Core.Processing.Actions;
-using Common.Core.Processing.Actions.HistoryStateProccessAction;
 using Common.Core.Services;
 using Common.Infrastructure.Extensions;
 using PListNet.Nodes;

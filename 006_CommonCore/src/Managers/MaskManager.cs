@@ -1,4 +1,4 @@
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Core.Operations;
 using Common.Core.Operations.Mask;

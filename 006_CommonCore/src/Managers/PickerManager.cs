@@ -7,7 +7,7 @@ namespace Common.Core.Managers
     using Common.Core.Interfaces;
     using IProcessingSettings = Common.Infrastructure.Interfaces.IProcessingSettings;
     using Common.Core.Models.Picker;
-    using Common.Infrastructure.Events.PickerEvents;
+    using static Common.Infrastructure.Events.PickerEvents;
     using Common.Infrastructure.Logics;
     using MiplWrapper;
     using Prism.Events;

@@ -21,7 +21,7 @@ namespace Common.Core.Managers
     using Models;
     using Models.Document;
     using Operations;
-    using Events.DocumentEvents;
+    using static Events.DocumentEvents;
     using DataModels.Parameters;
     using Common.Native.Models;
     using Prism.Events;

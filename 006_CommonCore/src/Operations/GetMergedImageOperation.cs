@@ -4,9 +4,7 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Interfaces;
 using Unity;
-using Common.Infrastructure.Models.Brush;
 using Common.Core.DataModels;
-using Common.Infrastructure.Logics.ExtensionsLogics;
 using Common.Core.Managers;
 using MiplWrapper;
 

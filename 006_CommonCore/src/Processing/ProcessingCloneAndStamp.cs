@@ -1,7 +1,6 @@
 using System.Windows;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.MIPL;
 using Common.Core.MiplModels;
 using Common.Infrastructure.Enums;
 using MiplWrapper;

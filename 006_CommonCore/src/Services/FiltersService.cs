@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
-using Common.Core.Annotations;
+using JetBrains.Annotations;
 using Common.Core.DataModels.Parameters;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;

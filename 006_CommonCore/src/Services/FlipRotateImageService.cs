@@ -1,5 +1,5 @@
 using System;
-using Common.Core.Annotations;
+using JetBrains.Annotations;
 using Common.Core.DataModels.Parameters;
 using Common.Core.Extensions;
 using Common.Core.Interfaces;

@@ -122,31 +122,31 @@ namespace Common.Core.Storages
                 GroupConvertToResourceName(AuroraGroupPresets.RandyVan),
                 false));
 
-            // Fixed groups use GroupNamePresetType ids and plain resource keys instead of
+            // Fixed groups use GroupPresets ids and plain resource keys instead of
             // enum-derived resource names.
             _fixedData.Add(new GroupPreset(
-                (int)GroupNamePresetType.All,
+                (int)GroupPresets.All,
                 _groupNameAll,
                 true,
                 false,
                 false,
                 "all", true));
             _fixedData.Add(new GroupPreset(
-                (int)GroupNamePresetType.Favorite,
+                (int)GroupPresets.Favorite,
                 _groupNameFavorite,
                 true,
                 false,
                 false,
                 "favorite", true));
             _fixedData.Add(new GroupPreset(
-                (int)GroupNamePresetType.User,
+                (int)GroupPresets.User,
                 _groupNameUser,
                 true,
                 false,
                 false,
                 "user", true));
             _fixedData.Add(new GroupPreset(
-                (int)GroupNamePresetType.More,
+                (int)GroupPresets.More,
                 _groupNameMore,
                 true,
                 false,

@@ -3,7 +3,6 @@ using Common.Core.DataModels;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Logics.Exceptions;
 using Common.Infrastructure.Logics.Loggers;
 
 namespace Common.Core.Storages

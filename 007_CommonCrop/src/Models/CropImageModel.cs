@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using Common.Core.DataModels;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Crop.Converters;
 using Common.Infrastructure.DataModels;

@@ -1,6 +1,6 @@
 using Common.Infrastructure.DataModels;
 using static Common.Infrastructure.Events.CropEvents;
-using Common.Infrastructure.Events.PopupEvents;
+using static Common.Infrastructure.Events.PopupEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Prism.Events;

@@ -1,6 +1,6 @@
 using Common.Core.Interfaces.ImageView;
 using Common.Crop.ViewModels;
-using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 
 using System.Windows;
 

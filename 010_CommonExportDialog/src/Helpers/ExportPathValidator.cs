@@ -4,7 +4,7 @@ using Common.Core.Helpers;
 using Common.Core.Models.Export;
 using Common.Files.Export;
 using Common.OverwriteDialog;
-using Common.OverwriteDialog.Enums;
+using Common.Infrastructure.Enums.Dialogs;
 
 namespace Common.ExportDialog.Helpers;
 

@@ -14,8 +14,7 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;
 using Common.Localizer.Helpers;
-using Common.OverwriteDialog;
-using Common.OverwriteDialog.Enums;
+using Common.Infrastructure.Enums.Dialogs;
 using Common.Plugin;
 using Common.Settings;
 using Common.Web.Helpers;
@@ -77,7 +76,7 @@ public class ExportDialogModel
     /// </summary>
     private static ExportPathValidator CreatePathValidator(bool isPluginMode)
     {
-        FileOverwriteEnum defaultDialogResult = isPluginMode ? FileOverwriteEnum.OverwriteForAll : FileOverwriteEnum.Ask;
+        FileOverwriteEnum defaultDialogResult = isPluginMode ? FileOverwriteEnum.OverwriteForAll : FileOverwriteEnum.None;
         return new ExportPathValidator(defaultDialogResult);
     }
 

@@ -18,7 +18,7 @@ using Common.Infrastructure.Extensions;
 using Common.Localizer.Helpers;
 using Common.Infrastructure.Events;
 using Unity;
-using Common.Core.Models.IO;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure;
 
 namespace Common.ExportDialog.Models

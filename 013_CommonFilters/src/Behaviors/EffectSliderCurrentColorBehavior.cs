@@ -8,6 +8,8 @@ using System.Windows.Media;
 
 namespace Common.Filters.Behaviors
 {
+    using Brush = System.Windows.Media.Brush;
+
     /// <summary>
     /// Publishes the colour under the slider thumb: the solid colour for a solid background, the
     /// interpolated colour for a linear gradient, and transparent for anything else.

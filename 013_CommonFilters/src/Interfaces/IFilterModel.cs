@@ -38,6 +38,11 @@ namespace Common.Filters.Interfaces
         void SetOptionalData(IEffectDTO effectData, bool saveToHistory);
 
         /// <summary>
+        /// Изменяет сразу несколько параметров эффектов; previousParameters - прежние значения для истории
+        /// </summary>
+        void SetEffectParameters(Dictionary<IEffectDTO, double> parameters, Dictionary<IEffectDTO, double> previousParameters, bool isPreview);
+
+        /// <summary>
         /// Делает фильтр по умолчанию
         /// </summary>
         void Reset(bool saveToHistory);

@@ -4,6 +4,8 @@ using MiplWrapper;
 
 namespace Common.Filters.Interfaces
 {
+    using Brush = System.Windows.Media.Brush;
+
     /// <summary>
     /// Интерфейс, для реализации слайдера для фильтров.
     /// Предполагается использовать с <see cref=" SliderEffectModelBase{TEffectDTO}"/>

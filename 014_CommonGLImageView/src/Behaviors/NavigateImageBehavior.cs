@@ -1,4 +1,3 @@
-using Common.GLImageView.CustomControls;
 using Common.MVVM.Behaviors;
 using Common.MVVM.Behaviors.Animation;
 using Common.MVVM.Helper;

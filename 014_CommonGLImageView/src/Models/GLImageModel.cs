@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Common.Core.Interfaces;
 using MiplWrapper;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Infrastructure.Models.FlipRotate;
 using static Common.Infrastructure.Events.FlipRotateEvents;
 using Prism.Events;

@@ -23,7 +23,7 @@ namespace Common.Hand.ViewModels
         private readonly IImageViewModel _imageViewModel;
         private BitmapSource _image;
         private List<ICommonMenuItem> _imageMenuItems;
-        private GLImageView _imageView;
+        private GLImageView.Views.GLImageView _imageView;
         private DelegateCommand _contextMenuOpenCommand;
 
         public List<ICommonMenuItem> ImageMenuItems
@@ -40,7 +40,7 @@ namespace Common.Hand.ViewModels
 
         public HandViewModel(IRenderManager renderManager,
             ILayersManager layersManager,
-            GLImageView imageView,
+            GLImageView.Views.GLImageView imageView,
             IControlSettings settings = null,
             IContextMenuItemsFactory imageMenuItemsFactory = null)
         {
@@ -68,7 +68,7 @@ namespace Common.Hand.ViewModels
             }
         }
 
-        public GLImageView ImageView
+        public GLImageView.Views.GLImageView ImageView
         {
             get => _imageView;
             set

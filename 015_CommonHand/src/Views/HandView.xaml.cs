@@ -9,7 +9,7 @@ namespace Common.Hand.Views
 {
     public partial class HandView : UserControl
     {
-        public HandView(GLImageView imageView)
+        public HandView(GLImageView.Views.GLImageView imageView)
         {
             InitializeComponent();
 
@@ -35,7 +35,7 @@ namespace Common.Hand.Views
         /// view alone; the settings and menu factory passed are null, so default control settings
         /// and no menu items are used.
         /// </summary>
-        public void LoadDataContext(GLImageView imageView)
+        public void LoadDataContext(GLImageView.Views.GLImageView imageView)
         {
             var layersManager = IOContainer.Instance.Resolve<ILayersManager>();
             var renderManager = IOContainer.Instance.Resolve<IRenderManager>();

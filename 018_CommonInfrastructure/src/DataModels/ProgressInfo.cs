@@ -47,6 +47,12 @@ namespace Common.Infrastructure.DataModels
             TotalItems = totalItems;
         }
 
+        public void SetProgressPercent(double progressPercent)
+        {
+            ProgressPercent = progressPercent;
+            ProgressPercentChanged?.Invoke(progressPercent);
+        }
+
         public void Cancel()
         {
             _isCanceledByUser = true;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Infrastructure.Common.Collections;
+using Common.Infrastructure.Common.Collections.Interfaces;
 
 namespace Common.Infrastructure.Extensions
 {
@@ -33,6 +35,22 @@ namespace Common.Infrastructure.Extensions
             {
                 action(item);
             }
+        }
+
+        /// <summary>
+        /// Null items are skipped.
+        /// </summary>
+        public static void AddIfNotNull<T>(this ICollection<T> collection, T item) where T : class
+        {
+            if (item != null)
+            {
+                collection.Add(item);
+            }
+        }
+
+        public static IExtendedReadOnlyCollection<T> ToExtendedReadOnly<T>(this IEnumerable<T> source)
+        {
+            return new ExtendedReadOnlyCollection<T>(source.ToList());
         }
     }
 }

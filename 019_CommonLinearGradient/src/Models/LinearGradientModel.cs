@@ -3,22 +3,23 @@ using System.Drawing;
 using System.Threading;
 using System.Windows;
 using Common.Core.DataModels;
-using Common.Core.Events.DocumentEvents;
-using Common.Core.Events.HistoryEvents;
+using static Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
+using Common.Core.Interfaces.Brush;
 using Common.Core.Models.Image;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
 using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
-using static Common.Infrastructure.Logics.EventContainer;
+using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using MiplWrapper;
 using Prism.Events;
 
 namespace Common.LinearGradient.Models
 {
-    internal class LinearGradientModel
+    public class LinearGradientModel : IBrushModel
     {
         #region Members
 
@@ -220,6 +221,35 @@ namespace Common.LinearGradient.Models
                 _brushService?.ApplyLinearGradient(_imageDocument, _gradientSettings, false);
                 UpdateLayerMask(_brushService.IDLayer);
             }
+        }
+
+        /// <summary>
+        /// Turns the gradient by half a turn, which swaps its masked and clear sides; like the
+        /// subtract mode, only while a stroke is open.
+        /// </summary>
+        public void SetMaskInvert()
+        {
+            if (_isStrokeStarted)
+            {
+                _gradientSettings.RotationRadians += (float)Math.PI;
+                _brushService?.ApplyLinearGradient(_imageDocument, _gradientSettings, false);
+                UpdateLayerMask(_brushService.IDLayer);
+            }
+        }
+
+        public System.Windows.Size GetImageSize()
+        {
+            return _imagesGridSize;
+        }
+
+        public void OnNavigateTo()
+        {
+            NavigateTo(_imageDocument);
+        }
+
+        public void OnNavigateFrom(NavigationToViewEnum destinationMode)
+        {
+            NavigateFrom();
         }
 
         public void StartReceiveMask()

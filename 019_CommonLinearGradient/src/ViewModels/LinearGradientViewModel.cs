@@ -14,7 +14,6 @@ namespace Common.LinearGradient.ViewModels
   using Common.LinearGradient.Views;
   using Common.MVVM;
 
-  using ImageView.Views;
 
   using Prism.Commands;
 

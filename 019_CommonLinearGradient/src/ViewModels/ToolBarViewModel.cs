@@ -5,7 +5,7 @@ namespace Common.LinearGradient.ViewModels
   using System.Windows;
   using System.Windows.Input;
 
-  using Common.Core.Events.DocumentEvents;
+  using static Common.Core.Events.DocumentEvents;
   using Common.Core.Interfaces;
   using Common.Core.Interfaces.ImageView;
   using Common.Infrastructure.Enums;
@@ -16,7 +16,6 @@ namespace Common.LinearGradient.ViewModels
   using Common.LinearGradient.Models;
   using Common.MVVM;
 
-  using MiscProcessingInterop.Models;
 
   using Prism.Commands;
   using Prism.Events;

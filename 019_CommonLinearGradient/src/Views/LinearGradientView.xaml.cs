@@ -11,7 +11,6 @@ namespace Common.LinearGradient.Views
   using Common.Infrastructure.ApplicationEnvironment;
   using Common.Infrastructure.Enums;
   using Common.Infrastructure.Extensions;
-  using Common.Infrastructure.Extensions.IniSerializeExtensions;
   using Common.Infrastructure.Interfaces;
   using Common.Infrastructure.Logics;
   using Common.LinearGradient.ViewModels;

@@ -1,5 +1,5 @@
 using Common.MVVM;
-using Common.OverwriteDialog.Enums;
+using Common.Infrastructure.Enums.Dialogs;
 using Prism.Commands;
 using System;
 
@@ -37,14 +37,14 @@ namespace Common.OverwriteDialog.ViewModels
         public event Action<FileOverwriteEnum> OnDialogResult;
 
         /// <summary>
-        /// Adds ApplyAll to the chosen action when the tick box is set, e.g. Skip (2) becomes 10.
+        /// Adds ApplyToAll to the chosen action when the tick box is set, e.g. Skip (2) becomes 10.
         /// </summary>
         private void RaiseOnDialogResult(FileOverwriteEnum result)
         {
             var flags = result;
 
             if (IsApplyAll)
-                result = flags | FileOverwriteEnum.ApplyAll;
+                result = flags | FileOverwriteEnum.ApplyToAll;
 
             // With no subscriber the choice is dropped and the window stays open.
             OnDialogResult?.Invoke(result);

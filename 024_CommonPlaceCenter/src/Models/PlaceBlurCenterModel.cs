@@ -33,7 +33,7 @@ public class PlaceBlurCenterModel
 
     public PlaceBlurCenterModel(IRenderManager renderManager)
     {
-        _renderManager = renderManager.OrThrowIfNull();
+        _renderManager = renderManager.OrThrowIfNull(nameof(renderManager));
         _eventAggregator = EventContainer.EventInstance.EventAggregator;
     }
 

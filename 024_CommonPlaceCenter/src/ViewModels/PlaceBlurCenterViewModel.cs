@@ -56,7 +56,7 @@ public class PlaceBlurCenterViewModel : ObservableItem, INavigateAware
     /// <exception cref="ArgumentNullException"> if <paramref name="imageView"/> is null.</exception>
     public PlaceBlurCenterViewModel(IRenderManager renderManager, IImageView imageView)
     {
-        ImageView = imageView.OrThrowIfNull();
+        ImageView = imageView.OrThrowIfNull(nameof(imageView));
         _imageViewModel = imageView.ViewModel;
         _model = new PlaceBlurCenterModel(renderManager);
     }
@@ -107,7 +107,7 @@ public class PlaceBlurCenterViewModel : ObservableItem, INavigateAware
 
     #region Implementations of INavigateAware
 
-    public void OnNavigateTo()
+    public void OnNavigateTo(IImageDocument document)
     {
         // Handlers are attached before the model subscribes to filter events, so the first center
         // or size it raises reaches this view model.

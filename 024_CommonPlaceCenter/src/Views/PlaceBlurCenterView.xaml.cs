@@ -1,6 +1,6 @@
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.ImageView;
-using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.PlaceCenter.ViewModels;
 using Unity;
 

@@ -1,5 +1,5 @@
 using Common.Infrastructure.DataModels;
-using Common.Localizer.Helpers;
+using Common.Localizer;
 using Common.MVVM;
 using Common.ProgressIndicator.Models;
 using Prism.Commands;
@@ -221,7 +221,7 @@ namespace Common.ProgressIndicator.ViewModels
             IsCancelPossible = false;
             IsIndeterminate = true;
             // Translated at call time, so the current language is used.
-            Message = TranslatorExtension.Translate("Canceling");
+            Message = Translator.Instance.Translate("Canceling");
         }
 
         private void SetProgressTotalUIState(ProgressInfo progressInfo)
@@ -238,7 +238,7 @@ namespace Common.ProgressIndicator.ViewModels
             ProgressCurrent = processedItems;
             // With a total of zero or less the text is empty rather than "0 of 0"; e.g. 3 of 10
             // gives "3 of 10" after translating the format.
-            Progress = ProgressTotal > 0 ? string.Format(TranslatorExtension.Translate("{0} of {1}"), ProgressCurrent, ProgressTotal) : string.Empty;
+            Progress = ProgressTotal > 0 ? string.Format(Translator.Instance.Translate("{0} of {1}"), ProgressCurrent, ProgressTotal) : string.Empty;
         }
 
         private void SetProgressPercentUIState(ProgressInfo progressInfo)

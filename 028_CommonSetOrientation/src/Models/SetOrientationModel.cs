@@ -5,11 +5,9 @@ using System.Linq;
 using System.Windows;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.DataModels;
-using Common.Core.DataModels.Filters;
 using Common.Core.DataModels.Parameters;
-using Common.Core.Interfaces.Models;
 using Common.Core.Models;
 using Common.Core.Models.Image;
 using Common.Infrastructure;
@@ -17,15 +15,11 @@ using Common.Infrastructure.Enums;
 using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.ViewInterfaces;
 using Common.Localizer.Helpers;
-using Common.Localizer.Models;
-using Common.MVVM.ViewModels;
 using Common.ImageView;
 using Common.Infrastructure.Models.FlipRotate;
 using Prism.Events;
 using Unity;
-using Unity.Attributes;
 
 namespace Common.SetOrientation.Models
 {    
@@ -489,35 +483,35 @@ namespace Common.SetOrientation.Models
                 {
                     // On a flipped or rotated image, a single horizontal core value may land on
                     // the vertical slider, so both callbacks are handed to the helper.
-                    if (_horizontalShift != null && parameters.Effect.ParamName == _horizontalShift.ParamName)
+                    if (_horizontalShift != null && parameters.UpdatedEffect.ParamName == _horizontalShift.ParamName)
                         if (FlipRotateHelper.CheckForFlipRotate(_imageDocument?.FlipRotateImageManager?.FlipRotateInfo))
-                            FlipRotateHelper.InvertFlipRotateTransformX(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName),
+                            FlipRotateHelper.InvertFlipRotateTransformX(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName),
                                _imageDocument?.FlipRotateImageManager?.FlipRotateInfo, HorShiftFromCoreSet, VertShiftFromCoreSet); // UG-7378 
                         else
-                            HorShiftFromCoreSet?.Invoke(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName));
+                            HorShiftFromCoreSet?.Invoke(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName));
 
 
-                    if (_verticalShift != null && parameters.Effect.ParamName == _verticalShift.ParamName)
+                    if (_verticalShift != null && parameters.UpdatedEffect.ParamName == _verticalShift.ParamName)
                         if (FlipRotateHelper.CheckForFlipRotate(_imageDocument?.FlipRotateImageManager?.FlipRotateInfo))
-                            FlipRotateHelper.InvertFlipRotateTransformY(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName),
+                            FlipRotateHelper.InvertFlipRotateTransformY(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName),
                                 _imageDocument?.FlipRotateImageManager?.FlipRotateInfo, HorShiftFromCoreSet, VertShiftFromCoreSet); // UG-7378 
                         else
-                            VertShiftFromCoreSet?.Invoke(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName));
+                            VertShiftFromCoreSet?.Invoke(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName));
                     
                     // Blend is never mapped for flip or rotation.
-                    if (_orientationBlend != null && parameters.Effect.ParamName == _orientationBlend.ParamName)
-                        BlendFromCoreSet?.Invoke(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName));
+                    if (_orientationBlend != null && parameters.UpdatedEffect.ParamName == _orientationBlend.ParamName)
+                        BlendFromCoreSet?.Invoke(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName));
 
-                    if (_orientationRotation != null && parameters.Effect.ParamName == _orientationRotation.ParamName)
+                    if (_orientationRotation != null && parameters.UpdatedEffect.ParamName == _orientationRotation.ParamName)
                         if (FlipRotateHelper.CheckForFlipRotate(_imageDocument?.FlipRotateImageManager?.FlipRotateInfo))
                         {
-                            var value = FromMipl(parameters.Effect.Value, parameters.Effect.ParamName);
+                            var value = FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName);
                             var flipRotate = _imageDocument?.FlipRotateImageManager?.FlipRotateInfo;
                             value = FlipRotateHelper.InvertFlipRotateTransformAngle(value, flipRotate);
                             RotationFromCoreSet?.Invoke(value); 
                         }
                         else
-                            RotationFromCoreSet?.Invoke(FromMipl(parameters.Effect.Value, parameters.Effect.ParamName));
+                            RotationFromCoreSet?.Invoke(FromMipl(parameters.UpdatedEffect.Value, parameters.UpdatedEffect.ParamName));
                 }
             }
         }

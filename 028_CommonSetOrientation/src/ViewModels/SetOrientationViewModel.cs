@@ -6,10 +6,8 @@ using Common.GLImageView.Views;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Plugins;
 using Common.MVVM;
 using Common.SetOrientation.Models;
-using Common.UserControls.DataModels.WrapStripSlider;
 using Common.Core.DataModels;
 
 namespace Common.SetOrientation.ViewModels
@@ -257,12 +255,12 @@ namespace Common.SetOrientation.ViewModels
         private void Init()
         {
             _uiDispatcher = Dispatcher.CurrentDispatcher;
-            // Only Sydalin, DeepSkyStacker and Staxx get a toolbar view. For any other application
-            // ID, ToolbarView stays null and setting its DataContext below throws
-            // NullReferenceException.
+            // Only Sydalin, Sydalin4, DeepSkyStacker and Staxx get a toolbar view; the DataContext
+            // below expects one.
             switch (ApplicationHelper.AppInfo.ApplicationID)
             {
                 case ApplicationIDEnum.Sydalin:
+                case ApplicationIDEnum.Sydalin4:
                 case ApplicationIDEnum.DeepSkyStacker:
                 case ApplicationIDEnum.Staxx:
                     ToolbarView = new Views.ToolBarSetOrientationSydalinView();

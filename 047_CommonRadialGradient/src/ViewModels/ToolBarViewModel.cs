@@ -1,6 +1,6 @@
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;

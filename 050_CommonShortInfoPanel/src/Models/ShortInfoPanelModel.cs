@@ -1,4 +1,4 @@
-using Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.ShortInfoPanel.DataModels;

@@ -115,7 +115,7 @@ namespace Sydalin4.ViewModels
         {
             var totalImagesCount = container.ImagesManager.GetTotalImagesCount();
             // Sent without waiting, so start-up does not depend on analytics.
-            AnalyticsEventsEnum.QuantityOfPhotosInCatalog.SendAsync(totalImagesCount).DontAwait();
+            Analytics.SendAsync(AnalyticsEventsEnum.QuantityOfPhotosInCatalog, totalImagesCount).DontAwait();
 
             if (CheckOnboardingNeeded(container)) {
                 if (SettingsProvider.DAMSettings.IsNewOnboardingNeeded && _tutorialService.IsAllowed) {

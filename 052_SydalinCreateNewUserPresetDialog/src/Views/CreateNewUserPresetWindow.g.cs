@@ -16,5 +16,9 @@ namespace Sydalin.CreateNewUserPresetDialog.Views {
             this.Owner = System.Windows.Application.Current.MainWindow;
             this.ShowDialog();
         }
+        
+        private void NamePresetTextBox_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e) {
+            (DataContext as ViewModels.CreateNewUserPresetViewModel)?.UpdateNamePresetCommand.Execute();
+        }
     }
 }

@@ -23,6 +23,7 @@ using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Mediators;
 using Common.Localizer;
 using Common.Native.Helpers;
+using Common.UI.Helpers;
 using Common.Plugin;
 using Common.Settings.Trace;
 using Common.UserControls.Colors;
@@ -180,6 +181,8 @@ namespace Sydalin.DAM.AppBase.Models
             CheckPluginsUpdate();
             await Analytics.SendAsync(AnalyticsEventsEnum.Language, Translator.Instance.GetCurrentCulture().Name).ConfigureAwait(true);
         }
+
+        private static void CheckPluginsUpdate() => IOContainer.Instance.Resolve<IPluginManager>().CheckPluginsUpdate();
 
         private static void InitTranslator(IDAMPathsProvider pathsProvider)
         {

@@ -4,7 +4,9 @@ using Common.Infrastructure.DataModels.Migration;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Logics;
 using Common.Native.Helpers;
+using Common.UI.Helpers;
 using Sydalin.DAM.AppBase.Interfaces;
+using Sydalin.DAM.Core.Settings;
 using Prism.Events;
 using Application = System.Windows.Application;
 using WindowState = System.Windows.WindowState;
@@ -42,6 +44,21 @@ namespace Sydalin.DAM.AppBase.Models
         {
             EventContainer.EventInstance.EventAggregator.GetEvent<CloseAppEvent>().Publish();
             Application.Current?.Shutdown();
+        }
+
+        /// <summary>
+        /// The first launch gets the first-launch layout; later launches restore the saved placement.
+        /// </summary>
+        private void Window_SourceInitialized(object sender, EventArgs e)
+        {
+            if (SettingsProvider.DAMSettings.IsFirstLaunch)
+            {
+                SetFirstLaunchWindowSettings();
+            }
+            else
+            {
+                _windowBaseHelper.SetPlacement();
+            }
         }
 
         protected virtual void SetFirstLaunchWindowSettings()

@@ -10,6 +10,7 @@ using Common.Settings.Trace;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.DataModels;
 using Sydalin.DAM.Core.Logics;
+using Sydalin.DAM.Core.Models.Import;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.Onboarding.Models;

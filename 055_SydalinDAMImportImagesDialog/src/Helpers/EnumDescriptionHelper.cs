@@ -11,10 +11,10 @@ namespace Sydalin.DAM.ImportImagesDialog.Helpers
     /// <summary>
     /// Builds bindable lists that pair each enum value with its translated description text.
     /// </summary>
-    public class EnumDescriptionHelper
+    public class EnumDescriptionHelper<TEnum>
+        where TEnum : struct
     {
-        private static ObservableCollection<KeyValuePair<TEnum, string>> GetEnumValuesWithDescription<TEnum>()
-            where TEnum : struct
+        public static ObservableCollection<KeyValuePair<TEnum, string>> ToObservable()
         {
             var list = new List<KeyValuePair<TEnum, string>>();
 

@@ -6,6 +6,7 @@ using Sydalin.DAM.Core.Models.Import;
 using Sydalin.DAM.Core.Models.Nodes;
 using Sydalin.DAM.Infrastructure.Enums.Import;
 using Sydalin.DAM.Infrastructure.Helpers;
+using Sydalin.DAM.ImportImagesDialog.Helpers;
 using Prism.Commands;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

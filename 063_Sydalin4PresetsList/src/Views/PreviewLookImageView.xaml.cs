@@ -1,5 +1,6 @@
 namespace Sydalin4.PresetsList.Views
 {
+	using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 	using System.Windows.Controls;
 
 	using Common.Infrastructure;

@@ -1,5 +1,6 @@
 namespace Sydalin4.PresetsList.Views
 {
+	using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 	using Common.PresetsList.ViewModels;
 	using System.Windows;
 	using System.Windows.Controls;

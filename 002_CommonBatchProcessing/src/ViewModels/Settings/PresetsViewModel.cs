@@ -8,6 +8,7 @@ using Common.Localizer.Helpers;
 using Common.MVVM;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Unity;
 
 namespace Common.BatchProcessing.ViewModels.Settings
 {

@@ -1,3 +1,4 @@
+using Common.Core.Interfaces;
 using System;
 using System.Drawing;
 using Common.Infrastructure.Enums;
@@ -8,7 +9,7 @@ namespace Common.Core.DataModels.History
     /// <summary>
     /// One layer of a history step: its node in the step file, texture names, mask state and ids.
     /// </summary>
-    public class HistoryLayerInfo
+    public class HistoryLayerInfo : IMaskInfo
     {
         public DictionaryNode Node { get; set; }
         public string TexturePath { get; set; }

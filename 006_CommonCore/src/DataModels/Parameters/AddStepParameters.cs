@@ -5,7 +5,7 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class AddStepParameters
     {
-        public AddStepParameters(string stepName, string stepInfo, bool isShowStepInfo)
+        public AddStepParameters(string stepName, string stepInfo = null, bool isShowStepInfo = false)
         {
             StepName = stepName;
             StepInfo = stepInfo;

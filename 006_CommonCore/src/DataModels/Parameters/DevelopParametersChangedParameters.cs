@@ -1,3 +1,5 @@
+using Common.Infrastructure.Enums;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class DevelopParametersChangedParameters
     {
+        public DevelopParametersChangedParameters(double value, DevelopParametersEnum type)
+        {
+            Value = value;
+            Type = type;
+        }
+
+        public double Value { get; }
+        public DevelopParametersEnum Type { get; }
     }
 }

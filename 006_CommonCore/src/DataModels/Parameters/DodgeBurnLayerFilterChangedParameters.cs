@@ -1,3 +1,6 @@
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +8,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class DodgeBurnLayerFilterChangedParameters
     {
+        public DodgeBurnLayerFilterChangedParameters(ILayer layer, IFilterDTO filter)
+        {
+            Layer = layer;
+            Filter = filter;
+        }
+
+        public ILayer Layer { get; }
+        public IFilterDTO Filter { get; }
     }
 }

@@ -5,5 +5,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class FilterRemovedParameters
     {
+        public FilterRemovedParameters(uint layerID, uint removedFilterID)
+        {
+            LayerID = layerID;
+            RemovedFilterID = removedFilterID;
+        }
+
+        public uint LayerID { get; }
+        public uint RemovedFilterID { get; }
     }
 }

@@ -1,3 +1,5 @@
+using Common.Core.Interfaces.Filters;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class FilterUpdatedParameters
     {
+        public FilterUpdatedParameters(uint layerID, IFilterDTO updatedFilter)
+        {
+            LayerID = layerID;
+            UpdatedFilter = updatedFilter;
+        }
+
+        public uint LayerID { get; }
+        public IFilterDTO UpdatedFilter { get; }
     }
 }

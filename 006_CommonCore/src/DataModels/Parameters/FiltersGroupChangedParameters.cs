@@ -1,3 +1,5 @@
+using Common.Core.Interfaces.Filters;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,15 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class FiltersGroupChangedParameters
     {
+        public FiltersGroupChangedParameters(uint layerID, IFiltersGroupDTO presetData, IFilterDTO scrollToFilter)
+        {
+            LayerID = layerID;
+            PresetData = presetData;
+            ScrollToFilter = scrollToFilter;
+        }
+
+        public uint LayerID { get; }
+        public IFiltersGroupDTO PresetData { get; }
+        public IFilterDTO ScrollToFilter { get; }
     }
 }

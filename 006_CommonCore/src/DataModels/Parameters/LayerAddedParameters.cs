@@ -1,3 +1,5 @@
+using Common.Core.Interfaces;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class LayerAddedParameters
     {
+        public LayerAddedParameters(ILayer layer, uint afterLayerID)
+        {
+            Layer = layer;
+            AfterLayerID = afterLayerID;
+        }
+
+        public ILayer Layer { get; }
+        public uint AfterLayerID { get; }
     }
 }

@@ -1,3 +1,6 @@
+using Common.Core.Interfaces;
+using MiplWrapper;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +8,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class LayerBlendModeChangedParameters
     {
+        public LayerBlendModeChangedParameters(ILayer layer, MiplBlendMode blendMode)
+        {
+            Layer = layer;
+            BlendMode = blendMode;
+        }
+
+        public ILayer Layer { get; }
+        public MiplBlendMode BlendMode { get; }
     }
 }

@@ -5,5 +5,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class LayerMovedParameters
     {
+        public LayerMovedParameters(uint layerID, uint movedOverLayerID)
+        {
+            LayerID = layerID;
+            MovedOverLayerID = movedOverLayerID;
+        }
+
+        public uint LayerID { get; }
+        public uint MovedOverLayerID { get; }
     }
 }

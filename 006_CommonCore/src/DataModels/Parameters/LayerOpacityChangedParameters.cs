@@ -1,3 +1,5 @@
+using Common.Core.Interfaces;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class LayerOpacityChangedParameters
     {
+        public LayerOpacityChangedParameters(ILayer layer, double opacity)
+        {
+            Layer = layer;
+            Opacity = opacity;
+        }
+
+        public ILayer Layer { get; }
+        public double Opacity { get; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Windows.Media.Imaging;
+
 namespace Common.Core.DataModels.Parameters
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Common.Core.DataModels.Parameters
     /// </summary>
     public class MaskChangedParameters
     {
+        public MaskChangedParameters(uint id, BitmapSource imageMask)
+        {
+            ID = id;
+            ImageMask = imageMask;
+        }
+
+        public uint ID { get; }
+        public BitmapSource ImageMask { get; }
     }
 }

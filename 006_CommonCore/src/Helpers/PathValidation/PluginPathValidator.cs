@@ -4,11 +4,11 @@ using Common.Infrastructure.Interfaces.Dialogs;
 namespace Common.Core.Helpers.PathValidation
 {
     /// <summary>
-    /// Validator whose base is given FileOverwriteEnum.AlwaysOverwrite as its overwrite mode.
+    /// Validator whose base is given FileOverwriteEnum.OverwriteForAll as its overwrite mode.
     /// </summary>
     public class PluginPathValidator : BasePathValidator
     {
-        public PluginPathValidator(IDialogCreator dialogCreator) : base(dialogCreator, FileOverwriteEnum.AlwaysOverwrite)
+        public PluginPathValidator(IDialogCreator dialogCreator) : base(dialogCreator, FileOverwriteEnum.OverwriteForAll)
         {
         }
     }

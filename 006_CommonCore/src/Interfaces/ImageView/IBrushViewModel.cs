@@ -1,6 +1,5 @@
 using System.Windows;
 using Common.Core.DTO;
-using Common.Core.ViewModels.Brushes;
 using Prism.Commands;
 using System.Windows.Input;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Common.Core.DataModels;
-using Common.Core.ViewModels.Brushes;
 using Common.Infrastructure.Enums;
 
 namespace Common.Core.Interfaces.ImageView

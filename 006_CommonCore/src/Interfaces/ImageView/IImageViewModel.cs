@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Common.Core.DataModels;
 using Common.Core.Models.Image;
-using Common.Core.ViewModels.ImageViewer;
 using Common.Infrastructure.Enums;
 
 namespace Common.Core.Interfaces.ImageView

@@ -1,6 +1,5 @@
 using System.Windows;
 using Common.Core.Models.Image;
-using Common.Core.ViewModels.ImageViewer;
 using MiplWrapper;
 
 namespace Common.Core.Interfaces.ImageView

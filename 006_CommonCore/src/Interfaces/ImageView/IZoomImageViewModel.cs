@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Common.Core.ViewModels.ImageViewer;
 using Common.Infrastructure.Enums;
 using Prism.Commands;
 

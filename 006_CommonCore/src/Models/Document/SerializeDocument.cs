@@ -3,7 +3,6 @@ using Common.Core.DataModels;
 using Common.Core.DataModels.History;
 using Common.Core.Enums;
 using Common.Core.Interfaces;
-using Common.Core.Mipl.Wrappers;
 using PListNet;
 using PListNet.Nodes;
 using System;

@@ -96,7 +96,15 @@ namespace Common.Core.Models.History
 
         public void AddStep(string stepName, CancellationToken token)
         {
-            AddStep(new AddStepParameters(stepName, null, false), token);
+            AddStep(new AddStepParameters(stepName), token);
+        }
+
+        /// <summary>
+        /// Writes the step off the calling thread.
+        /// </summary>
+        public Task AddStepAsync(string stepName, CancellationToken cancellationToken)
+        {
+            return Task.Run(() => AddStep(stepName, cancellationToken), cancellationToken);
         }
 
         public void AddStep(AddStepParameters parameters, CancellationToken cancellationToken)
@@ -109,8 +117,7 @@ namespace Common.Core.Models.History
             SaveHistoryStepStarted?.Invoke();
             try
             {
-                var stepInfo = parameters.IsShowStepInfo ? parameters.StepInfo : null;
-                var step = SaveStep(parameters.StepName, stepInfo);
+                var step = SaveStep(parameters.StepName, parameters.StepInfo);
                 lock (_syncRoot)
                 {
                     AppendStep(step);
@@ -140,7 +147,7 @@ namespace Common.Core.Models.History
                 }
             }
 
-            AddStep(new AddStepParameters(stepName, stepInfo, stepInfo != null), cancellationToken);
+            AddStep(new AddStepParameters(stepName, stepInfo), cancellationToken);
         }
 
         public Task AddOriginalStepAsync()

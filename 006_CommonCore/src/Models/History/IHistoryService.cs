@@ -29,6 +29,7 @@ namespace Common.Core.Models.History
 		void AddExistingDBStep(HistoryStepInfo step, CancellationToken cancellationToken);
 		void AddStep(string stepName, CancellationToken token);
 		void AddStep(AddStepParameters parameters, CancellationToken cancellationToken);
+		Task AddStepAsync(string stepName, CancellationToken cancellationToken);
 		/// <summary>
 		/// Overwrites the last step instead of adding a new one; stepInfo is optional.
 		/// </summary>

@@ -8,6 +8,7 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.History;
 using Common.Core.Managers;
 using Common.Core.Services;
+using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics.Loggers;
 using PListNet.Nodes;
 

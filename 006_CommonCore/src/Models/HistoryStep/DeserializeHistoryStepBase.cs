@@ -288,14 +288,13 @@ namespace Common.Core.Models.HistoryStep
         private static IMiplImage LoadImage<T>(ICacheManager cacheManager, IDeserializeSpecific<T> deserializeSpecific, string fileName, CancellationToken cancellationToken)
             where T : IImageDocument
         {
-            // Compressed cache data is used first. Otherwise the image is read from the file, and
-            // -1 is passed as the page size.
+            // Compressed cache data is used first. Otherwise the image is read from the file.
             List<byte> compressedData = cacheManager.GetCompressData(fileName, cancellationToken);
             if (compressedData != null)
             {
                 return new MiplImage(IOContainer.Instance.Resolve<IResultFactory>(),IOContainer.Instance.Resolve<IConvertImageHelper>(), compressedData);
             }
-            return deserializeSpecific.LoadImage(fileName, cancellationToken, imagePageSizeBytes: -1);
+            return deserializeSpecific.LoadImage(fileName, cancellationToken);
         }
         
 

@@ -4,7 +4,6 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using MiplWrapper;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Logics.ImageLogics;
 using Common.Infrastructure.Models.FlipRotate;
 
 namespace Common.Core.Processing.RenderSettings

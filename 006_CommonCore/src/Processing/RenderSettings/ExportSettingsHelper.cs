@@ -2,7 +2,6 @@ using System.Drawing;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
-using Common.Infrastructure.Logics.Export;
 using MiplWrapper;
 using Common.Infrastructure.Logics.Loggers;
 

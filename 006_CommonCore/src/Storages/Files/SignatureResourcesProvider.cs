@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Core.Interfaces.Resources;
 using Common.Infrastructure.ApplicationEnvironment;
 
 namespace Common.Core.Storages.Files

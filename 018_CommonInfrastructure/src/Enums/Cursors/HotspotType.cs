@@ -33,4 +33,6 @@ public enum HotspotType
     Addition = Plus,
     Subtraction = Minus,
     Splitter = HorizontalSplitter,
+    CenterLeftAligned = 9,
+    CenterWithOffset = 10,
 }

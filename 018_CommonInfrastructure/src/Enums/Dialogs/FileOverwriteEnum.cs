@@ -9,4 +9,8 @@ public enum FileOverwriteEnum
 {
     None = 0, Overwrite = 1, Skip = 2, KeepBoth = 4,
     ApplyToAll = 8,
+    CancelAll = 16,
+    OverwriteForAll = Overwrite | ApplyToAll,
+    SkipForAll = Skip | ApplyToAll,
+    KeepBothForAll = KeepBoth | ApplyToAll,
 }

@@ -20,5 +20,6 @@ namespace Common.Infrastructure.Mediators.Abstract {
         /// </summary>
         public abstract CommandMediator Zoom100 { get; protected set; }
         public abstract CommandMediator ChangeZoomMode { get; protected set; }
+        public abstract CommandMediator SwitchZoomMode { get; protected set; }
     }
 }

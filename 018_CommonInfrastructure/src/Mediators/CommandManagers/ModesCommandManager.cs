@@ -122,6 +122,9 @@ namespace Common.Infrastructure.Mediators.CommandManagers
         private CommandMediator _invertRadialMask;
         public CommandMediator InvertRadialMask => _invertRadialMask ?? (_invertRadialMask = new CommandMediator());
 
+        private CommandMediator _invertLinearMask;
+        public CommandMediator InvertLinearMask => _invertLinearMask ?? (_invertLinearMask = new CommandMediator());
+
         /// <summary>
         /// The DnB softness pair is listed increase before decrease, unlike the other pairs; the
         /// order in this file has no effect on behaviour.

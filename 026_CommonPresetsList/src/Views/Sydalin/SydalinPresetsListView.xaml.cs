@@ -1,3 +1,4 @@
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using System;
 using System.Windows;
 using System.Windows.Controls;

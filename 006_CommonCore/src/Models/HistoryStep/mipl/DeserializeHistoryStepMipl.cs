@@ -1,6 +1,5 @@
 using Common.Core.DataModels.History;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.Enums;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.History;
 using Common.Core.Managers;

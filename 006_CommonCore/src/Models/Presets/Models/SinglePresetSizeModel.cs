@@ -1,6 +1,5 @@
 using Common.Core.DTO;
 using Common.Core.Interfaces;
-using Common.Core.Models.MIPL;
 using Common.Core.Processing;
 using Common.Core.Processing.RenderSettings;
 using Common.Infrastructure.Common.Extensions;

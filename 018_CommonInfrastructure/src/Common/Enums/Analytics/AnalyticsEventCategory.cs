@@ -1,0 +1,6 @@
+namespace Common.Enums.Analytics;
+
+public enum AnalyticsEventCategory
+{
+    MaskSections,
+}

@@ -1,0 +1,96 @@
+using System.Windows.Threading;
+using Common.Core.Containers.Interfaces;
+using Common.Core.Containers.Models;
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
+using Common.Core.Interfaces.ImageView;
+using Common.Core.Managers.Layers;
+using Common.Core.Storages;
+using Common.GLImageView.ViewModels;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Consts;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Migration;
+using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Interfaces.ViewModels;
+using Common.Web.Licensing;
+using Prism.Events;
+using Sydalin.DAM.AppBase;
+using Sydalin.DAM.AppBase.ViewModels;
+using Sydalin.DAM.CatalogWasNotFoundDialog;
+using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Managers;
+using Sydalin.DAM.Core.Migration;
+using Sydalin.DAM.Core.Settings;
+using Sydalin.DAM.Infrastructure.Interfaces;
+using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin4.Models;
+using Sydalin4.TopToolBar.ViewModels;
+using Unity;
+
+namespace Sydalin4.MainContent.Models
+{
+    /// <summary>
+    /// The container of this program: the catalog, menu, navigation and identity types on top of
+    /// the shared registrations.
+    /// </summary>
+    public class L4InjectionModel : AppInjectionModel
+    {
+        private IWorkspacesList _workspaceList;
+
+        public L4InjectionModel(Dispatcher dispatcher, IEventAggregator eventAggregator,
+                                IWindowHelper windowHelper, string applicationName,
+                                bool isPlugin, bool isProfilePerformance)
+            : base(dispatcher, eventAggregator, windowHelper, applicationName, isPlugin, isProfilePerformance)
+        {
+        }
+
+        protected override void InitIOC(IUnityContainer container)
+        {
+            base.InitIOC(container);
+
+            container.RegisterSingleton<IMigrator, DAMMigrator>();
+
+            container.RegisterFactory<IDAMSettings>(_ => SettingsProvider.DAMSettings);
+            container.RegisterSingleton<ICatalogDialog, CatalogDialog>();
+            container.RegisterType<IOnlineUrls, Sydalin4OnlineUrls>();
+            container.RegisterType<IApplicationInfo, Sydalin4ApplicationInfo>();
+            container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
+
+            container.RegisterSingleton<ILayersManager, LayersManager>();
+            container.RegisterSingleton<IImageViewModel, GLImageViewModel>();
+
+            container.RegisterSingleton<GalleryManager>();
+            container.RegisterSingleton<BlackListManager>();
+            container.RegisterSingleton<DAMContainer>();
+
+            container.RegisterSingleton<FileMenuViewModel>();
+            container.RegisterSingleton<TopMenuViewModel>();
+            container.RegisterSingleton<ShortcutsViewModel>();
+            container.RegisterFactory<IShortcutsViewModel>(c => c.Resolve<ShortcutsViewModel>());
+            container.RegisterSingleton<ITopToolbarViewModel, TopToolbarViewModel>();
+            container.RegisterSingleton<ITutorialService, TutorialService>();
+            container.RegisterSingleton<INavigationModel, NavigationModel>();
+        }
+
+        /// <summary>
+        /// Cached after the first call.
+        /// </summary>
+        protected override IWorkspacesList GetWorkspacesList(IUnityContainer container)
+        {
+            if (_workspaceList != null)
+            {
+                return _workspaceList;
+            }
+
+            var pathsProvider = container.Resolve<IDAMPathsProvider>();
+            var filtersInfo = container.Resolve<IFiltersInfo>();
+            var groupFactory = container.Resolve<IFiltersGroupFactory>();
+            var parametersFactory = container.Resolve<IEffectParameterFactory>();
+            _workspaceList = new WorkspacesList(pathsProvider, "quick_awesome", filtersInfo, groupFactory, parametersFactory);
+
+            return _workspaceList;
+        }
+    }
+}

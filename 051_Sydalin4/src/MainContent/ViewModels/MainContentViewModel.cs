@@ -1,0 +1,110 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Core.Models;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Common.Extensions;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Logics;
+using Common.MVVM;
+using Common.Plugin;
+using Common.Web.Licensing;
+using Sydalin.DAM.Core.Containers;
+using Unity;
+
+namespace Sydalin4.MainContent.ViewModels
+{
+    /// <summary>
+    /// The main window's content: the view the navigation model asks for, over the catalog
+    /// container.
+    /// </summary>
+    public class MainContentViewModel : ObservableItem
+    {
+        private readonly INavigationModel _navigationModel;
+        private readonly ILicenseChecker _licenseChecker;
+        private readonly IArgumentsProvider _argumentsProvider;
+        private readonly IPluginManager _pluginManager;
+        private object _currentView;
+
+        public DAMContainer Container { get; }
+
+        public object CurrentView
+        {
+            get => _currentView;
+            private set
+            {
+                if (_currentView != value)
+                {
+                    _currentView = value;
+                    RaisePropertyChanged(nameof(CurrentView));
+                }
+            }
+        }
+
+        public MainContentViewModel(DAMContainer container)
+        {
+            Container = container;
+            _navigationModel = IOContainer.Instance.Resolve<INavigationModel>();
+            _licenseChecker = IOContainer.Instance.Resolve<ILicenseChecker>();
+            _argumentsProvider = IOContainer.Instance.Resolve<IArgumentsProvider>();
+            _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
+            _navigationModel.CurrentViewChanged += view => CurrentView = view;
+        }
+
+        /// <summary>
+        /// Without a membership the modules are locked and the trial view is shown; they unlock,
+        /// and the first view opens, only when its check succeeds. Start-up does not wait for it.
+        /// </summary>
+        public Task SetFirstViewLicenseAsync()
+        {
+            if (_licenseChecker.IsTrial)
+            {
+                NavigationManager.Instance.LockByLicense();
+                UnLockAfterTrialViewAsync().DontAwait();
+            }
+
+            return Task.CompletedTask;
+        }
+
+        private async Task UnLockAfterTrialViewAsync()
+        {
+            if (await _navigationModel.ShowTrialViewAsync().ConfigureAwait(true))
+            {
+                NavigationManager.Instance.UnLockByLicense();
+                _navigationModel.SetFirstActivatedView();
+            }
+        }
+
+        public void SetFirstActivatedView() => _navigationModel.SetFirstActivatedView();
+
+        /// <summary>
+        /// An image file named on the command line is opened in the editor.
+        /// </summary>
+        public void CheckAppArgs()
+        {
+            var imagePath = _argumentsProvider.Args?.FirstOrDefault(File.Exists);
+            if (imagePath != null)
+            {
+                OpenImage(imagePath);
+            }
+        }
+
+        /// <summary>
+        /// In plug-in mode the host's settings name the image to edit.
+        /// </summary>
+        public void LoadImageFromSettings()
+        {
+            if (_pluginManager.IsPluginMode && File.Exists(_pluginManager.OriginalImagePath))
+            {
+                OpenImage(_pluginManager.OriginalImagePath);
+            }
+        }
+
+        private void OpenImage(string path)
+        {
+            _pluginManager.ImportImage(path);
+            NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Develop);
+        }
+    }
+}

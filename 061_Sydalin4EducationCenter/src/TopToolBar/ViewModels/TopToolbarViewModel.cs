@@ -1,0 +1,28 @@
+using Common.Infrastructure.Interfaces.ViewModels;
+using Common.MVVM;
+
+namespace Sydalin4.TopToolBar.ViewModels
+{
+    /// <summary>
+    /// The toolbar over the main content; onboarding shows it in its reduced layout.
+    /// </summary>
+    public class TopToolbarViewModel : ObservableItem, ITopToolbarViewModel
+    {
+        private bool _isOnboardingView;
+
+        public bool IsOnboardingView
+        {
+            get => _isOnboardingView;
+            private set
+            {
+                if (_isOnboardingView != value)
+                {
+                    _isOnboardingView = value;
+                    RaisePropertyChanged(nameof(IsOnboardingView));
+                }
+            }
+        }
+
+        public void SetOnboardingView(bool isOnboardingView) => IsOnboardingView = isOnboardingView;
+    }
+}
