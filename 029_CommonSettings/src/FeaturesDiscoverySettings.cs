@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Xml.Serialization;
 using Common.Infrastructure.Helpers;
-using Common.Infrastructure.MemberAttributes;
 using Common.Settings.FeaturesDiscoverability;
 
 namespace Common.Settings

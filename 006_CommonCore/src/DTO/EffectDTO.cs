@@ -9,7 +9,7 @@ namespace Common.Core.DTO
     /// One parameter of a filter effect: its range, default and current value, optional data and
     /// the converters between the UI, the model and the engine. State changes with every edit.
     /// </summary>
-    public class EffectDTO : IEffectDTO
+    public class EffectDTO : IEffectDTO, IEffectMIPL
     {
         public EffectDTO(string numberFormat, EffectDependencies dependencies)
         {
@@ -67,6 +67,14 @@ namespace Common.Core.DTO
         public bool IsEffectChanged()
         {
             return !Value.Equals(Default) || !Equals(OptionalData, OptionalDataDefault);
+        }
+
+        /// <summary>
+        /// The value sent to the engine: through ConverterToMipl where one is set.
+        /// </summary>
+        public float GetValue()
+        {
+            return ConverterToMipl?.Invoke(this) ?? (float)Value;
         }
 
         public object Clone()

@@ -5,6 +5,7 @@ using static Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Crop.Converters;
 using Common.Infrastructure.DataModels;
+using CropAdjustment = Common.Core.DataModels.CropAdjustment;
 using Common.Infrastructure.Enums;
 using static Common.Infrastructure.Events.CropEvents;
 using static Common.Infrastructure.Events.FlipRotateEvents;

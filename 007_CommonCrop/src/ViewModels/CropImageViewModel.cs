@@ -10,6 +10,7 @@ using Common.Crop.Models;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.ImageView;
 using Common.Infrastructure.DataModels;
+using CropAdjustment = Common.Core.DataModels.CropAdjustment;
 using Common.MVVM;
 using Common.Infrastructure.Models.FlipRotate;
 using MiplWrapper;

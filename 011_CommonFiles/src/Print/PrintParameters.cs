@@ -23,7 +23,7 @@ namespace Common.Files.Print
 			IsRotateToFillEnabled = true;
 			// Zero means the resolution is picked automatically instead of a fixed PPI.
 			ResolutionPpi = AutoResolutionPpi;
-			Sharpening = SharpenTypes.Standard;
+			Sharpening = SharpenTypes.Medium;
 		}
 
 		public PrintDestinations Destination { get; set; }

@@ -16,7 +16,7 @@ namespace Common.Filters.Behaviors
     /// </summary>
     public class EffectSliderCurrentColorBehavior : Behavior<EffectSlider>
     {
-        public static DependencyProperty CurrentColorProperty = DependencyProperty.Register("CurrentColor", typeof(Color), typeof(EffectSliderCurrentColorBehavior), new PropertyMetadata(null));
+        public static DependencyProperty CurrentColorProperty = DependencyProperty.Register("CurrentColor", typeof(Color), typeof(EffectSliderCurrentColorBehavior), new PropertyMetadata(default(Color)));
         public Color CurrentColor
         {
             get => (Color)GetValue(CurrentColorProperty);

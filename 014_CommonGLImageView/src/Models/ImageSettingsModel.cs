@@ -74,7 +74,7 @@ namespace Common.GLImageView.Models
 
         public void ZoomIn()
         {
-            _renderManager?.ImageState?.ZoomScaleStepChange(IncreaseZoom: true);
+            _renderManager?.ImageState?.ZoomScaleStepChange(isIncrease: true);
         }
 
         public bool IsCanZoomOut()
@@ -86,7 +86,7 @@ namespace Common.GLImageView.Models
 
         public void ZoomOut()
         {
-            _renderManager?.ImageState?.ZoomScaleStepChange(IncreaseZoom: false);
+            _renderManager?.ImageState?.ZoomScaleStepChange(isIncrease: false);
         }
 
         public void ZoomValueChange(double value)

@@ -190,7 +190,7 @@ namespace Common.GLImageView.ViewModels
 
 		public Cursor ZoomCursor => CursorHelper.Instance.Zoom;
 
-		public Cursor PickerCursor => Cursors.Cross;
+		public Cursor PickerCursor => System.Windows.Input.Cursors.Cross;
 
 		#region Commands
 

@@ -9,7 +9,7 @@ namespace Common.GLImageView.Views
 	/// <summary>
 	/// Interaction logic for GLImageView.xaml
 	/// </summary>
-	public partial class GLImageView : IImageView
+	public partial class GLImageView : UserControl, IImageView
 	{
 		/// <summary>
 		/// Returned unchanged through the IImageView ViewModel property; it is also set as the

@@ -52,5 +52,22 @@ namespace Common.Infrastructure.Extensions
         {
             return new ExtendedReadOnlyCollection<T>(source.ToList());
         }
+
+        /// <summary>
+        /// -1 when the item is not in the collection.
+        /// </summary>
+        public static int IndexOf<T>(this IExtendedReadOnlyCollection<T> collection, T item)
+        {
+            var comparer = EqualityComparer<T>.Default;
+            for (int i = 0; i < collection.Count; i++)
+            {
+                if (comparer.Equals(collection[i], item))
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
     }
 }

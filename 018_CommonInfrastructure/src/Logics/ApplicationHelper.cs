@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;
@@ -30,6 +32,23 @@ namespace Common.Infrastructure.Logics
         public static string ClientId => IOContainer.Instance.Resolve<IHardwareHelper>().GetUserHID();
 
         public static string FullAppVersion => AppInfo.AppVersionFull;
+
+        /// <summary>
+        /// Features behind a permission are open only to a confirmed membership; with no licence
+        /// state registered they stay locked.
+        /// </summary>
+        public static bool IsEnabled(PermissionEnum permission)
+        {
+            var registration = IOContainer.Instance?.Registrations
+                .FirstOrDefault(r => typeof(ILicenseState).IsAssignableFrom(r.RegisteredType));
+            if (registration == null)
+            {
+                return false;
+            }
+
+            var licenseState = (ILicenseState)IOContainer.Instance.Resolve(registration.RegisteredType, registration.Name);
+            return licenseState.IsMembership;
+        }
 
         public static string GetAboutVersion()
         {

@@ -1,9 +1,9 @@
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
 using Common.Core.Enums;
-using Common.Core.Events.DocumentEvents;
-using Common.Core.Events.HistoryEvents;
+using static Common.Core.Events.DocumentEvents;
+using static Common.Core.Events.HistoryEvents;
 using Common.Core.Extensions;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;

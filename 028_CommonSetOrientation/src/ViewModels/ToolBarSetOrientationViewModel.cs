@@ -1,6 +1,5 @@
 using System;
 using Common.Core.Interfaces;
-using Common.Infrastructure.Configuration;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;

@@ -24,10 +24,14 @@ namespace Common.Sharing.Helpers
         /// </summary>
         private const string FullDateTimeStringFormat = "yyyy-MM-ddTHH:mm:sszzz";
         public static string OAuthVersion => "1.0";
-        public static string RequestUrl => "https://api.500px.com/v1/oauth/request_token";
-        public static string AuthorizeUrl => "https://api.500px.com/v1/oauth/authorize";
-        public static string AccessUrl => "https://api.500px.com/v1/oauth/access_token";
-        public static string PostPhotoUrl => "https://api.500px.com/v1/photos";
+        /// <summary>
+        /// The service host every address below starts with; a setting may point it elsewhere.
+        /// </summary>
+        public static string ApiHost { get; set; } = "https://api.500px.com";
+        public static string RequestUrl => ApiHost + "/v1/oauth/request_token";
+        public static string AuthorizeUrl => ApiHost + "/v1/oauth/authorize";
+        public static string AccessUrl => ApiHost + "/v1/oauth/access_token";
+        public static string PostPhotoUrl => ApiHost + "/v1/photos";
 
         /// <summary>
         /// Entries are sorted by translated title, so their order depends on the UI language and

@@ -1,3 +1,4 @@
+using Common.Sharing.Helpers;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Sharing.DataModels;

@@ -13,8 +13,9 @@ using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Models;
-using Common.Sharing.Events.Sharing;
+using static Common.Sharing.Events.Sharing;
 using Common.Sharing.Models.Devices;
+using Common.Web.Constants;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
 using Sydalin.Share.Networking;
@@ -56,9 +57,9 @@ namespace Common.Sharing.Models
         private const int DefaultPort = 65530;
         /// <summary>
         /// Only used to pick the outbound interface: connecting a UDP socket sends no packets but
-        /// makes the OS choose a local address.
+        /// makes the OS choose a local address. The setting points it at this machine.
         /// </summary>
-        private const string DefaultHost = "8.8.8.8";
+        private static string DefaultHost => NetworkSettings.ProbeHost;
         private readonly IDispatcher _dispatcher;
         private LocalNetworkServer _server;
         private SendingTransfer _currentTransfer;

@@ -1,5 +1,5 @@
 using static Common.Infrastructure.Events.ExportEvents;
-using Common.Infrastructure.Events.PopupEvents;
+using static Common.Infrastructure.Events.PopupEvents;
 using static Common.Infrastructure.Events.ShareEvents;
 using Common.Infrastructure.Logics;
 using Prism.Events;

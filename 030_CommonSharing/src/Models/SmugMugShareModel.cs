@@ -1,3 +1,4 @@
+using Common.Sharing.Helpers;
 using Common.Core.Interfaces;
 using Common.Files.Helpers;
 using Common.Infrastructure.Logics.Loggers;

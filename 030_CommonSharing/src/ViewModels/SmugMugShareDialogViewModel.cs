@@ -216,7 +216,7 @@ namespace Common.Sharing.ViewModels
             // Clearing and refilling keeps the same collection instance bound to the view. The
             // first album becomes the default selection, or null when the list is empty.
             SmugMugAlbums.Clear();
-            SmugMugAlbums.AddRange(albums.Select(x => new SmugMugAlbum(x)).ToArray());
+            foreach (var album in albums.Select(x => new SmugMugAlbum(x))) SmugMugAlbums.Add(album);
             SelectedAlbum = SmugMugAlbums.FirstOrDefault();
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Common.Infrastructure.Interfaces;
 using Common.Web.Cloud.DataModels;
 
 namespace Common.Web.Licensing
@@ -7,7 +8,7 @@ namespace Common.Web.Licensing
     /// <summary>
     /// The signed-in user and the licence state the account server confirmed for them.
     /// </summary>
-    public interface ILicenseChecker
+    public interface ILicenseChecker : ILicenseState
     {
         event Action UserLogOut;
 
@@ -19,8 +20,6 @@ namespace Common.Web.Licensing
         bool IsTrial { get; }
 
         bool IsFreemium { get; }
-
-        bool IsMembership { get; }
 
         bool IsUserExist { get; }
 

@@ -7,6 +7,7 @@ using Common.Core.DataModels;
 using static Common.Core.Events.DocumentEvents;
 using static Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
+using Common.Core.Interfaces.Brush;
 using Common.Core.Models.Image;
 using Common.Core.Services;
 using Common.Infrastructure.Enums;
@@ -24,7 +25,7 @@ namespace Common.RadialGradient.Models
     /// Drives the brush service for one document between NavigateTo and NavigateFrom; _isInited,
     /// _isStrokeStarted and _isApplied decide whether a stroke is open, cancelled or kept.
     /// </summary>
-    internal class RadialGradientModel
+    public class RadialGradientModel : IRadialModel
     {
         #region Private fields
 
@@ -397,6 +398,41 @@ namespace Common.RadialGradient.Models
             catch (OperationCanceledException)
             {
             }
+        }
+
+        public System.Windows.Point CenterPoint
+        {
+            get => _gradientSettings.CenterPoint;
+            set => UpdateCenterPoint(value);
+        }
+
+        public double AngleRadians
+        {
+            get => _gradientSettings.RotationRadians;
+            set => UpdateAngleRadians(value);
+        }
+
+        /// <summary>
+        /// Uses the centre and angle last set through CenterPoint and AngleRadians.
+        /// </summary>
+        public void UpdateGradient(float innerRadius, float outerRadius, float axesAspectRatio, bool isPreview)
+        {
+            UpdateGradient(CenterPoint, AngleRadians, innerRadius, outerRadius, axesAspectRatio, isPreview);
+        }
+
+        public System.Windows.Size GetImageSize()
+        {
+            return _imagesGridSize;
+        }
+
+        public void OnNavigateTo()
+        {
+            NavigateTo(_imageDocument);
+        }
+
+        public void OnNavigateFrom(NavigationToViewEnum destinationMode)
+        {
+            NavigateFrom();
         }
 
         /// <summary>

@@ -296,7 +296,7 @@ namespace Common.RadialGradient.ViewModels
 
         private IControlSettings CreateControlSettings(IImageDocument imageDocument)
         {
-            ControlSettings settings = new ControlSettings
+            var settings = new Common.ImageView.Models.ControlSettings
             {
                 ControlType = NavigationToViewEnum.Aurora,
                 IsCanQuickCompare = true,

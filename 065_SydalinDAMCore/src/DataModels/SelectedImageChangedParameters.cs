@@ -1,4 +1,4 @@
-using Common.Infrastructure.Images;
+using Common.Core.Images.Base;
 using Sydalin.DAM.Core.Models;
 
 namespace Sydalin.DAM.Core.DataModels

@@ -14,6 +14,7 @@ using Common.Core.Interfaces;
 using Common.Files.Extensions;
 using Common.Files.Helpers;
 using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Layers;
 using Common.Infrastructure.Extensions;

@@ -7,6 +7,7 @@ using Common.Core.DTO;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Collections.Interfaces;
 using Common.Infrastructure.Enums;

@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using Common.Core.DataModels.Parameters;
 using Common.Core.DTO;
 using Common.Core.Interfaces;
+using Common.Infrastructure.Models.FlipRotate;
 using MiplWrapper;
 
 namespace Common.Core.Operations.Layers

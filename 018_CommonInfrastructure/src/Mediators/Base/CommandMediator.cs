@@ -13,12 +13,12 @@ namespace Common.Infrastructure.Mediators.Base
 
         public Func<bool> FunctionCanExecute { get; set; } = () => true;
 
-        public bool CanExecute()
+        public virtual bool CanExecute()
         {
             return ActionExecute != null && (FunctionCanExecute == null || FunctionCanExecute());
         }
 
-        public void Execute()
+        public virtual void Execute()
         {
             if (CanExecute())
             {

@@ -22,6 +22,14 @@ namespace Common.Infrastructure.Models.FlipRotate
             FlipRotateDiff = GetImageOrientation();
         }
 
+        public FlipRotateInfo(RotationAngle angle, bool isVerticalFlip, bool isHorizontalFlip)
+        {
+            Angle = angle;
+            FlipVertical = isVerticalFlip;
+            FlipHorizontal = isHorizontalFlip;
+            FlipRotateDiff = GetImageOrientation();
+        }
+
         public FlipRotateInfo(ImageOrientationEnum orientation)
         {
             SetFlipRotateInfo(orientation);

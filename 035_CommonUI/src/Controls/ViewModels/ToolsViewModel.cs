@@ -152,7 +152,7 @@ namespace Common.UI.Controls.ViewModels
         {
             ToolsModesPopupMenu = new ObservableCollection<ICommonMenuItem>();
 
-            if (PluginHelper.Instance.CurrentPlugin != Plugin.Enums.PluginEnum.PHOTOSHOP)
+            if (PluginHelper.Instance.CurrentPlugin != Plugin.Enums.PluginEnum.Photoshop)
             {
                 var cropIcon = Resource1.crop_tools_2x.ToBitmapImage();
                 // ItemData carries the NavigationToViewEnum value, which

@@ -16,7 +16,7 @@ namespace Common.Core.Models.Mediators.Image
         public override bool CanExecute()
         {
             return PluginHelper.Instance.CurrentPlugin != PluginEnum.Photoshop &&
-                   PluginHelper.Instance.CurrentPlugin != PluginEnum.PhotoshopLite;
+                   PluginHelper.Instance.CurrentPlugin != PluginEnum.PsElements;
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace Sydalin.DAM.Core.Interfaces
+{
+    public interface ISmartFilterNameConverter
+    {
+    }
+}
