@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Helpers;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Localizer.Helpers;

@@ -3,7 +3,7 @@ using System.Windows;
 using Common.CustomMessageBox.Interfaces;
 using Common.CustomMessageBox.Views;
 using Common.Infrastructure.Logics.Loggers;
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 
 namespace Common.CustomMessageBox
 {

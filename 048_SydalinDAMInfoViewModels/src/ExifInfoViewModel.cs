@@ -54,7 +54,7 @@ namespace Sydalin.DAM.Info.ViewModels
 
         private readonly ICommonSettings _commonSettings;
         private readonly IPluginManager _pluginManager;
-        private PanelsVisibilityCommandManager _panelsVisibilityCommands;
+        private PanelsVisibiltyCommandManager _panelsVisibilityCommands;
         private IDAMImageModel _selectedImage;
         private DelegateCommand<bool?> _infoButtonCommand;
 

@@ -1,5 +1,6 @@
 using Common.Core.Containers.Interfaces;
 using Common.Infrastructure.Interfaces;
+using SharpGL.WPF;
 
 namespace Common.Core.Containers
 {
@@ -11,5 +12,7 @@ namespace Common.Core.Containers
         public static IAppSettings AppSettings { get; set; }
 
         public static ILoaderApp LoaderApp { get; set; }
+
+        public static OpenGLContext OpenGLContext { get; set; }
     }
 }

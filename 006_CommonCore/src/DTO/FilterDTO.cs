@@ -52,6 +52,7 @@ namespace Common.Core.DTO
         public bool IsFilterUnchangeable { get; set; }
         public BitmapSource ImageMask { get; set; }
         public List<byte> Mask { get; set; }
+        public bool IsMaskExists => Mask != null && Mask.Count > 0;
         public double Opacity { get; set; }
         public MiplBlendMode BlendMode { get; set; }
         public bool IsBlendModeChanged { get; set; }

@@ -1,4 +1,5 @@
 using Common.Infrastructure.Enums;
+using MiplWrapper;
 
 namespace Common.Core.DataModels
 {
@@ -11,5 +12,18 @@ namespace Common.Core.DataModels
         public bool IsBracketed { get; set; }
 
         public EVReference EVReference { get; set; }
+
+        /// <summary>
+        /// The engine's merge settings made from these settings.
+        /// </summary>
+        public static explicit operator HDRSettingWrapper(BatchHDRSettings settings)
+        {
+            return new HDRSettingWrapper
+            {
+                Denoise = settings.IsDenoiseEnabled,
+                Deghost = settings.IsGhostReduction,
+                SingleImageHDR = settings.SingleImageHDR
+            };
+        }
     }
 }

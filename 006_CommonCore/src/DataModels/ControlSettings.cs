@@ -28,6 +28,14 @@ namespace Common.Core.DataModels
         { get; set; }
 
         /// <inheritdoc />
+        public bool IsCanCompare
+        { get => IsCanSplitCompare; set => IsCanSplitCompare = value; }
+
+        /// <inheritdoc />
+        public CoordinateSystemEnum CoordinateSystem
+        { get; set; }
+
+        /// <inheritdoc />
         public bool IsCanQuickCompare
         { get; set; }
 
@@ -40,7 +48,7 @@ namespace Common.Core.DataModels
         { get; set; }
 
         /// <inheritdoc />
-        public DelegateCommand DoubleClickAction
+        public Action DoubleClickAction
         { get; set; }
 
         /// <inheritdoc />
@@ -48,19 +56,19 @@ namespace Common.Core.DataModels
         { get; set; }
 
         /// <inheritdoc />
-        public Action<ImagePoint> StartDraw
+        public Action<System.Windows.Point> StartDraw
         { get; set; }
         
         /// <inheritdoc />
-        public Action<ImagePoint> Drawing
+        public Action<System.Windows.Point> Drawing
         { get; set; }
 
         /// <inheritdoc />
-        public Action<ImagePoint> Moving
+        public Action<System.Windows.Point> Moving
         { get; set; }
 
         /// <inheritdoc />
-        public Action<IReadOnlyCollection<ImagePoint>> StopDraw
+        public Action StopDraw
         { get; set; }
 
         /// <summary>

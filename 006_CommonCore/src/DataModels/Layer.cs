@@ -7,6 +7,7 @@ using Common.Core.DataModels.Parameters;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models;
+using Common.Localizer.Helpers;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Image;
@@ -105,6 +106,7 @@ namespace Common.Core.DataModels
         public Matrix TransformMatrix { get; set; }
         public Dictionary<string, double> LayerPresetAmounts { get; set; }
         public List<byte> Mask { get; set; }
+        public bool IsMaskExists => Mask != null && Mask.Count > 0;
         public double Opacity { get; set; }
         public MiplBlendMode BlendMode { get; set; }
         public bool IsBlendModeChanged { get; set; }
@@ -115,6 +117,7 @@ namespace Common.Core.DataModels
         public bool IsHidden { get; private set; }
         public bool HasImage => ImageSource != null;
         public Guid MaskState { get; private set; }
+        public Guid TiledImageDataState { get; private set; }
         public Guid HistoryMaskName { get; set; }
         public MaskHistoryInfo MaskHistoryInfo { get; set; }
 
@@ -199,6 +202,15 @@ namespace Common.Core.DataModels
         {
             var image = ImageSource?.GetImage(GetMaxImageSize(GetImageSize(), size.Width, size.Height)).GetData();
             return FlipRotateHelper.ApplyFlipRotateTransform(image, flipRotateInfo);
+        }
+
+        /// <summary>
+        /// Turns the stored mask preview by the last flip or rotation; the thumbnail is drawn with the
+        /// full state on each request.
+        /// </summary>
+        public void FlipRotateImagePreview(FlipRotateInfo info)
+        {
+            ImageMask = FlipRotateHelper.ApplyFlipRotateTransform(ImageMask, new FlipRotateInfo(info.FlipRotateDiff));
         }
 
         public ILayer Copy(uint copyId)

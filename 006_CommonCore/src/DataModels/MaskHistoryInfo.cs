@@ -12,17 +12,17 @@ namespace Common.Core.DataModels
     /// </summary>
     public class MaskHistoryInfo
     {
-        public MaskHistoryInfo() : this(new List<BrushStroke>())
+        public MaskHistoryInfo() : this(new List<Sydalin.Core.Models.Mask.BrushStroke>())
         {
         }
 
-        public MaskHistoryInfo(List<BrushStroke> brushStrokes)
+        public MaskHistoryInfo(List<Sydalin.Core.Models.Mask.BrushStroke> brushStrokes)
         {
             BrushStrokes = brushStrokes;
             IsReadyForCaching = true;
         }
 
-        public List<BrushStroke> BrushStrokes { get; }
+        public List<Sydalin.Core.Models.Mask.BrushStroke> BrushStrokes { get; }
 
         public MaskSettingWrapper MaskSettings { get; set; }
 

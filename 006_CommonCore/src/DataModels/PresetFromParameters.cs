@@ -23,7 +23,7 @@ namespace Common.Core.DataModels
         /// <summary>
         /// Icon background colors.
         /// </summary>
-        public Brush Background
+        public System.Windows.Media.Brush Background
         { get; set; }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Common.Core.DataModels
         /// <param name="colors">List of colors.</param>
         /// <param name="offsets">List of offsets</param>
         /// <returns>Brush that represents gradients.</returns>
-        public static Brush GetBackground(List<string> colors, List<float> offsets)
+        public static System.Windows.Media.Brush GetBackground(List<string> colors, List<float> offsets)
         {
             // Null colors give a null brush. When colors has entries, offsets must not be null.
             if (colors == null)

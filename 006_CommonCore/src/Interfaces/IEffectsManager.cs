@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Common.ImageProcessing.Primitives;
 namespace Common.Core.Interfaces
 {
     using System.Collections.Generic;

@@ -72,6 +72,10 @@ namespace Common.Core.Interfaces
         ILayer CurrentLayer { get; set; }
         List<ILayer> Layers { get; set; }
         ILayout CurrentLayout { get; set; }
+        /// <summary>
+        /// The bottom layer, the one holding the loaded image.
+        /// </summary>
+        ILayer BaseLayer { get; }
         IFilterDTO CurrentFilter { get; set; }
         /// <summary>
         /// The image as it was loaded, separate from the per-layer images.

@@ -42,6 +42,7 @@ namespace Common.Core.Interfaces
         DevelopParameters DevelopParameters { get; }
         Matrix TransformMatrix { get; }
         Dictionary<string, double> LayerPresetAmounts { get; set; }
+        Guid TiledImageDataState { get; }
 
         Size GetImageSize();
         /// <summary>

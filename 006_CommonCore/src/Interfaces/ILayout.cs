@@ -16,6 +16,7 @@ namespace Common.Core.Interfaces
         /// The mask as raw bytes; setting it replaces the whole list.
         /// </summary>
         List<byte> Mask { get; set; }
+        bool IsMaskExists { get; }
         double Opacity { get; }
         MiplBlendMode BlendMode { get; }
         bool IsBlendModeChanged { get; }

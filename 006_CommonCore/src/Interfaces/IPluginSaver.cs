@@ -18,7 +18,7 @@ namespace Common.Core.Interfaces
         /// <param name="catalogPathsProvider">Catalog paths provider.</param>
         /// <param name="isSyncState">Sync state flag.</param>
         /// <returns>State info.</returns>
-        StateInfo LoadSmartObject(string path, ICacheManager cacheManager, IDAMCatalogPathsProvider catalogPathsProvider, bool isSyncState);
+        StateInfo LoadSmartObject(string path, Common.Infrastructure.Interfaces.Managers.ICacheManager cacheManager, IDAMCatalogPathsProvider catalogPathsProvider, bool isSyncState);
 
         /// <summary>
         /// Save document according to the selected preference for the specified document.
@@ -28,6 +28,6 @@ namespace Common.Core.Interfaces
         /// <param name="state">State.</param>
         /// <param name="resources">Resources.</param>
         /// <returns>True is succsessfull updated.</returns>
-        bool SaveDocumentPluginSmart(string pathToDocument, ICacheManager cacheManager, string state, List<string> resources);
+        bool SaveDocumentPluginSmart(string pathToDocument, Common.Infrastructure.Interfaces.Managers.ICacheManager cacheManager, string state, List<string> resources);
     }
 }

@@ -1,12 +1,13 @@
 using System.Windows;
 using System.Collections.Generic;
+using Common.Core.Models.Zoom.Points;
 
 namespace Common.Core.Interfaces
 {
     /// <summary>
     ///     Point比較用のクラスのインターフェース
     /// </summary>
-    public interface IPointComparer : IEqualityComparer<Point>
+    public interface IPointComparer : IEqualityComparer<Point>, IEqualityComparer<ImagePoint>
     {
         //-------------------------------------------------------------
         // インスタンスメソッド

@@ -31,6 +31,10 @@ namespace Common.Core.Interfaces {
 		IHistogramGenerator GetHistogramGenerator();
 		void ClearRender();
 		/// <summary>
+		/// Shows a look preview, or the photo itself when the args carry no image.
+		/// </summary>
+		void SetPresetPreview(Common.Infrastructure.Events.EventArgs.RenderPreviewPresetArgs args);
+		/// <summary>
 		/// Each Render call returns a nullable id, so null can stand for no render id.
 		/// </summary>
 		long? RenderImageOriginal();

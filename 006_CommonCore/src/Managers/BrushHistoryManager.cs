@@ -125,7 +125,7 @@ namespace Common.Core.Managers
                 var statefullModel = _instrumentStorage?.CurrentInstrument?.FilterType == FilterType.LayerMask
                     ? new LayerMaskingStatefullModel(info, _localOperationManager.InitialEditStateId, this)
                     : new MaskingStatefullModel(info, _localOperationManager.InitialEditStateId, this)
-                    as IStatefullModel<IMaskingLocalHistoryInfo, IImageComposer>;
+                    as IStatefullObject<IMaskingLocalHistoryInfo>;
 
                 var maskOperation = new LocalRevertibleOperation<IMaskingLocalHistoryInfo>(statefullModel, lastState);
 

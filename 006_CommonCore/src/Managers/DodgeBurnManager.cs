@@ -46,7 +46,7 @@ public class DodgeBurnManager : Operations.Brush.BaseBrushManager
     public async Task SaveBrushAsync(string name)
 	{
         if (_brushService != null)
-            await _brushService.SaveBrushAsync(name, _document).FreeContext();
+            _brushService.SaveBrush(name, _document);
     }
 
     /// <summary>

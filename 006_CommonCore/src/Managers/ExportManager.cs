@@ -6,8 +6,6 @@ using Common.Core.Models.Export;
 using Common.Core.Operations;
 using Common.Core.Operations.Layers;
 using Common.Core.Processing.RenderSettings;
-using Common.Core.Processing.RenderSettings.MapReduceSettings;
-using Common.Infrastructure.Common.Logger;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using MiplWrapper;

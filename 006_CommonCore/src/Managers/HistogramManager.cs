@@ -56,7 +56,7 @@ public class HistogramManager : IHistogramManager
     /// </summary>
     private IHistogramGenerator CreateHistogramGenerator(IImageHistogram? imageHistogram)
     {
-        var histogramWrapper = new HistogramWrapper(imageHistogram, _convertHelper, _curvesBackground);
+        var histogramWrapper = new HistogramWrapper(imageHistogram, _convertHelper, System.Drawing.Color.FromArgb(_curvesBackground.A, _curvesBackground.R, _curvesBackground.G, _curvesBackground.B));
         var images = imageHistogram != null ? histogramWrapper.GenerateHistograms() : null;
 
         return new BitmapHistogramGenerator(images);

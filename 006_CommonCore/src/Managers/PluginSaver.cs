@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Common.Core.DataModels;
+using Common.Core.Interfaces;
+using ICacheManager = Common.Infrastructure.Interfaces.Managers.ICacheManager;
 using Common.Core.Storages;
 using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Primitives;

@@ -2,7 +2,6 @@ using Common.Core.DataModels;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
-using Common.Infrastructure.Base.TimeLogger;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces.Image;
@@ -59,6 +58,7 @@ namespace Common.Core.Managers
         public Func<ImageVary, long, long?> RenderMaskZoomChanged { get; set; }
 
         public event Action<IHistogramGenerator> HistogramChanged;
+        public event Action<Common.Infrastructure.Events.EventArgs.RenderPreviewPresetArgs> PresetPreviewChanged;
         public event Action<Point> PositionChanged;
         public event Action<double> ScaleChanged;
         public event Action<double> FitToScreenScaleChanged;
@@ -609,5 +609,10 @@ namespace Common.Core.Managers
         #endregion
 
         #endregion
+
+        public void SetPresetPreview(Common.Infrastructure.Events.EventArgs.RenderPreviewPresetArgs args)
+        {
+            PresetPreviewChanged?.Invoke(args);
+        }
     }
 }

@@ -106,6 +106,14 @@ namespace Common.Core.MiplModels
             return GetHistogramImages();
         }
 
+        /// <summary>
+        /// The images of a histogram the factory has already calculated.
+        /// </summary>
+        public HistogramImages GenerateHistograms()
+        {
+            return GetHistogramImages();
+        }
+
         private HistogramImages GetHistogramImages()
         {
             HistogramImages images = null;

@@ -315,7 +315,7 @@ namespace Common.Core.Models
 
 		private static void AttachAngleTransform(TransformGroup groupTransform, RotationAngle angle)
 		{
-			Transform angleTransformation = null;
+			System.Windows.Media.Transform angleTransformation = null;
 			switch (angle)
 			{
 				case RotationAngle.Rotate90:
@@ -333,7 +333,7 @@ namespace Common.Core.Models
 			groupTransform.Children.AddIfNotNull(angleTransformation);
 		}
 
-		private static BitmapSource Transform(BitmapSource source, Transform transform) 
+		private static BitmapSource Transform(BitmapSource source, System.Windows.Media.Transform transform) 
 		{
 			return new TransformedBitmap(source, transform);
 		}

@@ -344,7 +344,7 @@ namespace Common.Core.Services
                 string label = TranslatorExtension.Translate("Clone And Stamp: Apply");
                 _historyService.AddStep(label, cancellationToken);
                 
-                Analytics.SendAsync(AnalyticsEventsEnum.CloneAndStampApply, guid: document?.Guid).DontAwait();
+                Analytics.SendAsync(AnalyticsEventsEnum.CloneAndStampApply, photoId: document?.Guid).DontAwait();
             }
         }
 
@@ -444,7 +444,7 @@ namespace Common.Core.Services
             var label = $"{TranslatorExtension.Translate("Free Transform")}: {TranslatorExtension.Translate("Apply")}";
             _historyService.AddStep(label, cancellationToken);
 
-            Analytics.SendAsync(AnalyticsEventsEnum.FreeTransformApply, guid: document?.Guid).DontAwait();
+            Analytics.SendAsync(AnalyticsEventsEnum.FreeTransformApply, photoId: document?.Guid).DontAwait();
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using Common.Core.Interfaces;
 using Common.Core.Managers;
-using static Common.Infrastructure.Logics.EventContainer;
+using Common.Infrastructure.Logics;
 using MiplWrapper;
 using Prism.Events;
 using System.Drawing;

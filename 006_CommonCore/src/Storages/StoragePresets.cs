@@ -258,7 +258,7 @@ namespace Common.Core.Storages
             var allPresets = GetStoragePresetsGroup((int)SydalinGroupPresets.All);
             favorites.ToList().ForEach(x => 
             {
-                var preset = allPresets.FirstOrDefault(y => y.Uuid == x);
+                var preset = allPresets.FirstOrDefault(y => y.Uuid == x.uuid);
                 if(preset != null)
                 {
                     preset.IsFavorite = true;

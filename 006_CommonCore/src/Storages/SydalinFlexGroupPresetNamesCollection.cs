@@ -1,5 +1,4 @@
 using Common.Core.DataModels;
-using Common.Core.Interfaces.Storages;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using System.Collections.Generic;

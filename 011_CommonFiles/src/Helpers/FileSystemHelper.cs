@@ -285,6 +285,12 @@ namespace Common.Files.Helpers
             }
         }
 
+		public static void CreateHiddenDirectory(string path)
+		{
+			var directory = Directory.CreateDirectory(path);
+			directory.Attributes |= FileAttributes.Hidden;
+		}
+
 		public static bool IsHiddenOrSystem(FileAttributes attributes)
 		{
 			return (attributes & (FileAttributes.Hidden | FileAttributes.System)) != 0;

@@ -68,5 +68,7 @@ namespace Common.Infrastructure.Consts
         public virtual string VotingUrl => string.Empty;
         public virtual string WebConfigurationURL => string.Empty;
         public virtual string WebPage => string.Empty;
+        public virtual string WebViewTokenURL => string.Empty;
+        public virtual string QuestionnaireAnswersURL => string.Empty;
     }
 }

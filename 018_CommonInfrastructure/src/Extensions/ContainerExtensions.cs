@@ -24,5 +24,15 @@ namespace Common.Infrastructure.Extensions
            // One instance is kept per container for this type and name.
            return (container ?? throw new ArgumentNullException(nameof(container))).RegisterType(typeof(TFrom), typeof(TTo), name, new ContainerControlledLifetimeManager(), injectionMembers);
         }
+
+        /// <summary>
+        /// One instance of TTo answers both interfaces.
+        /// </summary>
+        public static IUnityContainer RegisterSingletons<TFrom1, TFrom2, TTo>(this IUnityContainer container) where TTo : TFrom1, TFrom2
+        {
+            container.RegisterSingleton<TTo>();
+            container.RegisterFactory<TFrom1>(c => c.Resolve<TTo>());
+            return container.RegisterFactory<TFrom2>(c => c.Resolve<TTo>());
+        }
     }
 }

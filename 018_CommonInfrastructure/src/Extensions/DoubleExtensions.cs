@@ -10,5 +10,15 @@ namespace Common.Infrastructure.Extensions
         {
             return Math.Abs(value - other) <= tolerance;
         }
+
+        public static bool IsCloseTo(this float value, double other, double tolerance = DefaultTolerance)
+        {
+            return ((double)value).IsCloseTo(other, tolerance);
+        }
+
+        public static bool IsNotCloseTo(this double value, double other, double tolerance = DefaultTolerance)
+        {
+            return !value.IsCloseTo(other, tolerance);
+        }
     }
 }

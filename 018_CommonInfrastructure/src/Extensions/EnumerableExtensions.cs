@@ -69,5 +69,10 @@ namespace Common.Infrastructure.Extensions
 
             return -1;
         }
+
+        public static List<T> ToSingleItemList<T>(this T item)
+        {
+            return new List<T> { item };
+        }
     }
 }

@@ -70,5 +70,7 @@ namespace Common.Infrastructure.Interfaces
 		string VotingUrl { get; }
 		string WebConfigurationURL { get; }
 		string WebPage { get; }
+		string WebViewTokenURL { get; }
+		string QuestionnaireAnswersURL { get; }
 	}
 }

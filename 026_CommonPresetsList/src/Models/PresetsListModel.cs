@@ -8,16 +8,13 @@ using Common.Core.Extensions;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.Presets;
-using Common.Core.Interfaces.Settings;
 using Common.Core.Models.Document;
 using Common.Core.Models.Presets;
 using Common.Core.Models.Presets.Models;
-using Common.Files.Enums;
 using Common.Files.Helpers;
 using Common.Infrastructure;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.CommonServices;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.EventArgs;
@@ -30,7 +27,6 @@ using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Image;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
-using Common.Infrastructure.Models.EXIF;
 using Common.Infrastructure.Models.FlipRotate;
 using Common.Localizer.Helpers;
 using Common.Plugin;
@@ -332,7 +328,7 @@ namespace Common.PresetsList.Models
 
             // A pack path given at startup is imported right away. OnLoadNewGroup then reads it
             // from Application.Current.Properties.
-            if (applicationInfo.Properties["PresetsFilePathArgName"] != null)
+            if (Application.Current.Properties["PresetsFilePathArgName"] != null)
             {
                 OnLoadNewGroup();
             }

@@ -59,6 +59,15 @@ namespace Common.PresetsList.Models
 			return new SinglePresetSizeModel(_original);
 		}
 
+		/// <summary>
+		/// The single-preset size model already renders at the low, fit-to-screen resolution.
+		/// </summary>
+		public async ValueTask<IPreviewSettings> CreateLowFitToScreenPreviewSettingsAsync()
+		{
+			await _reinitDocumentTaskSource.Task;
+			return new SinglePresetSizeModel(_original);
+		}
+
 		public async ValueTask<IImageDocument> GetPreviewDocumetCopyAsync()
 		{
 			await _reinitDocumentTaskSource.Task;

@@ -28,8 +28,6 @@ using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.Abstract;
-using Common.Infrastructure.Mediators.ViewModels;
-using Common.Infrastructure.Mediators.DataModels;
 
 using Common.PresetsList.Views;
 using Common.PresetsList.Models.Interfaces;

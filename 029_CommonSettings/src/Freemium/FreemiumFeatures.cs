@@ -17,7 +17,7 @@ namespace Common.Settings.Freemium
         UpscaleAI,
         PanoramaStitching,
         PhotoRestoration,
-        CompositonAI,
+        CompositionAI,
         PortraitBackground,
         BackgroundRemovalAI,
     }

@@ -8,8 +8,9 @@ using DrawingSize = System.Drawing.Size;
 namespace Common.Transform.Converters
 {
     /// <summary>
-    /// Converts between image pixels (the engine's format) and UI units, where the image spans
-    /// 0..1 on each axis; engine points are also turned about a rotation point and mirrored.
+    /// Lengths and sizes go between image pixels (the engine's format) and UI units, where the
+    /// image spans 0..1 on each axis; points stay in pixels and are turned about a rotation point
+    /// and mirrored.
     /// </summary>
     public class MoveTexturePositionConverter : IMoveTexturePositionConverter
     {

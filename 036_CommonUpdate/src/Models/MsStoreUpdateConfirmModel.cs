@@ -30,6 +30,6 @@ internal class MsStoreUpdateConfirmModel
     public void OpenMsStore()
     {
         // Opening the store page is started without waiting, so the dialog stays responsive.
-        MSStoreHelper.OpenApplicationPageAsync().DontAwait(null);
+        MSStoreHelper.OpenApplicationPageAsync().DontAwait();
     }
 }

@@ -26,5 +26,8 @@ public enum TokenFailureReasonEnum
     Cooldown,
 
     /// <summary>A refresher was invoked and still returned no usable token.</summary>
-    ServerRejected
+    ServerRejected,
+
+    /// <summary>The server asked to wait before the next fetch.</summary>
+    RateLimited
 }

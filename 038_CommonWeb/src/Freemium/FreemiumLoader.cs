@@ -117,7 +117,7 @@ namespace Common.Web.Freemium
         }
 
         /// <summary>
-        /// attempts applies only to FiltersAndAdjustments; every other feature drops by exactly
+        /// attempts applies only to Images; every other feature drops by exactly
         /// one, and unlisted features change nothing but still trigger a save.
         /// </summary>
         public void ChangeRemainingAttempts(FreemiumFeatures feature, int attempts = 1)
@@ -126,31 +126,31 @@ namespace Common.Web.Freemium
             {
                 switch (feature)
                 {
-                    case FreemiumFeatures.ContentAwareRemove:
+                    case FreemiumFeatures.Presets:
                         Info.Presets--;
                         break;
-                    case FreemiumFeatures.AutoComposition:
+                    case FreemiumFeatures.CompositionAI:
                         Info.CompositionAI--;
                         break;
-                    case FreemiumFeatures.PortraitBackgrounds:
+                    case FreemiumFeatures.PortraitBackground:
                         Info.PortraitBackground--;
                         break;
-                    case FreemiumFeatures.RemoveBackground:
+                    case FreemiumFeatures.BackgroundRemovalAI:
                         Info.BackgroundRemovalAI--;
                         break;
-                    case FreemiumFeatures.GenerateRemove:
+                    case FreemiumFeatures.GenErase:
                         Info.GenErase--;
                         break;
-                    case FreemiumFeatures.SceneSwapAI:
+                    case FreemiumFeatures.GenSwap:
                         Info.SceneSwap--;
                         break;
-                    case FreemiumFeatures.SceneExpandAI:
+                    case FreemiumFeatures.GenExpand:
                         Info.SceneExpand--;
                         break;
-                    case FreemiumFeatures.SmartHdr:
+                    case FreemiumFeatures.HDRMerge:
                         Info.HDRMerge--;
                         break;
-                    case FreemiumFeatures.ZoomMerging:
+                    case FreemiumFeatures.FocusStacking:
                         Info.FocusStacking--;
                         break;
                     case FreemiumFeatures.UpscaleAI:
@@ -159,10 +159,10 @@ namespace Common.Web.Freemium
                     case FreemiumFeatures.PhotoRestoration:
                         Info.PhotoRestoration--;
                         break;
-                    case FreemiumFeatures.PanaromaStitch:
+                    case FreemiumFeatures.PanoramaStitching:
                         Info.PanoramaStitching--;
                         break;
-                    case FreemiumFeatures.FiltersAndAdjustments:
+                    case FreemiumFeatures.Images:
                         Info.Images -= attempts;//need because in filter can be applied more than to 1 image
                         break;
                 }

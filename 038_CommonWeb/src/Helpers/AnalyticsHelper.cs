@@ -1,5 +1,6 @@
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Special;
 using Common.Plugin;
@@ -597,7 +598,7 @@ namespace Common.Web.Helpers
             return GetAnalyticsData(screen, screen, action, label);
         }
 
-        private async Task<bool> SendAnalyticsAsync(Dictionary<string, string> dict, string url)
+        protected virtual async Task<bool> SendAnalyticsAsync(Dictionary<string, string> dict, string url)
         {
             var json = SpecialWebHelper.BuildRequestData(dict);
             // Only SuccessfullyValidated counts as success. Any other server result gives false,

@@ -860,7 +860,7 @@ namespace Common.Web.Helpers
             var serialized = System.Text.Json.JsonSerializer.Serialize(data);
 
             // The seed is logged next to the request ID so that a given result can be reproduced.
-            CommonLog.Info($"GetGenData Request :: X-REQUEST-ID: {requestId}; SEED: {data.Seed}");
+            Log.Info($"GetGenData Request :: X-REQUEST-ID: {requestId}; SEED: {data.Seed}");
             var url = _genOptionsLoader.Options.ProducerURL;
 
             var response = await _specialWebHelper.GetGenerativeRequestIdAsync(url, serialized, header);
@@ -917,7 +917,7 @@ namespace Common.Web.Helpers
             // form body.
             var header = new Dictionary<string, string> {[GenRequestIdTag] = requestId};
 
-            CommonLog.Info("GetGenDataById Request :: X-REQUEST-ID: " + requestId);
+            Log.Info("GetGenDataById Request :: X-REQUEST-ID: " + requestId);
 
             var content = GetGenRequestData(eraseIdRequestData);
             var url = _genOptionsLoader.Options.SubscriptionURL;
@@ -992,6 +992,42 @@ namespace Common.Web.Helpers
         {
             var json = JsonConvert.DeserializeObject<MarketplaceArrivalsDataModel>(param);
             return json;
+        }
+
+        /// <summary>
+        /// The link with the web-view token added, so the page opens for the signed-in user.
+        /// </summary>
+        public string GetWebViewUrl(string webViewToken, string link)
+        {
+            return GetUrlAndParamsLink(link, new Dictionary<string, string> { { TokenParam, webViewToken } });
+        }
+
+        /// <summary>
+        /// Null when the server refuses or cannot be reached.
+        /// </summary>
+        public async Task<string> GetWebViewTokenAsync(string userToken)
+        {
+            var header = new Dictionary<string, string> { [AuthorizationTag] = GetAuthHeaderValue(userToken) };
+            var (response, status) = await _specialWebHelper.SendRequestAsync(HttpMethod.Post, _onlineUrls.WebViewTokenURL, string.Empty, header, "application/x-www-form-urlencoded");
+            if (status != HttpStatusCode.OK || string.IsNullOrEmpty(response))
+            {
+                return null;
+            }
+
+            var auth = JsonConvert.DeserializeObject<UserAuthDataModel>(response);
+            return auth?.IsSuccessful == true ? auth.Token : null;
+        }
+
+        public async Task<QuestionnaireAnswersResponse> GetQuestionnaireAnswersAsync(string userToken)
+        {
+            var header = new Dictionary<string, string> { [AuthorizationTag] = GetAuthHeaderValue(userToken) };
+            var (response, status) = await _specialWebHelper.SendRequestAsync(HttpMethod.Get, _onlineUrls.QuestionnaireAnswersURL, null, header, "application/json");
+            if (status != HttpStatusCode.OK || string.IsNullOrEmpty(response))
+            {
+                return null;
+            }
+
+            return JsonConvert.DeserializeObject<QuestionnaireAnswersResponse>(response);
         }
 
         private static string GetAuthHeaderValue(string userToken)

@@ -91,14 +91,14 @@ namespace Common.Web.Helpers
 
             switch (feature)
             {
-                case FreemiumFeatures.Preset:
+                case FreemiumFeatures.Presets:
                     return _freemiumLoader.Info.Presets;
-                case FreemiumFeatures.Adjustment:
+                case FreemiumFeatures.Images:
                     // Adjustments are counted against the Images limit.
                     return _freemiumLoader.Info.Images;
-                case FreemiumFeatures.SceneSwap:
+                case FreemiumFeatures.GenSwap:
                     return _freemiumLoader.Info.SceneSwap;
-                case FreemiumFeatures.SceneExpand:
+                case FreemiumFeatures.GenExpand:
                     return _freemiumLoader.Info.SceneExpand;
                 case FreemiumFeatures.GenErase:
                     return _freemiumLoader.Info.GenErase;
@@ -178,7 +178,7 @@ namespace Common.Web.Helpers
         /// </summary>
         public bool ShowAdjustmentsDialog(int selectedImagesCount, bool isSync = false)
         {
-            int remainingAttemptsCount = GetRemainingAttemptsCount(FreemiumFeatures.Adjustment);
+            int remainingAttemptsCount = GetRemainingAttemptsCount(FreemiumFeatures.Images);
             MessageBoxInfo dialogInfo;
             bool isSuccessfulUsing = false;
             if (remainingAttemptsCount <= 0)
@@ -221,7 +221,7 @@ namespace Common.Web.Helpers
                     + $" {selectedImagesCount}"
                     + "\n" + leftType + $" {willRemainAttemptsCount}")
                 {
-                    Buttons = CustomMessageBoxButton.Yes | CustomMessageBoxButton.No,
+                    Buttons = System.Windows.MessageBoxButton.YesNoCancel,
                     YesButtonText = string.Format("{0} Adjustments".Translate(), useType.Translate()),
                     NoButtonText = "Upgrade".Translate(),
                     CancelButtonText = "No".Translate()
@@ -237,7 +237,7 @@ namespace Common.Web.Helpers
                     + $" {selectedImagesCount}"
                     + "\n" + "Uses left:".Translate() + $" {remainingAttemptsCount}")
                 {
-                    Buttons = CustomMessageBoxButton.Cancel | CustomMessageBoxButton.No,
+                    Buttons = System.Windows.MessageBoxButton.YesNo,
                     YesButtonText = "Upgrade".Translate(),
                 };
         }
@@ -248,7 +248,7 @@ namespace Common.Web.Helpers
                     "Upgrade to use Paste and Sync Adjustments".Translate(),
                     "Upgrade now to use this and other features without limits".Translate())
                 {
-                    Buttons = CustomMessageBoxButton.Cancel | CustomMessageBoxButton.No,
+                    Buttons = System.Windows.MessageBoxButton.YesNo,
                     YesButtonText = "Upgrade".Translate(),
                 };
         }

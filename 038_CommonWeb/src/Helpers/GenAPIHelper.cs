@@ -102,7 +102,7 @@ public class GenAPIHelper
 
                     if (responseDataModel.Data[0].IsNullOrEmpty())
                     {
-                        CommonLog.Warning(LogGenerativeError, $" Response: {(string.IsNullOrEmpty(line) ? LogEmptyResponse : line)}");
+                        Log.Warning(LogGenerativeError + $" Response: {(string.IsNullOrEmpty(line) ? LogEmptyResponse : line)}");
                         error = GenerativeErrorType.UnknownError;
                         break;
                     }
@@ -135,7 +135,7 @@ public class GenAPIHelper
         catch (Exception ex)
         {
             error = GenerativeErrorType.ConnectionLost;
-            CommonLog.Warning("Error GetGenerativeById", ex);
+            Log.Warning("Error GetGenerativeById", ex);
         }
         // Carries the last parsed model, which can be empty or null, together with the error.
         return new GenerativeResult(responseDataModel, error);

@@ -18,7 +18,7 @@ public static class JwtDateTimeHelper
     /// </summary>
     /// <param name="token">The JWT token to parse.</param>
     /// <returns>A tuple containing the issued at (UTC) and expiration (UTC) timestamps.</returns>
-    public static (DateTime issuedAt, DateTime expiresAt) ParseTokenTimestamps(string token)
+    public static (DateTime IssuedAtUtc, DateTime ExpiresAtUtc) ParseTokenTimestamps(string token)
     {
         if (string.IsNullOrWhiteSpace(token))
         {

@@ -29,7 +29,7 @@ namespace Common.Web.Helpers
 		private const string ServiceName = "serviceName";
 
 		private static IHardwareHelper HardwareHelper =>
-			new Lazy<IHardwareHelper>(ApplicationEnvironment.IOContainer.Instance.Resolve<IHardwareHelper>()).Value;
+			new Lazy<IHardwareHelper>(Infrastructure.ApplicationEnvironment.IOContainer.Instance.Resolve<IHardwareHelper>()).Value;
 
 		private static readonly string _sessionToken = GetSessionToken();
 

@@ -28,6 +28,11 @@ public class SystemInfoProvider : ISystemInfoProvider
         return _resultParser.Parse(consoleResult, properties.Length);
     }
 
+    public Task<List<Dictionary<string, string>>> GetWin32InfoAsync(string className, string[] properties)
+    {
+        return Task.Run(() => GetWin32Info(className, properties));
+    }
+
     private static string GetSystemInfo(string className, string[] properties)
     {
         if (string.IsNullOrEmpty(className) || properties == null || properties.Length == 0)

@@ -204,9 +204,9 @@ public class ExtensionsShopWebViewModel : WebViewModel
         MessageBoxInfo messageBox = new(
             "Leaving already?".Translate(),
             "If you leave now, your content will not finish downloading".Translate(),
-            CustomMessageBoxButton.OkOnly)
+            System.Windows.MessageBoxButton.OK)
         {
-            Buttons = CustomMessageBoxButton.OkCancel,
+            Buttons = System.Windows.MessageBoxButton.OKCancel,
             OkButtonText = "Leave".Translate()
         };
 

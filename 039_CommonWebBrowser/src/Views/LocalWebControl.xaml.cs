@@ -10,6 +10,8 @@ using Common.WebBrowser.ViewModels;
 
 namespace Common.WebBrowser.Views;
 
+using Brush = System.Windows.Media.Brush;
+
 public partial class LocalWebControl
 {
     #region DependencyProperties

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 
 namespace Common.CustomMessageBox.Interfaces
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Common.Localizer.Helpers;
 using Common.MVVM;
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 using Prism.Commands;
 
 namespace Common.CustomMessageBox.ViewModels

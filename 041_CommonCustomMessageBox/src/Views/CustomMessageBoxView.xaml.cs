@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common.CustomMessageBox.Interfaces;
 using Common.CustomMessageBox.ViewModels;
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 
 namespace Common.CustomMessageBox.Views
 {

@@ -16,7 +16,7 @@ using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Common.MVVM.Helper;
-using Common.UI.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 using Common.Web.Helpers;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Settings;
@@ -167,7 +167,7 @@ namespace Sydalin.Onboarding.ViewModels
 
         private void CloseApplication()
         {
-            DisplayApplicationHelper.CloseApplication(_dispatcher);
+            ApplicationHelper.CloseApplication(_dispatcher);
         }
 
         private void ChangeCatalogPathCommandExecute()

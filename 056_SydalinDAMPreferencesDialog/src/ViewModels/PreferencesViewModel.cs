@@ -7,6 +7,7 @@ using Sydalin.DAM.Infrastructure.Enums;
 using Sydalin.DAM.Infrastructure.Helpers;
 using Sydalin.DAM.PreferencesDialog.DataModels;
 using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Logics.Special;
 using Common.Localizer.Helpers;

@@ -7,7 +7,6 @@ using Common.Web.Helpers;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.DataModels.Search;
 using Sydalin.DAM.Core.Interfaces.Managers;
-using Sydalin.DAM.Core.ViewModels;
 using Sydalin.DAM.Search.Models;
 using Prism.Commands;
 using System;

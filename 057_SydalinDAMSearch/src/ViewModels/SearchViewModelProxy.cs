@@ -1,6 +1,4 @@
 using Common.MVVM.Helper;
-using Common.MVVM.Interface.Components.Dialog.DialogModel;
-using Sydalin.DAM.Core.ViewModels;
 
 namespace Sydalin.DAM.Search.ViewModels
 {

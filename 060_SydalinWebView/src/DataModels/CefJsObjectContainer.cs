@@ -1,6 +1,6 @@
 using Sydalin.WebView.Helpers;
 using Sydalin.WebView.Interfaces;
-using Common.WebBrowser.Interfaces;
+using Common.Web.Interfaces;
 
 namespace Sydalin.WebView.DataModels
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Sydalin.WebView.Interfaces;
-using Common.WebBrowser.Interfaces;
-using Common.WebBrowser.DataModels;
+using Common.Web.Interfaces;
+using Common.Web.DataModels;
 
 namespace Sydalin.WebView.DataModels
 {

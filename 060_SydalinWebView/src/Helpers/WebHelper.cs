@@ -7,7 +7,7 @@ using Common.Localizer;
 using Common.Web.DataModels;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
-using Common.WebBrowser.Interfaces;
+using Common.Infrastructure.Interfaces;
 using Common.WebBrowser.ViewModels;
 using Common.WebBrowser.Views;
 using Sydalin.WebView.Consts;

@@ -55,7 +55,7 @@ namespace Sydalin4.EducationCenter.ControlModels
         }
 
         /// <inheritdoc cref="ITutorialStepDataModel.GetElementAsync"/>
-        public async Task<(Control control, bool isVisible)> GetElementAsync()
+        public async Task<(Control, bool)> GetElementAsync()
         {
             _control = await UIHelper.FindChildAsync<TToggleButton, TDataContext>(_predicate).ConfigureAwait(true);
 

@@ -46,7 +46,7 @@ namespace Sydalin4.EducationCenter.ControlModels
         }
 
         /// <inheritdoc cref="ITutorialStepDataModel.GetElementAsync"/>
-        public async Task<(Control control, bool isVisible)> GetElementAsync()
+        public async Task<(Control, bool)> GetElementAsync()
         {
             // Matched by the view model Caption rather than the control name, unlike the button
             // step.

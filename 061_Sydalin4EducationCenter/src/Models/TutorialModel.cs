@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Infrastructure.Events.TutorialEvents;
+using static Common.Infrastructure.Events.TutorialEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Sydalin4.EducationCenter.ViewModels;
 using Unity;
 

@@ -10,7 +10,7 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Common.Infrastructure.Interfaces.Models;
 using Sydalin.DAM.Core.Settings;
 using Common.MVVM;
-using Common.MVVM.DataModels;
+using Common.Infrastructure.DataModels.Dialogs;
 using Common.Localizer.Helpers;
 using Common.CustomMessageBox;
 using Common.Infrastructure.ApplicationEnvironment;

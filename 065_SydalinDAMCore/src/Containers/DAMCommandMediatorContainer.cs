@@ -12,6 +12,7 @@ namespace Sydalin.DAM.Core.Containers
     {
         private readonly DAMHistoryCommandManager _historyCommands = new DAMHistoryCommandManager();
         private readonly DAMFilesCommandManager _filesCommands = new DAMFilesCommandManager();
+        private PanelsVisibiltyCommandManager _panelsVisibilityCommands;
 
         public BatchCommandManager BatchCommands { get; } = new DAMBatchCommandManager();
         public ContentCommandManager ContentCommands { get; } = new DAMContentCommandManager();
@@ -22,7 +23,10 @@ namespace Sydalin.DAM.Core.Containers
         public LayersCommandManager LayersCommands { get; } = new DAMLayersCommandManager();
         public MaskCommandManager MaskCommands { get; } = new DAMMaskCommandManager();
         public ImageCommandManager ImageCommands { get; } = new DAMImageCommandManager();
-        public PanelsVisibiltyCommandManager PanelsVisibilityCommands { get; } = new DAMPanelsVisibilityCommandManager();
+        /// <summary>
+        /// Made on first use: its background command names a WPF type.
+        /// </summary>
+        public PanelsVisibiltyCommandManager PanelsVisibilityCommands => _panelsVisibilityCommands ??= new DAMPanelsVisibilityCommandManager();
         public PresetsCommandManager PresetsCommands { get; } = new DAMPresetsCommandManager();
 
         public GalleryCommandManager GalleryCommands { get; } = new DAMGalleryCommandManager();

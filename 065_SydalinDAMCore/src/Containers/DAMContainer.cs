@@ -1,7 +1,9 @@
 using System.Threading.Tasks;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Mediators;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Managers;
+using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Settings;
 
 namespace Sydalin.DAM.Core.Containers
@@ -31,11 +33,23 @@ namespace Sydalin.DAM.Core.Containers
             GalleryManager = galleryManager;
             BlackListManager = blackListManager;
             UIDispatcher = uiDispatcher;
+
+            // Choosing a new catalog (onboarding) opens it at once.
+            var mediator = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+            if (mediator != null)
+            {
+                mediator.DamFilesCommands.NewCatalog.ActionExecute = OpenCatalog;
+            }
         }
 
         public async Task InitManagersAsync(ICatalogPathCreator pathCreator)
         {
             var catalogPath = await pathCreator.GetCatalogPathAsync().ConfigureAwait(false);
+            OpenCatalog(catalogPath);
+        }
+
+        private void OpenCatalog(string catalogPath)
+        {
             _dbManager.OpenCatalog(catalogPath);
             SettingsProvider.DAMSettings.LastCatalogPath = catalogPath;
         }

@@ -17,7 +17,7 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class FolderImporter : IFolderImporter
     {
-        private static readonly HashSet<string> RawExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        internal static readonly HashSet<string> RawExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             ".cr2", ".cr3", ".nef", ".arw", ".dng", ".orf", ".raf", ".rw2", ".pef", ".srw"
         };

@@ -19,6 +19,11 @@ namespace Sydalin.DAM.Core.Models
 
         public List<DAMImageModel> Images { get; set; } = new List<DAMImageModel>();
 
+        /// <summary>
+        /// The images opened by file rather than through a folder, by guid.
+        /// </summary>
+        public List<string> OpenedImageGuids { get; set; } = new List<string>();
+
         public List<RecentSearchDataModel> RecentSearches { get; set; } = new List<RecentSearchDataModel>();
     }
 }

@@ -1,7 +1,16 @@
 // Stand-in for the MiplWrapper image engine library, written for this project: reads EXIF data.
+using System.Drawing;
+
 namespace MiplWrapper
 {
     public interface IMiplExifReader
     {
+        int GetColorDepth(string fileName);
+
+        Size GetImageSize(string fileName);
+
+        BatchExifData ReadBatchExif(string fileName);
+
+        ExifDataWrapper ReadMetadata(string path);
     }
 }

@@ -18,7 +18,7 @@ namespace MiplWrapper
         ExifDataWrapper GetExifData();
         List<byte> GetCompressedData();
         TemperatureTintData GetTemperatureTintForImage();
-        TemperatureTintData GetTemperatureTintForImagePoint(System.Windows.Point pixelPosition);
+        TemperatureTintData GetTemperatureTintForImagePoint(System.Drawing.Point pixelPosition);
         TemperatureTintData GetTemperatureTintForImagePixel(PixelRGBFloat pixel);
         float GetImageSpecificDefaultParameter(string effectName, string parameterName);
     }

@@ -45,7 +45,7 @@ namespace MiplWrapper
 
         public TemperatureTintData GetTemperatureTintForImage() => null;
 
-        public TemperatureTintData GetTemperatureTintForImagePoint(System.Windows.Point pixelPosition) => null;
+        public TemperatureTintData GetTemperatureTintForImagePoint(System.Drawing.Point pixelPosition) => null;
 
         public TemperatureTintData GetTemperatureTintForImagePixel(PixelRGBFloat pixel) => null;
 

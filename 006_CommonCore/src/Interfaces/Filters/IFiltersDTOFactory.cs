@@ -10,5 +10,6 @@ namespace Common.Core.Interfaces.Filters
 	{
 		IFilterDTO CreateFilter(ILayer layer, FilterType filterType);
 		List<IFilterDTO> CreateFilters(FilterGroupType type, ILayer layer);
+		string GetFilterNameOriginal(FilterType filterType);
 	}
 }

@@ -22,6 +22,7 @@ namespace Common.Core.Interfaces.Filters
 		IFilterDTO FindFilter(FilterType filterType);
 		bool GetIsAnyFilterChanged();
 		string Uuid { get; set; }
+		string LastAppliedPresetUuid { get; set; }
 		bool IsFavorite { get; set; }
 		string PresetFilePath { get; set; }
 		bool IsCompositePreset { get; set; }

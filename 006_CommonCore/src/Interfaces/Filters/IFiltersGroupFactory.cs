@@ -7,5 +7,6 @@ namespace Common.Core.Interfaces.Filters
 		/// </summary>
 		IFiltersGroupDTO CreateFiltersGroupDTO(uint filtersGroupId);
 		IFiltersGroupDTO CreateFiltersGroupDTO();
+		IFiltersGroupDTO CreateFiltersGroupDTO(uint filtersGroupId, string name);
 	}
 }

@@ -23,7 +23,7 @@ namespace Common.Core.Interfaces.Instruments
         /// <summary>
         /// Collapse last expanded item
         /// </summary>
-        Task CollapseLastExpandedAsync(ICollapsible currentExpanded);
+        Task CollapseLastExpandedAsync(ICollapsible currentExpanded = null);
 
         /// <summary>
         /// Reset current item.

@@ -9,19 +9,10 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
-using Common.Core.DataModels.Results;
-using Common.Core.DecitionTree.Services.Definitions;
 using Common.Core.DTO;
-using Common.Core.EffectsMetadata;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models;
-using Common.Core.MPLEffects.DodgeBurn;
-using Common.Core.MPLEffects.LensCorrection;
-using Common.Core.MPLEffects.Localcontrast;
-using Common.Core.MPLEffects.MIPLVignette;
-using Common.Core.MPLEffects.SunLightRays;
-using Common.Core.MPLEffects.ToneCurve;
 using Common.Core.Operations;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
@@ -603,7 +594,7 @@ namespace Common.Core.Managers.Layers
       ChangeCanvasSizeOperation cropOperation = new ChangeCanvasSizeOperation(oldCanvasSize, document.Layers.ToList<ILayer>());
       // When there is no processing manager the operation is silently dropped. The layer list is
       // captured as it stands at this call.
-      document.ProcessingManager?.EnqueueOperationAllMain((IOperationBase) cropOperation);
+      document.ProcessingManager?.EnqueueOperationAllMain(cropOperation);
     }
 
     public Task<IRenderResult[]> SetTransformMatrixWaitRenderAsync(IImageDocument document, SetTransformMatrixParameters parameters, CancellationToken cancellationToken)
@@ -1077,7 +1068,7 @@ namespace Common.Core.Managers.Layers
       IBindManager bindManager = this._bindManager;
       if (bindManager == null)
         return;
-      bindManager.DocumentUpdated((Guid?) document?.Guid);
+      bindManager.DocumentUpdated(document?.Guid);
     }
 
     private void FilterMaskUpdate(IImageDocument document, IFilterDTO filter, bool isUpdateOnlyPreview = false, bool isCacheMask = false)
@@ -1102,7 +1093,7 @@ namespace Common.Core.Managers.Layers
       IBindManager bindManager = this._bindManager;
       if (bindManager == null)
         return;
-      bindManager.DocumentUpdated((Guid?) document?.Guid);
+      bindManager.DocumentUpdated(document?.Guid);
     }
 
     public virtual void UpdateImageOnLoadStateChanged(IImageDocument document)

@@ -238,7 +238,7 @@ namespace Common.Core.Managers.Layers
         }
 
         /// <summary>
-        /// Queues the edits and builds both render settings with doRender false; the returned task
+        /// Queues the edits and builds both render settings; the returned task
         /// finishes when every queued render has produced its result.
         /// </summary>
         public static Task<IRenderResult[]> LayerOperationsWaitRenderAsync(IImageDocument document, IEnumerable<ProcessingOperation> operations, CancellationToken cancellationToken)
@@ -248,12 +248,10 @@ namespace Common.Core.Managers.Layers
             var settingFitToScreen = document.ProcessingDocumentData.LayersSettingsHelper.CreateRenderSettingForFitToScreen(
                 document.ImageStorage.ImageState,
                 ProcessingRenderEnum.RenderOriginalWithWaitRender,
-                document.ImageStorage.ImageState.GetImageSize(),
-                doRender: false);
+                document.ImageStorage.ImageState.GetImageSize());
 
             var settingZoom = document.ProcessingDocumentData.LayersSettingsHelper.CreateRenderSettingForZoom(
-                document.ImageStorage.ImageState,
-                doRender: false);
+                document.ImageStorage.ImageState);
 
             return AddRenderLayerOperationWait(
                 document,
@@ -293,13 +291,9 @@ namespace Common.Core.Managers.Layers
             var settingFitToScreen = document.ProcessingDocumentData.LayersSettingsHelper.CreateRenderSettingForFitToScreen(
                 document.ImageStorage.ImageState,
                 renderEnum,
-                document.ImageStorage.ImageState.GetImageSize(),
-                doRender: true,
-                cancellationToken);
+                document.ImageStorage.ImageState.GetImageSize());
             var settingZoom = document.ProcessingDocumentData.LayersSettingsHelper.CreateRenderSettingForZoom(
-                document.ImageStorage.ImageState,
-                doRender: true,
-                cancellationToken);
+                document.ImageStorage.ImageState);
             settingZoom.RenderLogger.AppendMessage(message);
             settingFitToScreen.RenderLogger.AppendMessage(message);
             
@@ -330,7 +324,7 @@ namespace Common.Core.Managers.Layers
 
             if (document.ProcessingDocumentData.LayersSettingsHelper.IsCanProcessingZoom(document.ImageStorage.ImageState))
             {
-                task = document.ProcessingManager.AddRenderOperationZoomAsync(zoomSetting, doCombine: false);
+                task = document.ProcessingManager.AddRenderOperationZoomAsync(zoomSetting);
             }
 
             return task;
@@ -352,7 +346,7 @@ namespace Common.Core.Managers.Layers
 
             if (document.ProcessingDocumentData.LayersSettingsHelper.IsCanProcessingZoom(document.ImageStorage.ImageState))
             {
-                var task = document.ProcessingManager.AddRenderOperationZoomAsync(zoomSetting, doCombine: true);
+                var task = document.ProcessingManager.AddRenderOperationZoomAsync(zoomSetting);
                 tasks.Add(task);
             }
 

@@ -3,7 +3,6 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.MiplModels;
 using Common.Core.Models.BatchProcessing.Base;
-using Common.Core.Operations.Development;
 using Common.Core.Operations.Layers;
 using Common.Core.Processing;
 using Common.Infrastructure.Extensions;

@@ -5,8 +5,6 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.MiplModels;
 using Common.Core.Models.BatchProcessing.Base;
 using Common.Core.Operations;
-using Common.Core.Operations.Common;
-using Common.Core.Operations.Development;
 using Common.Core.Operations.Layers;
 using Common.Core.Processing;
 using Common.Core.Processing.RenderSettings;

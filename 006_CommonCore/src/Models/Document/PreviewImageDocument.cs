@@ -67,6 +67,7 @@ namespace Common.Core.Models.Document
 
         public ILayer CurrentLayer { get; set; }
         public List<ILayer> Layers { get; set; }
+        public ILayer BaseLayer => Layers?.FirstOrDefault();
         public ILayout CurrentLayout { get; set; }
         public IFilterDTO CurrentFilter { get; set; }
 

@@ -1,4 +1,5 @@
 using Common.Files.Export;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using MiplWrapper;

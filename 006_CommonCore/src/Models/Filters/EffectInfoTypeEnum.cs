@@ -7,6 +7,7 @@ namespace Common.Core.Models.Filters
     {
         Normal,
         Raw,
-        Img
+        Img,
+        None
     }
 }

@@ -19,5 +19,12 @@ namespace Common.Core.Models.Filters
         {
             return (IFiltersGroupDTO) System.Activator.CreateInstance(typeof(T));
         }
+
+        public IFiltersGroupDTO CreateFiltersGroupDTO(uint id, string name)
+        {
+            var filtersGroup = CreateFiltersGroupDTO(id);
+            filtersGroup.Name = name;
+            return filtersGroup;
+        }
     }
 }

@@ -3,7 +3,6 @@ using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Models;
-using Common.Infrastructure.ViewModels.Main.ImageEdit;
 
 namespace Common.Core.Models.History;
 

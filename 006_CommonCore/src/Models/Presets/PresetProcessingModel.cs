@@ -20,7 +20,6 @@ using Common.Core.Processing;
 using Common.Core.Operations.Layers;
 using Common.Core.Helpers;
 using Common.Core.DataModels;
-using Common.Core.Interfaces.Extensions;
 using Common.Core.Extensions;
 using Common.Core.DataModels.Parameters;
 using Common.Core.Operations.Mask;

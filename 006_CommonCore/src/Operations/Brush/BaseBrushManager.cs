@@ -10,7 +10,7 @@ namespace Common.Core.Operations.Brush
     /// <summary>
     /// Base for brush managers; render on and off is queued as pause operations on the main queue.
     /// </summary>
-    public abstract class BaseBrushManager : IBrushManager
+    public abstract class BaseBrushManager
     {
         readonly IProcessingManager _processingManager;
 

@@ -16,7 +16,7 @@ namespace Common.Core.Operations.CloneAndStamp
                 // A fresh Guid per finish tags the result so it can be referred to later.
                 var guid = Guid.NewGuid();
 
-                processingManager.FinishCloneAndStamp(guid);
+                processingManager.FinishCloneAndStampBrush();
                 return guid;
             }
             return Guid.Empty;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Threading;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
@@ -178,6 +179,37 @@ namespace Common.Core.Processing.RenderSettings
             result.RenderLogger.AppendMessage("Low");
             result.ImageProcessorSettings = imageProcessorSettings;
             result.ImageResultSize = resultSize;
+            result.ProcessingRender = ProcessingRenderEnum.None;
+
+            return result;
+        }
+
+        /// <summary>
+        /// A low-quality render of the whole image fitted to the screen, for look previews.
+        /// </summary>
+        public RenderSetting CreateRenderSettingForLowFitToScreenPreview(IImageState imageState, bool isAbortable, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            Size imageSize = imageState.GetImageSize();
+
+            ImageProcessorSettingsWrapper imageProcessorSettings =
+                new ImageProcessorSettingsWrapper
+                {
+                    ProcessingROI = new Rectangle(Point.Empty, imageSize),
+                    ProcessingSize = imageState.GetLowImageSize(imageState.GetFitToScreenImageSize(imageSize)),
+                    FinalRect = Rectangle.Empty,
+                    IsApplyCrop = true,
+                    IsExportMode = false,
+                    IsLensCorrectionPreview = false,
+                    IsPreviewQuality = true,
+                    IsUseCache = true
+                };
+
+            RenderSetting result =
+                new RenderSetting(imageState.ImageStateInfo.FlipRotateInfo, isAbortable);
+            result.RenderLogger.AppendMessage("LowFitToScreenPreview");
+            result.ImageProcessorSettings = imageProcessorSettings;
+            result.ImageResultSize = Size.Empty;
             result.ProcessingRender = ProcessingRenderEnum.None;
 
             return result;

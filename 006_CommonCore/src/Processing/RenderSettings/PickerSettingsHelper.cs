@@ -1,6 +1,7 @@
 using System.Drawing;
 using MiplWrapper;
 using Common.Infrastructure.Logics.Loggers;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Models.FlipRotate;
 
 namespace Common.Core.Processing.RenderSettings

@@ -16,6 +16,15 @@ namespace Common.Infrastructure.Common.Extensions
 
 
         /// <summary>
+        /// The value whose Description text (or name) matches, ignoring case; default when none does.
+        /// </summary>
+        public static TEnum ParseByDescription<TEnum>(this string description) where TEnum : struct
+        {
+            return EnumValuesCache<TEnum>.Values
+                .FirstOrDefault(v => string.Equals(v.GetDescription(), description, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
         /// Each value is paired with its Description text, or its name if it has none, in
         /// Enum.GetValues order.
         /// </summary>

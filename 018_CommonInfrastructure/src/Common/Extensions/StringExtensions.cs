@@ -53,5 +53,15 @@ namespace Common.Infrastructure.Common.Extensions
         {
             return str.Replace(substring, "");
         }
+
+        public static bool IsNullOrEmpty(this string str)
+        {
+            return string.IsNullOrEmpty(str);
+        }
+
+        public static bool HasText(this string str)
+        {
+            return !string.IsNullOrWhiteSpace(str);
+        }
     }
 }

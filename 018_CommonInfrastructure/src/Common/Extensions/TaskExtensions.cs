@@ -19,6 +19,11 @@ namespace Common.Infrastructure.Common.Extensions
             return task.ConfigureAwait(false);
         }
 
+        public static ConfiguredValueTaskAwaitable<T> FreeContext<T>(this ValueTask<T> task)
+        {
+            return task.ConfigureAwait(false);
+        }
+
         /// <summary>
         /// Leaves the task running without awaiting it; a fault is written to the log.
         /// </summary>

@@ -31,7 +31,7 @@ namespace Common.Web.Helpers.Hardware
                                   ILicenseChecker licenseChecker,
                                   IImageComposerStorage imageComposerStorage,
                                   TokenProvider userTokenProvider)
-            : base(hardwareHelper, installerSettings, onlineUrls, pluginHelper, specialWebHelper, offlineAnalytic, applicationInfo, licenseChecker, imageComposerStorage, userTokenProvider)
+            : base(hardwareHelper)
         {
             _analyticsLogger = analyticsLogger;
             _specialWebHelper = specialWebHelper;

@@ -9,6 +9,7 @@ using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Native.Models;
+using Common.Settings;
 using Common.Web.Constants;
 using Common.Web.Extensions;
 using Common.Web.Helpers.Hardware.DataModels;
@@ -30,13 +31,13 @@ namespace Common.Web.Helpers.Hardware
     public class HardwareHelper : IHardwareHelper
     {
         private readonly ConcurrentDictionary<Type, string> _hwIdCache;
-        private ConsoleSystemInfoProvider _provider;
+        private SystemInfoProvider _provider;
         private DeviceIdBuilder _deviceIdBuilder;
 
         public HardwareHelper()
         {
             _deviceIdBuilder = new DeviceIdBuilder();
-            _provider = new ConsoleSystemInfoProvider();
+            _provider = new SystemInfoProvider();
             _hwIdCache = new ConcurrentDictionary<Type, string>();
         }
 
@@ -97,6 +98,51 @@ namespace Common.Web.Helpers.Hardware
             }
 
             return version;
+        }
+
+        public string GetWindowsBuild()
+        {
+            var build = string.Empty;
+
+            try
+            {
+                build = Registry
+                    .GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentBuild", "")
+                    .ToString();
+            }
+            catch (Exception exc)
+            {
+                Log.Warning(exc);
+            }
+
+            return build;
+        }
+
+        public string GetVideoDriverVersions()
+        {
+            return HardwareInfoGenerator.Aggregate(HardwareInfoGenerator.GetDevicePropertyList("Win32_VideoController", "DriverVersion"), ";");
+        }
+
+        public double GetCPUMark()
+        {
+            return Task.Run(GetCPUMarkAsync).GetAwaiter().GetResult();
+        }
+
+        public IHardwareConfiguration GetHardwareConfiguration()
+        {
+            return new HardwareConfiguration
+            {
+                UID = GetUserHID(),
+                OsVersion = GetWindowsVersion(),
+                OsBuild = GetWindowsBuild(),
+                DeviceModel = GetDeviceModel(),
+                Processors = GetProcessorsNames(),
+                RAM = GetRam(),
+                Videos = GetVideos(),
+                VideoDriverVersions = GetVideoDriverVersions(),
+                CurrentResolution = GetCurrentResolution(),
+                AllResolutions = GeAllResolutions()
+            };
         }
 
         public string GetDeviceModel()

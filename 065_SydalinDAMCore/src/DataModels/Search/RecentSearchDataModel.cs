@@ -1,7 +1,7 @@
 namespace Sydalin.DAM.Core.DataModels.Search
 {
     /// <summary>
-    /// A stored recent search: what was found (folder, collection or image) and its id.
+    /// A stored recent search: what was found (folder or image) and its id.
     /// </summary>
     public class RecentSearchDataModel
     {

@@ -54,6 +54,7 @@ namespace Sydalin.Core.Documents
         public ProcessingDocumentData ProcessingDocumentData { get; }
         public ILayer CurrentLayer { get; set; }
         public List<ILayer> Layers { get; set; }
+        public ILayer BaseLayer => Layers?.FirstOrDefault();
         public ILayout CurrentLayout { get; set; }
         public IFilterDTO CurrentFilter { get; set; }
         public IMiplImage Original { get; private set; }

@@ -9,6 +9,9 @@ using Common.ImageProcessing.Primitives;
 
 namespace Common.PresetsList.Models.PresetPreview.Cache;
 
+using IPresetPreviewGenerator = Common.Infrastructure.ImageProcessing.IPresetPreviewGenerator;
+using IPreviewImage = Common.Infrastructure.Images.IPreviewImage;
+
 /// <summary>
 /// Generates preset previews for the current image and caches them by image guid plus preset name.
 /// </summary>

@@ -4,6 +4,8 @@ using Common.Infrastructure.Images;
 
 namespace Common.PresetsList.Models.PresetPreview.Cache;
 
+using IPresetPreviewGenerator = Common.Infrastructure.ImageProcessing.IPresetPreviewGenerator;
+
 /// <summary>
 /// Preview operations for regular presets, including showing a cached preview in the render view.
 /// </summary>

@@ -1,0 +1,6 @@
+namespace Common.Web.Cloud.DataModels
+{
+    public class LastUpdatesResponse
+    {
+    }
+}

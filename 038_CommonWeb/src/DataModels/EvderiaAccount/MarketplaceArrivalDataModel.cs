@@ -1,0 +1,9 @@
+namespace Common.Web.DataModels.EvderiaAccount
+{
+    /// <summary>
+    /// One newly arrived marketplace preset.
+    /// </summary>
+    public class MarketplaceArrivalDataModel
+    {
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Infrastructure.Logics;
+using Sydalin.DAM.Core.DAMEvents;
+using Sydalin.DAM.Core.DataModels;
+using Sydalin.DAM.Core.Interfaces;
+using Sydalin.DAM.Core.Managers;
+
+namespace Sydalin.DAM.Core.Models
+{
+    /// <summary>
+    /// Opens image files by path: each one not yet in the catalog is added to it, all of them
+    /// join the opened images, and the first one becomes the selected image.
+    /// </summary>
+    public class OpenImagesModel
+    {
+        private readonly IDBManager _dbManager;
+
+        public OpenImagesModel(IDBManager dbManager)
+        {
+            _dbManager = dbManager;
+        }
+
+        public Task OpenImagesAsync(List<string> paths)
+        {
+            return Task.Run(() =>
+            {
+                var catalog = _dbManager.Catalog;
+                var opened = new List<DAMImageModel>();
+                foreach (var path in paths.Where(File.Exists).Select(Path.GetFullPath))
+                {
+                    var image = catalog.Images.FirstOrDefault(x => string.Equals(x.FilePath, path, StringComparison.OrdinalIgnoreCase));
+                    if (image == null)
+                    {
+                        var info = new FileInfo(path);
+                        image = new DAMImageModel
+                        {
+                            FilePath = path,
+                            Size = info.Length,
+                            IsRaw = FolderImporter.RawExtensions.Contains(info.Extension),
+                            ImageAttributesModel = new ImageAttributesModel { DateTaken = info.LastWriteTime }
+                        };
+                        catalog.Images.Add(image);
+                    }
+
+                    if (!catalog.OpenedImageGuids.Contains(image.Guid))
+                    {
+                        catalog.OpenedImageGuids.Add(image.Guid);
+                    }
+                    opened.Add(image);
+                }
+
+                if (opened.Count == 0)
+                {
+                    return;
+                }
+
+                _dbManager.SaveCatalog();
+                EventContainer.EventInstance.EventAggregator.GetEvent<SelectedImageModelChanged>()
+                    .Publish(new SelectedImageChangedParameters(opened[0]));
+            });
+        }
+    }
+}
