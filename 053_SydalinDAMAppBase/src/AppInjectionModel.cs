@@ -14,7 +14,6 @@ using Sydalin.DAM.Core.Models.Import;
 using Sydalin.DAM.Core.Providers;
 using Sydalin.DAM.Infrastructure.Common;
 using Sydalin.DAM.Infrastructure.Interfaces;
-using IDAMCatalogPathsProvider = Sydalin.DAM.Infrastructure.Interfaces.IDAMCatalogPathsProvider;
 using Prism.Events;
 using Unity;
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Common.Infrastructure.ApplicationEnvironment;
 using Sydalin.DAM.Infrastructure.Interfaces;
 
 namespace Sydalin.DAM.Core.Providers
