@@ -14,6 +14,7 @@ using Common.Core.Services;
 using Common.Core.Storages;
 using Common.Crop.Models;
 using Common.Infrastructure.ApplicationEnvironment;
+using IAppSettings = Common.Infrastructure.Interfaces.IAppSettings;
 using Common.LoadImage.Models;
 using Common.Native.Helpers;
 using Common.Native.Models;

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Xaml.Behaviors, written for this project: the attached behavior collection
-// of an object, made on first use and attached to that object.
+// of an object, made on first use and attached to that object, and its event triggers.
 using System.Windows;
 
 namespace Microsoft.Xaml.Behaviors
@@ -20,6 +20,28 @@ namespace Microsoft.Xaml.Behaviors
             }
 
             return behaviors;
+        }
+
+        private static readonly DependencyProperty TriggersProperty =
+            DependencyProperty.RegisterAttached("ShadowTriggers", typeof(TriggerCollection), typeof(Interaction));
+
+        public static TriggerCollection GetTriggers(DependencyObject obj)
+        {
+            var triggers = (TriggerCollection)obj.GetValue(TriggersProperty);
+            if (triggers == null)
+            {
+                triggers = new TriggerCollection();
+                obj.SetValue(TriggersProperty, triggers);
+                ((System.Collections.Specialized.INotifyCollectionChanged)triggers).CollectionChanged += (_, args) =>
+                {
+                    foreach (TriggerBase trigger in args.NewItems ?? new TriggerBase[0])
+                    {
+                        trigger.Attach(obj);
+                    }
+                };
+            }
+
+            return triggers;
         }
 
         private static void OnBehaviorsChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)

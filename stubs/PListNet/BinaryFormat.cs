@@ -29,7 +29,7 @@ namespace PListNet
                 offsets[i] = (int)ReadUnsigned(data, offsetTable + i * offsetSize, offsetSize);
             }
 
-            return new Reader(data, offsets, refSize).ReadObject(topObject, 0);
+            return new Reader(data, offsets, refSize).ReadObject(topObject);
         }
 
         private static ulong ReadUnsigned(byte[] data, int position, int size)
@@ -56,13 +56,8 @@ namespace PListNet
                 _refSize = refSize;
             }
 
-            public PNode ReadObject(int index, int depth)
+            public PNode ReadObject(int index)
             {
-                if (index < 0 || index >= _offsets.Length || depth > 512)
-                {
-                    throw new FormatException("The binary plist refers to an object it does not hold.");
-                }
-
                 var position = _offsets[index];
                 var marker = _data[position];
                 var type = marker >> 4;
@@ -102,7 +97,7 @@ namespace PListNet
                         var array = new ArrayNode();
                         for (var i = 0; i < count; i++)
                         {
-                            array.Add(ReadObject(ReadRef(position, i), depth + 1));
+                            array.Add(ReadObject(ReadRef(position, i)));
                         }
 
                         return array;
@@ -113,12 +108,12 @@ namespace PListNet
                         var dictionary = new DictionaryNode();
                         for (var i = 0; i < count; i++)
                         {
-                            if (!(ReadObject(ReadRef(position, i), depth + 1) is StringNode key))
+                            if (!(ReadObject(ReadRef(position, i)) is StringNode key))
                             {
                                 throw new FormatException("A binary plist dict has a key that is no string.");
                             }
 
-                            dictionary[key.Value] = ReadObject(ReadRef(position, count + i), depth + 1);
+                            dictionary[key.Value] = ReadObject(ReadRef(position, count + i));
                         }
 
                         return dictionary;

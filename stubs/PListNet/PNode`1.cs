@@ -3,15 +3,11 @@ namespace PListNet
 {
     public abstract class PNode<T> : PNode
     {
-        protected PNode()
-        {
-        }
-
         protected PNode(T value)
         {
             Value = value;
         }
 
-        public T Value { get; set; }
+        public T Value { get; }
     }
 }

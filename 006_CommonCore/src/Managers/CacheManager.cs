@@ -425,14 +425,14 @@ namespace Common.Core.Managers
 				{
 					// Добавляем основной файл документа
 					string darkroomMainFile = string.Empty;
-					// Entry names use a backslash separator, e.g. "Contents\History\" for the
-					// history folder.
-					darkroomMainFile += ContentDirectory + "\\";
+					// Entry names use the zip separator "/", e.g. "Contents/History/" for the history
+					// folder, so the archive unpacks the same way on every system.
+					darkroomMainFile += ContentDirectory + "/";
 					archive.CreateEntry(darkroomMainFile);
 					archive.CreateEntryFromFile(MainFileDocumentPath, darkroomMainFile + MainFileDocumentName);
 
 					// Добавляем историю изменений
-					darkroomMainFile += HistoryDirectory + "\\";
+					darkroomMainFile += HistoryDirectory + "/";
 					archive.CreateEntry(darkroomMainFile);
 					// Only top-level files with the history step extension are packed; subfolders
 					// are not searched.
@@ -457,7 +457,7 @@ namespace Common.Core.Managers
 						archive.CreateEntryFromFile(historyFile, darkroomMainFile + Path.GetFileName(historyFile));
 					}
 
-					darkroomMainFile = darkroomMainFile + PathsProvider.ResourcesDirectoryName + "\\";
+					darkroomMainFile = darkroomMainFile + PathsProvider.ResourcesDirectoryName + "/";
 
 					archive.CreateEntry(darkroomMainFile);
 

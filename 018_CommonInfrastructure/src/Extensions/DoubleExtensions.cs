@@ -16,6 +16,11 @@ namespace Common.Infrastructure.Extensions
             return ((double)value).IsCloseTo(other, tolerance);
         }
 
+        public static bool IsCloseTo(this double? value, double other, double tolerance = DefaultTolerance)
+        {
+            return value.HasValue && value.Value.IsCloseTo(other, tolerance);
+        }
+
         public static bool IsNotCloseTo(this double value, double other, double tolerance = DefaultTolerance)
         {
             return !value.IsCloseTo(other, tolerance);

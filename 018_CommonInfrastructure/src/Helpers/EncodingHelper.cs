@@ -8,19 +8,24 @@ namespace Common.Infrastructure.Helpers
 {
     public static class EncodingHelper
     {
-        public static string Base64ToUtf8(string base64)
+        public static string Base64ToUtf8(this string base64)
         {
             return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
         }
 
-        public static T FromXmlString<T>(string xml)
+        public static string Utf8ToBase64(this string text)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+        }
+
+        public static T FromXmlString<T>(this string xml)
         {
             var serializer = new XmlSerializer(typeof(T));
             using var reader = new StringReader(xml);
             return (T)serializer.Deserialize(reader);
         }
 
-        public static string ToXmlString<T>(T value)
+        public static string ToXmlString<T>(this T value)
         {
             var serializer = new XmlSerializer(typeof(T));
             using var writer = new StringWriter();

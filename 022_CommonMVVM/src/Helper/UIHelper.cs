@@ -107,7 +107,7 @@ namespace Common.MVVM.Helper
         /// <summary>
         /// Returns the nearest ancestor of the given type, or null.
         /// </summary>
-        public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
         {
             var parent = GetParent(child);
             while (parent != null && parent is not T)

@@ -11,7 +11,7 @@ using Common.Infrastructure.Extensions;
 using Common.Infrastructure.MenuItems;
 using Common.Localizer.Helpers;
 using Common.MVVM;
-using Common.MVVM.DataModels;
+using Common.UI.DataModels;
 using Common.PresetsList.Models.Interfaces;
 using Common.PresetsList.Views;
 using Prism.Commands;

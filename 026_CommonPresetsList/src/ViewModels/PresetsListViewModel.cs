@@ -34,7 +34,7 @@ using Common.PresetsList.Models.Interfaces;
 
 using Common.Localizer.Helpers;
 using Common.MVVM;
-using Common.MVVM.DataModels;
+using Common.UI.DataModels;
 using Common.PresetsList.Models;
 using Common.Settings;
 using Common.Web.Helpers;

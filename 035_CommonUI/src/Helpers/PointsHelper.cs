@@ -18,7 +18,7 @@ public static class PointsHelper
     {
         double x = (p2.X + p1.X) / 2;
         double y = (p2.Y + p1.Y) / 2;
-        return new MiplPoint(ref x, ref y);
+        return new MiplPoint(x, y);
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public static class PointsHelper
         {
             var x = p.X;
             var y = p.Y;
-            return new MiplPoint(ref x, ref y);
+            return new MiplPoint(x, y);
         }).ToArray();
     }
 

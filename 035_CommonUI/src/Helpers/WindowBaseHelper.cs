@@ -1,4 +1,5 @@
 using Common.Native.Helpers.Types;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;

@@ -5,6 +5,9 @@ using Common.MVVM;
 using Prism.Commands;
 using Sydalin4.EducationCenter.DataModels;
 using Sydalin4.EducationCenter.Models;
+using Sydalin4.Onboarding.ViewModels;
+using Sydalin4.Onboarding.Views;
+using Unity;
 
 namespace Sydalin4.EducationCenter.ViewModels
 {
@@ -18,6 +21,8 @@ namespace Sydalin4.EducationCenter.ViewModels
         private readonly ITutorialService _tutorialService;
         private readonly IDispatcher _dispatcher;
         private ScenarioStepInfo _stepInfo;
+        private OnboardingMainViewModel _welcomeViewModel;
+        private object _welcomeScreen;
         private bool _isWelcomeScreenVisible;
         private bool _isTutorialDialogVisible;
 
@@ -27,12 +32,16 @@ namespace Sydalin4.EducationCenter.ViewModels
             _tutorialService = tutorialService;
             _dispatcher = dispatcher;
 
-            _model.WelcomeScreenStarted += () => IsWelcomeScreenVisible = true;
+            _model.WelcomeScreenStarted += ShowWelcomeScreen;
             _model.ShowTutorialDialog += () => IsTutorialDialogVisible = true;
             _model.ScenarioStarted += OnScenarioStarted;
             _model.ScenarioStepChanged += stepInfo => StepInfo = stepInfo;
             _model.DataCleaned += () => StepInfo = null;
-            _model.ScenarioFinished += isFinished => StepInfo = null;
+            _model.ScenarioFinished += isFinished =>
+            {
+                CloseWelcomeScreen();
+                StepInfo = null;
+            };
 
             StartScenarioCommand = new DelegateCommand(StartScenario);
             StopScenarioCommand = new DelegateCommand(() => _tutorialService.StopScenario(false));
@@ -78,6 +87,22 @@ namespace Sydalin4.EducationCenter.ViewModels
             }
         }
 
+        /// <summary>
+        /// The first-run welcome screen while it is shown, otherwise null.
+        /// </summary>
+        public object WelcomeScreen
+        {
+            get => _welcomeScreen;
+            private set
+            {
+                if (_welcomeScreen != value)
+                {
+                    _welcomeScreen = value;
+                    RaisePropertyChanged(nameof(WelcomeScreen));
+                }
+            }
+        }
+
         public ICommand StartScenarioCommand { get; }
 
         /// <summary>
@@ -93,12 +118,31 @@ namespace Sydalin4.EducationCenter.ViewModels
             _tutorialService.StartScenario();
         }
 
+        private void ShowWelcomeScreen()
+        {
+            _welcomeViewModel = IOContainer.Instance.Resolve<OnboardingMainViewModel>();
+            _welcomeViewModel.OnNavigateTo(null);
+            WelcomeScreen = new OnboardingMainView(_welcomeViewModel);
+            IsWelcomeScreenVisible = true;
+        }
+
+        /// <summary>
+        /// Leaving the welcome screen puts the application into its normal state.
+        /// </summary>
+        private void CloseWelcomeScreen()
+        {
+            IsWelcomeScreenVisible = false;
+            WelcomeScreen = null;
+            _welcomeViewModel?.OnNavigateFrom();
+            _welcomeViewModel = null;
+        }
+
         /// <summary>
         /// The sample image is opened first; the steps are then shown on the UI thread.
         /// </summary>
         private async void OnScenarioStarted()
         {
-            IsWelcomeScreenVisible = false;
+            CloseWelcomeScreen();
             _model.StartOnboardingScenario();
             await _model.LoadImageAsync().ConfigureAwait(false);
             await _dispatcher.InvokeAsync(_model.GoToFirstStep).ConfigureAwait(false);

@@ -3,10 +3,6 @@ namespace PListNet.Nodes
 {
     public class BooleanNode : PNode<bool>
     {
-        public BooleanNode()
-        {
-        }
-
         public BooleanNode(bool value)
             : base(value)
         {

@@ -3,10 +3,6 @@ namespace PListNet.Nodes
 {
     public class IntegerNode : PNode<long>
     {
-        public IntegerNode()
-        {
-        }
-
         public IntegerNode(long value)
             : base(value)
         {

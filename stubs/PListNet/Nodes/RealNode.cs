@@ -3,10 +3,6 @@ namespace PListNet.Nodes
 {
     public class RealNode : PNode<double>
     {
-        public RealNode()
-        {
-        }
-
         public RealNode(double value)
             : base(value)
         {

@@ -3,10 +3,6 @@ namespace PListNet.Nodes
 {
     public class StringNode : PNode<string>
     {
-        public StringNode()
-        {
-        }
-
         public StringNode(string value)
             : base(value)
         {

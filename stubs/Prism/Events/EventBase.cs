@@ -74,14 +74,6 @@ namespace Prism.Events
             }
         }
 
-        public virtual bool Contains(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-            {
-                return _subscriptions.Any(s => s.SubscriptionToken.Equals(token));
-            }
-        }
-
         internal void InternalUnsubscribe(Delegate action)
         {
             lock (_subscriptions)

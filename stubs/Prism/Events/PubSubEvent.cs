@@ -13,11 +13,6 @@ namespace Prism.Events
             return Subscribe(action, threadOption, false);
         }
 
-        public SubscriptionToken Subscribe(Action action, bool keepSubscriberReferenceAlive)
-        {
-            return Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive);
-        }
-
         public virtual SubscriptionToken Subscribe(Action action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
         {
             return InternalSubscribe(new EventSubscription(action, null, threadOption, keepSubscriberReferenceAlive));
@@ -26,16 +21,6 @@ namespace Prism.Events
         public virtual void Publish()
         {
             InternalPublish();
-        }
-
-        public virtual void Unsubscribe(Action subscriber)
-        {
-            InternalUnsubscribe(subscriber);
-        }
-
-        public virtual bool Contains(Action subscriber)
-        {
-            return InternalContains(subscriber);
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Prism (Prism.Mvvm), written for this project: with AutoWireViewModel true a view gets
-// the view model named after it ("Views.XView" -> "ViewModels.XViewModel") as its DataContext.
+// Stand-in for Prism (Prism.Mvvm), written for this project: the AutoWireViewModel attached property;
+// the XAML only ever sets it to False, so it wires no view model.
 using System.Windows;
 
 namespace Prism.Mvvm
@@ -8,7 +8,7 @@ namespace Prism.Mvvm
     {
         public static readonly DependencyProperty AutoWireViewModelProperty =
             DependencyProperty.RegisterAttached("AutoWireViewModel", typeof(bool?), typeof(ViewModelLocator),
-                new PropertyMetadata(null, OnAutoWireViewModelChanged));
+                new PropertyMetadata(null));
 
         public static bool? GetAutoWireViewModel(DependencyObject obj)
         {
@@ -18,23 +18,6 @@ namespace Prism.Mvvm
         public static void SetAutoWireViewModel(DependencyObject obj, bool? value)
         {
             obj.SetValue(AutoWireViewModelProperty, value);
-        }
-
-        private static void OnAutoWireViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            if ((bool?)e.NewValue != true || !(d is FrameworkElement view))
-            {
-                return;
-            }
-
-            var viewType = view.GetType();
-            var viewModelName = viewType.FullName.Replace(".Views.", ".ViewModels.");
-            viewModelName += viewModelName.EndsWith("View") ? "Model" : "ViewModel";
-            var viewModelType = viewType.Assembly.GetType(viewModelName);
-            if (viewModelType != null)
-            {
-                view.DataContext = Activator.CreateInstance(viewModelType);
-            }
         }
     }
 }

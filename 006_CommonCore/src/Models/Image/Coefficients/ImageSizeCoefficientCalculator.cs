@@ -7,6 +7,7 @@ using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Interfaces.Image;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Web.Interfaces;
+using IHardwareHelper = Common.Infrastructure.Interfaces.IHardwareHelper;
 using Common.Core.Helpers;
 using Common.Infrastructure.Common;
 

@@ -72,6 +72,7 @@ namespace Sydalin.Core.Documents
             ProcessingDocumentData = new ProcessingDocumentData();
             Layers = new List<ILayer>();
             Guid = guid;
+            SerializeSpecific = new SydalinSerializeSpecific(this);
         }
 
         public void InitOriginal(IMiplImage image)

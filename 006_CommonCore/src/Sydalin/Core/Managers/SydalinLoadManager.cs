@@ -23,7 +23,7 @@ namespace Sydalin.Core.Managers
     /// </summary>
     public class SydalinLoadManager : ILoadManager<ISydalinImageDocument>
     {
-        private static readonly string MainDocumentEntryName = CacheManager.ContentDirectory + "\\" + CacheManager.MainFileDocumentName;
+        private static readonly string MainDocumentEntryName = CacheManager.ContentDirectory + "/" + CacheManager.MainFileDocumentName;
 
         private readonly IAppSettings _appSettings;
         private readonly ILoadDocumentResultFactory<ISydalinImageDocument> _resultFactory =

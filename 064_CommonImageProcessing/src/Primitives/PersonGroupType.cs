@@ -1,6 +1,0 @@
-namespace Common.ImageProcessing.Primitives
-{
-    public enum PersonGroupType
-    {
-    }
-}
