@@ -8,13 +8,13 @@ namespace Common.Infrastructure.Enums
 		HighPriority   = 200,
 		NormalPriority = 400,
 		LowPriority    = 600,
-		SubPriority400,
 		RandomMiddle,
 		Lowest,
-		Low,
 		Max,
-		Normal,
 		Min,
 		Low4,
+		SubPriority400 = NormalPriority,
+		Normal = NormalPriority,
+		Low = LowPriority,
 	}
 }

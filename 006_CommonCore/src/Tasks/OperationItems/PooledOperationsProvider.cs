@@ -79,7 +79,7 @@ namespace Common.Core.Tasks.OperationItems
 
         private void Unsubscribe()
         {
-            _operationsPool.Subscribe(_priority, OnNextItemAvailable);
+            _operationsPool.Unsubscribe(_priority, OnNextItemAvailable);
         }
 
         private void OnNextItemAvailable()
