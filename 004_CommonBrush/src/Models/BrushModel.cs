@@ -14,6 +14,7 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Localizer.Helpers;
 using Sydalin.Core.Models.Mask;
+using BrushStroke = Sydalin.Core.Models.Mask.BrushStroke;
 using MiplWrapper;
 using Prism.Events;
 

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
-using Common.Infrastructure.MenuItems;
+using Common.UI.Interfaces.MenuItems;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Common.UI.DataModels;

@@ -20,7 +20,7 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 
 using Common.Infrastructure.Logics.Special;
-using Common.Infrastructure.MenuItems;
+using Common.UI.Interfaces.MenuItems;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;

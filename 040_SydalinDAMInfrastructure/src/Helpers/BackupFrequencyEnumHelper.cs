@@ -13,15 +13,15 @@ namespace Sydalin.DAM.Infrastructure.Helpers
             switch (frequency)
             {
                 case BackupFrequencyEnum.Never:
-                    return TranslatorExtension.Translate("Never");
+                    return "Never".Translate();
                 case BackupFrequencyEnum.EveryLaunch:
-                    return TranslatorExtension.Translate("Every launch");
+                    return "Every launch".Translate();
                 case BackupFrequencyEnum.Daily:
-                    return TranslatorExtension.Translate("Once a day");
+                    return "Once a day".Translate();
                 case BackupFrequencyEnum.Weekly:
-                    return TranslatorExtension.Translate("Once a week");
+                    return "Once a week".Translate();
                 default:
-                    return TranslatorExtension.Translate("Once a month");
+                    return "Once a month".Translate();
             }
         }
 
@@ -30,15 +30,15 @@ namespace Sydalin.DAM.Infrastructure.Helpers
             switch (frequency)
             {
                 case BackupFrequencyEnum.Never:
-                    return TranslatorExtension.Translate("The catalog is never backed up");
+                    return "The catalog is never backed up".Translate();
                 case BackupFrequencyEnum.EveryLaunch:
-                    return TranslatorExtension.Translate("The catalog is backed up every time the application starts");
+                    return "The catalog is backed up every time the application starts".Translate();
                 case BackupFrequencyEnum.Daily:
-                    return TranslatorExtension.Translate("The catalog is backed up on the first launch of each day");
+                    return "The catalog is backed up on the first launch of each day".Translate();
                 case BackupFrequencyEnum.Weekly:
-                    return TranslatorExtension.Translate("The catalog is backed up on the first launch of each week");
+                    return "The catalog is backed up on the first launch of each week".Translate();
                 default:
-                    return TranslatorExtension.Translate("The catalog is backed up on the first launch of each month");
+                    return "The catalog is backed up on the first launch of each month".Translate();
             }
         }
     }
