@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Microsoft.Xaml.Behaviors;
 using System.Windows.Media;
 using Common.BatchProcessing.ViewModels;
-using Common.UserControls.CommonResources.DataTemplates.BatchProcessing;
 
 namespace Common.BatchProcessing.Behaviors
 {

@@ -2,9 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using Common.BatchProcessing.ViewModels;
 using Common.UserControls.Controls;
-using Common.UserControls.CommonResources.DataTemplates.BatchProcessing;
+using Common.UI.Controls;
 
 namespace Common.BatchProcessing.Behaviors
 {
@@ -202,6 +203,16 @@ namespace Common.BatchProcessing.Behaviors
             while (current != null);
 
             return null;
+        }
+
+        private static DependencyObject GetParentObject(DependencyObject child)
+        {
+            if (child == null)
+            {
+                return null;
+            }
+
+            return VisualTreeHelper.GetParent(child) ?? LogicalTreeHelper.GetParent(child);
         }
     }
 }

@@ -1,10 +1,10 @@
 using Common.BatchProcessing.Models;
 using Common.Core.Interfaces;
 using Common.Files.Helpers;
-using Common.Infrastructure.MenuItems;
+using Common.UI.Interfaces.MenuItems;
 using Common.Localizer.Helpers;
 using Common.MVVM;
-using Common.MVVM.DataModels;
+using Common.UI.DataModels;
 using Prism.Commands;
 using System;
 using System.Collections.ObjectModel;

@@ -4,5 +4,6 @@ namespace Common.ImageProcessing.Primitives
 {
     public interface ICommonImageInfo : IDisposable
     {
+        byte[] GetBytes();
     }
 }

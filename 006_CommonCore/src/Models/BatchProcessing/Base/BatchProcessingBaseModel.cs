@@ -47,7 +47,7 @@ namespace Common.Core.Models.BatchProcessing.Base
         /// <summary>
         /// Waits for the export to finish; each wait takes up one finish, so the next item waits again.
         /// </summary>
-        protected ExportFinishedEvent ResetEvent => new ExportFinishedEvent(_manualReset);
+        public ExportFinishedEvent ResetEvent => new ExportFinishedEvent(_manualReset);
 
         protected void SetLayerProperties(Processing.Processing processing, uint layerIndex)
         {
@@ -133,7 +133,7 @@ namespace Common.Core.Models.BatchProcessing.Base
             }
         }
 
-        protected readonly struct ExportFinishedEvent
+        public readonly struct ExportFinishedEvent
         {
             private readonly ManualResetEventSlim _event;
 
@@ -145,6 +145,11 @@ namespace Common.Core.Models.BatchProcessing.Base
             public void Wait()
             {
                 _event.Wait();
+                _event.Reset();
+            }
+
+            public void Reset()
+            {
                 _event.Reset();
             }
         }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Threading;
+using System.Windows.Media.Imaging;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Events.EventArgs;
@@ -78,7 +79,7 @@ public class BasePresetPreviewManager
             var key = GetKey(presetSettings, imageGuid);
             if (TryGetFromCache(key, out var image))
             {
-                previewImage = _previewImageFactory.CreatePreview(image);
+                previewImage = _previewImageFactory.CreatePreview(image.GetBytes(), BitmapCacheOption.OnLoad);
                 // Assistant previews dispose the cached image once wrapped, yet it stays in the
                 // cache under its key.
                 if (isAssistantPreset)
