@@ -2,6 +2,7 @@ using System.IO;
 using System.Windows.Media.Imaging;
 using Common.Core.Images.Base;
 using Common.Core.Images.Bitmap;
+using Common.ImageProcessing.Primitives;
 
 namespace Common.Core.Images
 {
@@ -34,6 +35,11 @@ namespace Common.Core.Images
                 var frame = BitmapFrame.Create(memoryStream, BitmapCreateOptions.None, bitmapCacheOption);
                 return CreatePreview(frame);
             }
+        }
+
+        public Infrastructure.Images.IPreviewImage CreatePreview(ICommonImageInfo imageInfo)
+        {
+            return imageInfo == null ? null : (BitmapPreviewImage)CreatePreview(imageInfo.GetBytes(), BitmapCacheOption.OnLoad);
         }
     }
 }

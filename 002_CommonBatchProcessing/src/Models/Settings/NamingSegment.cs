@@ -76,8 +76,8 @@ namespace Common.BatchProcessing.Models.Settings
                 {
                     _timestamp = value;
 
-                    // Recomputes the date text even when the type is not Timestamp.
-                    SetValue(_timestamp);
+                    // Only a Timestamp segment takes the date text; other types keep their value.
+                    if (_type == NamingType.Timestamp) SetValue(_timestamp);
                 }
             }
         }

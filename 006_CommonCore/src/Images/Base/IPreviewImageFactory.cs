@@ -1,4 +1,5 @@
 using System.Windows.Media.Imaging;
+using Common.ImageProcessing.Primitives;
 
 namespace Common.Core.Images.Base
 {
@@ -10,5 +11,7 @@ namespace Common.Core.Images.Base
 		IPreviewImage CreatePreview(BitmapFrame preview);
 
 		IPreviewImage CreatePreview(byte[] stream, BitmapCacheOption bitmapCacheOption);
+
+		Common.Infrastructure.Images.IPreviewImage CreatePreview(ICommonImageInfo imageInfo);
 	}
 }

@@ -1,15 +1,20 @@
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Common.Core.Images.Base;
+using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Images;
 
 namespace Common.Core.Images.Bitmap
 {
     /// <summary>
-    /// A preview held as a bitmap; the histogram generator is made from the same bitmap.
+    /// A preview held as a bitmap; the histogram generator is made from the same bitmap, a part or a
+    /// resized copy from the bitmap too.
     /// </summary>
-    public class BitmapPreviewImage : IPreviewImage
+    public class BitmapPreviewImage : Base.IPreviewImage, Infrastructure.Images.IPreviewImage
     {
         private readonly IHistogramGeneratorFactory _histogramGeneratorFactory;
         private BitmapSource _bitmap;
@@ -24,12 +29,27 @@ namespace Common.Core.Images.Bitmap
 
         public Base.IImageControl Image => IsDisposed ? null : new BitmapImageControl(_bitmap);
 
+        Infrastructure.Images.IImageControl IImage.Image => IsDisposed ? null : new BitmapImageControl(_bitmap, Stretch.Fill);
+
+        public Infrastructure.Images.IImageControl UniformImage => IsDisposed ? null : new BitmapImageControl(_bitmap, Stretch.Uniform);
+
+        public Infrastructure.Images.IImageControl UniformToFillImage => IsDisposed ? null : new BitmapImageControl(_bitmap, Stretch.UniformToFill);
+
+        public double Width => _bitmap?.PixelWidth ?? 0;
+
+        public double Height => _bitmap?.PixelHeight ?? 0;
+
         public Task<bool> UpdateColorContextAsync()
         {
             return Task.FromResult(!IsDisposed);
         }
 
         public byte[] GetBytes()
+        {
+            return GetBytes(false);
+        }
+
+        public byte[] GetBytes(bool usePngEncoder)
         {
             if (IsDisposed)
             {
@@ -38,7 +58,7 @@ namespace Common.Core.Images.Bitmap
 
             using (var stream = new MemoryStream())
             {
-                var encoder = new JpegBitmapEncoder();
+                BitmapEncoder encoder = usePngEncoder ? new PngBitmapEncoder() : new JpegBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(_bitmap));
                 encoder.Save(stream);
                 return stream.ToArray();
@@ -74,14 +94,41 @@ namespace Common.Core.Images.Bitmap
             return Task.FromResult(Save(encoder, path));
         }
 
-        public IHistogramGenerator GetHistogramGenerator()
+        public Base.IHistogramGenerator GetHistogramGenerator()
         {
             return IsDisposed ? null : _histogramGeneratorFactory?.CreateHistogramGenerator(BitmapFrame.Create(_bitmap));
+        }
+
+        public Task<IImage> GetImagePartAsync(IntRect intRect, CancellationToken token = default)
+        {
+            if (IsDisposed || token.IsCancellationRequested)
+            {
+                return Task.FromResult<IImage>(null);
+            }
+
+            var part = new CroppedBitmap(_bitmap, new Int32Rect(intRect.X, intRect.Y, intRect.Width, intRect.Height));
+            return Task.FromResult<IImage>(new BitmapPreviewImage(part, _histogramGeneratorFactory));
+        }
+
+        public BitmapFrame ResizeTo(IntSize size)
+        {
+            return Resize(size.Width / Width, size.Height / Height);
+        }
+
+        public BitmapFrame ResizePreservingAspectToFit(int size)
+        {
+            var scale = size / System.Math.Max(Width, Height);
+            return Resize(scale, scale);
         }
 
         public void Dispose()
         {
             _bitmap = null;
+        }
+
+        private BitmapFrame Resize(double scaleX, double scaleY)
+        {
+            return IsDisposed ? null : BitmapFrame.Create(new TransformedBitmap(_bitmap, new ScaleTransform(scaleX, scaleY)));
         }
 
         private bool Save(BitmapEncoder encoder, string path)

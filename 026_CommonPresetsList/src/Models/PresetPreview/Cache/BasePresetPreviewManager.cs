@@ -1,6 +1,5 @@
 using System.IO;
 using System.Threading;
-using System.Windows.Media.Imaging;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Events.EventArgs;
@@ -79,7 +78,7 @@ public class BasePresetPreviewManager
             var key = GetKey(presetSettings, imageGuid);
             if (TryGetFromCache(key, out var image))
             {
-                previewImage = _previewImageFactory.CreatePreview(image.GetBytes(), BitmapCacheOption.OnLoad);
+                previewImage = _previewImageFactory.CreatePreview(image);
                 // Assistant previews dispose the cached image once wrapped, yet it stays in the
                 // cache under its key.
                 if (isAssistantPreset)
