@@ -26,7 +26,7 @@ namespace Common.Web.Helpers
         private readonly IHardwareHelper _hardwareHelper;
 
         [Dependency]
-        public IInstallerSettings InstallerSettings { get; private set; }
+        public IInstallerSettings InstallerSettings { get; set; }
 
         /// <summary>
         /// The hardware helper supplies the UID for every UI record and all fields of the hardware
