@@ -6,10 +6,12 @@ using Common.Core.Images;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
+using Common.Core.Interfaces.History;
 using Common.Core.Interfaces.Presets;
 using Common.Core.Managers;
 using Common.Core.Managers.Brush;
 using Common.Core.Models;
+using Common.Core.Models.Document;
 using Common.Core.Models.Filters;
 using Common.Core.Models.Image;
 using Common.Core.Models.Presets;
@@ -124,6 +126,7 @@ namespace Common.App
             container.RegisterFactory<IAppSettings>(GetAppSettings);
             container.RegisterSingleton<IPreviewImageFactory, PreviewImageFactory>();
             container.RegisterSingleton<IHistogramGeneratorFactory, HistogramGeneratorFactory>();
+            container.RegisterType<IDocumentInfoFactory<DocumentInfo>, DocumentInfoFactory>();
             // The subclass registrations run last, so a registration there for an interface
             // already mapped above replaces the base mapping.
             InitIOC(container);

@@ -10,7 +10,7 @@ namespace Common.Core.DTO
     /// <summary>
     /// The ordered filters of one layer, used as a look or workspace. Amount starts at 1.
     /// </summary>
-    public class FiltersGroupDTO : IFiltersGroupDTO
+    public class FiltersGroupDTO : IFiltersGroupDTO, IFiltersGroupMIPL
     {
         private List<IFilterDTO> _filters = new List<IFilterDTO>();
 

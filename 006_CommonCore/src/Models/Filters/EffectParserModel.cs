@@ -60,7 +60,10 @@ namespace Common.Core.Models.Filters
                 Value = defaultValue,
                 IsHidden = parameterNode.GetValueBooleanNode("Hidden"),
                 EffectType = Enum.TryParse(parameterNode.GetValueStringNode("Type"), out EffectType effectType) ? effectType : EffectType.Slider,
-                OptionalDataType = Enum.TryParse(parameterNode.GetValueStringNode("OptionalDataType"), out OptionalDataTypes dataType) ? dataType : OptionalDataTypes.None
+                OptionalDataType = Enum.TryParse(parameterNode.GetValueStringNode("OptionalDataType"), out OptionalDataTypes dataType) ? dataType : OptionalDataTypes.None,
+                // The effects info gives one range, the engine's, so values pass to and from it as they are.
+                ConverterToMipl = effect => (float)effect.Value,
+                ConverterToModel = (miplValue, effect) => miplValue
             };
         }
 

@@ -138,7 +138,7 @@ namespace Common.Core.Models.Filters
 
             // An unknown identifier yields null before any parameter parsing, so no expanded
             // filter data is registered for it.
-            if (filterType == FilterType.Invalid)
+            if (filterType == FilterType.NotDefined)
             {
                 return null;
             }

@@ -24,11 +24,14 @@ namespace Sydalin.Core.Documents
     public class SydalinDeserializeSpecific : ImageLoader, IDeserializeSpecific<ISydalinImageDocument>
     {
         private readonly ILoadDocumentResultFactory<ISydalinImageDocument> _resultFactory = new LoadDocumentResultFactory<ISydalinImageDocument>();
+        private readonly IDocumentInfoFactory<DocumentInfo> _documentInfoFactory;
         private Size _canvasSize = Size.Empty;
 
-        public SydalinDeserializeSpecific(IImageReaderWrapper imageReader, IPreviewLoader previewLoader, IExifLoader exifLoader)
+        public SydalinDeserializeSpecific(IImageReaderWrapper imageReader, IPreviewLoader previewLoader, IExifLoader exifLoader,
+            IDocumentInfoFactory<DocumentInfo> documentInfoFactory)
             : base(imageReader, previewLoader, exifLoader)
         {
+            _documentInfoFactory = documentInfoFactory;
         }
 
         public Task<ILoadDocumentResult<ISydalinImageDocument>> LoadInitialAsync(DictionaryNode node, ISydalinImageDocument document, string documentName,
@@ -45,14 +48,14 @@ namespace Sydalin.Core.Documents
                 ? new MiplImage(IOContainer.Instance.Resolve<IResultFactory>(), IOContainer.Instance.Resolve<IConvertImageHelper>(), compressData)
                 : LoadImage(document.CacheManager.GetFullPathToResource(resourceName), cancellationToken, loaderId);
 
-            return Task.FromResult(InitDocument(document, renderManager, image, document.CacheManager.GetFullPathToResource(resourceName), cancellationToken));
+            return Task.FromResult(InitDocument(document, renderManager, image, document.CacheManager.GetFullPathToResource(resourceName), node, cancellationToken));
         }
 
         public Task<ILoadDocumentResult<ISydalinImageDocument>> LoadInitialPluginSmartAsync(ISydalinImageDocument document, IRenderManager renderManager,
             CancellationToken cancellationToken, string originalImagePath, string originalImageName, long loaderId = -1L)
         {
             var image = LoadImage(originalImagePath, cancellationToken, loaderId);
-            return Task.FromResult(InitDocument(document, renderManager, image, originalImagePath, cancellationToken));
+            return Task.FromResult(InitDocument(document, renderManager, image, originalImagePath, null, cancellationToken));
         }
 
         public IMiplImage LoadImage(string fileName, string imageGuid, CancellationToken cancellationToken, long loaderId = -1L)
@@ -93,7 +96,7 @@ namespace Sydalin.Core.Documents
         }
 
         private ILoadDocumentResult<ISydalinImageDocument> InitDocument(ISydalinImageDocument document, IRenderManager renderManager, IMiplImage image,
-            string path, CancellationToken cancellationToken)
+            string path, DictionaryNode documentNode, CancellationToken cancellationToken)
         {
             if (image == null)
             {
@@ -102,6 +105,7 @@ namespace Sydalin.Core.Documents
 
             cancellationToken.ThrowIfCancellationRequested();
             document.InitOriginal(image);
+            document.DocumentInfo = _documentInfoFactory.CreateDocumentInfo(documentNode);
             document.ImageStorage.SetImageInfo(CreateImageInfo(image, path, cancellationToken));
             document.ImageStorage.UpdateImageSize();
             _canvasSize = image.GetSize();

@@ -26,12 +26,14 @@ namespace Sydalin.Core.Managers
         private static readonly string MainDocumentEntryName = CacheManager.ContentDirectory + "/" + CacheManager.MainFileDocumentName;
 
         private readonly IAppSettings _appSettings;
+        private readonly IDocumentInfoFactory<DocumentInfo> _documentInfoFactory;
         private readonly ILoadDocumentResultFactory<ISydalinImageDocument> _resultFactory =
             new LoadDocumentResultFactory<ISydalinImageDocument>();
 
-        public SydalinLoadManager(IAppSettings appSettings)
+        public SydalinLoadManager(IAppSettings appSettings, IDocumentInfoFactory<DocumentInfo> documentInfoFactory)
         {
             _appSettings = appSettings;
+            _documentInfoFactory = documentInfoFactory;
         }
 
         public bool SaveDocument(IDocumentManager documentManager, ISydalinImageDocument document, string fileName)
@@ -74,7 +76,7 @@ namespace Sydalin.Core.Managers
 
         /// <summary>
         /// Gives the document its image and prepares its rendering; a new document starts its
-        /// history with the original step.
+        /// history with the original step and takes the running application's document info.
         /// </summary>
         public async Task InitDocumentWithImageAsync(ISydalinImageDocument document, IRenderManager renderManager, IMiplImage image,
             ImageInfo imageInfo, bool isNewDocument, CancellationToken token)
@@ -87,6 +89,7 @@ namespace Sydalin.Core.Managers
 
             if (isNewDocument)
             {
+                document.DocumentInfo = _documentInfoFactory.CreateDocumentInfo(null);
                 await document.HistoryService.AddOriginalStepAsync().ConfigureAwait(false);
                 document.SetSaveCheckPoint();
             }
