@@ -1,30 +1,47 @@
 using System.Windows.Threading;
 using Common.Core.Containers.Interfaces;
 using Common.Core.Containers.Models;
+using Common.Core.DTO;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
+using Common.Core.Interfaces.History;
 using Common.Core.Interfaces.ImageView;
-using Common.Core.Managers.Layers;
+using Common.Core.Interfaces.Presets;
+using Common.Core.Managers;
+using Common.Core.Models.Filters;
+using Common.Core.Models.History;
+using Common.Core.Models.Presets;
 using Common.Core.Storages;
+using Common.Crop.ViewModels;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Consts;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Loggers;
 using Common.Infrastructure.Interfaces.Migration;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.ViewModels;
+using Common.Infrastructure.Logics.Loggers;
+using Common.Web.Extensions;
+using Common.Web.Helpers;
 using Common.Web.Licensing;
 using Prism.Events;
+using Sydalin.Core.Providers;
 using Sydalin.DAM.AppBase;
 using Sydalin.DAM.AppBase.ViewModels;
 using Sydalin.DAM.CatalogWasNotFoundDialog;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Interfaces;
+using Sydalin.DAM.Core.Interfaces.Managers;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Migration;
+using Sydalin.DAM.Core.Services;
 using Sydalin.DAM.Core.Settings;
+using Sydalin.DAM.Core.Storages;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
 using Unity;
@@ -58,7 +75,7 @@ namespace Sydalin4.MainContent.Models
             container.RegisterType<IApplicationInfo, Sydalin4ApplicationInfo>();
             container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
 
-            container.RegisterSingleton<ILayersManager, LayersManager>();
+            container.RegisterSingleton<ILayersManager, L4LayersManager>();
             container.RegisterSingleton<IImageViewModel, GLImageViewModel>();
 
             container.RegisterSingleton<GalleryManager>();
@@ -72,10 +89,32 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<ITopToolbarViewModel, TopToolbarViewModel>();
             container.RegisterSingleton<ITutorialService, TutorialService>();
             container.RegisterSingleton<INavigationModel, NavigationModel>();
+            container.RegisterSingleton<IRightPanelNavigationModel, RightPanelNavigationModel>();
+
+            container.RegisterSingleton<IFiltersInfoProvider, FiltersInfoProvider>();
+            container.RegisterSingleton<IEffectsInfoParser, EffectsInfoParser>();
+            container.RegisterSingleton<IFiltersGroupFactory, FiltersGroupFactory<FiltersGroupDTO>>();
+            container.RegisterSingleton<IHistoryStepNamesProvider, HistoryStepNamesProvider>();
+            container.RegisterSingleton<IPresetSerializer, PresetSerializer>();
+            container.RegisterSingleton<IHistoryStateLoader, HistoryStateLoader>();
+            container.RegisterSingleton<IPresetLoader, PresetLoader>();
+            container.RegisterSingleton<ICacheManager, CacheManager>();
+            container.RegisterSingleton<ICropImageViewModel, CropImageViewModel>();
+
+            container.RegisterSingleton<ISearchManager, SearchManager>();
+            container.RegisterSingleton<IPreviewManager, PreviewManager>();
+            container.RegisterSingleton<DAMStorage>();
+            container.RegisterSingleton<PreviewPredictionService>();
+            container.RegisterSingleton<CatalogOperationsManager>();
+
+            container.RegisterSingleton<IMSStoreHelper, MSStoreHelper>();
+            container.RegisterSingleton<IGenOptionsLoader, GenOptionsLoader>();
+            container.RegisterSingleton<IAnalyticsLogger, AnalyticsLogger>();
+            container.RegisterWeb();
         }
 
         /// <summary>
-        /// Cached after the first call.
+        /// Cached after the first call, which also loads the filter descriptions.
         /// </summary>
         protected override IWorkspacesList GetWorkspacesList(IUnityContainer container)
         {
@@ -86,6 +125,8 @@ namespace Sydalin4.MainContent.Models
 
             var pathsProvider = container.Resolve<IDAMPathsProvider>();
             var filtersInfo = container.Resolve<IFiltersInfo>();
+            // The workspaces look their filters up by name, so the filter descriptions are read first.
+            filtersInfo.Load();
             var groupFactory = container.Resolve<IFiltersGroupFactory>();
             var parametersFactory = container.Resolve<IEffectParameterFactory>();
             _workspaceList = new WorkspacesList(pathsProvider, "quick_awesome", filtersInfo, groupFactory, parametersFactory);
