@@ -25,6 +25,16 @@ namespace Common.Web.Licensing
 
         bool HasValidUserToken { get; }
 
+        /// <summary>
+        /// Called by the account manager once another user is signed in.
+        /// </summary>
+        void RaiseUserChanged();
+
+        /// <summary>
+        /// Called by the account manager once the user is signed out.
+        /// </summary>
+        void RaiseUserLogOut();
+
         string GetUserToken();
 
         Task<bool> GetIsOnlineAsync();

@@ -12,9 +12,10 @@ using Unity;
 namespace Common.Web.Licensing
 {
     /// <summary>
-    /// Asks the account server about the signed-in user. Paid state holds only after the server
-    /// answered with success for the current user; a refusal, a failed request or no user leaves
-    /// the application unpaid.
+    /// Asks the account server about the signed-in user (the UserData the container shares with the
+    /// account manager, which signs users in and out). Paid state holds only after the server
+    /// answered with success for the current user's token; a refusal, a failed request or no user
+    /// leaves the application unpaid.
     /// </summary>
     public class LicenseChecker : ILicenseChecker
     {
@@ -23,22 +24,25 @@ namespace Common.Web.Licensing
         private readonly EvderiaAPIHelper _evderiaApiHelper;
         private readonly IOnlineUrls _onlineUrls;
         private readonly UserData _userData;
-        private bool _isConfirmed;
+        private string _confirmedToken;
 
         public static ILicenseChecker Instance => _instance.Value;
 
-        public LicenseChecker(EvderiaAPIHelper evderiaApiHelper, IOnlineUrls onlineUrls)
+        /// <summary>
+        /// Without a user data object nobody is signed in.
+        /// </summary>
+        public LicenseChecker(EvderiaAPIHelper evderiaApiHelper, IOnlineUrls onlineUrls, UserData userData = null)
         {
             _evderiaApiHelper = evderiaApiHelper;
             _onlineUrls = onlineUrls;
-            _userData = new UserData();
+            _userData = userData ?? new UserData();
         }
 
         public event Action UserLogOut;
 
         public event Action<string> UserChanged;
 
-        public bool IsMembership => _isConfirmed && IsUserExist;
+        public bool IsMembership => IsUserExist && _confirmedToken == _userData.UserToken;
 
         public bool IsTrial => !IsMembership;
 
@@ -69,6 +73,16 @@ namespace Common.Web.Licensing
             }
         }
 
+        public void RaiseUserChanged()
+        {
+            UserChanged?.Invoke(_userData.UserToken);
+        }
+
+        public void RaiseUserLogOut()
+        {
+            UserLogOut?.Invoke();
+        }
+
         public string GetUserToken()
         {
             return _userData.UserToken;
@@ -86,20 +100,21 @@ namespace Common.Web.Licensing
         {
             if (!IsUserExist)
             {
-                _isConfirmed = false;
+                _confirmedToken = null;
                 return null;
             }
 
+            var userToken = _userData.UserToken;
             try
             {
                 var result = await _evderiaApiHelper.GetUserAuthResultAsync(_userData);
-                _isConfirmed = result?.Data?.IsSuccessful == true;
+                _confirmedToken = result?.Data?.IsSuccessful == true ? userToken : null;
                 return result;
             }
             catch (Exception ex)
             {
                 Log.Error(ex);
-                _isConfirmed = false;
+                _confirmedToken = null;
                 return null;
             }
         }

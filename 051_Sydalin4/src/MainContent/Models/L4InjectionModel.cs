@@ -16,15 +16,20 @@ using Common.Crop.ViewModels;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Consts;
+using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Loggers;
+using IAdjustmentManager = Common.Infrastructure.Interfaces.Managers.IAdjustmentManager;
 using Common.Infrastructure.Interfaces.Migration;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.ViewModels;
 using Common.Infrastructure.Logics.Loggers;
+using Common.PresetsList.ViewModels;
 using Common.Web.Extensions;
 using Common.Web.Helpers;
+using Common.Login.Models;
+using Common.Web.DataModels;
 using Common.Web.Licensing;
 using Prism.Events;
 using Sydalin.Core.Providers;
@@ -73,7 +78,9 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<ICatalogDialog, CatalogDialog>();
             container.RegisterType<IOnlineUrls, Sydalin4OnlineUrls>();
             container.RegisterType<IApplicationInfo, Sydalin4ApplicationInfo>();
+            container.RegisterSingleton<UserData>();
             container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
+            container.RegisterSingleton<IAccountManager, AccountManager>();
 
             container.RegisterSingleton<ILayersManager, L4LayersManager>();
             container.RegisterSingleton<IImageViewModel, GLImageViewModel>();
@@ -111,6 +118,11 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<IGenOptionsLoader, GenOptionsLoader>();
             container.RegisterSingleton<IAnalyticsLogger, AnalyticsLogger>();
             container.RegisterWeb();
+
+            container.RegisterSingleton<IAdjustmentManager, AdjustmentManager>();
+            container.RegisterSingleton<IImageComposerStorage, ImageComposerStorage>();
+            // The looks list and the view that shows it share one view model.
+            container.RegisterSingleton<PresetsListViewModel>();
         }
 
         /// <summary>

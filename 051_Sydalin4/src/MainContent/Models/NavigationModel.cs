@@ -5,7 +5,9 @@ using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Login.Views;
+using Common.PresetsList.ViewModels;
 using Unity;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
@@ -13,7 +15,7 @@ namespace Sydalin4.MainContent.Models
 {
     /// <summary>
     /// Chooses what the main content shows: the trial view while the licence gate is open, then the
-    /// first module.
+    /// first module; the editor has the looks list beside it.
     /// </summary>
     public class NavigationModel : INavigationModel
     {
@@ -44,6 +46,7 @@ namespace Sydalin4.MainContent.Models
 
             CurrentViewChanged?.Invoke(null);
             NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.GalleryView);
+            ChangePanelVisibilityOnModuleChanged();
         }
 
         /// <summary>
@@ -60,8 +63,17 @@ namespace Sydalin4.MainContent.Models
 
         public void Close() => CompleteTrialView(false);
 
-        public void ChangePanelVisibilityOnModuleChanged() =>
-            CurrentLeftPanelViewModelChanged?.Invoke(NavigationManager.Instance.GetCurrentModule());
+        /// <summary>
+        /// The looks list is shown in the editor (and while a look is applied there); elsewhere there
+        /// is no left panel. The presets model renders previews only while the list is shown.
+        /// </summary>
+        public void ChangePanelVisibilityOnModuleChanged()
+        {
+            var module = NavigationManager.Instance.GetCurrentModule();
+            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks;
+            CurrentLeftPanelViewModelChanged?.Invoke(isLooksVisible ? IOContainer.Instance.Resolve<PresetsListViewModel>() : null);
+            EventContainer.EventInstance.EventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(isLooksVisible);
+        }
 
         public void ShowTutorialNotification() => _tutorialService.ShowTutorialNotification();
 
@@ -73,6 +85,7 @@ namespace Sydalin4.MainContent.Models
             if (module == NavigationToViewEnum.Develop)
             {
                 CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
+                ChangePanelVisibilityOnModuleChanged();
             }
         }
 

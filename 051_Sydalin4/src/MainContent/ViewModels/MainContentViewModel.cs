@@ -26,6 +26,7 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly IArgumentsProvider _argumentsProvider;
         private readonly IPluginManager _pluginManager;
         private object _currentView;
+        private object _currentLeftPanelViewModel;
 
         public DAMContainer Container { get; }
 
@@ -42,6 +43,22 @@ namespace Sydalin4.MainContent.ViewModels
             }
         }
 
+        /// <summary>
+        /// The panel beside the current view (the looks list in the editor), or null.
+        /// </summary>
+        public object CurrentLeftPanelViewModel
+        {
+            get => _currentLeftPanelViewModel;
+            private set
+            {
+                if (_currentLeftPanelViewModel != value)
+                {
+                    _currentLeftPanelViewModel = value;
+                    RaisePropertyChanged(nameof(CurrentLeftPanelViewModel));
+                }
+            }
+        }
+
         public MainContentViewModel(DAMContainer container)
         {
             Container = container;
@@ -50,6 +67,7 @@ namespace Sydalin4.MainContent.ViewModels
             _argumentsProvider = IOContainer.Instance.Resolve<IArgumentsProvider>();
             _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
+            _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
         }
 
         /// <summary>
