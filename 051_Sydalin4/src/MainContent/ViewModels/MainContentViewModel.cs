@@ -9,6 +9,7 @@ using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
 using Common.MVVM;
 using Common.Plugin;
+using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.DAM.Core.Containers;
 using Unity;
@@ -25,6 +26,8 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly ILicenseChecker _licenseChecker;
         private readonly IArgumentsProvider _argumentsProvider;
         private readonly IPluginManager _pluginManager;
+        // Handles the show/hide clipping command of the shortcuts for the editor's image.
+        private readonly ShowHotAndColdPixelsViewModel _hotAndColdPixelsViewModel = new ShowHotAndColdPixelsViewModel();
         private object _currentView;
         private object _currentLeftPanelViewModel;
 
