@@ -38,154 +38,77 @@ namespace Common.GLImageView.ViewModels
 		public double AvailableHeight
 		{
 			get { return _availableHeight; }
-			set
-			{
-				if (_availableHeight != value)
-				{
-					_availableHeight = value;
-					RaisePropertyChanged(nameof(AvailableHeight));
-				}
-			}
+			set => SetProperty(ref _availableHeight, value);
 		}
 
 		double _availableWidth;
 		public double AvailableWidth
 		{
 			get { return _availableWidth; }
-			set
-			{
-				if (_availableWidth != value)
-				{
-					_availableWidth = value;
-					RaisePropertyChanged(nameof(AvailableWidth));
-				}
-			}
+			set => SetProperty(ref _availableWidth, value);
 		}
 
 		SolidColorBrush _backgroundColor;
 		public SolidColorBrush BackgroundColor
 		{
 			get { return _backgroundColor; }
-			set
-			{
-				if (_backgroundColor != value)
-				{
-					_backgroundColor = value;
-					RaisePropertyChanged(nameof(BackgroundColor));
-				}
-			}
+			set => SetProperty(ref _backgroundColor, value);
 		}
 
 		bool _isZoomImagesVisible;
 		public bool IsZoomImagesVisible
 		{
 			get { return _isZoomImagesVisible; }
-			set
-			{
-				if (_isZoomImagesVisible != value)
-				{
-					_isZoomImagesVisible = value;
-					RaisePropertyChanged(nameof(IsZoomImagesVisible));
-				}
-			}
+			set => SetProperty(ref _isZoomImagesVisible, value);
 		}
 
 		double _partImageActualHeight;
 		public double PartImageActualHeight
 		{
 			get { return _partImageActualHeight; }
-			set
-			{
-				if (_partImageActualHeight != value)
-				{
-					_partImageActualHeight = value;
-					RaisePropertyChanged(nameof(PartImageActualHeight));
-				}
-			}
+			set => SetProperty(ref _partImageActualHeight, value);
 		}
 
 		double _partImageActualWidth;
 		public double PartImageActualWidth
 		{
 			get { return _partImageActualWidth; }
-			set
-			{
-				if (_partImageActualWidth != value)
-				{
-					_partImageActualWidth = value;
-					RaisePropertyChanged(nameof(PartImageActualWidth));
-				}
-			}
+			set => SetProperty(ref _partImageActualWidth, value);
 		}
 
 		double _scale;
 		public double Scale
 		{
 			get { return _scale; }
-			set
-			{
-				if (_scale != value)
-				{
-					_scale = value;
-					RaisePropertyChanged(nameof(Scale));
-				}
-			}
+			set => SetProperty(ref _scale, value);
 		}
 
 		ZoomModeEnum _zoomMode;
 		public ZoomModeEnum ZoomMode
 		{
 			get { return _zoomMode; }
-			set
-			{
-				if (_zoomMode != value)
-				{
-					_zoomMode = value;
-					RaisePropertyChanged(nameof(ZoomMode));
-				}
-			}
+			set => SetProperty(ref _zoomMode, value);
 		}
 
 		Size _controlSize;
 		public Size ControlSize
 		{
 			get { return _controlSize; }
-			set
-			{
-				if (_controlSize != value)
-				{
-					_controlSize = value;
-					RaisePropertyChanged(nameof(ControlSize));
-				}
-			}
+			set => SetProperty(ref _controlSize, value);
 		}
 
 		Size _imageMarginSize;
 		public Size ImageMarginSize
 		{
 			get { return _imageMarginSize; }
-			set
-			{
-				if (_imageMarginSize != value)
-				{
-					_imageMarginSize = value;
-					RaisePropertyChanged(nameof(ImageMarginSize));
-				}
-			}
+			set => SetProperty(ref _imageMarginSize, value);
 		}
 
 		IPickerViewModel _pickerViewModel;
 		public IPickerViewModel PickerViewModel
 		{
 			get { return _pickerViewModel; }
-			set
-			{
-				if (_pickerViewModel != value)
-				{
-					_pickerViewModel = value;
-					RaisePropertyChanged(nameof(PickerViewModel));
-				}
-			}
+			set => SetProperty(ref _pickerViewModel, value);
 		}
 
 		public Cursor ZoomCursor => CursorHelper.Instance.Zoom;

@@ -28,14 +28,11 @@ namespace Common.Web.Licensing
 
         public static ILicenseChecker Instance => _instance.Value;
 
-        /// <summary>
-        /// Without a user data object nobody is signed in.
-        /// </summary>
-        public LicenseChecker(EvderiaAPIHelper evderiaApiHelper, IOnlineUrls onlineUrls, UserData userData = null)
+        public LicenseChecker(EvderiaAPIHelper evderiaApiHelper, IOnlineUrls onlineUrls, UserData userData)
         {
             _evderiaApiHelper = evderiaApiHelper;
             _onlineUrls = onlineUrls;
-            _userData = userData ?? new UserData();
+            _userData = userData;
         }
 
         public event Action UserLogOut;

@@ -9,7 +9,6 @@ using Sydalin4.EducationCenter.Interfaces;
 using Sydalin4.Filters.Views;
 using Sydalin4.Filters.ViewModels;
 using Sydalin4.RightPanel.ViewModels.TabButtons;
-using Sydalin4.RightPanel.ViewModels.Tabs;
 
 namespace Sydalin4.EducationCenter.ControlModels
 {

@@ -6,7 +6,6 @@ using Common.Infrastructure.Enums;
 using Common.MVVM.Helper;
 using Sydalin4.EducationCenter.Interfaces;
 using Sydalin4.RightPanel.ViewModels.TabButtons;
-using Sydalin4.RightPanel.ViewModels.Tabs;
 
 namespace Sydalin4.EducationCenter.ControlModels
 {

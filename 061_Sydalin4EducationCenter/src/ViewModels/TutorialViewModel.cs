@@ -51,40 +51,19 @@ namespace Sydalin4.EducationCenter.ViewModels
         public ScenarioStepInfo StepInfo
         {
             get => _stepInfo;
-            private set
-            {
-                if (_stepInfo != value)
-                {
-                    _stepInfo = value;
-                    RaisePropertyChanged(nameof(StepInfo));
-                }
-            }
+            private set => SetProperty(ref _stepInfo, value);
         }
 
         public bool IsWelcomeScreenVisible
         {
             get => _isWelcomeScreenVisible;
-            private set
-            {
-                if (_isWelcomeScreenVisible != value)
-                {
-                    _isWelcomeScreenVisible = value;
-                    RaisePropertyChanged(nameof(IsWelcomeScreenVisible));
-                }
-            }
+            private set => SetProperty(ref _isWelcomeScreenVisible, value);
         }
 
         public bool IsTutorialDialogVisible
         {
             get => _isTutorialDialogVisible;
-            private set
-            {
-                if (_isTutorialDialogVisible != value)
-                {
-                    _isTutorialDialogVisible = value;
-                    RaisePropertyChanged(nameof(IsTutorialDialogVisible));
-                }
-            }
+            private set => SetProperty(ref _isTutorialDialogVisible, value);
         }
 
         /// <summary>
@@ -93,14 +72,7 @@ namespace Sydalin4.EducationCenter.ViewModels
         public object WelcomeScreen
         {
             get => _welcomeScreen;
-            private set
-            {
-                if (_welcomeScreen != value)
-                {
-                    _welcomeScreen = value;
-                    RaisePropertyChanged(nameof(WelcomeScreen));
-                }
-            }
+            private set => SetProperty(ref _welcomeScreen, value);
         }
 
         public ICommand StartScenarioCommand { get; }

@@ -15,14 +15,7 @@ namespace Sydalin.DAM.TopMenu.ViewModels
         public bool IsContentEnabled
         {
             get => _isContentEnabled;
-            set
-            {
-                if (_isContentEnabled != value)
-                {
-                    _isContentEnabled = value;
-                    RaisePropertyChanged(nameof(IsContentEnabled));
-                }
-            }
+            set => SetProperty(ref _isContentEnabled, value);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Common.Web.DataModels;
 using System.Net;
 using System.Net.Sockets;
 using System.Web;
@@ -40,7 +41,7 @@ namespace Sydalin4.Tests.Web
             container.RegisterSingleton<IAnalyticsHelper, AnalyticsHelper>();
             if (!container.IsRegistered<ILicenseChecker>())
             {
-                container.RegisterInstance<ILicenseChecker>(new LicenseChecker(null, new Sydalin4OnlineUrls()));
+                container.RegisterInstance<ILicenseChecker>(new LicenseChecker(null, new Sydalin4OnlineUrls(), new UserData()));
             }
         }
 

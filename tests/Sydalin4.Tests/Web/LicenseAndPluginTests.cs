@@ -1,3 +1,4 @@
+using Common.Web.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Consts;
@@ -19,7 +20,7 @@ namespace Sydalin4.Tests.Web
 
             // The program registers LicenseChecker as the ILicenseChecker singleton; with no user the
             // server helper is never reached.
-            var checker = new LicenseChecker(null, new Sydalin4OnlineUrls());
+            var checker = new LicenseChecker(null, new Sydalin4OnlineUrls(), new UserData());
             container.RegisterInstance<ILicenseChecker>(checker);
 
             Assert.Null(await checker.GetUserAuthResultAsync());

@@ -15,7 +15,6 @@ using Common.Core.Storages;
 using Common.Crop.ViewModels;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Consts;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces;
@@ -26,7 +25,6 @@ using Common.Infrastructure.Interfaces.Migration;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.ViewModels;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Mediators;
 using Common.PresetsList.ViewModels;
 using Common.Web.Extensions;
 using Common.Web.Helpers;
@@ -51,9 +49,7 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
-using Sydalin.WebView.Helpers;
 using Unity;
-using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 
 namespace Sydalin4.MainContent.Models
@@ -96,6 +92,7 @@ namespace Sydalin4.MainContent.Models
 
             container.RegisterSingleton<FileMenuViewModel>();
             container.RegisterSingleton<TopMenuViewModel>();
+            container.RegisterSingleton<ShortcutsViewModel>();
             container.RegisterFactory<IShortcutsViewModel>(c => c.Resolve<ShortcutsViewModel>());
             container.RegisterSingleton<ITopToolbarViewModel, TopToolbarViewModel>();
             container.RegisterSingleton<ITutorialService, TutorialService>();
@@ -127,31 +124,7 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<IImageComposerStorage, ImageComposerStorage>();
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
-            // The application registers the command mediators after this container is built and
-            // before the main window makes its shortcuts, so the parts are joined then.
             container.RegisterSingleton<BatchNavigationModel>();
-            container.RegisterFactory<ShortcutsViewModel>(c =>
-            {
-                JoinParts(c);
-                return new ShortcutsViewModel(c.Resolve<IEventAggregator>());
-            }, FactoryLifetime.Singleton);
-        }
-
-        /// <summary>
-        /// The batch dialog answers the shortcuts' batch command and closes itself through the same
-        /// mediators; the news window answers the news the main window asks for at start.
-        /// </summary>
-        private static void JoinParts(IUnityContainer container)
-        {
-            var batch = container.Resolve<BatchNavigationModel>();
-            var batchCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().BatchCommands;
-            batchCommands.ShowBatch.ActionExecute = batch.ShowBatch;
-            batchCommands.ShowBatch.FunctionCanExecute = batch.CanShowBatch;
-            batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
-
-            var webHelper = new WebHelper(container.Resolve<IHardwareHelper>(), container.Resolve<IApplicationInfo>().AppName, null, null, null);
-            container.Resolve<IEventAggregator>().GetEvent<ShowEvderiaNews>()
-                     .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
         }
 
         /// <summary>

@@ -5,14 +5,19 @@ using Common.Core.Models;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
 using Common.MVVM;
 using Common.Plugin;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
+using Sydalin.WebView.Helpers;
 using Sydalin.DAM.Core.Containers;
 using Unity;
+using static Common.Infrastructure.Events.WebEvents;
+using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 
 namespace Sydalin4.MainContent.ViewModels
 {
@@ -36,14 +41,7 @@ namespace Sydalin4.MainContent.ViewModels
         public object CurrentView
         {
             get => _currentView;
-            private set
-            {
-                if (_currentView != value)
-                {
-                    _currentView = value;
-                    RaisePropertyChanged(nameof(CurrentView));
-                }
-            }
+            private set => SetProperty(ref _currentView, value);
         }
 
         /// <summary>
@@ -52,14 +50,7 @@ namespace Sydalin4.MainContent.ViewModels
         public object CurrentLeftPanelViewModel
         {
             get => _currentLeftPanelViewModel;
-            private set
-            {
-                if (_currentLeftPanelViewModel != value)
-                {
-                    _currentLeftPanelViewModel = value;
-                    RaisePropertyChanged(nameof(CurrentLeftPanelViewModel));
-                }
-            }
+            private set => SetProperty(ref _currentLeftPanelViewModel, value);
         }
 
         public MainContentViewModel(DAMContainer container)
@@ -71,6 +62,24 @@ namespace Sydalin4.MainContent.ViewModels
             _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
+            JoinParts();
+        }
+
+        /// <summary>
+        /// The batch dialog answers the shortcuts' batch command and closes itself through the same
+        /// mediators; the news window answers the news the main window asks for at start.
+        /// </summary>
+        private static void JoinParts()
+        {
+            var batch = IOContainer.Instance.Resolve<BatchNavigationModel>();
+            var batchCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().BatchCommands;
+            batchCommands.ShowBatch.ActionExecute = batch.ShowBatch;
+            batchCommands.ShowBatch.FunctionCanExecute = batch.CanShowBatch;
+            batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
+
+            var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
+            EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
+                          .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
         }
 
         /// <summary>

@@ -19,14 +19,7 @@ namespace Sydalin4.Filters.ViewModels
         public bool IsFilterWrapped
         {
             get => _isFilterWrapped;
-            set
-            {
-                if (_isFilterWrapped != value)
-                {
-                    _isFilterWrapped = value;
-                    RaisePropertyChanged(nameof(IsFilterWrapped));
-                }
-            }
+            set => SetProperty(ref _isFilterWrapped, value);
         }
 
         public IFilterDTO GetModel() => _model;

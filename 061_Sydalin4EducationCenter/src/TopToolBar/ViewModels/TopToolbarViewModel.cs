@@ -13,14 +13,7 @@ namespace Sydalin4.TopToolBar.ViewModels
         public bool IsOnboardingView
         {
             get => _isOnboardingView;
-            private set
-            {
-                if (_isOnboardingView != value)
-                {
-                    _isOnboardingView = value;
-                    RaisePropertyChanged(nameof(IsOnboardingView));
-                }
-            }
+            private set => SetProperty(ref _isOnboardingView, value);
         }
 
         public void SetOnboardingView(bool isOnboardingView) => IsOnboardingView = isOnboardingView;

@@ -18,14 +18,7 @@ namespace Sydalin.Filters.ViewModels.BaseEffects
         public string Title
         {
             get => _title;
-            set
-            {
-                if (_title != value)
-                {
-                    _title = value;
-                    RaisePropertyChanged(nameof(Title));
-                }
-            }
+            set => SetProperty(ref _title, value);
         }
 
         public string GetName() => _name;
