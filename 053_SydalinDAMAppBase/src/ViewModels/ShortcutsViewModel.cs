@@ -23,6 +23,7 @@ using Common.Web.Helpers;
 using Prism.Events;
 using Prism.Commands;
 using System.Reflection;
+using Sydalin.DAM.PreferencesDialog.Views;
 
 namespace Sydalin.DAM.AppBase.ViewModels
 {
@@ -236,6 +237,7 @@ namespace Sydalin.DAM.AppBase.ViewModels
       NavigateToNextLook = _presetsCommandManager.SelectNext.ToDelegateCommand();
       NavigateToPrevLook = _presetsCommandManager.SelectPrevious.ToDelegateCommand();
       OpenImageCommand = _damFilesCommandManager.OpenImages.ToDelegateCommand();
+      ShowPreferencesCommand = new DelegateCommand(ShowPreferencesExecute);
       ExportCommand = _fileCommands.Export.ToDelegateCommand();
 
       PrintImageCommand = _fileCommands.Print.ToDelegateCommand();
@@ -339,6 +341,14 @@ namespace Sydalin.DAM.AppBase.ViewModels
     private bool AddReferencedFolderCommandCanExecute()
     {
       return _nodeCommandManager.AddRefFolder.CanExecute();
+    }
+
+    /// <summary>
+    /// The preferences window is modal over the main window; it applies or drops its own changes.
+    /// </summary>
+    private void ShowPreferencesExecute()
+    {
+      new PreferencesView { Owner = Application.Current.MainWindow }.ShowDialog();
     }
 
     public void DecreaseBrushSoftnessExecute()
