@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
+using Common.Core.Interfaces;
 using Common.Core.Models;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
@@ -15,7 +17,9 @@ using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Mediators;
 using Unity;
+using static Common.Core.Events.DocumentEvents;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 
@@ -35,6 +39,9 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly ShowHotAndColdPixelsViewModel _hotAndColdPixelsViewModel = new ShowHotAndColdPixelsViewModel();
         private object _currentView;
         private object _currentLeftPanelViewModel;
+        private bool _isLeftPanelVisible = true;
+        private bool _isRightPanelVisible = true;
+        private IImageDocument _document;
 
         public DAMContainer Container { get; }
 
@@ -53,6 +60,21 @@ namespace Sydalin4.MainContent.ViewModels
             private set => SetProperty(ref _currentLeftPanelViewModel, value);
         }
 
+        public bool IsLeftPanelVisible
+        {
+            get => _isLeftPanelVisible;
+            private set => SetProperty(ref _isLeftPanelVisible, value);
+        }
+
+        /// <summary>
+        /// The editing panel beside the editor.
+        /// </summary>
+        public bool IsRightPanelVisible
+        {
+            get => _isRightPanelVisible;
+            private set => SetProperty(ref _isRightPanelVisible, value);
+        }
+
         public MainContentViewModel(DAMContainer container)
         {
             Container = container;
@@ -63,6 +85,8 @@ namespace Sydalin4.MainContent.ViewModels
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
             JoinParts();
+            JoinWindowCommands();
+            JoinPanelCommands();
         }
 
         /// <summary>
@@ -80,6 +104,56 @@ namespace Sydalin4.MainContent.ViewModels
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
                           .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
+        }
+
+        /// <summary>
+        /// The main window's commands: close, full screen, and switching between the gallery and
+        /// the editor, which needs an image opened in the editor.
+        /// </summary>
+        private void JoinWindowCommands()
+        {
+            var commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+            commands.FilesCommands.Close.ActionExecute = () => Application.Current.MainWindow.Close();
+            commands.ContentCommands.FullScreen.ActionExecute = ChangeFullScreen;
+            commands.GalleryCommands.SwitchView.ActionExecute = SwitchView;
+            commands.GalleryCommands.SwitchView.FunctionCanExecute = () => _document != null;
+            EventContainer.EventInstance.EventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => _document = document, true);
+        }
+
+        /// <summary>
+        /// All side panels are hidden together, or shown together when all are hidden; the editing
+        /// panel also on its own.
+        /// </summary>
+        private void JoinPanelCommands()
+        {
+            var panelsCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().PanelsVisibilityCommands;
+            panelsCommands.PanelsVisibilityChange.ActionExecute = () => IsLeftPanelVisible = IsRightPanelVisible = !IsLeftPanelVisible && !IsRightPanelVisible;
+            panelsCommands.EditPanelVisibilityChange.ActionExecute = () => IsRightPanelVisible = !IsRightPanelVisible;
+        }
+
+        /// <summary>
+        /// From the gallery (its module, or the catalog's) to the editor, from anywhere else to the
+        /// gallery.
+        /// </summary>
+        private static void SwitchView()
+        {
+            var isGallery = NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.GalleryView)
+                            || NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.DAM);
+            NavigationManager.Instance.NavigateToModule(isGallery ? NavigationToViewEnum.Develop : NavigationToViewEnum.GalleryView);
+        }
+
+        /// <summary>
+        /// Full screen is the main window without its frame, over the whole screen; leaving it
+        /// restores the frame.
+        /// </summary>
+        private static void ChangeFullScreen()
+        {
+            var window = Application.Current.MainWindow;
+            var isFullScreen = window.WindowStyle == WindowStyle.None;
+            // A maximized window covers the taskbar only when it is maximized after losing its frame.
+            window.WindowState = WindowState.Normal;
+            window.WindowStyle = isFullScreen ? WindowStyle.SingleBorderWindow : WindowStyle.None;
+            window.WindowState = isFullScreen ? WindowState.Normal : WindowState.Maximized;
         }
 
         /// <summary>
