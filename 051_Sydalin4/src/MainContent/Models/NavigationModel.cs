@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
@@ -8,6 +9,7 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Login.Views;
 using Common.PresetsList.ViewModels;
+using Sydalin.DAM.About.Views;
 using Unity;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
@@ -27,6 +29,7 @@ namespace Sydalin4.MainContent.Models
         {
             _tutorialService = tutorialService;
             NavigationManager.Instance.ChangeModule += OnModuleChanged;
+            NavigationManager.Instance.ChangeModule += OnAboutRoute;
         }
 
         public bool IsLoadAfterOnboarding { get; private set; }
@@ -47,6 +50,12 @@ namespace Sydalin4.MainContent.Models
             CurrentViewChanged?.Invoke(null);
             NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.GalleryView);
             ChangePanelVisibilityOnModuleChanged();
+
+            // Leaving the welcome screen without the tutorial offers it once more.
+            if (IsLoadAfterOnboarding && !_tutorialService.IsTutorialMode)
+            {
+                ShowTutorialNotification();
+            }
         }
 
         /// <summary>
@@ -86,6 +95,22 @@ namespace Sydalin4.MainContent.Models
             {
                 CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
                 ChangePanelVisibilityOnModuleChanged();
+            }
+        }
+
+        /// <summary>
+        /// The about route opens the about window once every listener has this navigation, and goes
+        /// back to the previous module when the window is closed.
+        /// </summary>
+        private static void OnAboutRoute(NavigationToViewEnum module)
+        {
+            if (module == NavigationToViewEnum.AboutView)
+            {
+                Application.Current.Dispatcher.InvokeAsync(() =>
+                {
+                    new AboutSydalinWindow().ShowDialog();
+                    NavigationManager.Instance.NavigateToPreviousModule();
+                });
             }
         }
 
