@@ -1,4 +1,5 @@
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin4.MainContent.Models;
 
 namespace Sydalin4.Tests.Catalog
 {
@@ -9,7 +10,7 @@ namespace Sydalin4.Tests.Catalog
         {
             using var session = new CatalogSession();
             var fileMenu = new FileMenuViewModel();
-            var topMenu = new TopMenuViewModel(fileMenu);
+            var topMenu = new TopMenuViewModel(fileMenu, new TutorialService());
 
             topMenu.SetContentDisabled(true);
             topMenu.SetContainer(session.Resolve());
@@ -20,7 +21,7 @@ namespace Sydalin4.Tests.Catalog
             Assert.True(topMenu.IsContentEnabled);
             Assert.True(fileMenu.IsContentEnabled);
 
-            var withoutContainer = new TopMenuViewModel(new FileMenuViewModel());
+            var withoutContainer = new TopMenuViewModel(new FileMenuViewModel(), new TutorialService());
             withoutContainer.SetContentDisabled(false);
             Assert.False(withoutContainer.IsContentEnabled);
             Assert.False(withoutContainer.FileMenuViewModel.IsContentEnabled);
