@@ -1,7 +1,11 @@
+using System.Windows.Controls;
+using System.Windows.Input;
 using Common.Native.Helpers;
+using Common.UI.Extensions;
 using Common.UI.Helpers;
 using Sydalin.DAM.AppBase.Interfaces;
 using Sydalin.DAM.AppBase.Models;
+using Sydalin.DAM.AppBase.ViewModels;
 
 namespace Sydalin4
 {
@@ -13,6 +17,8 @@ namespace Sydalin4
             InitializeComponent();
         }
 
+        private ShortcutsViewModel Shortcuts => ((IMainWindowViewModelBase)DataContext).ShortcutsViewModel;
+
         protected override void SetFirstLaunchWindowSettings()
         {
             // The window must be at least 1250x700, stays resizable, and starts centred on the
@@ -22,5 +28,18 @@ namespace Sydalin4
             ResizeMode = System.Windows.ResizeMode.CanResize;
             CenterWindowOnScreen();        
         }
+
+        /// <summary>
+        /// The keys the shortcuts handle themselves reach them before the focused control.
+        /// </summary>
+        private void OnPreviewKeyDown(object sender, KeyEventArgs e) => Shortcuts.LastKeyDownChangedCommand?.Execute(e);
+
+        private void OnPreviewKeyUp(object sender, KeyEventArgs e) => Shortcuts.LastKeyUpChangedCommand?.Execute(e);
+
+        /// <summary>
+        /// As with the shortcuts' own keys, typing in a text box or using a menu runs no key binding.
+        /// </summary>
+        private void OnPreviewGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) =>
+            WindowInputBindingsExtension.SetIsInputBindingsEnabled(this, !(e.NewFocus is TextBox || e.NewFocus is MenuItem));
     }
 }
