@@ -48,6 +48,10 @@ namespace Common.GLImageView.Models
             _mediatorContainer.ContentCommands.Zoom100.ActionExecute = Zoom100;
             _mediatorContainer.ContentCommands.Zoom100.FunctionCanExecute = FitToScreenZoom100CanExecute;
             _mediatorContainer.ContentCommands.SwitchZoomMode.FunctionCanExecute = FitToScreenZoom100CanExecute;
+            _mediatorContainer.ContentCommands.ZoomIn.ActionExecute = ZoomIn;
+            _mediatorContainer.ContentCommands.ZoomIn.FunctionCanExecute = IsCanZoomIn;
+            _mediatorContainer.ContentCommands.ZoomOut.ActionExecute = ZoomOut;
+            _mediatorContainer.ContentCommands.ZoomOut.FunctionCanExecute = IsCanZoomOut;
 
             // Seeds listeners with the current state, since the render manager only raises events
             // on later changes.

@@ -603,7 +603,7 @@ namespace Common.PresetsList.ViewModels {
         }
 
         private void OnMouseEnterCommand() {
-            if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.ImageMain)) {
+            if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Develop)) {
                 NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.PreviewLook);
             }
         }

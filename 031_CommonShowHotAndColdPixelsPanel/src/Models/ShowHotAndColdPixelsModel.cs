@@ -48,7 +48,7 @@ namespace Common.ShowHotAndColdPixelsPanel.Models
         public bool ShowHideClippingCanExecute()
         {
             // Until the first navigation event arrives, this compares the enum's default value.
-            return _currentModule == NavigationToViewEnum.Tools;
+            return _currentModule == NavigationToViewEnum.Develop;
         }
 
         #region Init

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using Common.Files.Helpers;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Logics;
+using Sydalin.Core.Managers;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.DataModels;
 using Sydalin.DAM.Core.Interfaces;
@@ -13,20 +17,40 @@ namespace Sydalin.DAM.Core.Models
 {
     /// <summary>
     /// Opens image files by path: each one not yet in the catalog is added to it, all of them
-    /// join the opened images, and the first one becomes the selected image.
+    /// join the opened images, and the first one becomes the selected image and opens in the
+    /// editor (a project file opens as its project).
     /// </summary>
     public class OpenImagesModel
     {
         private readonly IDBManager _dbManager;
+        private readonly SydalinOpenManager _openManager;
 
-        public OpenImagesModel(IDBManager dbManager)
+        public OpenImagesModel(IDBManager dbManager, SydalinOpenManager openManager)
         {
             _dbManager = dbManager;
+            _openManager = openManager;
         }
 
-        public Task OpenImagesAsync(List<string> paths)
+        /// <summary>
+        /// Opens the image or project chosen in the open dialog.
+        /// </summary>
+        public void OpenImagesFromDialog()
         {
-            return Task.Run(() =>
+            using (var dialog = FileDialogHelper.CreateOpenFileDialogWithAdditionalExtensions(ProjectExtension))
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    OpenImagesAsync(dialog.FileNames.ToList()).DontAwaitLogError();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A file that cannot be read opens nothing; the loader's code is logged.
+        /// </summary>
+        public async Task OpenImagesAsync(List<string> paths)
+        {
+            await Task.Run(() =>
             {
                 var catalog = _dbManager.Catalog;
                 var opened = new List<DAMImageModel>();
@@ -61,7 +85,14 @@ namespace Sydalin.DAM.Core.Models
                 _dbManager.SaveCatalog();
                 EventContainer.EventInstance.EventAggregator.GetEvent<SelectedImageModelChanged>()
                     .Publish(new SelectedImageChangedParameters(opened[0]));
-            });
+            }).ConfigureAwait(false);
+
+            if (paths.Count > 0)
+            {
+                await _openManager.OpenAsync(paths[0]).ConfigureAwait(false);
+            }
         }
+
+        private const string ProjectExtension = ".sydalin";
     }
 }

@@ -69,9 +69,18 @@ namespace Common.Core.Managers.Layers
       this._uiController.RaiseCurrentFilterChanged(document.CurrentFilter);
     }
 
-    public virtual Task<ILayer> LoadImageWaitRenderAsync(IImageDocument document, string cacheNameImageFile, string layerName, MiplImageData middleImage, bool isNewDocument, CancellationToken cancellationToken)
+    /// <summary>
+    /// The document's loaded image becomes its base layer with the initial filters, made current;
+    /// the layer and its filters reach the engine as one batch and the task ends once rendered.
+    /// </summary>
+    public virtual async Task<ILayer> LoadImageWaitRenderAsync(IImageDocument document, string cacheNameImageFile, string layerName, MiplImageData middleImage, bool isNewDocument, CancellationToken cancellationToken)
     {
-      return Task.FromResult<ILayer>((ILayer) null);
+      this.BeginUpdate(document);
+      ILayer layer = this.AddInitialImageLayer(document, cacheNameImageFile, layerName, false);
+      this.AddInitialFilters(document, layer, cancellationToken);
+      this.SetCurrentLayer(document, layer.ID);
+      await this.ForceRenderCurrentStateWaitRenderAsync(document, cancellationToken).ConfigureAwait(false);
+      return layer;
     }
 
     public virtual ILayer AddAdjustmentLayerAfterCurrent(IImageDocument document, CancellationToken cancellationToken)

@@ -57,6 +57,11 @@ namespace Common.Core.Models.Document
                     return initialResult;
                 }
 
+                // The saved steps are applied to the original image as the base layer.
+                var original = document.ImageStorage.ImageInfo.FileInfo;
+                await layersManager.LoadImageWaitRenderAsync(document, original?.FullName, original?.Name, null, true, cancellationToken)
+                    .ConfigureAwait(false);
+
                 var (steps, currentStep) = ImageDocumentParser.ParseHistory(document.CacheManager, historyDict);
                 if (steps.Count == 0)
                 {

@@ -11,6 +11,7 @@ using Common.Core.Managers;
 using Common.Core.Models.Filters;
 using Common.Core.Models.History;
 using Common.Core.Models.Presets;
+using Common.Core.Processing.RenderSettings;
 using Common.Core.Storages;
 using Common.Crop.ViewModels;
 using Common.GLImageView.ViewModels;
@@ -32,6 +33,8 @@ using Common.Login.Models;
 using Common.Web.DataModels;
 using Common.Web.Licensing;
 using Prism.Events;
+using Sydalin.Core.Documents;
+using Sydalin.Core.Managers;
 using Sydalin.Core.Providers;
 using Sydalin.DAM.AppBase;
 using Sydalin.DAM.AppBase.ViewModels;
@@ -41,6 +44,7 @@ using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Interfaces.Managers;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Migration;
+using Sydalin.DAM.Core.Models;
 using Sydalin.DAM.Core.Services;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
@@ -49,7 +53,9 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
+using MiplWrapper;
 using Unity;
+using Unity.Injection;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 
 namespace Sydalin4.MainContent.Models
@@ -125,6 +131,13 @@ namespace Sydalin4.MainContent.Models
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
+
+            // The open step and what it gives each document.
+            container.RegisterSingleton<SydalinOpenManager>();
+            container.RegisterSingleton<OpenImagesModel>();
+            container.RegisterType<IDeserializeSpecific<ISydalinImageDocument>, SydalinDeserializeSpecific>();
+            container.RegisterSingleton<IWorkspacesManager, WorkspacesManager>();
+            container.RegisterType<IEraseSettings, EraseSettingsHelper>(new InjectionProperty("ImageInpaintMethod", ImageInpaintMethodEnum.Sydalin3Paint));
         }
 
         /// <summary>

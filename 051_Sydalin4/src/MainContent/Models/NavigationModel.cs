@@ -1,5 +1,9 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows.Controls;
+using Common.Core.Interfaces;
+using Common.Hand.ViewModels;
+using Common.Hand.Views;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
@@ -8,7 +12,10 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Login.Views;
 using Common.PresetsList.ViewModels;
+using Common.ShortInfoPanel.Views;
+using Prism.Events;
 using Unity;
+using static Common.Core.Events.DocumentEvents;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
 namespace Sydalin4.MainContent.Models
@@ -22,11 +29,16 @@ namespace Sydalin4.MainContent.Models
         private readonly ITutorialService _tutorialService;
         private TaskCompletionSource<bool> _trialResult;
         private object _editorView;
+        private HandViewModel _handViewModel;
+        private bool _isHandActive;
+        private IImageDocument _document;
 
         public NavigationModel(ITutorialService tutorialService)
         {
             _tutorialService = tutorialService;
             NavigationManager.Instance.ChangeModule += OnModuleChanged;
+            EventContainer.EventInstance.EventAggregator.GetEvent<NewDocumentCreated>()
+                          .Subscribe(document => _document = document, ThreadOption.UIThread, true);
         }
 
         public bool IsLoadAfterOnboarding { get; private set; }
@@ -78,14 +90,74 @@ namespace Sydalin4.MainContent.Models
         public void ShowTutorialNotification() => _tutorialService.ShowTutorialNotification();
 
         /// <summary>
-        /// The Develop module shows the image editor; it is built once and then reused.
+        /// The editing modules (the editor with its looks, tools and masks) show the image editor,
+        /// built once and then reused; the hand is its mode while it is shown.
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
-            if (module == NavigationToViewEnum.Develop)
+            if (!IsEditorModule(module))
             {
-                CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
-                ChangePanelVisibilityOnModuleChanged();
+                SetHandActive(false);
+                return;
+            }
+
+            CurrentViewChanged?.Invoke(_editorView ??= CreateEditorView());
+            SetHandActive(true);
+            ChangePanelVisibilityOnModuleChanged();
+        }
+
+        private static bool IsEditorModule(NavigationToViewEnum module)
+        {
+            switch (module)
+            {
+                case NavigationToViewEnum.Develop:
+                case NavigationToViewEnum.Edit:
+                case NavigationToViewEnum.Filters:
+                case NavigationToViewEnum.FilterList:
+                case NavigationToViewEnum.Looks:
+                case NavigationToViewEnum.PreviewLook:
+                case NavigationToViewEnum.Crop:
+                case NavigationToViewEnum.Transform:
+                case NavigationToViewEnum.CloneStamp:
+                case NavigationToViewEnum.Erase:
+                case NavigationToViewEnum.Orientation:
+                case NavigationToViewEnum.DodgeBurn:
+                    return true;
+                default:
+                    return MaskModesManager.Instance.IsMaskMode(module);
+            }
+        }
+
+        /// <summary>
+        /// The image view in the hand's view, with the short info panel under it.
+        /// </summary>
+        private object CreateEditorView()
+        {
+            var imageView = IOContainer.Instance.Resolve<GLImageViewControl>();
+            _handViewModel = new HandViewModel(IOContainer.Instance.Resolve<IRenderManager>(), IOContainer.Instance.Resolve<ILayersManager>(), imageView);
+            var shortInfoPanel = new ShortInfoPanelView();
+            DockPanel.SetDock(shortInfoPanel, Dock.Bottom);
+            return new DockPanel { Children = { shortInfoPanel, new HandView(_handViewModel) } };
+        }
+
+        /// <summary>
+        /// Entering loads the image view's settings for the current document; leaving unloads them.
+        /// </summary>
+        private void SetHandActive(bool isActive)
+        {
+            if (_handViewModel == null || _isHandActive == isActive)
+            {
+                return;
+            }
+
+            _isHandActive = isActive;
+            if (isActive)
+            {
+                _handViewModel.OnNavigateTo(_document);
+            }
+            else
+            {
+                _handViewModel.OnNavigateFrom();
             }
         }
 

@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Common.Core.Interfaces;
 using Common.Core.Models;
+using Common.GLImageView.Models;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
@@ -14,7 +16,10 @@ using Common.Plugin;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
+using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Mediators;
+using Sydalin.DAM.Core.Models;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -31,6 +36,7 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly ILicenseChecker _licenseChecker;
         private readonly IArgumentsProvider _argumentsProvider;
         private readonly IPluginManager _pluginManager;
+        private readonly OpenImagesModel _openImagesModel;
         // Handles the show/hide clipping command of the shortcuts for the editor's image.
         private readonly ShowHotAndColdPixelsViewModel _hotAndColdPixelsViewModel = new ShowHotAndColdPixelsViewModel();
         private object _currentView;
@@ -60,6 +66,9 @@ namespace Sydalin4.MainContent.ViewModels
             _licenseChecker = IOContainer.Instance.Resolve<ILicenseChecker>();
             _argumentsProvider = IOContainer.Instance.Resolve<IArgumentsProvider>();
             _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
+            _openImagesModel = IOContainer.Instance.Resolve<OpenImagesModel>();
+            CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().DamFilesCommands.OpenImages.ActionExecute =
+                _openImagesModel.OpenImagesFromDialog;
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
             JoinParts();
@@ -80,6 +89,10 @@ namespace Sydalin4.MainContent.ViewModels
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
                           .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
+
+            // The zoom commands of the shortcuts reach the editor's image.
+            new ImageSettingsModel(IOContainer.Instance.Resolve<IRenderManager>(),
+                CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>(), IOContainer.Instance.Resolve<SydalinStorage>());
         }
 
         /// <summary>
@@ -116,7 +129,7 @@ namespace Sydalin4.MainContent.ViewModels
             var imagePath = _argumentsProvider.Args?.FirstOrDefault(File.Exists);
             if (imagePath != null)
             {
-                OpenImage(imagePath);
+                _openImagesModel.OpenImagesAsync(new List<string> { imagePath }).DontAwaitLogError();
             }
         }
 
@@ -127,14 +140,8 @@ namespace Sydalin4.MainContent.ViewModels
         {
             if (_pluginManager.IsPluginMode && File.Exists(_pluginManager.OriginalImagePath))
             {
-                OpenImage(_pluginManager.OriginalImagePath);
+                _openImagesModel.OpenImagesAsync(new List<string> { _pluginManager.OriginalImagePath }).DontAwaitLogError();
             }
-        }
-
-        private void OpenImage(string path)
-        {
-            _pluginManager.ImportImage(path);
-            NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Develop);
         }
     }
 }

@@ -75,8 +75,9 @@ namespace Sydalin.Core.Managers
         }
 
         /// <summary>
-        /// Gives the document its image and prepares its rendering; a new document starts its
-        /// history with the original step and takes the running application's document info.
+        /// Gives the document its image and prepares its rendering; a new document gets the image
+        /// as its base layer, starts its history with the original step and takes the running
+        /// application's document info.
         /// </summary>
         public async Task InitDocumentWithImageAsync(ISydalinImageDocument document, IRenderManager renderManager, IMiplImage image,
             ImageInfo imageInfo, bool isNewDocument, CancellationToken token)
@@ -89,6 +90,8 @@ namespace Sydalin.Core.Managers
 
             if (isNewDocument)
             {
+                await document.LayersManager.LoadImageWaitRenderAsync(document, imageInfo.FileInfo?.FullName, imageInfo.FileInfo?.Name, null, true, token)
+                    .ConfigureAwait(false);
                 document.DocumentInfo = _documentInfoFactory.CreateDocumentInfo(null);
                 await document.HistoryService.AddOriginalStepAsync().ConfigureAwait(false);
                 document.SetSaveCheckPoint();
