@@ -3,19 +3,15 @@ using System.Runtime.CompilerServices;
 using Common.Core.Controllers;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
-using Common.Web.Helpers.Hardware;
 using Prism.Events;
 using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin4.MainContent.ViewModels;
-using Sydalin4.Tests.Web;
 using Unity;
-using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 using S = Sydalin.DAM.AppBase.ViewModels.ShortcutsViewModel;
 
 namespace Sydalin4.Tests.UI
@@ -113,21 +109,23 @@ namespace Sydalin4.Tests.UI
         };
 
         /// <summary>
-        /// The part (assembly) whose handler each joined command reaches; a command joins this list
-        /// when its handler is set. Every other command has no handler yet.
+        /// The part (assembly) whose handler each command reaches after the joins below; a command
+        /// joins this list when a join that runs without WPF sets its handler.
         /// </summary>
         private static readonly Dictionary<string, string> JoinedTo = new()
         {
             [nameof(S.CloseApp)] = "Sydalin4",
             [nameof(S.FullScreenCommand)] = "Sydalin4",
             [nameof(S.SwitchView)] = "Sydalin4",
-            [nameof(S.BatchProcessingCommand)] = "Common.BatchProcessing",
             [nameof(S.ShowClippingCommand)] = "Common.ShowHotAndColdPixelsPanel",
         };
 
         /// <summary>
-        /// The program's command joins at start, on fresh mediators, in a child of the program's
-        /// container with an event aggregator of its own.
+        /// The program's command joins at start that run without WPF, on fresh mediators, in a child
+        /// of the program's container with an event aggregator of its own: the clipping panel (a
+        /// field of MainContentViewModel) and the main content's window commands. Its other joins
+        /// build WPF-bound parts: the batch dialog's model and the render manager behind zoom
+        /// (JoinParts), the open dialog, and the panel commands (their manager names a WPF brush).
         /// </summary>
         private sealed class Program : IDisposable
         {
@@ -143,17 +141,10 @@ namespace Sydalin4.Tests.UI
 
                 var container = TestProgram.Container.CreateChildContainer();
                 container.RegisterInstance(Events);
-                container.RegisterInstance<IApplicationInfo>(new TestAppInfo());
-                container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
-                // Shown only when the batch command runs; the join needs the one instance.
-                container.RegisterInstance((BatchNavigationModel)RuntimeHelpers.GetUninitializedObject(typeof(BatchNavigationModel)));
                 IOContainer.Init(container);
                 CommandMediatorContainer.Instance.RegisterMediatorContainer(Commands);
 
-                // What MainContentViewModel's constructor joins, bar its panel commands (their
-                // manager names a WPF brush): the clipping panel, batch and news, the window's commands.
                 _ = new ShowHotAndColdPixelsViewModel();
-                typeof(MainContentViewModel).GetMethod("JoinParts", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
                 var mainContent = RuntimeHelpers.GetUninitializedObject(typeof(MainContentViewModel));
                 typeof(MainContentViewModel).GetMethod("JoinWindowCommands", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainContent, null);
             }
