@@ -13,8 +13,19 @@ namespace Common.Web.Helpers
     /// </summary>
     public static class Analytics
     {
+        /// <summary>
+        /// The start's language, start-up time and photo count go out as the launch records that
+        /// take the same data.
+        /// </summary>
         public static Task<bool> SendAsync(AnalyticsEventsEnum analyticsEvent, object additionalData = null, string photoId = "")
         {
+            analyticsEvent = analyticsEvent switch
+            {
+                AnalyticsEventsEnum.Language => AnalyticsEventsEnum.AppLaunchLocale,
+                AnalyticsEventsEnum.AppStartUp => AnalyticsEventsEnum.AppLaunchTime,
+                AnalyticsEventsEnum.QuantityOfPhotosInCatalog => AnalyticsEventsEnum.AppLaunchImageQuantity,
+                _ => analyticsEvent
+            };
             return IOContainer.Instance.Resolve<IAnalyticsHelper>().SendAnalyticsAsync(analyticsEvent, additionalData, photoId);
         }
 

@@ -84,6 +84,23 @@ namespace Sydalin4.Tests.Web
         }
 
         [Fact]
+        public async Task The_starts_language_start_up_time_and_photo_count_are_posted_as_the_launch_records()
+        {
+            var server = Serve(Validated);
+
+            // As ApplicationBase and MainWindowViewModel send them.
+            Assert.True(await Analytics.SendAsync(AnalyticsEventsEnum.Language, "de-DE"));
+            Assert.True(await Analytics.SendAsync(AnalyticsEventsEnum.AppStartUp, TimeSpan.FromMilliseconds(4200.7)));
+            Assert.True(await Analytics.SendAsync(AnalyticsEventsEnum.QuantityOfPhotosInCatalog, 37));
+
+            var forms = (await server.Requests.Task.WaitAsync(TimeSpan.FromSeconds(10))).Select(r => HttpUtility.ParseQueryString(r.Body)).ToList();
+            Assert.Equal(new[] { "Locale at launch", "Launch End", "Image in library" }, forms.Select(f => f["Action"]));
+            Assert.Equal(new[] { "de-DE", "Time", "Quantity" }, forms.Select(f => f["Label"]));
+            Assert.Equal(new[] { null, "4200", "37" }, forms.Select(f => f["Value"]));
+            Assert.All(forms, f => Assert.Equal("At Launch", f["Category"]));
+        }
+
+        [Fact]
         public async Task With_analytics_disabled_nothing_is_sent_except_the_record_that_tracking_was_switched_off()
         {
             _installerSettings.IsAnalyticsDisabled = true;
