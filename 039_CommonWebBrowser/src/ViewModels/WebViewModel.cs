@@ -41,6 +41,11 @@ public class WebViewModel : ObservableItem
 
     protected IDispatcher Dispatcher { get; }
 
+    /// <summary>
+    /// The page the view's browser shows, as the settings name it.
+    /// </summary>
+    public string BrowserUri => _webBrowserSettings.BrowserUri;
+
     public int BrowserWidth
     {
         get => _browserWidth;

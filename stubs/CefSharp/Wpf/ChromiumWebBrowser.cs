@@ -1,5 +1,6 @@
 // Stand-in for CefSharp (the Chromium browser control): plain, it starts no browser and loads nothing.
 using System;
+using System.Windows;
 using System.Windows.Controls;
 using CefSharp.JavascriptBinding;
 
@@ -11,6 +12,18 @@ namespace CefSharp.Wpf
     /// </summary>
     public class ChromiumWebBrowser : Control, IWebBrowser
     {
+        public static readonly DependencyProperty AddressProperty =
+            DependencyProperty.Register(nameof(Address), typeof(string), typeof(ChromiumWebBrowser));
+
+        /// <summary>
+        /// The page to show; it is kept, nothing is loaded.
+        /// </summary>
+        public string Address
+        {
+            get => (string)GetValue(AddressProperty);
+            set => SetValue(AddressProperty, value);
+        }
+
         public event EventHandler<FrameLoadStartEventArgs> FrameLoadStart;
 
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
