@@ -41,11 +41,12 @@ namespace Common.Settings.Trace
         }
 
         /// <summary>
-        /// Overwrites any existing file with default values. Unlike GetSettings, its I/O exceptions
-        /// reach the caller.
+        /// Overwrites any existing file with default values, creating its folder on a first start.
+        /// Unlike GetSettings, its I/O exceptions reach the caller.
         /// </summary>
         public void CreateDefaultSettings()
         {
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(_settingsFilePath));
             var settingsSerializer = new JsonSerializer();
             using (var sw = new System.IO.StreamWriter(_settingsFilePath))
             {

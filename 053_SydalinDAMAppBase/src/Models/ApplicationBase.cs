@@ -112,6 +112,7 @@ namespace Sydalin.DAM.AppBase.Models
                 IOContainer.Init(unityContainer);
                 ApplicationHelper.InitDebugTraceListener();
                 InitSentryLogger();
+                TestCrashHelper.ThrowStartupCrashIfRequested(settingsProvider.GetSettings().TestCrashes.StartupCrash);
 
                 var hardwareHelper = unityContainer.Resolve<IHardwareHelper>();
                 IMigrator migrator = unityContainer.Resolve<IMigrator>();

@@ -1,3 +1,4 @@
+using Common.Infrastructure.Common.CrashLogging;
 using Common.Settings.Trace;
 using Sydalin.DAM.Core.Providers;
 
@@ -32,6 +33,34 @@ namespace Sydalin4.Tests.Catalog
                 provider.CreateDefaultSettings();
                 Assert.False(AllowsSeveral());
                 Assert.Contains("\"AllowMultipleInstances\": false", File.ReadAllText(file));
+            }
+            finally
+            {
+                if (Directory.Exists(paths.GetDataFolderPath()))
+                {
+                    Directory.Delete(paths.GetDataFolderPath(), true);
+                }
+            }
+        }
+
+        [Fact]
+        public void InitDebugSettingsOnAFirstStartWritesDefaultsAndAStartupCrashTheyRequestIsThrownMarked()
+        {
+            var paths = new DAMPathsProvider("Sydalin4-tj2-" + Guid.NewGuid().ToString("N"));
+            var provider = new DebugSettingsProvider(paths);
+            // As ApplicationBase.OnStartup reads it once the crash reporting is set up.
+            void ThrowStartupCrashIfRequested() => TestCrashHelper.ThrowStartupCrashIfRequested(provider.GetSettings().TestCrashes.StartupCrash);
+            try
+            {
+                // A first start: no Settings folder yet.
+                Assert.False(Directory.Exists(paths.GetAppSettingsFolder()));
+                provider.CreateDefaultSettings();
+                Assert.Contains("\"StartupCrash\": \"None\"", File.ReadAllText(paths.GetDebugSettingFilePath()));
+                ThrowStartupCrashIfRequested();
+
+                File.WriteAllText(paths.GetDebugSettingFilePath(), "{ \"TestCrashes\": { \"StartupCrash\": \"BrokenInstall\" } }");
+                var crash = Assert.Throws<DllNotFoundException>(ThrowStartupCrashIfRequested);
+                Assert.True(TestCrashHelper.IsTestCrash(crash));
             }
             finally
             {

@@ -37,5 +37,6 @@ namespace Common.Settings.Trace.DataModels
         public GlobalSettings GlobalSettings { get; set; }
         public PreviewQualitySettings PreviewQualitySettings { get; set; }
         public FeatureToggling FeatureToggling { get; set; }
+        public TestCrashes TestCrashes { get; set; }
     }
 }

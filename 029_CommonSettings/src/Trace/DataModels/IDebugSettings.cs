@@ -8,5 +8,6 @@ namespace Common.Settings.Trace.DataModels
         GlobalSettings GlobalSettings { get; }
         PreviewQualitySettings PreviewQualitySettings { get; }
         FeatureToggling FeatureToggling { get; }
+        TestCrashes TestCrashes { get; }
     }
 }
