@@ -872,6 +872,8 @@ namespace Common.Update.Helpers
                             _loadingWorker.ReportProgress(0);
                             _progress += (double)BufferSize / 1000000;
                         }
+
+                        e.Result = true;
                     }
                 }
             }
@@ -885,7 +887,8 @@ namespace Common.Update.Helpers
 
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            var success = File.Exists(GetDownloadPath());
+            // Only a download that ran to its end counts; an installer left from an earlier one does not.
+            var success = e.Error == null && !e.Cancelled && e.Result is true;
             LoadingFinished.Invoke(success);
         }
 
