@@ -25,6 +25,7 @@ using Common.Localizer;
 using Common.Native.Helpers;
 using Common.UI.Helpers;
 using Common.Plugin;
+using Common.Settings;
 using Common.Settings.Trace;
 using Common.UserControls.Colors;
 using Common.Update;
@@ -181,6 +182,23 @@ namespace Sydalin.DAM.AppBase.Models
             UpdateDialog.Show(true);
             CheckPluginsUpdate();
             await Analytics.SendAsync(AnalyticsEventsEnum.Language, Translator.Instance.GetCurrentCulture().Name).ConfigureAwait(true);
+            await SendHardwareConfigurationAsync(unityContainer, hardwareHelper).ConfigureAwait(true);
+        }
+
+        /// <summary>
+        /// The hardware record is sent when this machine's configuration differs from the stored one
+        /// (which the comparison then updates) or was never sent; the settings remember whether it
+        /// went out.
+        /// </summary>
+        private static async Task SendHardwareConfigurationAsync(IUnityContainer unityContainer, IHardwareHelper hardwareHelper)
+        {
+            var settings = unityContainer.Resolve<ICommonSettings>();
+            var current = await Task.Run(hardwareHelper.GetHardwareConfiguration).ConfigureAwait(true);
+            var isChanged = unityContainer.Resolve<HardwareConfiguration>().CheckIfConfigurationChanged(current);
+            if (isChanged || !settings.HardwareSent)
+            {
+                settings.HardwareSent = await Analytics.SendAsync(AnalyticsEventsEnum.HardwareStatistic).ConfigureAwait(true);
+            }
         }
 
         private static void CheckPluginsUpdate() => IOContainer.Instance.Resolve<IPluginManager>().CheckPluginsUpdate();
