@@ -173,8 +173,8 @@ namespace Common.Plugin
         }
 
         /// <summary>
-        /// Remembers the filter as recent. Running a .8bf filter needs a filter host, which this
-        /// build does not have, so no image comes back.
+        /// Stand-in: a .8bf filter is outside code run by a host program (Photoshop's filter host),
+        /// which this build does not have. It only remembers the filter as recent; no image comes back.
         /// </summary>
         public BitmapFrame ApplyExtraPsPlugin(BitmapFrame image, string resultPath, string pluginTitle, string pluginPath)
         {

@@ -173,9 +173,9 @@ namespace Common.Plugin.Plugins
 			var spacelessAppName = _appName.Replace(" ", "");
 			spacelessAppName = spacelessAppName.Replace(".", "");
 			// For app name "Photo Editor 2.0", C:\img\photo.tif becomes
-			// C:\img\photo_PhotoEditor20-edit.tif.
+			// C:\img\photo_PhotoEditor20-edit.tif; only the file name changes, not its folder.
 			var tailtFileName = string.Format("{0}_{1}-edit", fileNameWithoutExtension, spacelessAppName);
-			result = result.Replace(fileNameWithoutExtension, tailtFileName);
+			result = Path.Combine(Path.GetDirectoryName(result), tailtFileName + Path.GetExtension(result));
 			return result;
 		}
 

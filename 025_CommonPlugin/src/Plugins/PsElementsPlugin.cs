@@ -171,7 +171,7 @@ namespace Common.Plugin.Plugins
 			// photo.psd with app name "Photo Editor 2.0" becomes photo_PhotoEditor20-edit.psd in
 			// the same folder.
 			var tailtFileName = string.Format("{0}_{1}-edit", fileNameWithoutExtension, spacelessAppName);
-			result = result.Replace(fileNameWithoutExtension, tailtFileName);
+			result = Path.Combine(Path.GetDirectoryName(result), tailtFileName + Path.GetExtension(result));
 			return result;
 		}
 

@@ -62,6 +62,12 @@ namespace Sydalin4.MainContent.ViewModels
             _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
+            // In plug-in mode the host's arguments name the image to edit and where the result goes.
+            if (PluginHelper.Instance.IsPluginMode)
+            {
+                _pluginManager.Initialize(_argumentsProvider.Args);
+            }
+
             JoinParts();
         }
 

@@ -1,0 +1,1 @@
+-- Placeholder: the Lightroom plug-in scripts do not ship with this build.
