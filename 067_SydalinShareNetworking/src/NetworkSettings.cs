@@ -1,11 +1,12 @@
 namespace Sydalin.Share.Networking
 {
     /// <summary>
-    /// Where the sharing code probes to learn which local address faces the network. It points at
-    /// this machine; set it before the server starts to probe elsewhere.
+    /// Where the sharing code probes to learn which local address faces the network. Unset, the
+    /// first live non-loopback IPv4 address of this machine is taken; set it before the server
+    /// starts to probe a host instead.
     /// </summary>
     public static class NetworkSettings
     {
-        public static string ProbeHost { get; set; } = "127.0.0.1";
+        public static string ProbeHost { get; set; }
     }
 }

@@ -7,6 +7,8 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.Navigation;
 using static Common.Infrastructure.Events.ShareEvents;
+using static Common.Core.Events.DocumentEvents;
+using Common.Core.Interfaces;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.Loggers;
@@ -57,7 +59,8 @@ namespace Common.Sharing.Models
         private const int DefaultPort = 65530;
         /// <summary>
         /// Only used to pick the outbound interface: connecting a UDP socket sends no packets but
-        /// makes the OS choose a local address. The setting points it at this machine.
+        /// makes the OS choose a local address. Unset, the first live non-loopback IPv4 address
+        /// of this machine is taken instead.
         /// </summary>
         private static string DefaultHost => NetworkSettings.ProbeHost;
         private readonly IDispatcher _dispatcher;
@@ -65,6 +68,7 @@ namespace Common.Sharing.Models
         private SendingTransfer _currentTransfer;
         private ServerDelegate _serverDelegate;
         private readonly string _storagePath;
+        private string _openImagePath;
 
         private bool _isMirrorShareRequested;
         private bool _isMirroringRequested;
@@ -114,9 +118,19 @@ namespace Common.Sharing.Models
             _applicationInfo = applicationInfo;
             _hardwareHelper = hardwareHelper;
             _eventAggregator.GetEvent<GLImageControlImageChanged>().Subscribe(OnGLControlImageChanged);
+            // The share command sends the image open in the editor to the connected phone.
+            _eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated);
+            var shareToDevice = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands.ShareToDevice;
+            shareToDevice.ActionExecute = () => SendFileToDeviceAsync(new[] { _openImagePath }).DontAwait();
+            shareToDevice.FunctionCanExecute = () => _openImagePath != null;
             // Any address change re-checks internet access, and the session may be stopped or
             // restarted as a result.
             NetworkChange.NetworkAddressChanged += (s, e) => OnNetworkAddressChanged();
+        }
+
+        private void OnNewDocumentCreated(IImageDocument document)
+        {
+            _openImagePath = document?.ImagePath;
         }
 
         private void OnGLControlImageChanged(BitmapSource bitmap)
@@ -249,10 +263,10 @@ namespace Common.Sharing.Models
         private async Task GetQrCodeAsync()
         {
             // The short link embeds this machine's address and port; FreeContext lets the rest run
-            // off the UI context.
-            Uri link = await GetFirebaseLink(new Uri($"http://{_ip}:{_port}")).FreeContext();
-            _firebaseLink = link?.ToString();
-            // A null link leaves the current QR code unchanged.
+            // off the UI context. Without a short link the QR code carries that link itself.
+            var connectionLink = new Uri($"http://{_ip}:{_port}");
+            Uri link = await GetFirebaseLink(connectionLink).FreeContext() ?? connectionLink;
+            _firebaseLink = link.ToString();
             GetQrCode(link);
         }
 
@@ -260,6 +274,15 @@ namespace Common.Sharing.Models
         {
             try
             {
+                if (string.IsNullOrEmpty(DefaultHost))
+                {
+                    return NetworkInterface.GetAllNetworkInterfaces()
+                        .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                        .SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                        .Select(a => a.Address)
+                        .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+                }
+
                 using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.IP);
                 socket?.Connect(DefaultHost, DefaultPort);
                 return (socket?.LocalEndPoint as IPEndPoint)?.Address;
@@ -641,7 +664,7 @@ namespace Common.Sharing.Models
 
                 var dynamicLinkResult = JsonConvert.DeserializeObject<DynamicLinkResult>(responseBody);
                 // A missing or failed response leaves ShortLink null, and any exception also
-                // yields null, so no QR code is shown.
+                // yields null; the QR code then carries the connection link.
                 result = dynamicLinkResult.ShortLink;
             }
             catch

@@ -7,7 +7,7 @@ namespace Sydalin4.Tests.Tools
 {
     /// <summary>
     /// The local share server as DeviceModel joins it (a ServerDelegate on the storage folder, a
-    /// LocalNetworkServer on a free port of the probed address), with the test acting as the phone.
+    /// LocalNetworkServer on a free port of this machine's loopback address), with the test acting as the phone.
     /// </summary>
     public class ShareServerTests : IDisposable
     {
@@ -20,7 +20,7 @@ namespace Sydalin4.Tests.Tools
 
         public ShareServerTests()
         {
-            var ip = IPAddress.Parse(NetworkSettings.ProbeHost);
+            var ip = IPAddress.Loopback;
             var probe = new TcpListener(ip, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;

@@ -25,7 +25,9 @@ using Common.Infrastructure.Interfaces.Migration;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.ViewModels;
 using Common.Infrastructure.Logics.Loggers;
+using Common.Infrastructure.Models;
 using Common.PresetsList.ViewModels;
+using Common.Sharing.Models;
 using Common.Web.Extensions;
 using Common.Web.Helpers;
 using Common.Login.Models;
@@ -125,6 +127,7 @@ namespace Sydalin4.MainContent.Models
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
+            container.RegisterSingleton<IDeviceModel, DeviceModel>();
         }
 
         /// <summary>

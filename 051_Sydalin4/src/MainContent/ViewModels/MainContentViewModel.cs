@@ -9,6 +9,7 @@ using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Models;
 using Common.MVVM;
 using Common.Plugin;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
@@ -73,7 +74,8 @@ namespace Sydalin4.MainContent.ViewModels
 
         /// <summary>
         /// The batch dialog answers the shortcuts' batch command and closes itself through the same
-        /// mediators; the news window answers the news the main window asks for at start.
+        /// mediators; the news window answers the news the main window asks for at start; the phone
+        /// sharing starts (it keeps the editor's latest image and answers the share command).
         /// </summary>
         private static void JoinParts()
         {
@@ -86,6 +88,8 @@ namespace Sydalin4.MainContent.ViewModels
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
                           .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
+
+            IOContainer.Instance.Resolve<IDeviceModel>().StartConnect();
         }
 
         /// <summary>
