@@ -82,6 +82,8 @@ namespace Common.Infrastructure.Logics
             _isLockedByLicense = false;
         }
 
+        public bool IsLockedByLicense => _isLockedByLicense;
+
         public void NavigateToPreviousModule()
         {
             NavigateToModule(_previousModule);

@@ -4,6 +4,7 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Web.DataModels;
 using Common.Web.Enums;
@@ -49,8 +50,17 @@ namespace Common.Login.Models
 			return true;
 		}
 
+		/// <summary>
+		/// As with the page's data, without an e-mail or an activation code nobody is signed in (the
+		/// server is not asked); the user is the one the caller named, once the server accepts the code.
+		/// </summary>
 		public async Task<bool> LoginCNAsync(string email, string activationCode)
 		{
+			if (string.IsNullOrWhiteSpace(email) || string.IsNullOrWhiteSpace(activationCode))
+			{
+				return false;
+			}
+
 			var result = await _evderiaApiHelper.GetChineseActivationUserDataAsync(email, activationCode);
 			if (result?.Status != RequestInfoStatusEnum.Success || result.ResultCode != ChineseKeyStatusEnum.Valid)
 			{
@@ -116,12 +126,17 @@ namespace Common.Login.Models
 		}
 
 		/// <summary>
-		/// The trial view closes and the sign-in wait ends. Locked modules stay locked: only a
-		/// confirmed membership unlocks them.
+		/// The trial view closes and the sign-in wait ends. Locked modules unlock only when the
+		/// caller says navigation may; a membership still needs the account server's confirmation.
 		/// </summary>
 		public void ContinueTrial(bool canUnlockNavigation)
 		{
 			CancelExternalLoginWaiting();
+			if (canUnlockNavigation)
+			{
+				NavigationManager.Instance.UnLockByLicense();
+			}
+
 			IOContainer.Instance.Resolve<INavigationModel>().Close();
 		}
 

@@ -14,8 +14,9 @@ namespace Common.Web.Licensing
     /// <summary>
     /// Asks the account server about the signed-in user (the UserData the container shares with the
     /// account manager, which signs users in and out). Paid state holds only after the server
-    /// answered with success for the current user's token; a refusal, a failed request or no user
-    /// leaves the application unpaid.
+    /// answered with success for the current user (the session token, or the activation code of a
+    /// user activated by code alone); a refusal, a failed request or no user leaves the application
+    /// unpaid.
     /// </summary>
     public class LicenseChecker : ILicenseChecker
     {
@@ -24,7 +25,7 @@ namespace Common.Web.Licensing
         private readonly EvderiaAPIHelper _evderiaApiHelper;
         private readonly IOnlineUrls _onlineUrls;
         private readonly UserData _userData;
-        private string _confirmedToken;
+        private string _confirmedUser;
 
         public static ILicenseChecker Instance => _instance.Value;
 
@@ -39,13 +40,15 @@ namespace Common.Web.Licensing
 
         public event Action<string> UserChanged;
 
-        public bool IsMembership => IsUserExist && _confirmedToken == _userData.UserToken;
+        public bool IsMembership => IsUserExist && _confirmedUser == CurrentUser;
 
         public bool IsTrial => !IsMembership;
 
         public bool IsFreemium => !IsMembership;
 
-        public bool IsUserExist => !string.IsNullOrEmpty(_userData.UserToken);
+        public bool IsUserExist => !string.IsNullOrEmpty(CurrentUser);
+
+        private string CurrentUser => string.IsNullOrEmpty(_userData.UserToken) ? _userData.ActivationCode : _userData.UserToken;
 
         /// <summary>
         /// A token that is a JWT must not have expired; other tokens count while present.
@@ -54,7 +57,7 @@ namespace Common.Web.Licensing
         {
             get
             {
-                if (!IsUserExist)
+                if (string.IsNullOrEmpty(_userData.UserToken))
                 {
                     return false;
                 }
@@ -97,21 +100,21 @@ namespace Common.Web.Licensing
         {
             if (!IsUserExist)
             {
-                _confirmedToken = null;
+                _confirmedUser = null;
                 return null;
             }
 
-            var userToken = _userData.UserToken;
+            var user = CurrentUser;
             try
             {
                 var result = await _evderiaApiHelper.GetUserAuthResultAsync(_userData);
-                _confirmedToken = result?.Data?.IsSuccessful == true ? userToken : null;
+                _confirmedUser = result?.Data?.IsSuccessful == true ? user : null;
                 return result;
             }
             catch (Exception ex)
             {
                 Log.Error(ex);
-                _confirmedToken = null;
+                _confirmedUser = null;
                 return null;
             }
         }

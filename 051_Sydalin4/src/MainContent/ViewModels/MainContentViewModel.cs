@@ -93,26 +93,21 @@ namespace Sydalin4.MainContent.ViewModels
         }
 
         /// <summary>
-        /// Without a membership the modules are locked and the trial view is shown; they unlock,
-        /// and the first view opens, only when its check succeeds. Start-up does not wait for it.
+        /// Without a membership the modules are locked and the trial view is shown until it opens
+        /// the gate: its check confirms a membership, or continue-trial is allowed to unlock
+        /// navigation; closed otherwise, it is shown again. The start (onboarding and content)
+        /// waits for it.
         /// </summary>
-        public Task SetFirstViewLicenseAsync()
+        public async Task SetFirstViewLicenseAsync()
         {
             if (_licenseChecker.IsTrial)
             {
                 NavigationManager.Instance.LockByLicense();
-                UnLockAfterTrialViewAsync().DontAwait();
-            }
+                while (!await _navigationModel.ShowTrialViewAsync().ConfigureAwait(true) && NavigationManager.Instance.IsLockedByLicense)
+                {
+                }
 
-            return Task.CompletedTask;
-        }
-
-        private async Task UnLockAfterTrialViewAsync()
-        {
-            if (await _navigationModel.ShowTrialViewAsync().ConfigureAwait(true))
-            {
                 NavigationManager.Instance.UnLockByLicense();
-                _navigationModel.SetFirstActivatedView();
             }
         }
 
