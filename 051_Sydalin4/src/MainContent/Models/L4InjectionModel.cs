@@ -11,6 +11,7 @@ using Common.Core.Managers;
 using Common.Core.Models.Filters;
 using Common.Core.Models.History;
 using Common.Core.Models.Presets;
+using Common.Core.Processing.RenderSettings;
 using Common.Core.Storages;
 using Common.Crop.ViewModels;
 using Common.GLImageView.ViewModels;
@@ -34,6 +35,8 @@ using Common.Login.Models;
 using Common.Web.DataModels;
 using Common.Web.Licensing;
 using Prism.Events;
+using Sydalin.Core.Documents;
+using Sydalin.Core.Managers;
 using Sydalin.Core.Providers;
 using Sydalin.DAM.AppBase;
 using Sydalin.DAM.AppBase.ViewModels;
@@ -43,6 +46,7 @@ using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Interfaces.Managers;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Migration;
+using Sydalin.DAM.Core.Models;
 using Sydalin.DAM.Core.Services;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
@@ -51,7 +55,9 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
+using MiplWrapper;
 using Unity;
+using Unity.Injection;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
 
 namespace Sydalin4.MainContent.Models
@@ -128,6 +134,13 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
             container.RegisterSingleton<IDeviceModel, DeviceModel>();
+
+            // The open step and what it gives each document.
+            container.RegisterSingleton<SydalinOpenManager>();
+            container.RegisterSingleton<OpenImagesModel>();
+            container.RegisterType<IDeserializeSpecific<ISydalinImageDocument>, SydalinDeserializeSpecific>();
+            container.RegisterSingleton<IWorkspacesManager, WorkspacesManager>();
+            container.RegisterType<IEraseSettings, EraseSettingsHelper>(new InjectionProperty("ImageInpaintMethod", ImageInpaintMethodEnum.Sydalin3Paint));
         }
 
         /// <summary>
