@@ -130,7 +130,7 @@ namespace Common.Sharing.Models
 
         private void OnNewDocumentCreated(IImageDocument document)
         {
-            _openImagePath = document?.ImagePath;
+            _openImagePath = document?.ImageStorage?.ImageInfo?.FileInfo?.FullName;
         }
 
         private void OnGLControlImageChanged(BitmapSource bitmap)
