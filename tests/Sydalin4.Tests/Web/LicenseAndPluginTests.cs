@@ -6,6 +6,17 @@ using Common.Infrastructure.Logics;
 using Common.Plugin;
 using Common.Plugin.Enums;
 using Common.Web.Licensing;
+using Prism.Events;
+using Sydalin.Core.Managers;
+using Sydalin.DAM.Core.DAMEvents;
+using Sydalin.DAM.Core.Interfaces;
+using Sydalin.DAM.Core.Logics;
+using Sydalin.DAM.Core.Models;
+using Sydalin.DAM.Core.Providers;
+using Sydalin4.MainContent.ViewModels;
+using Sydalin4.Tests.Catalog;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Unity;
 
 namespace Sydalin4.Tests.Web
@@ -58,6 +69,54 @@ namespace Sydalin4.Tests.Web
 
             Assert.True(new PluginHelper(new[] { "-exec", "install" }).IsSilentStart);
             Assert.False(photoshop.IsSilentStart);
+        }
+
+        [Fact]
+        public async Task Photoshop_arguments_open_the_hosts_image_and_name_the_result_beside_it()
+        {
+            using var session = new CatalogSession();
+            await session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null,
+                Path.Combine(session.Folder, "Catalog", "My.sydalin")));
+            var shoot = Path.Combine(session.WriteFiles("shoot", "shoot.tif"), "shoot.tif");
+            const BindingFlags fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+            // The manager's constructor also builds the Lightroom plug-in (a Windows registry lookup)
+            // and takes the settings (WPF colours): here it holds the Photoshop plug-in alone.
+            var photoshop = RuntimeHelpers.GetUninitializedObject(typeof(PluginManager).Assembly.GetType("Common.Plugin.Plugins.PhotoshopPlugin"));
+            photoshop.GetType().BaseType.GetField("_targetName", fields).SetValue(photoshop, PluginHelper.Instance.GetPluginIdArgument(PluginEnum.Photoshop));
+            photoshop.GetType().BaseType.GetField("_appName", fields).SetValue(photoshop, "Sydalin 4.0");
+            var manager = (PluginManager)RuntimeHelpers.GetUninitializedObject(typeof(PluginManager));
+            typeof(PluginManager).GetField("_plugins", fields).SetValue(manager, new List<IPlugin> { (IPlugin)photoshop });
+
+            // The start's arguments, as the main content hands them over in plug-in mode.
+            manager.Initialize(new[] { "-Photoshop", shoot });
+
+            Assert.True(manager.IsPluginMode);
+            Assert.Equal(shoot, manager.OriginalImagePath);
+            Assert.Equal(Path.Combine(session.Folder, "shoot", "shoot_Sydalin40-edit.tif"), manager.ResultPath);
+
+            // The main content opens it through the open step (whose editor side is not built here):
+            // the host's image joins the catalog's opened images and is selected.
+            var mainContent = (MainContentViewModel)RuntimeHelpers.GetUninitializedObject(typeof(MainContentViewModel));
+            typeof(MainContentViewModel).GetField("_pluginManager", fields).SetValue(mainContent, manager);
+            var dbManager = session.Container.Resolve<IDBManager>();
+            typeof(MainContentViewModel).GetField("_openImagesModel", fields).SetValue(mainContent,
+                new OpenImagesModel(dbManager, (SydalinOpenManager)RuntimeHelpers.GetUninitializedObject(typeof(SydalinOpenManager))));
+            var selected = new TaskCompletionSource<string>();
+            var selection = EventContainer.EventInstance.EventAggregator.GetEvent<SelectedImageModelChanged>()
+                .Subscribe(p => selected.TrySetResult(p.SelectedModel.FilePath), ThreadOption.PublisherThread, true);
+            try
+            {
+                mainContent.LoadImageFromSettings();
+
+                Assert.Equal(shoot, await selected.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+                var image = Assert.Single(dbManager.Catalog.Images, i => i.FilePath == shoot);
+                Assert.Contains(image.Guid, dbManager.Catalog.OpenedImageGuids);
+            }
+            finally
+            {
+                EventContainer.EventInstance.EventAggregator.GetEvent<SelectedImageModelChanged>().Unsubscribe(selection);
+            }
         }
     }
 }
