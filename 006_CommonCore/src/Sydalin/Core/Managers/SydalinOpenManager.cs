@@ -35,11 +35,12 @@ namespace Sydalin.Core.Managers
         private readonly IBrushService _brushService;
         private readonly IUIController _uiController;
         private readonly IDispatcher _dispatcher;
+        private readonly IAppSettings _appSettings;
         private ISydalinImageDocument _document;
 
         public SydalinOpenManager(IImageLoader imageLoader, ILoadManager<ISydalinImageDocument> loadManager, IDocumentManager documentManager,
             IDeserializeSpecific<ISydalinImageDocument> deserializeSpecific, IRenderManager renderManager, ILayersManager layersManager,
-            IBrushService brushService, IUIController uiController, IDispatcher dispatcher)
+            IBrushService brushService, IUIController uiController, IDispatcher dispatcher, IAppSettings appSettings)
         {
             _imageLoader = imageLoader;
             _loadManager = loadManager;
@@ -50,6 +51,7 @@ namespace Sydalin.Core.Managers
             _brushService = brushService;
             _uiController = uiController;
             _dispatcher = dispatcher;
+            _appSettings = appSettings;
         }
 
         /// <summary>
@@ -76,8 +78,7 @@ namespace Sydalin.Core.Managers
             }
             else
             {
-                var loaded = _imageLoader.OpenImage(path, guid, Size.Empty, CancellationToken.None,
-                    IOContainer.Instance.Resolve<IAppSettings>().IsRawDevelopApplyInLoadImage);
+                var loaded = _imageLoader.OpenImage(path, guid, Size.Empty, CancellationToken.None, _appSettings.IsRawDevelopApplyInLoadImage);
                 if (loaded.LoadResult != MiplReaderErrorCode.IR_OK)
                 {
                     Log.Warning($"The image {path} was not opened: {loaded.LoadResult}");
@@ -104,7 +105,7 @@ namespace Sydalin.Core.Managers
         private ISydalinImageDocument CreateDocument(string guid)
         {
             var container = IOContainer.Instance;
-            var settings = container.Resolve<IAppSettings>().ProcessingSettings;
+            var settings = _appSettings.ProcessingSettings;
             var processing = new ProcessingManager(settings);
             var imageStorage = new ImageStorage { ImageState = _renderManager.ImageState };
             var document = new ImageDocument(processing, container.Resolve<CacheManager>(), imageStorage, guid, CancellationToken.None);
