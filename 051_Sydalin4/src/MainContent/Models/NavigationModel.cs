@@ -76,13 +76,15 @@ namespace Sydalin4.MainContent.Models
         public void Close() => CompleteTrialView(false);
 
         /// <summary>
-        /// The looks list is shown in the editor (and while a look is applied there); elsewhere there
-        /// is no left panel. The presets model renders previews only while the list is shown.
+        /// The looks list is shown in the editor (and while a look is applied or previewed there);
+        /// elsewhere there is no left panel. The presets model renders previews only while the list
+        /// is shown.
         /// </summary>
         public void ChangePanelVisibilityOnModuleChanged()
         {
             var module = NavigationManager.Instance.GetCurrentModule();
-            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks;
+            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks
+                                 || module == NavigationToViewEnum.PreviewLook;
             CurrentLeftPanelViewModelChanged?.Invoke(isLooksVisible ? IOContainer.Instance.Resolve<PresetsListViewModel>() : null);
             EventContainer.EventInstance.EventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(isLooksVisible);
         }
