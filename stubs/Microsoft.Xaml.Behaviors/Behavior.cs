@@ -1,58 +1,47 @@
-// Stand-in for Microsoft.Xaml.Behaviors, written for this project: a behavior attaches to one object,
-// gets OnAttached then, and OnDetaching before it lets go.
+// Stand-in for Microsoft.Xaml.Behaviors, written for this project from what the parts call: a behavior
+// hooks onto one host object. The behavior collection of the host hands it over: the behavior keeps it,
+// then runs OnAttached; when let go, it runs OnDetaching while it still has the host, then forgets it. It
+// is a freezable, so bindings set on it in XAML see the host's data context.
 using System.Windows;
-using System.Windows.Media.Animation;
 
 namespace Microsoft.Xaml.Behaviors
 {
-    public abstract class Behavior : Animatable
+    public abstract class Behavior : Freezable
     {
-        private readonly Type _associatedType;
-        private DependencyObject _associatedObject;
+        private readonly Type _hostType;
 
-        internal Behavior(Type associatedType)
+        private protected Behavior(Type hostType)
         {
-            _associatedType = associatedType;
+            _hostType = hostType;
         }
 
-        protected DependencyObject AssociatedObject
-        {
-            get
-            {
-                ReadPreamble();
-                return _associatedObject;
-            }
-        }
+        protected DependencyObject AssociatedObject { get; private set; }
 
-        public void Attach(DependencyObject dependencyObject)
+        public void Attach(DependencyObject host)
         {
-            if (dependencyObject == _associatedObject)
+            if (ReferenceEquals(host, AssociatedObject))
             {
                 return;
             }
 
-            if (_associatedObject != null)
+            if (AssociatedObject != null || !_hostType.IsInstanceOfType(host))
             {
-                throw new InvalidOperationException("A behavior can be attached to one object only.");
+                throw new InvalidOperationException($"{GetType().Name} cannot be attached to {host?.GetType().Name}.");
             }
 
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException($"{GetType().Name} cannot be attached to {dependencyObject.GetType().Name}.");
-            }
-
-            WritePreamble();
-            _associatedObject = dependencyObject;
-            WritePostscript();
+            AssociatedObject = host;
             OnAttached();
         }
 
         public void Detach()
         {
+            if (AssociatedObject == null)
+            {
+                return;
+            }
+
             OnDetaching();
-            WritePreamble();
-            _associatedObject = null;
-            WritePostscript();
+            AssociatedObject = null;
         }
 
         protected virtual void OnAttached()
@@ -63,9 +52,6 @@ namespace Microsoft.Xaml.Behaviors
         {
         }
 
-        protected override Freezable CreateInstanceCore()
-        {
-            return (Freezable)Activator.CreateInstance(GetType());
-        }
+        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }
 }

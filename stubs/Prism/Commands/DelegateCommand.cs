@@ -1,11 +1,9 @@
-// Stand-in for Prism (Prism.Commands), written for this project: a command without parameter.
+// Stand-in for Prism (Prism.Commands), written for this project: a command without parameter; without a
+// check it may always run.
 namespace Prism.Commands
 {
     public class DelegateCommand : DelegateCommandBase
     {
-        private readonly Action _executeMethod;
-        private readonly Func<bool> _canExecuteMethod;
-
         public DelegateCommand(Action executeMethod)
             : this(executeMethod, () => true)
         {
@@ -13,28 +11,14 @@ namespace Prism.Commands
 
         public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod)
         {
-            _executeMethod = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
-            _canExecuteMethod = canExecuteMethod ?? throw new ArgumentNullException(nameof(canExecuteMethod));
+            ArgumentNullException.ThrowIfNull(executeMethod);
+            ArgumentNullException.ThrowIfNull(canExecuteMethod);
+            Run = _ => executeMethod();
+            MayRun = _ => canExecuteMethod();
         }
 
-        public void Execute()
-        {
-            _executeMethod();
-        }
+        public void Execute() => Run(null);
 
-        public bool CanExecute()
-        {
-            return _canExecuteMethod();
-        }
-
-        protected override void Execute(object parameter)
-        {
-            Execute();
-        }
-
-        protected override bool CanExecute(object parameter)
-        {
-            return CanExecute();
-        }
+        public bool CanExecute() => MayRun(null);
     }
 }

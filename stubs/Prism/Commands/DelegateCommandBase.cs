@@ -1,50 +1,34 @@
-// Stand-in for Prism (Prism.Commands), written for this project: an ICommand over delegates whose
-// CanExecuteChanged is raised on the SynchronizationContext current when the command was made.
+// Stand-in for Prism (Prism.Commands), written for this project from what the parts call: an ICommand that
+// runs one delegate and asks another whether it may. RaiseCanExecuteChanged tells bound controls to ask
+// again, on the synchronisation context the command was made on.
 using System.Windows.Input;
 
 namespace Prism.Commands
 {
     public abstract class DelegateCommandBase : ICommand
     {
-        private readonly SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
+        private readonly SynchronizationContext _madeOn = SynchronizationContext.Current;
 
-        public virtual event EventHandler CanExecuteChanged;
+        // Set by the typed command's constructor, over its own delegates.
+        private protected Action<object> Run;
+        private protected Func<object, bool> MayRun;
 
-        protected virtual void OnCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler == null)
-            {
-                return;
-            }
-
-            if (_synchronizationContext != null && _synchronizationContext != SynchronizationContext.Current)
-            {
-                _synchronizationContext.Post(_ => handler.Invoke(this, EventArgs.Empty), null);
-            }
-            else
-            {
-                handler.Invoke(this, EventArgs.Empty);
-            }
-        }
+        public event EventHandler CanExecuteChanged;
 
         public void RaiseCanExecuteChanged()
         {
-            OnCanExecuteChanged();
+            if (_madeOn == null || _madeOn == SynchronizationContext.Current)
+            {
+                CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            }
+            else
+            {
+                _madeOn.Post(_ => CanExecuteChanged?.Invoke(this, EventArgs.Empty), null);
+            }
         }
 
-        void ICommand.Execute(object parameter)
-        {
-            Execute(parameter);
-        }
+        void ICommand.Execute(object parameter) => Run(parameter);
 
-        bool ICommand.CanExecute(object parameter)
-        {
-            return CanExecute(parameter);
-        }
-
-        protected abstract void Execute(object parameter);
-
-        protected abstract bool CanExecute(object parameter);
+        bool ICommand.CanExecute(object parameter) => MayRun(parameter);
     }
 }

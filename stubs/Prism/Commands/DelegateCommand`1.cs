@@ -1,11 +1,9 @@
-// Stand-in for Prism (Prism.Commands), written for this project: a command with a parameter of type T.
+// Stand-in for Prism (Prism.Commands), written for this project: a command whose parameter is a T; without
+// a check it may always run.
 namespace Prism.Commands
 {
     public class DelegateCommand<T> : DelegateCommandBase
     {
-        private readonly Action<T> _executeMethod;
-        private readonly Func<T, bool> _canExecuteMethod;
-
         public DelegateCommand(Action<T> executeMethod)
             : this(executeMethod, _ => true)
         {
@@ -13,28 +11,14 @@ namespace Prism.Commands
 
         public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
         {
-            _executeMethod = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
-            _canExecuteMethod = canExecuteMethod ?? throw new ArgumentNullException(nameof(canExecuteMethod));
+            ArgumentNullException.ThrowIfNull(executeMethod);
+            ArgumentNullException.ThrowIfNull(canExecuteMethod);
+            Run = parameter => executeMethod((T)parameter);
+            MayRun = parameter => canExecuteMethod((T)parameter);
         }
 
-        public void Execute(T parameter)
-        {
-            _executeMethod(parameter);
-        }
+        public void Execute(T parameter) => Run(parameter);
 
-        public bool CanExecute(T parameter)
-        {
-            return _canExecuteMethod(parameter);
-        }
-
-        protected override void Execute(object parameter)
-        {
-            Execute((T)parameter);
-        }
-
-        protected override bool CanExecute(object parameter)
-        {
-            return CanExecute((T)parameter);
-        }
+        public bool CanExecute(T parameter) => MayRun(parameter);
     }
 }

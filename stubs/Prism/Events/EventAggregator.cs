@@ -1,25 +1,16 @@
-// Stand-in for Prism (Prism.Events), written for this project: one event instance per type; UIThread
-// subscribers are called through the SynchronizationContext current when the aggregator was created.
+// Stand-in for Prism (Prism.Events), written for this project: one event of each type, made on first
+// ask; their UIThread subscribers are called through the synchronisation context current when the
+// aggregator was made.
+using System.Collections.Concurrent;
+
 namespace Prism.Events
 {
     public class EventAggregator : IEventAggregator
     {
-        private readonly Dictionary<Type, EventBase> _events = new Dictionary<Type, EventBase>();
+        private readonly SynchronizationContext _uiContext = SynchronizationContext.Current;
+        private readonly ConcurrentDictionary<Type, EventBase> _events = new ConcurrentDictionary<Type, EventBase>();
 
-        private readonly SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
-
-        public TEventType GetEvent<TEventType>() where TEventType : EventBase, new()
-        {
-            lock (_events)
-            {
-                if (!_events.TryGetValue(typeof(TEventType), out var existing))
-                {
-                    existing = new TEventType { SynchronizationContext = _synchronizationContext };
-                    _events[typeof(TEventType)] = existing;
-                }
-
-                return (TEventType)existing;
-            }
-        }
+        public TEventType GetEvent<TEventType>() where TEventType : EventBase, new() =>
+            (TEventType)_events.GetOrAdd(typeof(TEventType), _ => new TEventType { SynchronizationContext = _uiContext });
     }
 }

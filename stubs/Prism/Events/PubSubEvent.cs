@@ -3,24 +3,13 @@ namespace Prism.Events
 {
     public class PubSubEvent : EventBase
     {
-        public SubscriptionToken Subscribe(Action action)
-        {
-            return Subscribe(action, ThreadOption.PublisherThread, false);
-        }
+        public SubscriptionToken Subscribe(Action action) => Subscribe(action, ThreadOption.PublisherThread, false);
 
-        public SubscriptionToken Subscribe(Action action, ThreadOption threadOption)
-        {
-            return Subscribe(action, threadOption, false);
-        }
+        public SubscriptionToken Subscribe(Action action, ThreadOption threadOption) => Subscribe(action, threadOption, false);
 
-        public virtual SubscriptionToken Subscribe(Action action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
-        {
-            return InternalSubscribe(new EventSubscription(action, null, threadOption, keepSubscriberReferenceAlive));
-        }
+        public SubscriptionToken Subscribe(Action action, ThreadOption threadOption, bool keepSubscriberReferenceAlive) =>
+            Add(action, null, threadOption, keepSubscriberReferenceAlive);
 
-        public virtual void Publish()
-        {
-            InternalPublish();
-        }
+        public void Publish() => Send((handler, _) => ((Action)handler)());
     }
 }

@@ -1,46 +1,32 @@
-// Stand-in for Prism (Prism.Events), written for this project: an event with a payload of type T.
+// Stand-in for Prism (Prism.Events), written for this project: an event with a payload; a subscriber may
+// pass a filter, and is called only for payloads it accepts.
 namespace Prism.Events
 {
     public class PubSubEvent<TPayload> : EventBase
     {
-        public SubscriptionToken Subscribe(Action<TPayload> action)
-        {
-            return Subscribe(action, ThreadOption.PublisherThread, false);
-        }
+        public SubscriptionToken Subscribe(Action<TPayload> action) => Subscribe(action, ThreadOption.PublisherThread, false, null);
 
-        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption)
-        {
-            return Subscribe(action, threadOption, false);
-        }
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption) => Subscribe(action, threadOption, false, null);
 
-        public SubscriptionToken Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive)
-        {
-            return Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive);
-        }
+        public SubscriptionToken Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive) =>
+            Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive, null);
 
-        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
-        {
-            return Subscribe(action, threadOption, keepSubscriberReferenceAlive, null);
-        }
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive) =>
+            Subscribe(action, threadOption, keepSubscriberReferenceAlive, null);
 
-        public virtual SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive, Predicate<TPayload> filter)
-        {
-            return InternalSubscribe(new EventSubscription(action, filter, threadOption, keepSubscriberReferenceAlive));
-        }
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive, Predicate<TPayload> filter) =>
+            Add(action, filter, threadOption, keepSubscriberReferenceAlive);
 
-        public virtual void Publish(TPayload payload)
+        public void Publish(TPayload payload) => Send((handler, filter) =>
         {
-            InternalPublish(new object[] { payload });
-        }
+            if (filter == null || ((Predicate<TPayload>)filter)(payload))
+            {
+                ((Action<TPayload>)handler)(payload);
+            }
+        });
 
-        public virtual void Unsubscribe(Action<TPayload> subscriber)
-        {
-            InternalUnsubscribe(subscriber);
-        }
+        public void Unsubscribe(Action<TPayload> subscriber) => Remove(subscriber);
 
-        public virtual bool Contains(Action<TPayload> subscriber)
-        {
-            return InternalContains(subscriber);
-        }
+        public bool Contains(Action<TPayload> subscriber) => Has(subscriber);
     }
 }

@@ -1,35 +1,16 @@
-// Stand-in for Prism (Prism.Events), written for this project: identifies one subscription.
+// Stand-in for Prism (Prism.Events), written for this project: names one subscription; disposing it
+// unsubscribes.
 namespace Prism.Events
 {
-    public sealed class SubscriptionToken : IEquatable<SubscriptionToken>, IDisposable
+    public sealed class SubscriptionToken : IDisposable
     {
-        private readonly Guid _token = Guid.NewGuid();
-        private Action<SubscriptionToken> _unsubscribeAction;
+        private EventBase _event;
 
-        public SubscriptionToken(Action<SubscriptionToken> unsubscribeAction)
+        internal SubscriptionToken(EventBase @event)
         {
-            _unsubscribeAction = unsubscribeAction;
+            _event = @event;
         }
 
-        public bool Equals(SubscriptionToken other)
-        {
-            return other != null && _token == other._token;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return Equals(obj as SubscriptionToken);
-        }
-
-        public override int GetHashCode()
-        {
-            return _token.GetHashCode();
-        }
-
-        public void Dispose()
-        {
-            _unsubscribeAction?.Invoke(this);
-            _unsubscribeAction = null;
-        }
+        public void Dispose() => Interlocked.Exchange(ref _event, null)?.Unsubscribe(this);
     }
 }
