@@ -9,7 +9,6 @@ using Common.MVVM;
 using Common.MVVM.DataModels;
 using Prism.Commands;
 using Prism.Events;
-using Prism.Ioc;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

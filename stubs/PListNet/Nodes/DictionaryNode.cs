@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace PListNet.Nodes
 {
-    public class DictionaryNode : PNode, IDictionary<string, PNode>
+    public class DictionaryNode : PNode, IEnumerable<KeyValuePair<string, PNode>>
     {
         private readonly OrderedDictionary<string, PNode> _items = new OrderedDictionary<string, PNode>();
 
@@ -17,27 +17,13 @@ namespace PListNet.Nodes
 
         public ICollection<string> Keys => _items.Keys;
 
-        public ICollection<PNode> Values => _items.Values;
-
         public int Count => _items.Count;
-
-        public bool IsReadOnly => false;
 
         public void Add(string key, PNode value) => _items.Add(key, value);
 
         public void Add(KeyValuePair<string, PNode> item) => _items.Add(item.Key, item.Value);
 
-        public void Clear() => _items.Clear();
-
-        public bool Contains(KeyValuePair<string, PNode> item) => ((ICollection<KeyValuePair<string, PNode>>)_items).Contains(item);
-
         public bool ContainsKey(string key) => _items.ContainsKey(key);
-
-        public void CopyTo(KeyValuePair<string, PNode>[] array, int arrayIndex) => ((ICollection<KeyValuePair<string, PNode>>)_items).CopyTo(array, arrayIndex);
-
-        public bool Remove(string key) => _items.Remove(key);
-
-        public bool Remove(KeyValuePair<string, PNode> item) => ((ICollection<KeyValuePair<string, PNode>>)_items).Remove(item);
 
         public bool TryGetValue(string key, [MaybeNullWhen(false)] out PNode value) => _items.TryGetValue(key, out value);
 

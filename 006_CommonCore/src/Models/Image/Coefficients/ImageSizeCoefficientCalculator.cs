@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Prism.Ioc;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels;
