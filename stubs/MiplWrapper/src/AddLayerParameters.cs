@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: where and how a layer is added.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: where and how a layer is added.
 namespace MiplWrapper
 {
     public class AddLayerParameters

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a layer transform.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a layer transform.
 namespace MiplWrapper
 {
     public class AffineTransformWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: EXIF values used to group brackets.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: EXIF values used to group brackets.
 namespace MiplWrapper
 {
     public class BatchExifData

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project.
 using System.Drawing;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;

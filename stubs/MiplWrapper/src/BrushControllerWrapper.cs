@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: paints a layer's mask.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: paints a layer's mask.
 // No mask is painted: the calls keep the settings and do nothing else.
 using System.Collections.Generic;
 using System.Windows;

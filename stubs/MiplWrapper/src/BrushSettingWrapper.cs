@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: brush settings.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: brush settings.
 namespace MiplWrapper
 {
     public class BrushSettingWrapper

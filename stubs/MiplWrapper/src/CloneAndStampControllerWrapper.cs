@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: clones one part of a layer onto another.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: clones one part of a layer onto another.
 // Nothing is cloned: images are blank or absent and update areas empty.
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a copied processor with its layers and crop.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a copied processor with its layers and crop.
 using System.Collections.Generic;
 
 namespace MiplWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a crop as stored in a history step.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a crop as stored in a history step.
 namespace MiplWrapper
 {
     public struct CropAdjustmentWrapper

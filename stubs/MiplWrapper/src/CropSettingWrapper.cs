@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: the crop of a processor.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: the crop of a processor.
 namespace MiplWrapper
 {
     public class CropSettingWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: copies metadata between files.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: copies metadata between files.
 // The metadata tool is not part of this build: nothing is copied and each call says so.
 namespace MiplWrapper
 {

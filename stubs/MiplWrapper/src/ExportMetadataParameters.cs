@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: metadata written with an export.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: metadata written with an export.
 namespace MiplWrapper
 {
     public class ExportMetadataParameters

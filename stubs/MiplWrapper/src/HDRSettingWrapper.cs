@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: HDR merge settings.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: HDR merge settings.
 namespace MiplWrapper
 {
     public class HDRSettingWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: converts engine images to WPF images.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: converts engine images to WPF images.
 namespace MiplWrapper
 {
     public interface IConvertImageHelper

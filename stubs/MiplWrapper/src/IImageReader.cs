@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: opens images.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: opens images.
 using System.Drawing;
 
 namespace MiplWrapper

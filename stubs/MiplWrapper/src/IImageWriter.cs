@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: writes images to files.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: writes images to files.
 using System.Collections.Generic;
 
 namespace MiplWrapper

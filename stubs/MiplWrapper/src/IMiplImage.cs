@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: an engine image.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: an engine image.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Media;

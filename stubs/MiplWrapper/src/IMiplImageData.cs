@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: image pixel data.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: image pixel data.
 namespace MiplWrapper
 {
     public interface IMiplImageData

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: an uncompressed mask.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: an uncompressed mask.
 using System.Collections.Generic;
 
 namespace MiplWrapper

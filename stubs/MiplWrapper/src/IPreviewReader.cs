@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: reads previews and thumbnails.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: reads previews and thumbnails.
 using System.Drawing;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;

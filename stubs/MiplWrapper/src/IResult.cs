@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a call result with its log entries.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a call result with its log entries.
 using System.Collections.Generic;
 
 namespace MiplWrapper

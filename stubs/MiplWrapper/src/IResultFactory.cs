@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: makes empty results.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: makes empty results.
 namespace MiplWrapper
 {
     public interface IResultFactory

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: layer image mapping.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: layer image mapping.
 namespace MiplWrapper
 {
     public enum ImageMappingModes

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: what a processing run renders.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: what a processing run renders.
 using System.Drawing;
 
 namespace MiplWrapper

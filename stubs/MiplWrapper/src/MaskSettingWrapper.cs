@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: mask settings.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: mask settings.
 namespace MiplWrapper
 {
     public class MaskSettingWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a layer blend mode, named by its identifier.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a layer blend mode, named by its identifier.
 namespace MiplWrapper
 {
     public readonly struct MiplBlendMode : System.IEquatable<MiplBlendMode>

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project.
 namespace MiplWrapper
 {
     public enum MiplContext

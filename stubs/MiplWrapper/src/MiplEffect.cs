@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: an effect of a layer.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: an effect of a layer.
 namespace MiplWrapper
 {
     public class MiplEffect

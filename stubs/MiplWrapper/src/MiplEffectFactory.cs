@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: makes effects.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: makes effects.
 // The parameter list of an effect is the engine's; without the engine there are none.
 using System.Collections.Generic;
 

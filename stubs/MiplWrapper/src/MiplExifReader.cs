@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: reads EXIF data.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: reads EXIF data.
 // No file is read: every value is unknown (0, empty size, unset fields).
 using System.Drawing;
 

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: where and how an image is written.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: where and how an image is written.
 namespace MiplWrapper
 {
     public class MiplExportParameters

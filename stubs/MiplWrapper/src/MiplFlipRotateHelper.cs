@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: maps sizes, points and rectangles between the stored image and its displayed orientation.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: maps sizes, points and rectangles between the stored image and its displayed orientation.
 using System;
 using System.Drawing;
 

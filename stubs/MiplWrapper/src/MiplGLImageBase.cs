@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: an image ready for a GL texture.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: an image ready for a GL texture.
 // Holds no pixels: only its size.
 namespace MiplWrapper
 {

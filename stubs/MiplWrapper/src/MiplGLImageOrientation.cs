@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: how a texture is placed when drawn.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: how a texture is placed when drawn.
 namespace MiplWrapper
 {
     public class MiplGLImageOrientation

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: draws textures with GL.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: draws textures with GL.
 // No GL is loaded: drawing does nothing and each new texture gets the next id.
 using System.Threading;
 

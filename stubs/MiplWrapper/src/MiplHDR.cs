@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: merges brackets into one HDR image.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: merges brackets into one HDR image.
 // No merge is made: the result holds no image.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: image pixel data.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: image pixel data.
 // The data of a blank image: every pixel is zero.
 using System.Collections.Generic;
 using System.Drawing;

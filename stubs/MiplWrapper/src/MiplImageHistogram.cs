@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: histogram pictures.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: histogram pictures.
 // Nothing is counted or drawn: the pictures are blank bitmaps of the size asked for.
 using System.Drawing;
 using System.Windows.Media.Imaging;

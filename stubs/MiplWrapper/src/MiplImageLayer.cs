@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a layer holding an image.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a layer holding an image.
 namespace MiplWrapper
 {
     public class MiplImageLayer : MiplLayer

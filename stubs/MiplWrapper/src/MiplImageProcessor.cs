@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: the layer stack and its rendering.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: the layer stack and its rendering.
 // Keeps the stack the callers build (layers, filters, flags, opacity, transforms, masks, crop) so
 // it reads back what was set. Nothing is rendered: results are blank images of the size asked for,
 // and processing results that would need rendering (erase, luminosity mask) are absent.

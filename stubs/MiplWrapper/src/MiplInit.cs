@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: starts and stops the engine.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: starts and stops the engine.
 namespace MiplWrapper
 {
     public static class MiplInit

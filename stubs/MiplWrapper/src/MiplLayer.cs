@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a layer of the engine's stack.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a layer of the engine's stack.
 namespace MiplWrapper
 {
     public abstract class MiplLayer

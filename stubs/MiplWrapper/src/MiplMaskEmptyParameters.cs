@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: whether a mask is empty.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: whether a mask is empty.
 namespace MiplWrapper
 {
     public class MiplMaskEmptyParameters

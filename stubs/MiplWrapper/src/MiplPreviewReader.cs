@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: reads previews and thumbnails.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: reads previews and thumbnails.
 // No file is decoded: previews are blank frames of the size asked for, and no thumbnail is held.
 using System.Drawing;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a timing mark for a scope.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a timing mark for a scope.
 namespace MiplWrapper
 {
     public class MiplScopeProfiler : System.IDisposable

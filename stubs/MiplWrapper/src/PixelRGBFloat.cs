@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: one pixel in float RGB.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: one pixel in float RGB.
 namespace MiplWrapper
 {
     public class PixelRGBFloat

@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: a radial gradient mask.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: a radial gradient mask.
 namespace MiplWrapper
 {
     public class RadialGradientSettingWrapper

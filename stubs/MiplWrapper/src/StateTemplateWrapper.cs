@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: the engine's saved state of a history step.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: the engine's saved state of a history step.
 // No engine state file is read: asked parameters are absent and read as 0.
 namespace MiplWrapper
 {

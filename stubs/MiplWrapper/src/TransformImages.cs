@@ -1,4 +1,4 @@
-// Stand-in for the MiplWrapper image engine library, written for this project: the images a transform is shown with.
+// Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: the images a transform is shown with.
 using System.Windows.Media.Imaging;
 
 namespace MiplWrapper

@@ -1,4 +1,4 @@
-// Stand-in for the SharpGL OpenGL library, written for this project: the GL calls the code makes.
+// Stand-in for the SharpGL OpenGL library (plain: it draws nothing), written for this project: the GL calls the code makes.
 // No OpenGL is loaded: the calls do nothing.
 namespace SharpGL
 {

@@ -1,4 +1,4 @@
-// Stand-in for the SharpGL OpenGL library, written for this project: the arguments of a render call.
+// Stand-in for the SharpGL OpenGL library (plain: it draws nothing), written for this project: the arguments of a render call.
 namespace SharpGL.SceneGraph
 {
     public class OpenGLEventArgs : System.EventArgs

@@ -1,4 +1,4 @@
-// Stand-in for the SharpGL OpenGL library, written for this project: offscreen rendering into a WPF bitmap.
+// Stand-in for the SharpGL OpenGL library (plain: it draws nothing), written for this project: offscreen rendering into a WPF bitmap.
 // Nothing is drawn: a render call runs the given callback with a GL that does nothing and hands
 // back a blank bitmap of the set size.
 using System.Windows.Media;

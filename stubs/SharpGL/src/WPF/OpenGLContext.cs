@@ -1,4 +1,4 @@
-// Stand-in for the SharpGL OpenGL library, written for this project: the shared GL context.
+// Stand-in for the SharpGL OpenGL library (plain: it draws nothing), written for this project: the shared GL context.
 // No native context is made: both handles stay zero.
 namespace SharpGL.WPF
 {
