@@ -46,7 +46,7 @@ namespace Sydalin4
 
         protected override MiplContext GetMiplContext()
         {
-            return MiplContext.SydalinDAM;
+            return MiplContext.Sydalin4;
         }
 
         protected override string GetSentryLink()

@@ -65,9 +65,11 @@ namespace Sydalin4.ViewModels
         {
             ICatalogPathCreator catalogPathCreator;
 
-            // A completed migration has already produced the catalog, so its new path is used
-            // directly. Any other status builds the path from the resolved services.
-            if (migrationResult.Status == MigrationStatus.Completed) {
+            // A completed migration, or one that only added new smart catalogs, has already produced
+            // the catalog, so its new path is used directly. Any other status builds the path from
+            // the resolved services.
+            if (migrationResult.Status == MigrationStatus.Completed
+                || migrationResult.Status == MigrationStatus.OnlyNewSmartCatalogsAdded) {
                 catalogPathCreator = new MigrationCatalogPathCreator(migrationResult.NewCatalogPath);
             }
             else {
@@ -115,16 +117,17 @@ namespace Sydalin4.ViewModels
         {
             var totalImagesCount = container.ImagesManager.GetTotalImagesCount();
             // Sent without waiting, so start-up does not depend on analytics.
+            Analytics.SendAsync(AnalyticsEventsEnum.StartWithImages, totalImagesCount).DontAwait();
             Analytics.SendAsync(AnalyticsEventsEnum.QuantityOfPhotosInCatalog, totalImagesCount).DontAwait();
 
             if (CheckOnboardingNeeded(container)) {
                 if (SettingsProvider.DAMSettings.IsNewOnboardingNeeded && _tutorialService.IsAllowed) {
                     _tutorialService.StartScenarioWithWelcomeScreen();
                 }
-                else { // Load standard Empty View
+                else { // No empty-catalog view in this program: the editor is shown
                     NavigationManager
                         .Instance
-                        .NavigateToModule(NavigationToViewEnum.EmptyDAM);
+                        .NavigateToModule(NavigationToViewEnum.Develop);
                 }
                 // Returning here skips PrepareContent, so IsFirstLaunch keeps its value until a
                 // launch finds content.
