@@ -1,17 +1,16 @@
 using System.Windows;
 
-namespace Common.WebBrowser.Views
-{
-    public partial class NewsWebWindow : Window
-    {
-        public NewsWebWindow()
-        {
-            InitializeComponent();
-        }
+namespace Common.WebBrowser.Views;
 
-        private void WebControl_OnCloseRequested(object sender, System.EventArgs e)
-        {
-            Dispatcher?.Invoke(Close);
-        }
+public partial class NewsWebWindow : Window
+{
+    public NewsWebWindow()
+    {
+        InitializeComponent();
+    }
+
+    private void WebControl_OnCloseRequested(object sender, System.EventArgs e)
+    {
+        Dispatcher?.Invoke(Close);
     }
 }
