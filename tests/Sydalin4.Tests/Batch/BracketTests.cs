@@ -44,5 +44,22 @@ namespace Sydalin4.Tests.Batch
             Assert.False(model.Add(bracket, Shot(shots, "/b/5.tif", 6000, 1.0 / 125, 60)));
             Assert.Single(bracket);
         }
+
+        // A shot the loader's Add accepts is placed through the WPF dispatcher, which does not run here;
+        // a drop on a bracket takes the model's other accepting path.
+        [Fact]
+        public void A_shot_dropped_on_a_bracket_of_its_size_and_file_type_joins_it_in_time_order()
+        {
+            var shots = new Shots();
+            var bracket = new BracketViewModel(Shot(shots, "/b/2.tif", 6000, 1.0 / 125, 10));
+            var earlier = Shot(shots, "/b/1.tif", 6000, 1.0 / 500, 0);
+            var later = Shot(shots, "/b/3.tif", 6000, 1.0 / 30, 20);
+
+            Assert.True(bracket.ManualAdd(later));
+            Assert.True(bracket.ManualAdd(earlier));
+            Assert.False(bracket.ManualAdd(Shot(shots, "/b/4.jpg", 6000, 1.0 / 30, 30)));
+
+            Assert.Equal(new[] { "/b/1.tif", "/b/2.tif", "/b/3.tif" }, bracket.Images.Select(i => i.FullName));
+        }
     }
 }

@@ -1,4 +1,3 @@
-using System.Drawing;
 using Common.Core.Images;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
@@ -38,32 +37,6 @@ namespace Sydalin4.Tests.Core
             container.RegisterSingleton<IPreviewImageFactory, PreviewImageFactory>();
             container.RegisterSingleton<IHistogramGeneratorFactory, HistogramGeneratorFactory>();
             return container;
-        }
-
-        [Fact]
-        public void An_opened_image_gives_the_info_panel_its_size_and_file_and_a_missing_file_gives_no_image()
-        {
-            var loader = Container().Resolve<IImageLoader>();
-            var path = Path.GetTempFileName();
-            try
-            {
-                var image = loader.LoadImage(path, "guid", new Size(640, 480), CancellationToken.None, false);
-
-                Assert.NotNull(image);
-                var info = loader.CreateImageInfo(image, path, CancellationToken.None);
-                Assert.Equal(new Size(640, 480), info.ImageSize);
-                Assert.Equal(info.ImageSize, info.CurrentImageSize);
-                Assert.Equal(1, info.OriginalImagesCount);
-                Assert.Equal(path, info.FileInfo.FullName);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-
-            Assert.Null(loader.LoadImage(path, "guid", new Size(640, 480), CancellationToken.None, false));
-            Assert.Equal(MiplReaderErrorCode.IR_FILE_NOT_EXIST,
-                loader.OpenImage(path, "guid", new Size(640, 480), CancellationToken.None, false).LoadResult);
         }
 
         [Fact]

@@ -21,13 +21,40 @@ namespace Sydalin4.Tests.Infrastructure
         [Fact]
         public void Performance_entries_are_written_only_while_profiling_is_on()
         {
-            var marker = Guid.NewGuid().ToString("N");
-
-            Log.Performance(marker);
-
+            var off = Guid.NewGuid().ToString("N");
+            var on = Guid.NewGuid().ToString("N");
             var file = Path.Combine(LogSettings.LogFolder, "performance.log");
+            var settings = Path.Combine(LogSettings.LogFolder, "LogSettings.json");
+            Directory.CreateDirectory(LogSettings.LogFolder);
+            var previous = File.Exists(settings) ? File.ReadAllText(settings) : null;
             Assert.False(LogSettings.IsProfilePerformance);
-            Assert.False(File.Exists(file) && File.ReadAllText(file).Contains(marker));
+
+            Log.Performance(off);
+            try
+            {
+                // Profiling is switched on by the log settings file read at start.
+                File.WriteAllText(settings, "{\"IsProfilePerformance\": true}");
+                LogSettings.Initialize();
+                Log.Performance(on);
+            }
+            finally
+            {
+                File.WriteAllText(settings, "{\"IsProfilePerformance\": false}");
+                LogSettings.Initialize();
+                if (previous == null)
+                {
+                    File.Delete(settings);
+                }
+                else
+                {
+                    File.WriteAllText(settings, previous);
+                    LogSettings.Initialize();
+                }
+            }
+
+            var lines = File.ReadAllLines(file);
+            Assert.Contains(lines, l => l.Contains("[PERF]") && l.EndsWith(on));
+            Assert.DoesNotContain(lines, l => l.Contains(off));
         }
     }
 }

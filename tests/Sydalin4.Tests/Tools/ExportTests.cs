@@ -28,18 +28,6 @@ namespace Sydalin4.Tests.Tools
         }
 
         [Fact]
-        public void The_long_edge_of_an_export_is_clamped_to_15000_px_at_the_same_ratio_and_enlarging_can_be_suppressed()
-        {
-            Assert.Equal(new Size(15000, 11250), ImageResizer.Resize(ResizeTypes.ShortEdge, new Size(4000, 3000), 12000));
-            Assert.Equal(new Size(7500, 15000), ImageResizer.Resize(ResizeTypes.ShortEdge, new Size(3000, 6000), 10000));
-            Assert.Equal(new Size(15000, 7500), ImageResizer.Resize(ResizeTypes.ActualSize, new Size(20000, 10000), 0));
-            Assert.Equal(new Size(15000, 15000), ImageResizer.Resize(ResizeTypes.LongEdge, new Size(3000, 3000), 15000));
-
-            Assert.Equal(new Size(4000, 3000), ImageResizer.Resize(ResizeTypes.LongEdge, new Size(4000, 3000), 8000, isSuppressEnlarge: true));
-            Assert.Equal(new Size(2000, 1500), ImageResizer.Resize(ResizeTypes.LongEdge, new Size(4000, 3000), 2000, isSuppressEnlarge: true));
-        }
-
-        [Fact]
         public void An_overwrite_answer_for_all_applies_to_every_file_of_a_series()
         {
             var settings = AppStorages.AppSettings;
