@@ -37,4 +37,21 @@ namespace Sydalin4.Tests
             }
         }
     }
+
+    /// <summary>
+    /// A child of the shared container that the program's code (IOContainer) resolves from until it is
+    /// disposed, so what a test registers in it is gone after the test.
+    /// </summary>
+    internal sealed class ContainerScope : IDisposable
+    {
+        public ContainerScope() => IOContainer.Init(Container);
+
+        public IUnityContainer Container { get; } = TestProgram.Container.CreateChildContainer();
+
+        public void Dispose()
+        {
+            IOContainer.Init(TestProgram.Container);
+            Container.Dispose();
+        }
+    }
 }

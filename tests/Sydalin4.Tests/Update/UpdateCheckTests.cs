@@ -49,7 +49,8 @@ namespace Sydalin4.Tests.Update
                     context.Response.Close();
                 }
             });
-            TestProgram.Container.RegisterInstance<IOnlineUrls>(new LocalUpdateServerUrls(root));
+            using var scope = new ContainerScope();
+            scope.Container.RegisterInstance<IOnlineUrls>(new LocalUpdateServerUrls(root));
 
             var result = new TaskCompletionSource<bool>();
             var check = new CheckUpdateModel(new HttpRequestHelper(), new VersionHelper());

@@ -27,28 +27,25 @@ namespace Sydalin4.Tests.Web
         private const string Validated = "{\"status\":\"success\",\"result\":0}";
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ta-" + Guid.NewGuid().ToString("N"));
+        private readonly ContainerScope _scope = new ContainerScope();
         private readonly InstallerSettings _installerSettings;
 
         // Registered as BaseInjectionModel does (singletons of the real helpers); the licence checker
         // as the program's LicenseChecker with no user, the installer settings in a scratch folder.
         public AnalyticsTests()
         {
-            var container = TestProgram.Container;
+            var container = _scope.Container;
             container.RegisterInstance<IApplicationInfo>(new TestAppInfo());
             container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
             _installerSettings = new InstallerSettings(FolderPaths.In(_folder));
             container.RegisterInstance<IInstallerSettings>(_installerSettings);
             container.RegisterSingleton<IAnalyticsHelper, AnalyticsHelper>();
-            if (!container.IsRegistered<ILicenseChecker>())
-            {
-                container.RegisterInstance<ILicenseChecker>(new LicenseChecker(null, new Sydalin4OnlineUrls(), new UserData()));
-            }
+            container.RegisterInstance<ILicenseChecker>(new LicenseChecker(null, new Sydalin4OnlineUrls(), new UserData()));
         }
 
-        // The helper stays registered for later tests: it is left sending nothing.
         public void Dispose()
         {
-            _installerSettings.IsAnalyticsDisabled = true;
+            _scope.Dispose();
             if (Directory.Exists(_folder))
             {
                 Directory.Delete(_folder, true);
@@ -75,7 +72,7 @@ namespace Sydalin4.Tests.Web
             Assert.Equal("Add folder", form["Action"]);
             Assert.Equal("", form["Label"]);
             Assert.Equal(((int)BundleIdEnum.Sydalin4).ToString(), form["Bundle_id"]);
-            Assert.Equal(TestProgram.Container.Resolve<IHardwareHelper>().GetUserHID(), form["UID"]);
+            Assert.Equal(_scope.Container.Resolve<IHardwareHelper>().GetUserHID(), form["UID"]);
             Assert.Equal(form["UID"], form["CID"]);
             Assert.Matches("^[0-9]{14}$", form["Date"]);
             Assert.Equal("photo 7", form["Photo_id"]);
@@ -110,7 +107,7 @@ namespace Sydalin4.Tests.Web
             }
 
             // Nobody listening: the failed connection is reported as not sent, not thrown.
-            TestProgram.Container.RegisterInstance<IOnlineUrls>(new LocalStatisticsUrls($"http://127.0.0.1:{FreePort()}/app/events"));
+            _scope.Container.RegisterInstance<IOnlineUrls>(new LocalStatisticsUrls($"http://127.0.0.1:{FreePort()}/app/events"));
             Assert.False(await Analytics.SendAsync(AnalyticsEventsEnum.TopmenuImportImages));
         }
 
@@ -125,7 +122,7 @@ namespace Sydalin4.Tests.Web
         /// A local statistics server that answers every request with the given body and stops itself
         /// half a second after the last one; the requests it got complete Requests.
         /// </summary>
-        private static Server Serve(string answer)
+        private Server Serve(string answer)
         {
             var root = $"http://127.0.0.1:{FreePort()}/";
             var listener = new HttpListener();
@@ -165,7 +162,7 @@ namespace Sydalin4.Tests.Web
                     server.Requests.TrySetResult(requests);
                 }
             });
-            TestProgram.Container.RegisterInstance<IOnlineUrls>(new LocalStatisticsUrls(root + "app/events"));
+            _scope.Container.RegisterInstance<IOnlineUrls>(new LocalStatisticsUrls(root + "app/events"));
             return server;
         }
 

@@ -15,7 +15,8 @@ namespace Sydalin4.Tests.Web
         [Fact]
         public async Task Without_a_signed_in_user_the_licence_check_refuses_and_permissions_stay_locked()
         {
-            var container = TestProgram.Container;
+            using var scope = new ContainerScope();
+            var container = scope.Container;
             Assert.False(ApplicationHelper.IsEnabled(PermissionEnum.LoadRAWImages));
 
             // The program registers LicenseChecker as the ILicenseChecker singleton; with no user the

@@ -57,8 +57,9 @@ namespace Sydalin4.Tests.Web
 
             // As the injection models register them: one UserData shared by the account manager and the licence checker.
             var urls = new LocalAccountServerUrls(root);
-            TestProgram.Container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
-            using var container = TestProgram.Container.CreateChildContainer();
+            using var scope = new ContainerScope();
+            var container = scope.Container;
+            container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
             container.RegisterInstance(new EvderiaAPIHelper(container.Resolve<IHardwareHelper>(), urls, null,
                                                             new SpecialWebHelper(urls), DispatchProxy.Create<IApplicationInfo, DesktopAppInfo>(), null));
             container.RegisterInstance<IOnlineUrls>(urls);

@@ -10,14 +10,16 @@ namespace Sydalin4.Tests.Web
     public class SettingsAndArchiveTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ta-" + Guid.NewGuid().ToString("N"));
+        private readonly ContainerScope _scope = new ContainerScope();
 
         public SettingsAndArchiveTests()
         {
-            TestProgram.Container.RegisterInstance<IApplicationInfo>(new TestAppInfo());
+            _scope.Container.RegisterInstance<IApplicationInfo>(new TestAppInfo());
         }
 
         public void Dispose()
         {
+            _scope.Dispose();
             if (Directory.Exists(_folder))
             {
                 Directory.Delete(_folder, true);

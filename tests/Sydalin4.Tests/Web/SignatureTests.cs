@@ -10,13 +10,17 @@ using Unity;
 
 namespace Sydalin4.Tests.Web
 {
-    public class SignatureTests
+    public class SignatureTests : IDisposable
     {
+        private readonly ContainerScope _scope = new ContainerScope();
+
         // SpecialWebHelper resolves the hardware helper for its session token and machine ids.
         public SignatureTests()
         {
-            TestProgram.Container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
+            _scope.Container.RegisterSingleton<IHardwareHelper, HardwareHelper>();
         }
+
+        public void Dispose() => _scope.Dispose();
 
         /// <summary>The expected signature: MD5 (lower-case hex) of the raw values in order, then the shared key.</summary>
         internal static string Md5OfValues(NameValueCollection form)
@@ -56,7 +60,7 @@ namespace Sydalin4.Tests.Web
 
             Assert.Equal(new[] { "address", "email", "userName", "appName", "serviceName", "md5" }, form.AllKeys);
             Assert.Matches("^[0-9a-f]{32}$", form["address"]);
-            Assert.Equal(TestProgram.Container.Resolve<IHardwareHelper>().GetHID(generator), form["address"]);
+            Assert.Equal(_scope.Container.Resolve<IHardwareHelper>().GetHID(generator), form["address"]);
             Assert.Equal("", form["email"]);
             Assert.Equal("Sydalin4", form["appName"]);
             Assert.Equal(Md5OfValues(form), form["md5"]);
