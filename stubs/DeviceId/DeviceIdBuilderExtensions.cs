@@ -7,27 +7,27 @@ namespace DeviceId
     {
         public static DeviceIdBuilder AddMotherboardSerialNumber(this DeviceIdBuilder builder)
         {
-            return builder.AddComponent(new WmiDeviceIdComponent("Win32_BaseBoard", "SerialNumber"));
+            return builder.AddComponent(new WmiDeviceIdComponent("MotherboardSerialNumber", "Win32_BaseBoard", "SerialNumber"));
         }
 
         public static DeviceIdBuilder AddProcessorId(this DeviceIdBuilder builder)
         {
-            return builder.AddComponent(new WmiDeviceIdComponent("Win32_Processor", "ProcessorId"));
+            return builder.AddComponent(new WmiDeviceIdComponent("ProcessorId", "Win32_Processor", "ProcessorId"));
         }
 
         public static DeviceIdBuilder AddPhysicalMemorySize(this DeviceIdBuilder builder)
         {
-            return builder.AddComponent(new WmiDeviceIdComponent("Win32_PhysicalMemory", "Capacity"));
+            return builder.AddComponent(new WmiDeviceIdComponent("PhysicalMemorySize", "Win32_PhysicalMemory", "Capacity"));
         }
 
         public static DeviceIdBuilder AddVideoController(this DeviceIdBuilder builder)
         {
-            return builder.AddComponent(new WmiDeviceIdComponent("Win32_VideoController", "Name"));
+            return builder.AddComponent(new WmiDeviceIdComponent("VideoController", "Win32_VideoController", "Name"));
         }
 
         public static DeviceIdBuilder AddSystemUUID(this DeviceIdBuilder builder)
         {
-            return builder.AddComponent(new WmiDeviceIdComponent("Win32_ComputerSystemProduct", "UUID"));
+            return builder.AddComponent(new WmiDeviceIdComponent("SystemUUID", "Win32_ComputerSystemProduct", "UUID"));
         }
 
         public static DeviceIdBuilder AddOSInstallationID(this DeviceIdBuilder builder)

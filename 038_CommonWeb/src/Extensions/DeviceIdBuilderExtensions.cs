@@ -11,7 +11,7 @@ namespace Common.Web.Extensions
         /// </summary>
         public static DeviceIdBuilder AddBiosSerialNumber(this DeviceIdBuilder deviceIdBuilder)
         {
-            deviceIdBuilder.AddComponent(new WmiDeviceIdComponent("Win32_BIOS", "SerialNumber"));
+            deviceIdBuilder.AddComponent(new WmiDeviceIdComponent("", "Win32_BIOS", "SerialNumber"));
             return deviceIdBuilder;
         }
 

@@ -14,7 +14,7 @@ namespace DeviceId.Components
         private readonly string _className;
         private readonly string _propertyName;
 
-        public WmiDeviceIdComponent(string className, string propertyName)
+        public WmiDeviceIdComponent(string name, string className, string propertyName)
         {
             _className = className;
             _propertyName = propertyName;
