@@ -71,11 +71,11 @@ namespace Common.Infrastructure.Models.FlipRotate
             switch (quarterTurns % 4)
             {
                 case 1:
-                    return flipHorizontal ? ImageOrientationEnum.FlipHorizontalRotateRight : ImageOrientationEnum.RotateRight;
+                    return flipHorizontal ? ImageOrientationEnum.FlipHorizontalRotateLeft : ImageOrientationEnum.RotateRight;
                 case 2:
                     return flipHorizontal ? ImageOrientationEnum.FlipVertical : ImageOrientationEnum.Rotate180;
                 case 3:
-                    return flipHorizontal ? ImageOrientationEnum.FlipHorizontalRotateLeft : ImageOrientationEnum.RotateLeft;
+                    return flipHorizontal ? ImageOrientationEnum.FlipHorizontalRotateRight : ImageOrientationEnum.RotateLeft;
                 default:
                     return flipHorizontal ? ImageOrientationEnum.FlipHorizontal : ImageOrientationEnum.Horizontal;
             }
@@ -139,7 +139,7 @@ namespace Common.Infrastructure.Models.FlipRotate
                     FlipHorizontal = true;
                     break;
                 case ImageOrientationEnum.FlipHorizontalRotateLeft:
-                    Angle = RotationAngle.Rotate270;
+                    Angle = RotationAngle.Rotate90;
                     FlipHorizontal = true;
                     break;
                 case ImageOrientationEnum.RotateRight:
@@ -147,7 +147,7 @@ namespace Common.Infrastructure.Models.FlipRotate
                     FlipHorizontal = false;
                     break;
                 case ImageOrientationEnum.FlipHorizontalRotateRight:
-                    Angle = RotationAngle.Rotate90;
+                    Angle = RotationAngle.Rotate270;
                     FlipHorizontal = true;
                     break;
                 case ImageOrientationEnum.RotateLeft:
