@@ -66,6 +66,46 @@ public static class CropModeEnumExtension
                 return width.HasValue && height.HasValue
                     ? $"{width} : {height}"
                     : cropMode.ToString();
+            // The crop surface's print ratios: a landscape one is wider than tall, a portrait one
+            // taller than wide, e.g. RatioLanscape_2_3 is 3 : 2 and RatioPortrait_2_3 is 2 : 3.
+            case CropModeEnum.RatioLanscape_3_5:
+                return "5 : 3";
+            case CropModeEnum.RatioLanscape_2_3:
+                return "3 : 2";
+            case CropModeEnum.RatioLanscape_4_6:
+                return "6 : 4";
+            case CropModeEnum.RatioLanscape_5_7:
+                return "7 : 5";
+            case CropModeEnum.RatioLanscape_10_14:
+                return "14 : 10";
+            case CropModeEnum.RatioLanscape_3_4:
+                return "4 : 3";
+            case CropModeEnum.RatioLanscape_6_8:
+                return "8 : 6";
+            case CropModeEnum.RatioLanscape_14_18:
+                return "18 : 14";
+            case CropModeEnum.RatioLanscape_11_14:
+                return "14 : 11";
+            case CropModeEnum.RatioLanscape_16_19:
+                return "19 : 16";
+            case CropModeEnum.RatioPortrait_2_3:
+                return "2 : 3";
+            case CropModeEnum.RatioPortrait_5_7:
+                return "5 : 7";
+            case CropModeEnum.RatioPortrait_10_14:
+                return "10 : 14";
+            case CropModeEnum.RatioPortrait_3_4:
+                return "3 : 4";
+            case CropModeEnum.RatioPortrait_6_8:
+                return "6 : 8";
+            case CropModeEnum.RatioPortrait_14_18:
+                return "14 : 18";
+            case CropModeEnum.RatioPortrait_11_14:
+                return "11 : 14";
+            case CropModeEnum.RatioPortrait_8_10:
+                return "8 : 10";
+            case CropModeEnum.RatioPortrait_16_19:
+                return "16 : 19";
             // Values with no label fall back to the enum name, so new modes still show something.
             default:
                 return cropMode.ToString();
