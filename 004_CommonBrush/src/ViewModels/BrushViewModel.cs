@@ -115,6 +115,7 @@ namespace Common.Brush.ViewModels
                     break;
 
                 case ApplicationIDEnum.SydalinAI4:
+                case ApplicationIDEnum.Sydalin4:
                     this.ToolbarView = new ToolBarBrushSydalin4View();
                     break;
             }

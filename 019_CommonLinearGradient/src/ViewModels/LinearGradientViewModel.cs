@@ -206,6 +206,7 @@ namespace Common.LinearGradient.ViewModels
           this.ToolbarView = new ToolBarLinearGradientSydalinView();
           break;
         case ApplicationIDEnum.Rembrandt:
+        case ApplicationIDEnum.Sydalin4:
           this.ToolbarView = new ToolBarLinearGradientSydalinView();
           break;
       }

@@ -236,7 +236,8 @@ namespace Common.RadialGradient.ViewModels
             // Other application IDs leave ToolbarView null.
             if (id == ApplicationIDEnum.B612 ||
                 id == ApplicationIDEnum.LCC ||
-                id == ApplicationIDEnum.S8)
+                id == ApplicationIDEnum.S8 ||
+                id == ApplicationIDEnum.Sydalin4)
             {
                 this.ToolbarView = new ToolBarRadialGradientSydalinView();
             }
