@@ -77,6 +77,7 @@ namespace Common.App
             container.RegisterSingleton<IDocumentManager, DocumentManager>();
             container.RegisterSingleton<DeviceNotificationListener, DeviceNotificationListener>();
             container.RegisterSingleton<MoveTextureModel, MoveTextureModel>();
+            container.RegisterSingleton<ITransformModel, TransformModel>();
             container.RegisterSingleton<IMoveTexturePositionConverter, MoveTexturePositionConverter>();
 
             // The load manager is bound to the closed generic ILoadManager<ISydalinImageDocument>;

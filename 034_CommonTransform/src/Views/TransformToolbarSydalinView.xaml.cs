@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
+using Common.Transform.Models;
 
 namespace Common.Transform.Views
 {
@@ -24,6 +25,14 @@ namespace Common.Transform.Views
         {
             get => (UIElement)GetValue(BlurContainerProperty);
             set => SetValue(BlurContainerProperty, value);
+        }
+
+        /// <summary>
+        /// The angle turns the texture's frame through the transform model the toolbar shows.
+        /// </summary>
+        private void AngleSlider_OnValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            (DataContext as ITransformModel)?.SetAngle(e.NewValue);
         }
     }
 }
