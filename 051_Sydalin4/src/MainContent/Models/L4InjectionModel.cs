@@ -125,6 +125,7 @@ namespace Sydalin4.MainContent.Models
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
+            container.RegisterSingleton<ToolsModel>();
         }
 
         /// <summary>

@@ -87,6 +87,12 @@ namespace Sydalin4.MainContent.Models
                 CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
                 ChangePanelVisibilityOnModuleChanged();
             }
+
+            // A tool module shows its tool over the editor's image.
+            if (_editorView is GLImageViewControl imageView)
+            {
+                IOContainer.Instance.Resolve<ToolsModel>().ShowTool(module, imageView);
+            }
         }
 
         private void CompleteTrialView(bool isChecked)

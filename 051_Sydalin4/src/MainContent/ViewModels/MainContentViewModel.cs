@@ -15,6 +15,7 @@ using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
 using Sydalin.DAM.Core.Containers;
+using Sydalin4.MainContent.Models;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -37,6 +38,11 @@ namespace Sydalin4.MainContent.ViewModels
         private object _currentLeftPanelViewModel;
 
         public DAMContainer Container { get; }
+
+        /// <summary>
+        /// The editing tools: their commands, and the view and toolbar of the current one.
+        /// </summary>
+        public ToolsModel Tools { get; } = IOContainer.Instance.Resolve<ToolsModel>();
 
         public object CurrentView
         {
