@@ -51,6 +51,7 @@ using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
 using Unity;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
+using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
 namespace Sydalin4.MainContent.Models
 {
@@ -126,6 +127,8 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
             container.RegisterSingleton<ToolsModel>();
+            // The editor and the tools drawing over it share one image view.
+            container.RegisterSingleton<GLImageViewControl>();
         }
 
         /// <summary>

@@ -82,16 +82,13 @@ namespace Sydalin4.MainContent.Models
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
+            // A tool module shows its tool over the editor's image.
+            IOContainer.Instance.Resolve<ToolsModel>().ShowTool(module);
+
             if (module == NavigationToViewEnum.Develop)
             {
                 CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
                 ChangePanelVisibilityOnModuleChanged();
-            }
-
-            // A tool module shows its tool over the editor's image.
-            if (_editorView is GLImageViewControl imageView)
-            {
-                IOContainer.Instance.Resolve<ToolsModel>().ShowTool(module, imageView);
             }
         }
 

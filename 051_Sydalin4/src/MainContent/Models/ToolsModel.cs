@@ -121,9 +121,9 @@ namespace Sydalin4.MainContent.Models
         /// Leaves the tool shown before, then shows the module's tool over the editor's image view
         /// and enters it with the open document.
         /// </summary>
-        public void ShowTool(NavigationToViewEnum module, GLImageViewControl imageView)
+        public void ShowTool(NavigationToViewEnum module)
         {
-            ShowToolAsync(module, imageView).DontAwaitLogError();
+            ShowToolAsync(module).DontAwaitLogError();
         }
 
         private void JoinTool(CommandMediator mediator, NavigationToViewEnum module)
@@ -158,7 +158,7 @@ namespace Sydalin4.MainContent.Models
             _eventAggregator.GetEvent<RotateAbilityChangeEvent>().Publish(!isToolOnImage);
         }
 
-        private async Task ShowToolAsync(NavigationToViewEnum module, GLImageViewControl imageView)
+        private async Task ShowToolAsync(NavigationToViewEnum module)
         {
             var tool = _tool;
             _tool = null;
@@ -183,19 +183,19 @@ namespace Sydalin4.MainContent.Models
             switch (_document == null ? NavigationToViewEnum.None : module)
             {
                 case NavigationToViewEnum.Brush:
-                    view = new BrushView(imageView);
+                    view = new BrushView(EditorImageView);
                     break;
                 case NavigationToViewEnum.Gradient:
-                    view = new LinearGradientView(imageView);
+                    view = new LinearGradientView(EditorImageView);
                     break;
                 case NavigationToViewEnum.Radial:
-                    view = new RadialGradientView(imageView);
+                    view = new RadialGradientView(EditorImageView);
                     break;
                 case NavigationToViewEnum.SetOrientation:
-                    view = new SetOrientationView(imageView);
+                    view = new SetOrientationView(EditorImageView);
                     break;
                 case NavigationToViewEnum.PlaceFocalLayerToolView:
-                    view = new PlaceBlurCenterView(imageView);
+                    view = new PlaceBlurCenterView(EditorImageView);
                     toolbar = new BlurPopupView();
                     break;
                 case NavigationToViewEnum.Crop:
@@ -240,6 +240,11 @@ namespace Sydalin4.MainContent.Models
                     break;
             }
         }
+
+        /// <summary>
+        /// The editor's one image view, the tools' views draw over it.
+        /// </summary>
+        private static GLImageViewControl EditorImageView => IOContainer.Instance.Resolve<GLImageViewControl>();
 
         /// <summary>
         /// The brush of clone and stamp or of erase, at its default size, softness and opacity;
