@@ -22,6 +22,7 @@ namespace Common.Transform.Models
         private IImageDocument _document;
         private uint _layerId;
         private Matrix _lastMatrix = Matrix.Identity;
+        private Matrix _layerMatrix = Matrix.Identity;
         private bool _isLocked;
 
         public TransformModel(MoveTextureModel state)
@@ -116,7 +117,7 @@ namespace Common.Transform.Models
             var imageSize = document.ImageStorage.ImageInfo.CurrentImageSize;
             ViewboxSize = new Size(imageSize.Width, imageSize.Height);
             _state.Reset(new Size(TextureSize.Width, TextureSize.Height));
-            _lastMatrix = images.ForegroundImageLayer.TransformMatrix;
+            _lastMatrix = _layerMatrix = images.ForegroundImageLayer.TransformMatrix;
 
             ForegroundImageUpdated?.Invoke(images.ForegroundImage);
             BackgroundImageUpdated?.Invoke(images.BackgroundImage);
@@ -124,14 +125,18 @@ namespace Common.Transform.Models
             TransformMatrixUpdated?.Invoke(_lastMatrix);
         }
 
+        /// <summary>
+        /// A matrix the layer already has makes no history step.
+        /// </summary>
         public Task ApplyLastMatrixAsync()
         {
             var document = _document;
-            if (document == null || TextureSize.IsEmpty)
+            if (document == null || TextureSize.IsEmpty || _lastMatrix == _layerMatrix)
             {
                 return Task.CompletedTask;
             }
 
+            _layerMatrix = _lastMatrix;
             return document.LayersService.SetTransformMatrixAsync(document, _layerId, _lastMatrix, document.CancellationToken);
         }
 
