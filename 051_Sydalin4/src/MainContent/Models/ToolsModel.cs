@@ -51,6 +51,15 @@ namespace Sydalin4.MainContent.Models
             NavigationToViewEnum.SetOrientation, NavigationToViewEnum.PlaceFocalLayerToolView,
         };
 
+        /// <summary>
+        /// The tools whose views take the image view's pointer with their own control settings.
+        /// </summary>
+        private static readonly NavigationToViewEnum[] DrawingTools =
+        {
+            NavigationToViewEnum.Brush, NavigationToViewEnum.Gradient, NavigationToViewEnum.Radial,
+            NavigationToViewEnum.SetOrientation, NavigationToViewEnum.PlaceFocalLayerToolView,
+        };
+
         private const int SoftnessStep = 10;
 
         private readonly IEventAggregator _eventAggregator;
@@ -116,6 +125,8 @@ namespace Sydalin4.MainContent.Models
             get => _toolbarView;
             private set => SetProperty(ref _toolbarView, value);
         }
+
+        public bool IsDrawingTool(NavigationToViewEnum module) => Array.IndexOf(DrawingTools, module) >= 0;
 
         /// <summary>
         /// Leaves the tool shown before, then shows the module's tool over the editor's image view
