@@ -144,9 +144,9 @@ namespace Sydalin4.MainContent.Models
         }
 
         /// <summary>
-        /// The document's flip and rotate service is made with it, and learns from the module
-        /// event only after this model has; so this model asks for the module event after it and
-        /// tells the service afterwards whether the module allows rotation.
+        /// The document's flip and rotate service, made with the document, blocks rotation on each
+        /// module event; this model hears the module event after the service (it asks again for
+        /// each document) and then tells the service whether the module allows rotation.
         /// </summary>
         private void OnDocumentCreated(IImageDocument document)
         {
