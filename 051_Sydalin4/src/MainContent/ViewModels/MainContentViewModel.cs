@@ -11,6 +11,7 @@ using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Models;
 using Common.MVVM;
 using Common.Plugin;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
@@ -77,12 +78,19 @@ namespace Sydalin4.MainContent.ViewModels
                 _openImagesModel.OpenImagesFromDialog;
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
+            // In plug-in mode the host's arguments name the image to edit and where the result goes.
+            if (PluginHelper.Instance.IsPluginMode)
+            {
+                _pluginManager.Initialize(_argumentsProvider.Args);
+            }
+
             JoinParts();
         }
 
         /// <summary>
         /// The batch dialog answers the shortcuts' batch command and closes itself through the same
-        /// mediators; the news window answers the news the main window asks for at start.
+        /// mediators; the news window answers the news the main window asks for at start; the phone
+        /// sharing starts (it keeps the editor's latest image and answers the share command).
         /// </summary>
         private static void JoinParts()
         {
@@ -99,29 +107,26 @@ namespace Sydalin4.MainContent.ViewModels
             // The zoom commands of the shortcuts reach the editor's image.
             new ImageSettingsModel(IOContainer.Instance.Resolve<IRenderManager>(),
                 CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>(), IOContainer.Instance.Resolve<SydalinStorage>());
+
+            IOContainer.Instance.Resolve<IDeviceModel>().StartConnect();
         }
 
         /// <summary>
-        /// Without a membership the modules are locked and the trial view is shown; they unlock,
-        /// and the first view opens, only when its check succeeds. Start-up does not wait for it.
+        /// Without a membership the modules are locked and the trial view is shown until it opens
+        /// the gate: its check confirms a membership, or continue-trial is allowed to unlock
+        /// navigation; closed otherwise, it is shown again. The start (onboarding and content)
+        /// waits for it.
         /// </summary>
-        public Task SetFirstViewLicenseAsync()
+        public async Task SetFirstViewLicenseAsync()
         {
             if (_licenseChecker.IsTrial)
             {
                 NavigationManager.Instance.LockByLicense();
-                UnLockAfterTrialViewAsync().DontAwait();
-            }
+                while (!await _navigationModel.ShowTrialViewAsync().ConfigureAwait(true) && NavigationManager.Instance.IsLockedByLicense)
+                {
+                }
 
-            return Task.CompletedTask;
-        }
-
-        private async Task UnLockAfterTrialViewAsync()
-        {
-            if (await _navigationModel.ShowTrialViewAsync().ConfigureAwait(true))
-            {
                 NavigationManager.Instance.UnLockByLicense();
-                _navigationModel.SetFirstActivatedView();
             }
         }
 
