@@ -59,6 +59,7 @@ using MiplWrapper;
 using Unity;
 using Unity.Injection;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
+using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
 namespace Sydalin4.MainContent.Models
 {
@@ -141,6 +142,10 @@ namespace Sydalin4.MainContent.Models
             container.RegisterType<IDeserializeSpecific<ISydalinImageDocument>, SydalinDeserializeSpecific>();
             container.RegisterSingleton<IWorkspacesManager, WorkspacesManager>();
             container.RegisterType<IEraseSettings, EraseSettingsHelper>(new InjectionProperty("ImageInpaintMethod", ImageInpaintMethodEnum.Sydalin3Paint));
+
+            // The editing tools; the editor and the tools drawing over it share one image view.
+            container.RegisterSingleton<ToolsModel>();
+            container.RegisterSingleton<GLImageViewControl>();
         }
 
         /// <summary>

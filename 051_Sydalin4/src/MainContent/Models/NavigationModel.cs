@@ -93,18 +93,27 @@ namespace Sydalin4.MainContent.Models
 
         /// <summary>
         /// The editing modules (the editor with its looks, tools and masks) show the image editor,
-        /// built once and then reused; the hand is its mode while it is shown.
+        /// built once and then reused; a tool module shows its tool over the image. The hand is the
+        /// editor's mode while no tool draws on the image: it leaves before such a tool comes and
+        /// comes back after the tool has gone.
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
-            if (!IsEditorModule(module))
+            var tools = IOContainer.Instance.Resolve<ToolsModel>();
+            var isHand = IsEditorModule(module) && !tools.IsDrawingTool(module);
+            if (!isHand)
             {
                 SetHandActive(false);
+            }
+
+            tools.ShowTool(module);
+            if (!IsEditorModule(module))
+            {
                 return;
             }
 
             CurrentViewChanged?.Invoke(_editorView ??= CreateEditorView());
-            SetHandActive(true);
+            SetHandActive(isHand);
             ChangePanelVisibilityOnModuleChanged();
         }
 
@@ -124,6 +133,9 @@ namespace Sydalin4.MainContent.Models
                 case NavigationToViewEnum.Erase:
                 case NavigationToViewEnum.Orientation:
                 case NavigationToViewEnum.DodgeBurn:
+                case NavigationToViewEnum.SetOrientation:
+                case NavigationToViewEnum.PlaceFocalLayerToolView:
+                case NavigationToViewEnum.ColorPicker:
                     return true;
                 default:
                     return MaskModesManager.Instance.IsMaskMode(module);

@@ -21,6 +21,7 @@ using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
+using Sydalin4.MainContent.Models;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -44,6 +45,11 @@ namespace Sydalin4.MainContent.ViewModels
         private object _currentLeftPanelViewModel;
 
         public DAMContainer Container { get; }
+
+        /// <summary>
+        /// The editing tools: their commands, and the view and toolbar of the current one.
+        /// </summary>
+        public ToolsModel Tools { get; } = IOContainer.Instance.Resolve<ToolsModel>();
 
         public object CurrentView
         {
