@@ -6,6 +6,7 @@ namespace Sydalin.DAM.Core
 {
     /// <summary>
     /// The open catalog file and its contents. The file is JSON; a missing file is created empty.
+    /// A catalog that cannot be read or created leaves the open one as it was.
     /// </summary>
     public class DBContext
     {
@@ -15,29 +16,33 @@ namespace Sydalin.DAM.Core
 
         public void Open(string catalogFilePath)
         {
-            CatalogFilePath = catalogFilePath;
+            CatalogModel catalog;
             if (File.Exists(catalogFilePath))
             {
-                Catalog = Read(catalogFilePath);
+                catalog = Read(catalogFilePath);
             }
             else
             {
-                Catalog = new CatalogModel();
-                Save();
+                catalog = new CatalogModel();
+                Write(catalogFilePath, catalog);
             }
-            LinkParents(Catalog.RootFolder);
+            LinkParents(catalog.RootFolder);
+            CatalogFilePath = catalogFilePath;
+            Catalog = catalog;
         }
 
-        public void Save()
-        {
-            var folder = Path.GetDirectoryName(Path.GetFullPath(CatalogFilePath));
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(CatalogFilePath, JsonConvert.SerializeObject(Catalog, Formatting.Indented));
-        }
+        public void Save() => Write(CatalogFilePath, Catalog);
 
         public static CatalogModel Read(string catalogFilePath)
         {
             return JsonConvert.DeserializeObject<CatalogModel>(File.ReadAllText(catalogFilePath));
+        }
+
+        private static void Write(string catalogFilePath, CatalogModel catalog)
+        {
+            var folder = Path.GetDirectoryName(Path.GetFullPath(catalogFilePath));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(catalogFilePath, JsonConvert.SerializeObject(catalog, Formatting.Indented));
         }
 
         private static void LinkParents(Models.Nodes.FolderNodeModel node)

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using Common.Infrastructure.Interfaces.Dialogs;
@@ -10,7 +11,8 @@ namespace Sydalin.DAM.Core.Logics
 {
     /// <summary>
     /// An explicit path wins; otherwise the last catalog is used, or the default one when there is
-    /// none. A last catalog that has gone missing is handed to the catalog-not-found dialog.
+    /// none. A last catalog that has gone missing or cannot be read is handed to the
+    /// catalog-not-found dialog.
     /// </summary>
     public class CatalogPathCreator : ICatalogPathCreator
     {
@@ -46,13 +48,25 @@ namespace Sydalin.DAM.Core.Logics
                 return catalogPaths.CurrentCatalogFilePath;
             }
 
-            if (!File.Exists(lastPath) && _catalogDialog != null)
+            if (!IsReadable(lastPath) && _catalogDialog != null)
             {
                 await _catalogDialog.ShowCatalogNotFoundDialogAsync(lastPath);
                 return settings.LastCatalogPath;
             }
 
             return lastPath;
+        }
+
+        private static bool IsReadable(string catalogPath)
+        {
+            try
+            {
+                return DBContext.Read(catalogPath) != null;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

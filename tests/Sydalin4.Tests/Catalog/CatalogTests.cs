@@ -1,10 +1,12 @@
 using Common.Infrastructure.Mediators;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Logics;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Providers;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Infrastructure.Enums.Import;
+using Unity;
 
 namespace Sydalin4.Tests.Catalog
 {
@@ -104,6 +106,27 @@ namespace Sydalin4.Tests.Catalog
             Assert.Equal(chosen, SettingsProvider.DAMSettings.LastCatalogPath);
             Assert.False(container.ImagesManager.HasImages());
             Assert.False(container.NodeManager.HasNodes());
+        }
+
+        [Fact]
+        public async Task ARefusedCatalogChangeKeepsTheOpenCatalog()
+        {
+            using var session = new CatalogSession();
+            CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+            var first = Path.Combine(session.Folder, "first.sydalin");
+            var container = session.Resolve();
+            await container.InitManagersAsync(PathCreator(first));
+            await container.FolderImporter.AddNewFolderAsync(session.WriteFiles("Trip", "a.jpg"), null,
+                ImportImageActionType.Add, OrganizeFoldersType.ByOriginalFolders, false);
+            // A folder can't be made under a file.
+            var refused = Path.Combine(first, "second.sydalin");
+
+            Assert.ThrowsAny<IOException>(() => CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>()
+                .DamFilesCommands.NewCatalog.Execute(refused));
+
+            Assert.Equal(first, session.Container.Resolve<IDBManager>().CatalogFilePath);
+            Assert.Equal(first, SettingsProvider.DAMSettings.LastCatalogPath);
+            Assert.True(container.ImagesManager.HasImages());
         }
     }
 }
