@@ -1,4 +1,6 @@
 using System.IO;
+using System.Runtime.InteropServices;
+using Common.Core.Helpers.FileOperation;
 
 namespace Common.Core.Helpers
 {
@@ -25,5 +27,24 @@ namespace Common.Core.Helpers
 
             return candidate;
         }
+
+        /// <summary>
+        /// Sends the file to the recycle bin without asking; false when the shell refuses or the
+        /// user cancels.
+        /// </summary>
+        public static bool MoveToRecycleBin(string path)
+        {
+            var fileOp = new ShFileOpStruct
+            {
+                wFunc = FileOperationType.FO_DELETE,
+                pFrom = path + "\0\0",
+                fFlags = FileOperationFlags.FOF_ALLOWUNDO | FileOperationFlags.FOF_NOCONFIRMATION | FileOperationFlags.FOF_WANTNUKEWARNING
+            };
+
+            return SHFileOperation(ref fileOp) == 0 && !fileOp.fAnyOperationsAborted;
+        }
+
+        [DllImport("shell32.dll", CharSet = CharSet.Auto)]
+        private static extern int SHFileOperation(ref ShFileOpStruct fileOp);
     }
 }

@@ -20,11 +20,12 @@ namespace Sydalin.DAM.Core.Containers
         public IFolderImporter FolderImporter { get; }
         public GalleryManager GalleryManager { get; }
         public BlackListManager BlackListManager { get; }
+        public ImageAttributesManager ImageAttributesManager { get; }
         public IDispatcher UIDispatcher { get; }
 
         public DAMContainer(IDBManager dbManager, INodeManager nodeManager, IImagesManager imagesManager,
             IFolderImporter folderImporter, GalleryManager galleryManager, BlackListManager blackListManager,
-            IDispatcher uiDispatcher)
+            ImageAttributesManager imageAttributesManager, IDispatcher uiDispatcher)
         {
             _dbManager = dbManager;
             NodeManager = nodeManager;
@@ -32,6 +33,7 @@ namespace Sydalin.DAM.Core.Containers
             FolderImporter = folderImporter;
             GalleryManager = galleryManager;
             BlackListManager = blackListManager;
+            ImageAttributesManager = imageAttributesManager;
             UIDispatcher = uiDispatcher;
 
             // Choosing a new catalog (onboarding) opens it at once.
@@ -48,10 +50,14 @@ namespace Sydalin.DAM.Core.Containers
             OpenCatalog(catalogPath);
         }
 
+        /// <summary>
+        /// The gallery starts at all photos of the catalog opened.
+        /// </summary>
         private void OpenCatalog(string catalogPath)
         {
             _dbManager.OpenCatalog(catalogPath);
             SettingsProvider.DAMSettings.LastCatalogPath = catalogPath;
+            NodeManager.NodeNavigator.SetAllPhotosAsCurrentNode();
         }
     }
 }

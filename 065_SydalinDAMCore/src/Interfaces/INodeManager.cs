@@ -10,6 +10,11 @@ namespace Sydalin.DAM.Core.Interfaces
 
         FolderNodeModel CurrentNode { get; set; }
 
+        /// <summary>
+        /// The collection shown instead of the current folder, or null.
+        /// </summary>
+        CollectionNodeModel CurrentCollection { get; set; }
+
         NodeNavigator NodeNavigator { get; }
 
         Task InitNodesAsync();

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Common.Infrastructure.Logics;
+using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Models;
 using Sydalin.DAM.Core.Models.Import;
@@ -13,7 +15,7 @@ namespace Sydalin.DAM.Core.Managers
 {
     /// <summary>
     /// Adds folders of image files to the catalog, either in place or copied or moved into the
-    /// target node's folder, and saves the catalog.
+    /// target node's folder, saves the catalog and has the gallery show it.
     /// </summary>
     public class FolderImporter : IFolderImporter
     {
@@ -53,6 +55,7 @@ namespace Sydalin.DAM.Core.Managers
                     AddFolder(sourcePath, parent, includeSubfolders, createFolderNode: true);
                 }
                 _dbManager.SaveCatalog();
+                EventContainer.EventInstance.EventAggregator.GetEvent<ReadyForImagesLoading>().Publish();
             });
         }
 
@@ -78,6 +81,7 @@ namespace Sydalin.DAM.Core.Managers
                     progress?.Report((i + 1) * 100d / list.Count);
                 }
                 _dbManager.SaveCatalog();
+                EventContainer.EventInstance.EventAggregator.GetEvent<ReadyForImagesLoading>().Publish();
             });
         }
 

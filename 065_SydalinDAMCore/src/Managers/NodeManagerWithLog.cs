@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using Common.Infrastructure.Logics.Loggers;
 using Sydalin.DAM.Core.Interfaces;
+using Sydalin.DAM.Core.Storages;
 
 namespace Sydalin.DAM.Core.Managers
 {
@@ -10,7 +11,7 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class NodeManagerWithLog : NodeManager
     {
-        public NodeManagerWithLog(IDBManager dbManager) : base(dbManager)
+        public NodeManagerWithLog(IDBManager dbManager, DAMStorage storage) : base(dbManager, storage)
         {
         }
 

@@ -1,3 +1,5 @@
+using Sydalin.DAM.Infrastructure.Enums;
+
 namespace Sydalin.DAM.Core.Models
 {
     /// <summary>
@@ -14,6 +16,9 @@ namespace Sydalin.DAM.Core.Models
         public bool IsRaw { get; set; }
         public ImageAttributesModel ImageAttributesModel { get; set; } = new ImageAttributesModel();
         public ImageStateModel CurrentState { get; set; }
+        public int Rating { get; set; }
+        public ImageColorType ColorType { get; set; }
+        public ImageFlagType FlagType { get; set; }
 
         public string GetFileName() => System.IO.Path.GetFileName(FilePath);
     }

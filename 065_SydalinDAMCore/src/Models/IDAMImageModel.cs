@@ -1,3 +1,5 @@
+using Sydalin.DAM.Infrastructure.Enums;
+
 namespace Sydalin.DAM.Core.Models
 {
     /// <summary>
@@ -13,6 +15,12 @@ namespace Sydalin.DAM.Core.Models
         bool IsRaw { get; }
         ImageAttributesModel ImageAttributesModel { get; }
         ImageStateModel CurrentState { get; }
+        /// <summary>
+        /// Stars from 0 (unrated) to 5.
+        /// </summary>
+        int Rating { get; }
+        ImageColorType ColorType { get; }
+        ImageFlagType FlagType { get; }
 
         string GetFileName();
     }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Common.Infrastructure.Logics;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.DataModels;
@@ -6,7 +8,8 @@ using Sydalin.DAM.Core.Models;
 namespace Sydalin.DAM.Core.Storages
 {
     /// <summary>
-    /// Keeps the catalog image selected last.
+    /// Keeps the catalog image selected last and the images the catalog commands act on: the
+    /// gallery's selection, or the image selected last alone.
     /// </summary>
     public class DAMStorage
     {
@@ -17,7 +20,12 @@ namespace Sydalin.DAM.Core.Storages
 
         public IDAMImageModel SelectedModel { get; private set; }
 
-        private void OnSelectedImageModelChanged(SelectedImageChangedParameters parameters) =>
+        public IReadOnlyList<IDAMImageModel> SelectedModels { get; set; } = Array.Empty<IDAMImageModel>();
+
+        private void OnSelectedImageModelChanged(SelectedImageChangedParameters parameters)
+        {
             SelectedModel = parameters?.SelectedModel;
+            SelectedModels = SelectedModel == null ? Array.Empty<IDAMImageModel>() : new[] { SelectedModel };
+        }
     }
 }
