@@ -56,6 +56,8 @@ namespace Sydalin.DAM.Search.Models
 		/// </summary>
 		public void CloseSearch() => _eventAggregator.GetEvent<SearchDialogVisibilityChanged>().Publish(false);
 
+		public void OpenSearch() => _eventAggregator.GetEvent<SearchDialogVisibilityChanged>().Publish(true);
+
 		private void Init()
 		{
 			// ThreadOption.UIThread delivers the callback on the UI thread so view-model

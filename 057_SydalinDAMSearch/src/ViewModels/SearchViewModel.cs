@@ -233,6 +233,21 @@ namespace Sydalin.DAM.Search.ViewModels
 			CloseSearchDialog();
 		}
 
+		/// <summary>
+		/// The search command opens the panel, or closes it as Escape does when it is open.
+		/// </summary>
+		public void ChangeSearchVisibility()
+		{
+			if (IsVisible)
+			{
+				CloseSearchCommandExecute();
+			}
+			else
+			{
+				_model.OpenSearch();
+			}
+		}
+
 		private void CloseSearchDialog()
 		{
 			_model.CloseSearch();

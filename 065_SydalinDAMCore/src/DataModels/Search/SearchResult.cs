@@ -19,6 +19,11 @@ namespace Sydalin.DAM.Core.DataModels.Search
 
         public bool IsRecentResult { get; }
 
+        /// <summary>
+        /// The name of the folder or image, as the results list shows it.
+        /// </summary>
+        public string Name => _dataModel.Name;
+
         public void PerformAction() => _action();
 
         public RecentSearchDataModel GetDataModel() => _dataModel;
