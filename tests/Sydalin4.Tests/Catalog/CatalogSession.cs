@@ -4,6 +4,7 @@ using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Settings;
+using Sydalin.DAM.Core.Storages;
 using Unity;
 
 namespace Sydalin4.Tests.Catalog
@@ -39,6 +40,7 @@ namespace Sydalin4.Tests.Catalog
             Container.RegisterSingleton<GalleryManager>();
             Container.RegisterSingleton<BlackListManager>();
             Container.RegisterSingleton<DAMContainer>();
+            Container.RegisterSingleton<DAMStorage>();
             Container.RegisterFactory<IDispatcher>(_ => null);
         }
 

@@ -46,6 +46,9 @@ using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin4.Gallery.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -125,6 +128,10 @@ namespace Sydalin4.MainContent.Models
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
+            // The gallery, the search and the info panel answer commands: one of each.
+            container.RegisterSingleton<GalleryViewModel>();
+            container.RegisterSingleton<SearchViewModel>();
+            container.RegisterSingleton<ExifInfoViewModel>();
         }
 
         /// <summary>

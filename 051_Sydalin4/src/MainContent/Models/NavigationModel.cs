@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
@@ -8,6 +9,11 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Login.Views;
 using Common.PresetsList.ViewModels;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin.PreviewImage.Models;
+using Sydalin4.Gallery.ViewModels;
+using Sydalin4.Gallery.Views;
 using Unity;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
@@ -15,13 +21,15 @@ namespace Sydalin4.MainContent.Models
 {
     /// <summary>
     /// Chooses what the main content shows: the trial view while the licence gate is open, then the
-    /// first module; the editor has the looks list beside it.
+    /// first module; the editor has the looks list beside it, the catalog modules show the gallery.
     /// </summary>
     public class NavigationModel : INavigationModel
     {
         private readonly ITutorialService _tutorialService;
         private TaskCompletionSource<bool> _trialResult;
         private object _editorView;
+        private GalleryView _galleryView;
+        private PreviewImageModel _previewImageModel;
 
         public NavigationModel(ITutorialService tutorialService)
         {
@@ -78,7 +86,8 @@ namespace Sydalin4.MainContent.Models
         public void ShowTutorialNotification() => _tutorialService.ShowTutorialNotification();
 
         /// <summary>
-        /// The Develop module shows the image editor; it is built once and then reused.
+        /// The Develop module shows the image editor, the catalog modules the gallery; each is built
+        /// once and then reused.
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
@@ -87,6 +96,25 @@ namespace Sydalin4.MainContent.Models
                 CurrentViewChanged?.Invoke(_editorView ??= IOContainer.Instance.Resolve<GLImageViewControl>());
                 ChangePanelVisibilityOnModuleChanged();
             }
+
+            if (GalleryViewModel.IsGalleryModule(module))
+            {
+                CurrentViewChanged?.Invoke(_galleryView ??= CreateGalleryView());
+                ChangePanelVisibilityOnModuleChanged();
+            }
+        }
+
+        /// <summary>
+        /// The gallery has the search and the info panel beside it. The selected image's preview
+        /// model is made with it: it gives the looks the selected image's preview.
+        /// </summary>
+        private GalleryView CreateGalleryView()
+        {
+            var view = new GalleryView(IOContainer.Instance.Resolve<GalleryViewModel>(), IOContainer.Instance.Resolve<SearchViewModel>(),
+                IOContainer.Instance.Resolve<ExifInfoViewModel>());
+            _previewImageModel = IOContainer.Instance.Resolve<PreviewImageModel>();
+            _previewImageModel.GetSizeView = () => new Size(view.ActualWidth, view.ActualHeight);
+            return view;
         }
 
         private void CompleteTrialView(bool isChecked)

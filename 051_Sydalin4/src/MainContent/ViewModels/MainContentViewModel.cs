@@ -15,6 +15,9 @@ using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Mediators;
+using Sydalin.DAM.ImportImagesDialog;
+using Sydalin.DAM.Search.ViewModels;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -63,6 +66,7 @@ namespace Sydalin4.MainContent.ViewModels
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
             JoinParts();
+            JoinCatalog();
         }
 
         /// <summary>
@@ -80,6 +84,18 @@ namespace Sydalin4.MainContent.ViewModels
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
                           .Subscribe(launchNumber => webHelper.ShowEvderiaNewsAsync(launchNumber).DontAwaitLogError(), true);
+        }
+
+        /// <summary>
+        /// The add-folder command shows the import dialog, the search command the search beside the
+        /// gallery.
+        /// </summary>
+        private static void JoinCatalog()
+        {
+            var damCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+            damCommands.NodeCommands.AddRefFolder.ActionExecute = IOContainer.Instance.Resolve<ImportDialog>().Show;
+            damCommands.PanelsVisibilityCommands.SearchDialogVisibilityChange.ActionExecute =
+                IOContainer.Instance.Resolve<SearchViewModel>().ChangeSearchVisibility;
         }
 
         /// <summary>
