@@ -6,6 +6,7 @@ using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Logics;
 using Sydalin.DAM.Core.Managers;
 using Sydalin.DAM.Core.Mediators;
+using Sydalin.DAM.Core.Models;
 using Sydalin.DAM.Core.Models.Nodes;
 using Sydalin.DAM.Core.Providers;
 using Sydalin.DAM.Core.Storages;
@@ -21,7 +22,8 @@ namespace Sydalin4.Tests.Catalog
     /// <summary>
     /// The catalog's work as the program joins it: the catalog commands answered by the managers the
     /// catalog container makes, the gallery over the node manager and the selection storage, and the
-    /// import dialog's view model. The gallery reads no previews here (they are WPF bitmaps).
+    /// import dialog's view model. The gallery reads no previews here (they are WPF bitmaps) and opens
+    /// nothing in the editor.
     /// </summary>
     public class GalleryTests
     {
@@ -30,6 +32,7 @@ namespace Sydalin4.Tests.Catalog
             var commands = new DAMCommandMediatorContainer();
             CommandMediatorContainer.Instance.RegisterMediatorContainer(commands);
             session.Container.RegisterFactory<IPreviewManager>(_ => null);
+            session.Container.RegisterFactory<OpenImagesModel>(_ => null);
             var container = session.Resolve();
             await container.InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null,
                 Path.Combine(session.Folder, "c.sydalin")));
