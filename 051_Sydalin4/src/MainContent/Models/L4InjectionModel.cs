@@ -52,6 +52,9 @@ using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin4.Gallery.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -146,6 +149,10 @@ namespace Sydalin4.MainContent.Models
             // The editing tools; the editor and the tools drawing over it share one image view.
             container.RegisterSingleton<ToolsModel>();
             container.RegisterSingleton<GLImageViewControl>();
+            // The gallery, the search and the info panel answer commands: one of each.
+            container.RegisterSingleton<GalleryViewModel>();
+            container.RegisterSingleton<SearchViewModel>();
+            container.RegisterSingleton<ExifInfoViewModel>();
         }
 
         /// <summary>

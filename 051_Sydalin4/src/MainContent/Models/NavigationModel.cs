@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
 using Common.Core.Interfaces;
 using Common.Hand.ViewModels;
@@ -14,6 +15,11 @@ using Common.Login.Views;
 using Common.PresetsList.ViewModels;
 using Common.ShortInfoPanel.Views;
 using Prism.Events;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin.PreviewImage.Models;
+using Sydalin4.Gallery.ViewModels;
+using Sydalin4.Gallery.Views;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
@@ -22,7 +28,7 @@ namespace Sydalin4.MainContent.Models
 {
     /// <summary>
     /// Chooses what the main content shows: the trial view while the licence gate is open, then the
-    /// first module; the editor has the looks list beside it.
+    /// first module; the editor has the looks list beside it, the catalog modules show the gallery.
     /// </summary>
     public class NavigationModel : INavigationModel
     {
@@ -32,6 +38,8 @@ namespace Sydalin4.MainContent.Models
         private HandViewModel _handViewModel;
         private bool _isHandActive;
         private IImageDocument _document;
+        private GalleryView _galleryView;
+        private PreviewImageModel _previewImageModel;
 
         public NavigationModel(ITutorialService tutorialService)
         {
@@ -95,10 +103,16 @@ namespace Sydalin4.MainContent.Models
         /// The editing modules (the editor with its looks, tools and masks) show the image editor,
         /// built once and then reused; a tool module shows its tool over the image. The hand is the
         /// editor's mode while no tool draws on the image: it leaves before such a tool comes and
-        /// comes back after the tool has gone.
+        /// comes back after the tool has gone. The catalog modules show the gallery, also built once.
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
+            if (GalleryViewModel.IsGalleryModule(module))
+            {
+                CurrentViewChanged?.Invoke(_galleryView ??= CreateGalleryView());
+                ChangePanelVisibilityOnModuleChanged();
+            }
+
             var tools = IOContainer.Instance.Resolve<ToolsModel>();
             var isHand = IsEditorModule(module) && !tools.IsDrawingTool(module);
             if (!isHand)
@@ -173,6 +187,19 @@ namespace Sydalin4.MainContent.Models
             {
                 _handViewModel.OnNavigateFrom();
             }
+        }
+
+        /// <summary>
+        /// The gallery has the search and the info panel beside it. The selected image's preview
+        /// model is made with it: it gives the looks the selected image's preview.
+        /// </summary>
+        private GalleryView CreateGalleryView()
+        {
+            var view = new GalleryView(IOContainer.Instance.Resolve<GalleryViewModel>(), IOContainer.Instance.Resolve<SearchViewModel>(),
+                IOContainer.Instance.Resolve<ExifInfoViewModel>());
+            _previewImageModel = IOContainer.Instance.Resolve<PreviewImageModel>();
+            _previewImageModel.GetSizeView = () => new Size(view.ActualWidth, view.ActualHeight);
+            return view;
         }
 
         private void CompleteTrialView(bool isChecked)

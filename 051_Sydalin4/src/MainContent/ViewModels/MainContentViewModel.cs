@@ -22,6 +22,8 @@ using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
 using Sydalin4.MainContent.Models;
+using Sydalin.DAM.ImportImagesDialog;
+using Sydalin.DAM.Search.ViewModels;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -85,6 +87,7 @@ namespace Sydalin4.MainContent.ViewModels
             }
 
             JoinParts();
+            JoinCatalog();
         }
 
         /// <summary>
@@ -109,6 +112,18 @@ namespace Sydalin4.MainContent.ViewModels
                 CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>(), IOContainer.Instance.Resolve<SydalinStorage>());
 
             IOContainer.Instance.Resolve<IDeviceModel>().StartConnect();
+        }
+
+        /// <summary>
+        /// The add-folder command shows the import dialog, the search command the search beside the
+        /// gallery.
+        /// </summary>
+        private static void JoinCatalog()
+        {
+            var damCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+            damCommands.NodeCommands.AddRefFolder.ActionExecute = IOContainer.Instance.Resolve<ImportDialog>().Show;
+            damCommands.PanelsVisibilityCommands.SearchDialogVisibilityChange.ActionExecute =
+                IOContainer.Instance.Resolve<SearchViewModel>().ChangeSearchVisibility;
         }
 
         /// <summary>
