@@ -52,6 +52,9 @@ using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin4.Gallery.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -59,6 +62,7 @@ using MiplWrapper;
 using Unity;
 using Unity.Injection;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
+using GLImageViewControl = Common.GLImageView.Views.GLImageView;
 
 namespace Sydalin4.MainContent.Models
 {
@@ -141,6 +145,14 @@ namespace Sydalin4.MainContent.Models
             container.RegisterType<IDeserializeSpecific<ISydalinImageDocument>, SydalinDeserializeSpecific>();
             container.RegisterSingleton<IWorkspacesManager, WorkspacesManager>();
             container.RegisterType<IEraseSettings, EraseSettingsHelper>(new InjectionProperty("ImageInpaintMethod", ImageInpaintMethodEnum.Sydalin3Paint));
+
+            // The editing tools; the editor and the tools drawing over it share one image view.
+            container.RegisterSingleton<ToolsModel>();
+            container.RegisterSingleton<GLImageViewControl>();
+            // The gallery, the search and the info panel answer commands: one of each.
+            container.RegisterSingleton<GalleryViewModel>();
+            container.RegisterSingleton<SearchViewModel>();
+            container.RegisterSingleton<ExifInfoViewModel>();
         }
 
         /// <summary>

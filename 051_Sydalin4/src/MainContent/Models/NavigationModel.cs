@@ -16,6 +16,11 @@ using Common.PresetsList.ViewModels;
 using Common.ShortInfoPanel.Views;
 using Prism.Events;
 using Sydalin.DAM.About.Views;
+using Sydalin.DAM.Info.ViewModels;
+using Sydalin.DAM.Search.ViewModels;
+using Sydalin.PreviewImage.Models;
+using Sydalin4.Gallery.ViewModels;
+using Sydalin4.Gallery.Views;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
@@ -24,7 +29,7 @@ namespace Sydalin4.MainContent.Models
 {
     /// <summary>
     /// Chooses what the main content shows: the trial view while the licence gate is open, then the
-    /// first module; the editor has the looks list beside it.
+    /// first module; the editor has the looks list beside it, the catalog modules show the gallery.
     /// </summary>
     public class NavigationModel : INavigationModel
     {
@@ -34,6 +39,8 @@ namespace Sydalin4.MainContent.Models
         private HandViewModel _handViewModel;
         private bool _isHandActive;
         private IImageDocument _document;
+        private GalleryView _galleryView;
+        private PreviewImageModel _previewImageModel;
 
         public NavigationModel(ITutorialService tutorialService)
         {
@@ -85,13 +92,15 @@ namespace Sydalin4.MainContent.Models
         public void Close() => CompleteTrialView(false);
 
         /// <summary>
-        /// The looks list is shown in the editor (and while a look is applied there); elsewhere there
-        /// is no left panel. The presets model renders previews only while the list is shown.
+        /// The looks list is shown in the editor (and while a look is applied or previewed there);
+        /// elsewhere there is no left panel. The presets model renders previews only while the list
+        /// is shown.
         /// </summary>
         public void ChangePanelVisibilityOnModuleChanged()
         {
             var module = NavigationManager.Instance.GetCurrentModule();
-            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks;
+            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks
+                                 || module == NavigationToViewEnum.PreviewLook;
             CurrentLeftPanelViewModelChanged?.Invoke(isLooksVisible ? IOContainer.Instance.Resolve<PresetsListViewModel>() : null);
             EventContainer.EventInstance.EventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(isLooksVisible);
         }
@@ -100,18 +109,33 @@ namespace Sydalin4.MainContent.Models
 
         /// <summary>
         /// The editing modules (the editor with its looks, tools and masks) show the image editor,
-        /// built once and then reused; the hand is its mode while it is shown.
+        /// built once and then reused; a tool module shows its tool over the image. The hand is the
+        /// editor's mode while no tool draws on the image: it leaves before such a tool comes and
+        /// comes back after the tool has gone. The catalog modules show the gallery, also built once.
         /// </summary>
         private void OnModuleChanged(NavigationToViewEnum module)
         {
-            if (!IsEditorModule(module))
+            if (GalleryViewModel.IsGalleryModule(module))
+            {
+                CurrentViewChanged?.Invoke(_galleryView ??= CreateGalleryView());
+                ChangePanelVisibilityOnModuleChanged();
+            }
+
+            var tools = IOContainer.Instance.Resolve<ToolsModel>();
+            var isHand = IsEditorModule(module) && !tools.IsDrawingTool(module);
+            if (!isHand)
             {
                 SetHandActive(false);
+            }
+
+            tools.ShowTool(module);
+            if (!IsEditorModule(module))
+            {
                 return;
             }
 
             CurrentViewChanged?.Invoke(_editorView ??= CreateEditorView());
-            SetHandActive(true);
+            SetHandActive(isHand);
             ChangePanelVisibilityOnModuleChanged();
         }
 
@@ -131,6 +155,9 @@ namespace Sydalin4.MainContent.Models
                 case NavigationToViewEnum.Erase:
                 case NavigationToViewEnum.Orientation:
                 case NavigationToViewEnum.DodgeBurn:
+                case NavigationToViewEnum.SetOrientation:
+                case NavigationToViewEnum.PlaceFocalLayerToolView:
+                case NavigationToViewEnum.ColorPicker:
                     return true;
                 default:
                     return MaskModesManager.Instance.IsMaskMode(module);
@@ -184,6 +211,19 @@ namespace Sydalin4.MainContent.Models
                     NavigationManager.Instance.NavigateToPreviousModule();
                 });
             }
+        }
+
+        /// <summary>
+        /// The gallery has the search and the info panel beside it. The selected image's preview
+        /// model is made with it: it gives the looks the selected image's preview.
+        /// </summary>
+        private GalleryView CreateGalleryView()
+        {
+            var view = new GalleryView(IOContainer.Instance.Resolve<GalleryViewModel>(), IOContainer.Instance.Resolve<SearchViewModel>(),
+                IOContainer.Instance.Resolve<ExifInfoViewModel>());
+            _previewImageModel = IOContainer.Instance.Resolve<PreviewImageModel>();
+            _previewImageModel.GetSizeView = () => new Size(view.ActualWidth, view.ActualHeight);
+            return view;
         }
 
         private void CompleteTrialView(bool isChecked)

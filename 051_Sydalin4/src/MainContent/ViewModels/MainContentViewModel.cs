@@ -23,6 +23,9 @@ using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
+using Sydalin4.MainContent.Models;
+using Sydalin.DAM.ImportImagesDialog;
+using Sydalin.DAM.Search.ViewModels;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 using static Common.Infrastructure.Events.WebEvents;
@@ -50,6 +53,11 @@ namespace Sydalin4.MainContent.ViewModels
         private IImageDocument _document;
 
         public DAMContainer Container { get; }
+
+        /// <summary>
+        /// The editing tools: their commands, and the view and toolbar of the current one.
+        /// </summary>
+        public ToolsModel Tools { get; } = IOContainer.Instance.Resolve<ToolsModel>();
 
         public object CurrentView
         {
@@ -100,6 +108,7 @@ namespace Sydalin4.MainContent.ViewModels
             }
 
             JoinParts();
+            JoinCatalog();
             JoinWindowCommands();
             JoinPanelCommands();
         }
@@ -126,6 +135,18 @@ namespace Sydalin4.MainContent.ViewModels
                 CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>(), IOContainer.Instance.Resolve<SydalinStorage>());
 
             IOContainer.Instance.Resolve<IDeviceModel>().StartConnect();
+        }
+
+        /// <summary>
+        /// The add-folder command shows the import dialog, the search command the search beside the
+        /// gallery.
+        /// </summary>
+        private static void JoinCatalog()
+        {
+            var damCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+            damCommands.NodeCommands.AddRefFolder.ActionExecute = IOContainer.Instance.Resolve<ImportDialog>().Show;
+            damCommands.PanelsVisibilityCommands.SearchDialogVisibilityChange.ActionExecute =
+                IOContainer.Instance.Resolve<SearchViewModel>().ChangeSearchVisibility;
         }
 
         /// <summary>
