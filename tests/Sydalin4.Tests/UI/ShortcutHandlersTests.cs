@@ -3,14 +3,21 @@ using System.Runtime.CompilerServices;
 using Common.Core.Controllers;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Prism.Events;
 using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Mediators;
+using Sydalin.DAM.Core.Models;
+using Sydalin4.Gallery.ViewModels;
+using Sydalin4.MainContent.Models;
+using Sydalin4.Managers;
 using Sydalin4.MainContent.ViewModels;
+using Sydalin4.Tests.Catalog;
 using Unity;
 using S = Sydalin.DAM.AppBase.ViewModels.ShortcutsViewModel;
 
@@ -112,23 +119,42 @@ namespace Sydalin4.Tests.UI
         /// The part (assembly) whose handler each command reaches after the joins below; a command
         /// joins this list when a join that runs without WPF sets its handler.
         /// </summary>
-        private static readonly Dictionary<string, string> JoinedTo = new()
+        private static readonly Dictionary<string, string> JoinedTo = new (string Part, string[] Commands)[]
         {
-            [nameof(S.CloseApp)] = "Sydalin4",
-            [nameof(S.FullScreenCommand)] = "Sydalin4",
-            [nameof(S.SwitchView)] = "Sydalin4",
-            [nameof(S.ShowClippingCommand)] = "Common.ShowHotAndColdPixelsPanel",
-        };
+            ("Sydalin4", new[]
+            {
+                nameof(S.CloseApp), nameof(S.FullScreenCommand), nameof(S.SwitchView), nameof(S.NavigateToGalleryCommand),
+                nameof(S.NavigateToPrevImage), nameof(S.NavigateToNextImage), nameof(S.NavigateToUpperImage), nameof(S.NavigateToLowerImage),
+                nameof(S.NavigateToFirstInRowImage), nameof(S.NavigateToLastInRowImage), nameof(S.NavigateToFirstImage),
+                nameof(S.NavigateToLastImage), nameof(S.NavigateToPageUpImage), nameof(S.NavigateToPageDownImage),
+                nameof(S.SelectAll), nameof(S.DeselectAll), nameof(S.BrushModeCommand), nameof(S.CropCommand), nameof(S.RadialModeCommand),
+                nameof(S.TransformCommand), nameof(S.CloneCommand), nameof(S.EraseCommand), nameof(S.ColorPickerCommand),
+                nameof(S.InvertMaskCommand), nameof(S.RotateLeftCommand), nameof(S.RotateRightCommand),
+            }),
+            ("Sydalin.DAM.Core", new[]
+            {
+                nameof(S.IncreaseCommand), nameof(S.DecreaseCommand), nameof(S.SetUnrated), nameof(S.SetOneStar), nameof(S.SetTwoStar),
+                nameof(S.SetThreeStar), nameof(S.SetFourStar), nameof(S.SetFiveStar), nameof(S.SetRedLabel), nameof(S.SetYellowLabel),
+                nameof(S.SetGreenLabel), nameof(S.SetBlueLabel), nameof(S.SetColorLabelNoneCommand), nameof(S.SetFlagged),
+                nameof(S.SetUnflagged), nameof(S.RejectOrSubtractCommand), nameof(S.MoveToTrashCommand), nameof(S.ShowInExplorerCommand),
+                nameof(S.NewAlbumCommand), nameof(S.RemoveFromCatalogCommand),
+            }),
+            ("Common.ShowHotAndColdPixelsPanel", new[] { nameof(S.ShowClippingCommand) }),
+        }.SelectMany(p => p.Commands.Select(c => (Command: c, p.Part))).ToDictionary(j => j.Command, j => j.Part);
 
         /// <summary>
-        /// The program's command joins at start that run without WPF, on fresh mediators, in a child
-        /// of the program's container with an event aggregator of its own: the clipping panel (a
-        /// field of MainContentViewModel) and the main content's window commands. Its other joins
-        /// build WPF-bound parts: the batch dialog's model and the render manager behind zoom
-        /// (JoinParts), the open dialog, and the panel commands (their manager names a WPF brush).
+        /// The program's command joins that run without WPF, on fresh mediators, in a catalog session
+        /// with an event aggregator of its own: the catalog container's managers (made at start),
+        /// the gallery (made when first shown), the tools and the clipping panel (made with
+        /// MainContentViewModel) and the main content's window commands. The main content's other joins build WPF-bound
+        /// parts: the batch dialog's model and the render manager behind zoom (JoinParts), the open
+        /// dialog, the import dialog and search (JoinCatalog), and the panel commands (their manager
+        /// names a WPF brush).
         /// </summary>
         private sealed class Program : IDisposable
         {
+            private readonly CatalogSession _session = new CatalogSession();
+
             public IDAMCommandMediatorContainer Commands { get; } = new DAMCommandMediatorContainer();
             public IEventAggregator Events { get; }
 
@@ -139,11 +165,17 @@ namespace Sydalin4.Tests.UI
                 Events = new EventAggregator();
                 SynchronizationContext.SetSynchronizationContext(previousContext);
 
-                var container = TestProgram.Container.CreateChildContainer();
+                var container = _session.Container;
                 container.RegisterInstance(Events);
+                container.RegisterFactory<IPreviewManager>(_ => null);
+                container.RegisterFactory<OpenImagesModel>(_ => null);
                 IOContainer.Init(container);
                 CommandMediatorContainer.Instance.RegisterMediatorContainer(Commands);
 
+                _session.Resolve();
+                container.Resolve<GalleryViewModel>();
+                container.RegisterInstance<IAdjustmentManager>(new AdjustmentManager(null, null, Events));
+                container.Resolve<ToolsModel>();
                 _ = new ShowHotAndColdPixelsViewModel();
                 var mainContent = RuntimeHelpers.GetUninitializedObject(typeof(MainContentViewModel));
                 typeof(MainContentViewModel).GetMethod("JoinWindowCommands", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainContent, null);
@@ -153,6 +185,7 @@ namespace Sydalin4.Tests.UI
             {
                 IOContainer.Init(TestProgram.Container);
                 NavigationManager.Instance.ResetNavigation();
+                _session.Dispose();
             }
         }
 
