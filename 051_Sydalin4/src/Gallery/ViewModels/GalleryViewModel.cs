@@ -41,6 +41,7 @@ namespace Sydalin4.Gallery.ViewModels
         private object _selectedNode;
         private GalleryImageViewModel _currentImage;
         private DelegateCommand _openImageCommand;
+        private bool _isLibraryVisible = true;
 
         public GalleryViewModel(IDBManager dbManager, INodeManager nodeManager, IPreviewManager previewManager, DAMStorage storage,
             OpenImagesModel openImagesModel)
@@ -68,6 +69,15 @@ namespace Sydalin4.Gallery.ViewModels
         public ObservableCollection<object> Nodes { get; } = new ObservableCollection<object>();
 
         public ObservableCollection<GalleryImageViewModel> Images { get; } = new ObservableCollection<GalleryImageViewModel>();
+
+        /// <summary>
+        /// The folders and collections beside the images, the library panel.
+        /// </summary>
+        public bool IsLibraryVisible
+        {
+            get => _isLibraryVisible;
+            set => SetProperty(ref _isLibraryVisible, value);
+        }
 
         /// <summary>
         /// Choosing a folder or collection shows its images.

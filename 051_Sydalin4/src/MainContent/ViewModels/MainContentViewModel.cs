@@ -23,6 +23,7 @@ using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
+using Sydalin4.Gallery.ViewModels;
 using Sydalin4.MainContent.Models;
 using Sydalin.DAM.ImportImagesDialog;
 using Sydalin.DAM.Search.ViewModels;
@@ -164,14 +165,17 @@ namespace Sydalin4.MainContent.ViewModels
         }
 
         /// <summary>
-        /// All side panels are hidden together, or shown together when all are hidden; the editing
-        /// panel also on its own.
+        /// All side panels (the gallery's library too) are hidden together, or shown together when
+        /// all are hidden; the editing panel and the library also on their own.
         /// </summary>
         private void JoinPanelCommands()
         {
+            var gallery = IOContainer.Instance.Resolve<GalleryViewModel>();
             var panelsCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().PanelsVisibilityCommands;
-            panelsCommands.PanelsVisibilityChange.ActionExecute = () => IsLeftPanelVisible = IsRightPanelVisible = !IsLeftPanelVisible && !IsRightPanelVisible;
+            panelsCommands.PanelsVisibilityChange.ActionExecute = () =>
+                IsLeftPanelVisible = IsRightPanelVisible = gallery.IsLibraryVisible = !IsLeftPanelVisible && !IsRightPanelVisible && !gallery.IsLibraryVisible;
             panelsCommands.EditPanelVisibilityChange.ActionExecute = () => IsRightPanelVisible = !IsRightPanelVisible;
+            panelsCommands.LibraryPanelVisibilityChange.ActionExecute = () => gallery.IsLibraryVisible = !gallery.IsLibraryVisible;
         }
 
         /// <summary>
