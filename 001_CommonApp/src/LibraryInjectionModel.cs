@@ -62,6 +62,9 @@ namespace Common.App
         /// </summary>
         protected override void InitIOC(IUnityContainer container)
         {
+            // The operation manager's factory: the only one the code has makes no operations, which
+            // nothing asks it for.
+            container.RegisterSingleton<IOperationFactory, DummyOperationManager>();
             container.RegisterSingleton<IOperationManager, OperationManager>();
 
             // Registers the preset list and processing models before the preset manager and
