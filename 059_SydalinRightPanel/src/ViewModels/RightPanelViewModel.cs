@@ -1,6 +1,7 @@
 using Common.Core.Containers;
 using Common.Histogram.ViewModels;
 using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Events;
 using static Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
@@ -10,7 +11,6 @@ using Common.UserControls.Controls.History.ViewModel;
 using Sydalin.Core.Containers;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.Layers.Models;
-using Sydalin.Layers.VIewModels;
 using Sydalin.Layers.ViewModels;
 using Sydalin.RightPanel.Models;
 using Prism.Events;

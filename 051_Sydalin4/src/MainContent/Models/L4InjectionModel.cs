@@ -46,6 +46,10 @@ using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
 using Sydalin.DAM.Infrastructure.Interfaces;
 using Sydalin.DAM.TopMenu.ViewModels;
+using Sydalin.Filters.Interfaces;
+using Sydalin.Filters.Models;
+using Sydalin.Layers.Models;
+using Sydalin.RightPanel.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -125,6 +129,11 @@ namespace Sydalin4.MainContent.Models
             // The looks list and the view that shows it share one view model.
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
+            // The right panel (059): its view model sets the panel commands' handlers, so there is one.
+            container.RegisterSingleton<RightPanelViewModel>();
+            container.RegisterSingleton<LayersModel>();
+            container.RegisterType<IFiltersFactory, FiltersFactory>();
+            container.RegisterType<IEffectsFactory, EffectsFactory>();
         }
 
         /// <summary>

@@ -47,6 +47,8 @@ namespace Sydalin4.MainContent.Models
             CurrentViewChanged?.Invoke(null);
             NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.GalleryView);
             ChangePanelVisibilityOnModuleChanged();
+            // The right panel shows its default content from here on.
+            IOContainer.Instance.Resolve<IRightPanelNavigationModel>().SetDefaultView();
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.RightPanel.ViewModels;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -35,6 +36,7 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly ShowHotAndColdPixelsViewModel _hotAndColdPixelsViewModel = new ShowHotAndColdPixelsViewModel();
         private object _currentView;
         private object _currentLeftPanelViewModel;
+        private object _currentRightPanelViewModel;
 
         public DAMContainer Container { get; }
 
@@ -53,6 +55,15 @@ namespace Sydalin4.MainContent.ViewModels
             private set => SetProperty(ref _currentLeftPanelViewModel, value);
         }
 
+        /// <summary>
+        /// The right panel (059) once the right panel navigation shows its view, or null before.
+        /// </summary>
+        public object CurrentRightPanelViewModel
+        {
+            get => _currentRightPanelViewModel;
+            private set => SetProperty(ref _currentRightPanelViewModel, value);
+        }
+
         public MainContentViewModel(DAMContainer container)
         {
             Container = container;
@@ -62,6 +73,8 @@ namespace Sydalin4.MainContent.ViewModels
             _pluginManager = IOContainer.Instance.Resolve<IPluginManager>();
             _navigationModel.CurrentViewChanged += view => CurrentView = view;
             _navigationModel.CurrentLeftPanelViewModelChanged += viewModel => CurrentLeftPanelViewModel = viewModel;
+            IOContainer.Instance.Resolve<IRightPanelNavigationModel>().CurrentViewChanged +=
+                _ => CurrentRightPanelViewModel = IOContainer.Instance.Resolve<RightPanelViewModel>();
             JoinParts();
         }
 
