@@ -215,10 +215,19 @@ namespace Sydalin4.EducationCenter.Models
             }
 
             var item = _stack.Pop();
-            _lastStep = GetStep(item, OnNext);
+            var step = GetStep(item, OnNext);
+            _lastStep = step;
             // ConfigureAwait(true) keeps the rest on the UI thread, which is needed to subscribe
             // to SizeChanged and read layout.
-            var (element, isVisible) = await _lastStep.GetElementAsync().ConfigureAwait(true);
+            var (element, isVisible) = await step.GetElementAsync().ConfigureAwait(true);
+            // The scenario was stopped (or started again) while the step waited for its control:
+            // the step lets go of the control it found and the scenario does not go on.
+            if (step != _lastStep)
+            {
+                step.Dispose();
+                return;
+            }
+
             if (isVisible)
             {
                 _currentElement = element;
@@ -243,7 +252,10 @@ namespace Sydalin4.EducationCenter.Models
                 // A step whose target is already in its end state is skipped after half a second;
                 // Skip calls OnNext, moving on to the next step.
                 await Task.Delay(500);
-                _lastStep.Skip();
+                if (step == _lastStep)
+                {
+                    step.Skip();
+                }
             }
 
             StepLoaded?.Invoke();

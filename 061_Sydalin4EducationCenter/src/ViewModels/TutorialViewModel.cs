@@ -25,6 +25,7 @@ namespace Sydalin4.EducationCenter.ViewModels
         private object _welcomeScreen;
         private bool _isWelcomeScreenVisible;
         private bool _isTutorialDialogVisible;
+        private bool _isScenarioRunning;
 
         public TutorialViewModel(TutorialModel model, ITutorialService tutorialService, IDispatcher dispatcher)
         {
@@ -41,6 +42,7 @@ namespace Sydalin4.EducationCenter.ViewModels
             {
                 CloseWelcomeScreen();
                 StepInfo = null;
+                IsScenarioRunning = false;
             };
 
             StartScenarioCommand = new DelegateCommand(StartScenario);
@@ -64,6 +66,15 @@ namespace Sydalin4.EducationCenter.ViewModels
         {
             get => _isTutorialDialogVisible;
             private set => SetProperty(ref _isTutorialDialogVisible, value);
+        }
+
+        /// <summary>
+        /// From Start until the scenario finishes or is stopped.
+        /// </summary>
+        public bool IsScenarioRunning
+        {
+            get => _isScenarioRunning;
+            private set => SetProperty(ref _isScenarioRunning, value);
         }
 
         /// <summary>
@@ -115,6 +126,7 @@ namespace Sydalin4.EducationCenter.ViewModels
         private async void OnScenarioStarted()
         {
             CloseWelcomeScreen();
+            IsScenarioRunning = true;
             _model.StartOnboardingScenario();
             await _model.LoadImageAsync().ConfigureAwait(false);
             await _dispatcher.InvokeAsync(_model.GoToFirstStep).ConfigureAwait(false);
