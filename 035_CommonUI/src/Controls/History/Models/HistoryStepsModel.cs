@@ -1,23 +1,30 @@
+using static Common.Core.Events.DocumentEvents;
 using static Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.Abstract;
 using Prism.Events;
+using Sydalin.Core.Documents;
 using System.Collections.Generic;
+using Unity;
 
 namespace Common.UI.Controls.History.Models
 {
     /// <summary>
     /// Passes history events from the event aggregator on to the screen and forwards undo/redo
-    /// calls to the shared history commands.
+    /// calls to the shared history commands, whose handlers move the current document through its
+    /// history.
     /// </summary>
     public class HistoryStepsModel
     {
         private readonly IEventAggregator _eventAggregator;
         private ICommonCommandMediatorContainer _mediatorContainer;
         private HistoryCommandManager _historyCommands;
+        private ISydalinImageDocument _document;
 
         public HistoryStepsModel(IEventAggregator eventAggregator)
         {
@@ -36,7 +43,20 @@ namespace Common.UI.Controls.History.Models
             // The history commands are fetched once here; later undo/redo calls use this instance.
             _mediatorContainer = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>();
             _historyCommands = _mediatorContainer.HistoryCommands;
+
+            _eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => _document = (ISydalinImageDocument)document, ThreadOption.UIThread, true);
+            _historyCommands.Undo.ActionExecute = () =>
+                _document.HistoryService.UndoAsync(_document, GetDeserializeSpecific(), _document.CancellationToken).DontAwaitLogError();
+            _historyCommands.Redo.ActionExecute = () =>
+                _document.HistoryService.RedoAsync(_document, GetDeserializeSpecific(), _document.CancellationToken).DontAwaitLogError();
+            _historyCommands.HistoryStep.ActionExecute = stepGuid =>
+                _document.HistoryService.ToStepAsync(_document, GetDeserializeSpecific(), stepGuid, _document.CancellationToken).DontAwaitLogError();
         }
+
+        /// <summary>
+        /// Reads a step's state back into the document.
+        /// </summary>
+        private static SydalinDeserializeSpecific GetDeserializeSpecific() => IOContainer.Instance.Resolve<SydalinDeserializeSpecific>();
 
         private void OnHistoryCurrentStepChanged(string historyFileName)
         {
