@@ -56,7 +56,8 @@ namespace Common.UI.Controls.History.Models
         /// <summary>
         /// Reads a step's state back into the document.
         /// </summary>
-        private static SydalinDeserializeSpecific GetDeserializeSpecific() => IOContainer.Instance.Resolve<SydalinDeserializeSpecific>();
+        private static IDeserializeSpecific<ISydalinImageDocument> GetDeserializeSpecific() =>
+            IOContainer.Instance.Resolve<IDeserializeSpecific<ISydalinImageDocument>>();
 
         private void OnHistoryCurrentStepChanged(string historyFileName)
         {
