@@ -55,6 +55,10 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Sydalin.DAM.Info.ViewModels;
 using Sydalin.DAM.Search.ViewModels;
 using Sydalin4.Gallery.ViewModels;
+using Sydalin.Filters.Interfaces;
+using Sydalin.Filters.Models;
+using Sydalin.Layers.Models;
+using Sydalin.RightPanel.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -138,6 +142,11 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
             container.RegisterSingleton<IDeviceModel, DeviceModel>();
+            // The right panel (059): its view model sets the panel commands' handlers, so there is one.
+            container.RegisterSingleton<RightPanelViewModel>();
+            container.RegisterSingleton<LayersModel>();
+            container.RegisterType<IFiltersFactory, FiltersFactory>();
+            container.RegisterType<IEffectsFactory, EffectsFactory>();
 
             // The open step and what it gives each document.
             container.RegisterSingleton<SydalinOpenManager>();

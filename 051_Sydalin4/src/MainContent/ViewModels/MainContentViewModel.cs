@@ -19,6 +19,7 @@ using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
 using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
+using Sydalin.RightPanel.ViewModels;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
 using Sydalin4.MainContent.Models;
@@ -45,6 +46,7 @@ namespace Sydalin4.MainContent.ViewModels
         private readonly ShowHotAndColdPixelsViewModel _hotAndColdPixelsViewModel = new ShowHotAndColdPixelsViewModel();
         private object _currentView;
         private object _currentLeftPanelViewModel;
+        private object _currentRightPanelViewModel;
 
         public DAMContainer Container { get; }
 
@@ -68,6 +70,15 @@ namespace Sydalin4.MainContent.ViewModels
             private set => SetProperty(ref _currentLeftPanelViewModel, value);
         }
 
+        /// <summary>
+        /// The right panel (059) once the right panel navigation shows its view, or null before.
+        /// </summary>
+        public object CurrentRightPanelViewModel
+        {
+            get => _currentRightPanelViewModel;
+            private set => SetProperty(ref _currentRightPanelViewModel, value);
+        }
+
         public MainContentViewModel(DAMContainer container)
         {
             Container = container;
@@ -86,6 +97,8 @@ namespace Sydalin4.MainContent.ViewModels
                 _pluginManager.Initialize(_argumentsProvider.Args);
             }
 
+            IOContainer.Instance.Resolve<IRightPanelNavigationModel>().CurrentViewChanged +=
+                _ => CurrentRightPanelViewModel = IOContainer.Instance.Resolve<RightPanelViewModel>();
             JoinParts();
             JoinCatalog();
         }
