@@ -6,6 +6,7 @@ using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models.History;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics.Loggers;
 using Unity;
@@ -108,9 +109,9 @@ namespace Common.Core.Services
 
                 historyService?.AddStep(historyStepDescription, document.CancellationToken);
 
-                // Group 2 holds user-saved presets; their names are sent as "Custom" so user-typed
-                // names are not sent to analytics.
-                var presetStatisticName = presetData.IdGroup == 2 ? "Custom" : presetData.Name;
+                // The user group holds user-saved presets; their names are sent as "Custom" so
+                // user-typed names are not sent to analytics.
+                var presetStatisticName = presetData.IdGroup == (int)SydalinGroupPresets.User ? "Custom" : presetData.Name;
                 Analytics.SendAsync(AnalyticsEventsEnum.ActionsApplyPreset, presetStatisticName, document?.Guid);
             }
             catch(OperationCanceledException)

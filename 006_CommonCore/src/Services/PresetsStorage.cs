@@ -131,8 +131,8 @@ namespace Common.Core.Services
             var name = NamingHelper.ReplaceIllegalChartersInPresetName(newPresetName);
             var newModel = preset;
             newModel.Name = name;
-            // Group 2 is the user-presets group, the same id LoadUserPresetsFromFolder uses.
-            newModel.IdGroup = 2;
+            // The user-presets group, the same id LoadUserPresetsFromFolder uses.
+            newModel.IdGroup = (int)SydalinGroupPresets.User;
             newModel.Amount = amount;
             newModel.IsFavorite = false;
             // A new Uuid makes the saved preset distinct from the one it was built from, even when
@@ -210,7 +210,7 @@ namespace Common.Core.Services
 
         private void LoadUserPresetsFromFolder()
         {
-            LoadPresetsFromFolder(_userPresetsPath, 2);
+            LoadPresetsFromFolder(_userPresetsPath, (int)SydalinGroupPresets.User);
         }
 
         private List<string> GetPresetFiles(string directoryPath, SearchOption searchOption)
@@ -707,7 +707,7 @@ namespace Common.Core.Services
                 MessageBox.Show(TranslatorExtension.Translate("Error, look is not saved.") + "\n" + ex.Message, TranslatorExtension.Translate("<AppName>"));
                 return null;
             }
-            return LoadPreset(pathToFile, preset.Name, 2);
+            return LoadPreset(pathToFile, preset.Name, (int)SydalinGroupPresets.User);
         }
 
         internal bool TryExportPreset(IFiltersGroupDTO preset, string destinationPath)

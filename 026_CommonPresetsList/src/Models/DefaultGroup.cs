@@ -8,7 +8,7 @@ namespace Common.PresetsList.Models
     /// </summary>
     public static class DefaultGroup
     {
-        public const int NO_CATEGORY_ID = 2;
+        public const int NO_CATEGORY_ID = (int)SydalinGroupPresets.User;
 
         public const int FAVORITES_ID = (int)SydalinGroupPresets.Favorite;
     }

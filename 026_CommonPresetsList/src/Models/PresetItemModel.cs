@@ -3,6 +3,7 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models.Presets.Models;
 using Common.Files.Helpers;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces.Image;
 using Common.Localizer.Helpers;
@@ -44,7 +45,7 @@ namespace Common.PresetsList.Models
         public IFiltersGroupDTO DTO { get; private set; }
 
         public int Position { get; set; }
-        public bool IsUserPreset => DTO.IdGroup == 2;
+        public bool IsUserPreset => DTO.IdGroup == (int)SydalinGroupPresets.User;
 
         public void SetAmount(int value) => DTO.Amount = value * 0.01;
 

@@ -602,15 +602,15 @@ namespace Common.PresetsList.Models
             if (_document != null)
             {
                 var newPresetDto = _presetsService.SavePreset(_document, presetName, isSaveDcp);
-                // User looks are added to the visible list only when group 1 or 2 is selected. In
-                // those cases idGroup always equals _idGroupSelected. In other groups the list is
-                // told a preset was added instead.
+                // User looks are added to the visible list only when group 1 or the user group is
+                // selected. In those cases idGroup always equals _idGroupSelected. In other groups
+                // the list is told a preset was added instead.
                 if (_idGroupSelected == 1
-                    || _idGroupSelected == 2)
+                    || _idGroupSelected == (int)SydalinGroupPresets.User)
                 {
                     var idGroup = _idGroupSelected == 1
                         ? _idGroupSelected
-                        : 2;
+                        : (int)SydalinGroupPresets.User;
                     var presetModel = CreatePresetItemModel(newPresetDto);
                     presetModel.Position = _presetsService.GetPresetPositionInGroup(newPresetDto.Uuid, idGroup);
 
