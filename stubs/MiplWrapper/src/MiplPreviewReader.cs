@@ -28,7 +28,9 @@ namespace MiplWrapper
 
         public IResult<IMiplImage> GetThumbnail(string fileName, string guid, Size requestedSize)
         {
-            return _resultFactory.CreateResult<IMiplImage>();
+            // A height of -1 asks for the image's own ratio, which a blank image has not: it is square.
+            var size = requestedSize.Height < 0 ? new Size(requestedSize.Width, requestedSize.Width) : requestedSize;
+            return BlankImage.Result<IMiplImage>(_resultFactory, File.Exists(fileName) ? new MiplImage(_resultFactory, size) : null);
         }
 
         public IResult<IMiplImage> OpenThumbnail(string fileName, Size requestedSize)

@@ -13,7 +13,7 @@ namespace Common.Infrastructure.DataModels.Export.Models
 
         /// <summary>
         /// width is the target edge for LongEdge and ShortEdge. height is read only by
-        /// ExplicitDimensions. Results are truncated, not rounded.
+        /// ExplicitDimensions, Dimensions and Fit. Results are truncated, not rounded.
         /// </summary>
         public static Size Resize(ResizeTypes resizeType, Size original, int width, int height = 0, bool isSuppressEnlarge = false)
         {
@@ -23,9 +23,13 @@ namespace Common.Infrastructure.DataModels.Export.Models
             switch (resizeType)
             {
                 case ResizeTypes.ActualSize:
+                case ResizeTypes.None:
+                case ResizeTypes.Original:
                     size = original;
                     break;
                 case ResizeTypes.ExplicitDimensions:
+                case ResizeTypes.Dimensions:
+                case ResizeTypes.Fit:
                     size = GetSizeForExplicitDimensions(original, width, height);
                     break;
                 case ResizeTypes.LongEdge:
