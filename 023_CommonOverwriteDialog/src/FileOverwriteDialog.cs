@@ -29,6 +29,7 @@ namespace Common.OverwriteDialog
                     Message = string.Format("\"{0}\" already exists. Do you want to replace it?".Translate(), fileName)
                 };
                 view.DataContext = viewModel;
+                view.ApplyToAll.Visibility = showApplyToAllOption ? Visibility.Visible : Visibility.Collapsed;
                 view.Owner = Application.Current.MainWindow;
                 view.Topmost = true;
                 // The handler writes the captured result before closing, so it is set by the time

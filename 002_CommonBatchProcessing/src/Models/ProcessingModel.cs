@@ -232,7 +232,7 @@ namespace Common.BatchProcessing.Models
 
         private FileOverwriteEnum GetOverwritePermission(string fileName)
         {
-            return _overwriteDialogHelper.ShowDialog(fileName);
+            return _overwriteDialogHelper.ShowDialog(fileName, true);
         }
     }
 }

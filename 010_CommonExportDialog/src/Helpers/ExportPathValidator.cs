@@ -63,7 +63,7 @@ public class ExportPathValidator
                         string fileName = Path.GetFileName(exportFilePath);
 
                         // A single-file answer is stored too, but the next collision asks again.
-                        _lastDialogResult       = _dialogHelper.ShowDialog(fileName);
+                        _lastDialogResult       = _dialogHelper.ShowDialog(fileName, true);
                         validatedExportFilePath = GetValidatedExportFilePath(exportFilePath);
                     }
                 }
