@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
+using Common.Core.Interfaces;
 using Common.Core.Models;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
@@ -14,6 +16,7 @@ using Common.Plugin;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
+using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
@@ -109,15 +112,38 @@ namespace Sydalin4.MainContent.ViewModels
         public void SetFirstActivatedView() => _navigationModel.SetFirstActivatedView();
 
         /// <summary>
-        /// An image file named on the command line is opened in the editor.
+        /// An image file named on the command line is opened in the editor, a look pack named there
+        /// goes to the looks list.
         /// </summary>
         public void CheckAppArgs()
         {
+            if (LoadPresetPackFromArgs())
+            {
+                return;
+            }
+
             var imagePath = _argumentsProvider.Args?.FirstOrDefault(File.Exists);
             if (imagePath != null)
             {
                 OpenImage(imagePath);
             }
+        }
+
+        /// <summary>
+        /// A look pack named on the command line is imported by the looks list: at once when the list
+        /// exists, else when it is made (it reads the same property).
+        /// </summary>
+        private bool LoadPresetPackFromArgs()
+        {
+            var packPath = IOContainer.Instance.Resolve<ILoadManager<ISydalinImageDocument>>().GetLoadingFilePresetPack(_argumentsProvider.Args);
+            if (packPath == null)
+            {
+                return false;
+            }
+
+            Application.Current.Properties["PresetsFilePathArgName"] = packPath;
+            IOContainer.Instance.Resolve<IUIController>().LoadNewGroupPreset();
+            return true;
         }
 
         /// <summary>
