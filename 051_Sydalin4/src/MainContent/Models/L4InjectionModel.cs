@@ -14,6 +14,7 @@ using Common.Core.Models.Presets;
 using Common.Core.Processing.RenderSettings;
 using Common.Core.Storages;
 using Common.Crop.ViewModels;
+using Common.ExportDialog;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Consts;
@@ -138,6 +139,9 @@ namespace Sydalin4.MainContent.Models
             container.RegisterType<IDeserializeSpecific<ISydalinImageDocument>, SydalinDeserializeSpecific>();
             container.RegisterSingleton<IWorkspacesManager, WorkspacesManager>();
             container.RegisterType<IEraseSettings, EraseSettingsHelper>(new InjectionProperty("ImageInpaintMethod", ImageInpaintMethodEnum.Sydalin3Paint));
+
+            container.RegisterSingleton<IExportDialog, ExportDialog>();
+            container.RegisterSingleton<DocumentFilesManager>();
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
+using Sydalin4.Managers;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -78,7 +79,8 @@ namespace Sydalin4.MainContent.ViewModels
 
         /// <summary>
         /// The batch dialog answers the shortcuts' batch command and closes itself through the same
-        /// mediators; the news window answers the news the main window asks for at start.
+        /// mediators; the news window answers the news the main window asks for at start; save,
+        /// export and print answer for the open image.
         /// </summary>
         private static void JoinParts()
         {
@@ -87,6 +89,7 @@ namespace Sydalin4.MainContent.ViewModels
             batchCommands.ShowBatch.ActionExecute = batch.ShowBatch;
             batchCommands.ShowBatch.FunctionCanExecute = batch.CanShowBatch;
             batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
+            IOContainer.Instance.Resolve<DocumentFilesManager>();
 
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()

@@ -1,0 +1,108 @@
+using System.IO;
+using System.Windows;
+using Common.Core.Interfaces;
+using Common.Core.Operations.Layers;
+using Common.Files.Export;
+using Common.Infrastructure.Common;
+using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Models.FlipRotate;
+using Prism.Events;
+using static Common.Core.Events.DocumentEvents;
+
+namespace Sydalin4.Managers
+{
+    /// <summary>
+    /// Save, export and print of the image open in the editor: the handlers of the shared file
+    /// commands. Save writes the document as a project through the document manager: back to the
+    /// project it was opened from, else beside its image under the image's name.
+    /// </summary>
+    public class DocumentFilesManager
+    {
+        public const string ProjectExtension = ".sydalin";
+
+        private readonly IDocumentManager _documentManager;
+        private readonly IExportDialog _exportDialog;
+        private IImageDocument _document;
+        private string _projectPath;
+
+        public DocumentFilesManager(IDocumentManager documentManager, IExportDialog exportDialog, IEventAggregator eventAggregator)
+        {
+            _documentManager = documentManager;
+            _exportDialog = exportDialog;
+
+            eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<DocumentUnloaded>().Subscribe(() => _document = null, ThreadOption.UIThread, true);
+
+            var filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
+            filesCommands.Save.ActionExecute = Save;
+            filesCommands.Export.ActionExecute = Export;
+            filesCommands.Print.ActionExecute = Print;
+        }
+
+        /// <summary>
+        /// The document manager names a document opened from a project after the project's full
+        /// path; an image's document has the file name only.
+        /// </summary>
+        private void OnNewDocumentCreated(IImageDocument document)
+        {
+            _document = document;
+            _projectPath = Path.IsPathRooted(document.Name)
+                ? document.Name
+                : Path.ChangeExtension(document.ImageStorage.ImageInfo.FileInfo.FullName, ProjectExtension);
+        }
+
+        private void Save()
+        {
+            if (_document != null)
+            {
+                _documentManager.SaveDocument(_projectPath, _document);
+            }
+        }
+
+        private void Export()
+        {
+            if (_document != null)
+            {
+                _exportDialog.Show(new[] { new DocumentExportInformationProvider(_document, _projectPath) }, ExportParametersType.Previous);
+            }
+        }
+
+        /// <summary>
+        /// The engine renders the image on its queue; the print dialog is shown on the UI thread.
+        /// </summary>
+        private void Print()
+        {
+            _document?.ProcessingManager.EnqueueOperationMain(new PrintOperation(image => Application.Current.Dispatcher.Invoke(() => PrintHelper.Print(image))));
+        }
+
+        /// <summary>
+        /// The open document as the export dialog takes it, named after its project; it stays open
+        /// after the export.
+        /// </summary>
+        private class DocumentExportInformationProvider : IExportInformationProvider
+        {
+            private readonly string _projectPath;
+
+            public DocumentExportInformationProvider(IImageDocument document, string projectPath)
+            {
+                Document = document;
+                _projectPath = projectPath;
+            }
+
+            public IImageDocument Document { get; }
+            public string OriginalImagePath => Document.ImageStorage.ImageInfo.FileInfo.FullName;
+            public string ExportFileName => Path.GetFileName(_projectPath);
+            public int OriginalImageWidth => Document.ImageStorage.ImageInfo.CurrentImageSize.Width;
+            public int OriginalImageHeight => Document.ImageStorage.ImageInfo.CurrentImageSize.Height;
+            public bool IsConstructed => true;
+            public FlipRotateInfo FlipRotateInfo => Document.FlipRotateImageManager.FlipRotateInfo;
+            public ICommonLayersManager GetLayersManager() => Document.LayersManager;
+            public IExportManager GetExportManager() => Document.ExportManager;
+            public void SetSaveCheckPoint() => Document.SetSaveCheckPoint();
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
