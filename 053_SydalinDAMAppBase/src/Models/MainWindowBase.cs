@@ -1,4 +1,7 @@
 using System.ComponentModel;
+using Common.Core.Interfaces;
+using Common.FileSaveDialog.ViewModels;
+using Common.FileSaveDialog.Views;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels.Migration;
 using Common.Infrastructure.Events;
@@ -8,6 +11,7 @@ using Common.UI.Helpers;
 using Sydalin.DAM.AppBase.Interfaces;
 using Sydalin.DAM.Core.Settings;
 using Prism.Events;
+using static Common.Core.Events.DocumentEvents;
 using Application = System.Windows.Application;
 using WindowState = System.Windows.WindowState;
 using static System.Windows.SystemParameters;
@@ -20,6 +24,7 @@ namespace Sydalin.DAM.AppBase.Models
     {
         private readonly IWindowHelper _windowBaseHelper;
         private readonly IMainWindowViewModelBase _viewModel;
+        private IImageDocument _document;
 
         /// <summary>
         /// The helper gets the window and SourceInitialized is hooked before the window has a
@@ -32,16 +37,36 @@ namespace Sydalin.DAM.AppBase.Models
             SourceInitialized += Window_SourceInitialized;
             _viewModel = viewModel;
             DataContext = viewModel;
+
+            var eventAggregator = EventContainer.EventInstance.EventAggregator;
+            eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => _document = document, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<DocumentUnloaded>().Subscribe(() => _document = null, ThreadOption.UIThread, true);
         }
 
         public Task InitializeAsync(MigrationResult migrationResult) => _viewModel.InitializeAsync(migrationResult);
 
         /// <summary>
         /// Subscribers to CloseAppEvent run before the whole application shuts down, not only this
-        /// window.
+        /// window. With unsaved changes in the open image the save-changes dialog asks first: Save
+        /// and Don't Save go on closing, Cancel keeps the window open.
         /// </summary>
         public void MainWindow_OnClosing(object sender, CancelEventArgs e)
         {
+            if (_document?.GetUnsavedChangesPresent() == true)
+            {
+                e.Cancel = true;
+                new FileSaveDialogView
+                {
+                    Owner = this,
+                    DataContext = new FileSaveDialogViewModel(_document.Name, () => e.Cancel = false)
+                }.ShowDialog();
+
+                if (e.Cancel)
+                {
+                    return;
+                }
+            }
+
             EventContainer.EventInstance.EventAggregator.GetEvent<CloseAppEvent>().Publish();
             Application.Current?.Shutdown();
         }
