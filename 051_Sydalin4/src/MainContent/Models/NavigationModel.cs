@@ -14,6 +14,7 @@ using Common.Login.Views;
 using Common.PresetsList.ViewModels;
 using Common.ShortInfoPanel.Views;
 using Prism.Events;
+using Sydalin4.PresetsList.Views;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
@@ -31,6 +32,8 @@ namespace Sydalin4.MainContent.Models
         private object _editorView;
         private HandViewModel _handViewModel;
         private bool _isHandActive;
+        private PreviewLookImageView _previewLookView;
+        private bool _isPreviewLookActive;
         private IImageDocument _document;
 
         public NavigationModel(ITutorialService tutorialService)
@@ -76,13 +79,13 @@ namespace Sydalin4.MainContent.Models
         public void Close() => CompleteTrialView(false);
 
         /// <summary>
-        /// The looks list is shown in the editor (and while a look is applied there); elsewhere there
-        /// is no left panel. The presets model renders previews only while the list is shown.
+        /// The looks list is shown in the editor (and while a look is applied or previewed there);
+        /// elsewhere there is no left panel. The presets model renders previews only while the list is shown.
         /// </summary>
         public void ChangePanelVisibilityOnModuleChanged()
         {
             var module = NavigationManager.Instance.GetCurrentModule();
-            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks;
+            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks || module == NavigationToViewEnum.PreviewLook;
             CurrentLeftPanelViewModelChanged?.Invoke(isLooksVisible ? IOContainer.Instance.Resolve<PresetsListViewModel>() : null);
             EventContainer.EventInstance.EventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(isLooksVisible);
         }
@@ -98,10 +101,14 @@ namespace Sydalin4.MainContent.Models
             if (!IsEditorModule(module))
             {
                 SetHandActive(false);
+                SetPreviewLookActive(false);
                 return;
             }
 
-            CurrentViewChanged?.Invoke(_editorView ??= CreateEditorView());
+            _editorView ??= CreateEditorView();
+            // While a look is previewed its picture stands in the editor's place.
+            SetPreviewLookActive(module == NavigationToViewEnum.PreviewLook);
+            CurrentViewChanged?.Invoke(module == NavigationToViewEnum.PreviewLook ? _previewLookView : _editorView);
             SetHandActive(true);
             ChangePanelVisibilityOnModuleChanged();
         }
@@ -135,6 +142,7 @@ namespace Sydalin4.MainContent.Models
         {
             var imageView = IOContainer.Instance.Resolve<GLImageViewControl>();
             _handViewModel = new HandViewModel(IOContainer.Instance.Resolve<IRenderManager>(), IOContainer.Instance.Resolve<ILayersManager>(), imageView);
+            _previewLookView = new PreviewLookImageView(imageView);
             var shortInfoPanel = new ShortInfoPanelView();
             DockPanel.SetDock(shortInfoPanel, Dock.Bottom);
             return new DockPanel { Children = { shortInfoPanel, new HandView(_handViewModel) } };
@@ -158,6 +166,28 @@ namespace Sydalin4.MainContent.Models
             else
             {
                 _handViewModel.OnNavigateFrom();
+            }
+        }
+
+        /// <summary>
+        /// The look preview shows the pictures the looks list renders only while it is shown.
+        /// </summary>
+        private void SetPreviewLookActive(bool isActive)
+        {
+            if (_previewLookView == null || _isPreviewLookActive == isActive)
+            {
+                return;
+            }
+
+            _isPreviewLookActive = isActive;
+            var viewModel = (INavigateAware)_previewLookView.DataContext;
+            if (isActive)
+            {
+                viewModel.OnNavigateTo(_document);
+            }
+            else
+            {
+                viewModel.OnNavigateFrom();
             }
         }
 

@@ -14,6 +14,7 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.MVVM;
 using Common.Plugin;
+using Common.PresetsList.ViewModels;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
@@ -80,7 +81,8 @@ namespace Sydalin4.MainContent.ViewModels
         /// <summary>
         /// The batch dialog answers the shortcuts' batch command and closes itself through the same
         /// mediators; the news window answers the news the main window asks for at start; save,
-        /// export and print answer for the open image.
+        /// export and print answer for the open image, and the looks list (with its adjustment
+        /// manager) is made now, so it hears of the first image opened.
         /// </summary>
         private static void JoinParts()
         {
@@ -90,6 +92,7 @@ namespace Sydalin4.MainContent.ViewModels
             batchCommands.ShowBatch.FunctionCanExecute = batch.CanShowBatch;
             batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
             IOContainer.Instance.Resolve<DocumentFilesManager>();
+            IOContainer.Instance.Resolve<PresetsListViewModel>();
 
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
