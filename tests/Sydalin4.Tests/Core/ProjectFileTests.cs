@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Common.Core;
 using Common.Core.Containers.Models;
 using Common.Core.Controllers;
+using Common.Core.DataModels;
 using Common.Core.DataModels.History;
 using Common.Core.Helpers.Files;
 using Common.Core.Managers;
@@ -12,15 +13,20 @@ using Common.Core.Models.Document;
 using Common.Core.Models.History;
 using Common.Core.Models.HistoryStep;
 using Common.Core.Models.Image;
+using Common.ExportDialog;
+using Common.Infrastructure.Mediators;
 using Common.Files.FileSystem;
 using Common.Infrastructure.Enums;
 using PListNet.Nodes;
 using Prism.Events;
 using Sydalin.Core.Documents;
 using Sydalin.Core.Managers;
+using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Providers;
+using Sydalin4.Managers;
 using Sydalin4.Tests.Web;
 using Unity;
+using static Common.Core.Events.DocumentEvents;
 
 namespace Sydalin4.Tests.Core
 {
@@ -108,6 +114,46 @@ namespace Sydalin4.Tests.Core
             Assert.Equal(layers.Select(id => id.ToString()), savedLayers.Select(l => l.GetValueStringNode("LayerUUID")));
             Assert.Equal(new[] { Path.GetFileName(texture), null }, savedLayers.Select(l => l.GetValueStringNode("TexturePath")));
             Assert.Equal(1, state.GetValueLongNode("ActiveLayerIndex"));
+
+            document.CacheManager.Dispose();
+            opened.CacheManager.Dispose();
+            File.Delete(source);
+            File.Delete(project);
+        }
+
+        [Fact]
+        public void The_save_command_writes_the_open_image_as_a_project_beside_it_and_an_opened_project_back_to_its_file()
+        {
+            var source = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+            var project = Path.ChangeExtension(source, ".sydalin");
+            File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
+            var (document, steps, _, _) = EditedDocument(source);
+            // As the open step names an image's document and gives it its image info.
+            document.Name = Path.GetFileName(source);
+            document.ImageStorage.ImageInfo = new ImageInfo { FileInfo = new FileInfo(source) };
+            var commands = new DAMCommandMediatorContainer();
+            CommandMediatorContainer.Instance.RegisterMediatorContainer(commands);
+            var events = TestProgram.Container.Resolve<IEventAggregator>();
+            new DocumentFilesManager(new DocumentManager(), new ExportDialog(), events);
+
+            events.GetEvent<NewDocumentCreated>().Publish(document);
+            commands.FilesCommands.Save.Execute();
+
+            Assert.True(LoadManager.CheckLoadingFileDocument(project));
+            Assert.False(document.GetUnsavedChangesPresent());
+            var opened = NewDocument(NewCache());
+            var result = LoadManager.UnpackDocument(project, new DocumentManager(), opened.CacheManager, new DocumentInfoFactory(AppInfo));
+            Assert.True(result.IsSuccess, result.ErrorInfo);
+            opened.HistoryService.CreateHistory(result.HistorySteps, result.ActiveHistoryStepIndex);
+            Assert.Equal(steps.Select(s => s.Guid), opened.HistoryService.GetHistoryList().Reverse().Select(s => s.Guid));
+
+            // The document manager names a document opened from a project after the project's path.
+            opened.Name = project;
+            opened.DocumentInfo = result.DocumentInfo;
+            File.Delete(project);
+            events.GetEvent<NewDocumentCreated>().Publish(opened);
+            commands.FilesCommands.Save.Execute();
+            Assert.True(LoadManager.CheckLoadingFileDocument(project));
 
             document.CacheManager.Dispose();
             opened.CacheManager.Dispose();
