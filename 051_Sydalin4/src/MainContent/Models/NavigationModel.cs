@@ -80,12 +80,14 @@ namespace Sydalin4.MainContent.Models
 
         /// <summary>
         /// The looks list is shown in the editor (and while a look is applied or previewed there);
-        /// elsewhere there is no left panel. The presets model renders previews only while the list is shown.
+        /// elsewhere there is no left panel. The presets model renders previews only while the list
+        /// is shown.
         /// </summary>
         public void ChangePanelVisibilityOnModuleChanged()
         {
             var module = NavigationManager.Instance.GetCurrentModule();
-            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks || module == NavigationToViewEnum.PreviewLook;
+            var isLooksVisible = module == NavigationToViewEnum.Develop || module == NavigationToViewEnum.Looks
+                                 || module == NavigationToViewEnum.PreviewLook;
             CurrentLeftPanelViewModelChanged?.Invoke(isLooksVisible ? IOContainer.Instance.Resolve<PresetsListViewModel>() : null);
             EventContainer.EventInstance.EventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(isLooksVisible);
         }
