@@ -11,7 +11,6 @@ using Common.Core.Managers.Layers;
 using Common.Core.Models.Presets;
 using Common.Core.Services;
 using Common.Core.Storages;
-using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using PListNet;
@@ -147,16 +146,10 @@ namespace Sydalin4.Tests.Core
             }
 
             var storage = UserLooks(folder);
-            var member = TestProgram.Container.CreateChildContainer();
-            member.RegisterInstance<ILicenseState>(new Membership());
-            IOContainer.Init(member);
-            try
+            using (var scope = new ContainerScope())
             {
+                scope.Container.RegisterInstance<ILicenseState>(new Membership());
                 storage.LoadPresetsFromStorage();
-            }
-            finally
-            {
-                IOContainer.Init(TestProgram.Container);
             }
 
             var service = new PresetsService(Unbuilt<PresetsManager>(), storage, Unbuilt<LayersManager>());
