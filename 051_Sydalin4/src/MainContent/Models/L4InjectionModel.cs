@@ -14,6 +14,7 @@ using Common.Core.Models.Presets;
 using Common.Core.Processing.RenderSettings;
 using Common.Core.Storages;
 using Common.Crop.ViewModels;
+using Common.ExportDialog;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Consts;
@@ -162,6 +163,8 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<GalleryViewModel>();
             container.RegisterSingleton<SearchViewModel>();
             container.RegisterSingleton<ExifInfoViewModel>();
+            container.RegisterSingleton<IExportDialog, ExportDialog>();
+            container.RegisterSingleton<DocumentFilesManager>();
         }
 
         /// <summary>

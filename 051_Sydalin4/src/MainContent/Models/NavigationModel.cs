@@ -20,6 +20,7 @@ using Sydalin.DAM.Search.ViewModels;
 using Sydalin.PreviewImage.Models;
 using Sydalin4.Gallery.ViewModels;
 using Sydalin4.Gallery.Views;
+using Sydalin4.PresetsList.Views;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 using GLImageViewControl = Common.GLImageView.Views.GLImageView;
@@ -37,6 +38,8 @@ namespace Sydalin4.MainContent.Models
         private object _editorView;
         private HandViewModel _handViewModel;
         private bool _isHandActive;
+        private PreviewLookImageView _previewLookView;
+        private bool _isPreviewLookActive;
         private IImageDocument _document;
         private GalleryView _galleryView;
         private PreviewImageModel _previewImageModel;
@@ -125,10 +128,14 @@ namespace Sydalin4.MainContent.Models
             tools.ShowTool(module);
             if (!IsEditorModule(module))
             {
+                SetPreviewLookActive(false);
                 return;
             }
 
-            CurrentViewChanged?.Invoke(_editorView ??= CreateEditorView());
+            _editorView ??= CreateEditorView();
+            // While a look is previewed its picture stands in the editor's place.
+            SetPreviewLookActive(module == NavigationToViewEnum.PreviewLook);
+            CurrentViewChanged?.Invoke(module == NavigationToViewEnum.PreviewLook ? _previewLookView : _editorView);
             SetHandActive(isHand);
             ChangePanelVisibilityOnModuleChanged();
         }
@@ -165,6 +172,7 @@ namespace Sydalin4.MainContent.Models
         {
             var imageView = IOContainer.Instance.Resolve<GLImageViewControl>();
             _handViewModel = new HandViewModel(IOContainer.Instance.Resolve<IRenderManager>(), IOContainer.Instance.Resolve<ILayersManager>(), imageView);
+            _previewLookView = new PreviewLookImageView(imageView);
             var shortInfoPanel = new ShortInfoPanelView();
             DockPanel.SetDock(shortInfoPanel, Dock.Bottom);
             return new DockPanel { Children = { shortInfoPanel, new HandView(_handViewModel) } };
@@ -202,6 +210,28 @@ namespace Sydalin4.MainContent.Models
             _previewImageModel = IOContainer.Instance.Resolve<PreviewImageModel>();
             _previewImageModel.GetSizeView = () => new Size(view.ActualWidth, view.ActualHeight);
             return view;
+        }
+
+        /// <summary>
+        /// The look preview shows the pictures the looks list renders only while it is shown.
+        /// </summary>
+        private void SetPreviewLookActive(bool isActive)
+        {
+            if (_previewLookView == null || _isPreviewLookActive == isActive)
+            {
+                return;
+            }
+
+            _isPreviewLookActive = isActive;
+            var viewModel = (INavigateAware)_previewLookView.DataContext;
+            if (isActive)
+            {
+                viewModel.OnNavigateTo(_document);
+            }
+            else
+            {
+                viewModel.OnNavigateFrom();
+            }
         }
 
         private void CompleteTrialView(bool isChecked)

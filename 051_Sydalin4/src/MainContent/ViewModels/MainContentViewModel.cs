@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using Common.Core.Interfaces;
 using Common.Core.Models;
 using Common.GLImageView.Models;
@@ -14,9 +15,11 @@ using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Models;
 using Common.MVVM;
 using Common.Plugin;
+using Common.PresetsList.ViewModels;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
 using Common.Web.Licensing;
 using Sydalin.WebView.Helpers;
+using Sydalin.Core.Documents;
 using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.RightPanel.ViewModels;
@@ -25,6 +28,7 @@ using Sydalin.DAM.Core.Models;
 using Sydalin4.MainContent.Models;
 using Sydalin.DAM.ImportImagesDialog;
 using Sydalin.DAM.Search.ViewModels;
+using Sydalin4.Managers;
 using Unity;
 using static Common.Infrastructure.Events.WebEvents;
 using BatchNavigationModel = Common.BatchProcessing.Models.NavigationModel;
@@ -106,7 +110,9 @@ namespace Sydalin4.MainContent.ViewModels
         /// <summary>
         /// The batch dialog answers the shortcuts' batch command and closes itself through the same
         /// mediators; the news window answers the news the main window asks for at start; the phone
-        /// sharing starts (it keeps the editor's latest image and answers the share command).
+        /// sharing starts (it keeps the editor's latest image and answers the share command); save,
+        /// export and print answer for the open image, and the looks list (with its adjustment
+        /// manager) is made now, so it hears of the first image opened.
         /// </summary>
         private static void JoinParts()
         {
@@ -115,6 +121,8 @@ namespace Sydalin4.MainContent.ViewModels
             batchCommands.ShowBatch.ActionExecute = batch.ShowBatch;
             batchCommands.ShowBatch.FunctionCanExecute = batch.CanShowBatch;
             batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
+            IOContainer.Instance.Resolve<DocumentFilesManager>();
+            IOContainer.Instance.Resolve<PresetsListViewModel>();
 
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
@@ -161,15 +169,38 @@ namespace Sydalin4.MainContent.ViewModels
         public void SetFirstActivatedView() => _navigationModel.SetFirstActivatedView();
 
         /// <summary>
-        /// An image file named on the command line is opened in the editor.
+        /// An image file named on the command line is opened in the editor, a look pack named there
+        /// goes to the looks list.
         /// </summary>
         public void CheckAppArgs()
         {
+            if (LoadPresetPackFromArgs())
+            {
+                return;
+            }
+
             var imagePath = _argumentsProvider.Args?.FirstOrDefault(File.Exists);
             if (imagePath != null)
             {
                 _openImagesModel.OpenImagesAsync(new List<string> { imagePath }).DontAwaitLogError();
             }
+        }
+
+        /// <summary>
+        /// A look pack named on the command line is imported by the looks list: at once when the list
+        /// exists, else when it is made (it reads the same property).
+        /// </summary>
+        private bool LoadPresetPackFromArgs()
+        {
+            var packPath = IOContainer.Instance.Resolve<ILoadManager<ISydalinImageDocument>>().GetLoadingFilePresetPack(_argumentsProvider.Args);
+            if (packPath == null)
+            {
+                return false;
+            }
+
+            Application.Current.Properties["PresetsFilePathArgName"] = packPath;
+            IOContainer.Instance.Resolve<IUIController>().LoadNewGroupPreset();
+            return true;
         }
 
         /// <summary>
