@@ -22,14 +22,22 @@ namespace Sydalin4.Tests
 
         private static IUnityContainer Create()
         {
+            var container = new UnityContainer();
+            container.RegisterInstance(NewEventAggregator());
+            IOContainer.Init(container);
+            return container;
+        }
+
+        /// <summary>
+        /// An event aggregator of its own, for subscribers that outlive their test.
+        /// </summary>
+        public static IEventAggregator NewEventAggregator()
+        {
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new UiThreadContext());
             try
             {
-                var container = new UnityContainer();
-                container.RegisterInstance<IEventAggregator>(new EventAggregator());
-                IOContainer.Init(container);
-                return container;
+                return new EventAggregator();
             }
             finally
             {

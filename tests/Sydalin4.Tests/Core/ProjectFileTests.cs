@@ -133,7 +133,8 @@ namespace Sydalin4.Tests.Core
             document.ImageStorage.ImageInfo = new ImageInfo { FileInfo = new FileInfo(source) };
             var commands = new DAMCommandMediatorContainer();
             CommandMediatorContainer.Instance.RegisterMediatorContainer(commands);
-            var events = TestProgram.Container.Resolve<IEventAggregator>();
+            // Its own aggregator: the manager stays subscribed after the test.
+            var events = TestProgram.NewEventAggregator();
             new DocumentFilesManager(new DocumentManager(), new ExportDialog(), events);
 
             events.GetEvent<NewDocumentCreated>().Publish(document);
