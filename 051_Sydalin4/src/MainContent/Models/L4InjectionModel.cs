@@ -14,6 +14,7 @@ using Common.Core.Models.Presets;
 using Common.Core.Processing.RenderSettings;
 using Common.Core.Storages;
 using Common.Crop.ViewModels;
+using Common.ExportDialog;
 using Common.GLImageView.ViewModels;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Consts;
@@ -55,6 +56,10 @@ using Sydalin.DAM.TopMenu.ViewModels;
 using Sydalin.DAM.Info.ViewModels;
 using Sydalin.DAM.Search.ViewModels;
 using Sydalin4.Gallery.ViewModels;
+using Sydalin.Filters.Interfaces;
+using Sydalin.Filters.Models;
+using Sydalin.Layers.Models;
+using Sydalin.RightPanel.ViewModels;
 using Sydalin4.Managers;
 using Sydalin4.Models;
 using Sydalin4.TopToolBar.ViewModels;
@@ -138,6 +143,11 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<PresetsListViewModel>();
             container.RegisterSingleton<BatchNavigationModel>();
             container.RegisterSingleton<IDeviceModel, DeviceModel>();
+            // The right panel (059): its view model sets the panel commands' handlers, so there is one.
+            container.RegisterSingleton<RightPanelViewModel>();
+            container.RegisterSingleton<LayersModel>();
+            container.RegisterType<IFiltersFactory, FiltersFactory>();
+            container.RegisterType<IEffectsFactory, EffectsFactory>();
 
             // The open step and what it gives each document.
             container.RegisterSingleton<SydalinOpenManager>();
@@ -153,6 +163,8 @@ namespace Sydalin4.MainContent.Models
             container.RegisterSingleton<GalleryViewModel>();
             container.RegisterSingleton<SearchViewModel>();
             container.RegisterSingleton<ExifInfoViewModel>();
+            container.RegisterSingleton<IExportDialog, ExportDialog>();
+            container.RegisterSingleton<DocumentFilesManager>();
         }
 
         /// <summary>
