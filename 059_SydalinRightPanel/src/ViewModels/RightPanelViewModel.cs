@@ -35,6 +35,7 @@ namespace Sydalin.RightPanel.ViewModels
         private bool _layersIsVisible;
         private bool _histogramIsVisible;
         private bool _imageInfoIsVisible;
+        private bool _filtersIsVisible = true;
        
         private LayersViewModelBase _layersViewModel;
         private BaseFiltersGroupViewModel _filtersGroupViewModel;
@@ -111,6 +112,15 @@ namespace Sydalin.RightPanel.ViewModels
             }
         }
 
+        /// <summary>
+        /// The filters catalog: the filter-group tabs and their filters.
+        /// </summary>
+        public bool FiltersIsVisible
+        {
+            get => _filtersIsVisible;
+            set => SetProperty(ref _filtersIsVisible, value);
+        }
+
         public LayersViewModelBase LayersViewModel
         {
             get => _layersViewModel;
@@ -172,6 +182,7 @@ namespace Sydalin.RightPanel.ViewModels
             panelVisibilityMediator.PanelsVisibilityCommands.LayersPanelVisibilityChange.ActionExecute = ChangeLayersPanelVisibility;
             panelVisibilityMediator.PanelsVisibilityCommands.HistoharmPanelVisibilityChange.ActionExecute = ChangeHistogramVisibility;
             panelVisibilityMediator.PanelsVisibilityCommands.ImageInfoVisibilityChange.ActionExecute = ChangeImageInfoVisibility;
+            panelVisibilityMediator.PanelsVisibilityCommands.FiltersPanelVisibilityChange.ActionExecute = () => FiltersIsVisible = !FiltersIsVisible;
 
             // Only layers and histogram toggles are gated by the current module; the image-info
             // toggle has no can-execute check.
