@@ -1,12 +1,17 @@
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Common.Core.Controllers;
+using Common.Core.Managers;
+using Common.Core.Managers.SpecialProcessing;
+using Common.Core.Models.Image;
+using Common.ExportDialog;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.ShowHotAndColdPixelsPanel.ViewModels;
+using Common.UserControls.Controls.History.ViewModel;
 using Prism.Events;
 using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
@@ -130,6 +135,7 @@ namespace Sydalin4.Tests.UI
                 nameof(S.SelectAll), nameof(S.DeselectAll), nameof(S.BrushModeCommand), nameof(S.CropCommand), nameof(S.RadialModeCommand),
                 nameof(S.TransformCommand), nameof(S.CloneCommand), nameof(S.EraseCommand), nameof(S.ColorPickerCommand),
                 nameof(S.InvertMaskCommand), nameof(S.RotateLeftCommand), nameof(S.RotateRightCommand),
+                nameof(S.ExportCommand), nameof(S.PrintImageCommand),
             }),
             ("Sydalin.DAM.Core", new[]
             {
@@ -140,16 +146,18 @@ namespace Sydalin4.Tests.UI
                 nameof(S.NewAlbumCommand), nameof(S.RemoveFromCatalogCommand),
             }),
             ("Common.ShowHotAndColdPixelsPanel", new[] { nameof(S.ShowClippingCommand) }),
+            ("Common.UI", new[] { nameof(S.Undo), nameof(S.Redo) }),
         }.SelectMany(p => p.Commands.Select(c => (Command: c, p.Part))).ToDictionary(j => j.Command, j => j.Part);
 
         /// <summary>
         /// The program's command joins that run without WPF, on fresh mediators, in a catalog session
         /// with an event aggregator of its own: the catalog container's managers (made at start),
-        /// the gallery (made when first shown), the tools and the clipping panel (made with
-        /// MainContentViewModel) and the main content's window commands. The main content's other joins build WPF-bound
-        /// parts: the batch dialog's model and the render manager behind zoom (JoinParts), the open
-        /// dialog, the import dialog and search (JoinCatalog), and the panel commands (their manager
-        /// names a WPF brush).
+        /// the gallery (made when first shown), the tools, the clipping panel, save, export and print
+        /// (made with MainContentViewModel), the history panel (made with the right panel) and the
+        /// main content's window commands. The main content's other joins build WPF-bound parts: the
+        /// batch dialog's model, the looks list and the render manager behind zoom (JoinParts), the
+        /// open dialog, the import dialog and search (JoinCatalog), and the panel commands (their
+        /// manager names a WPF brush).
         /// </summary>
         private sealed class Program : IDisposable
         {
@@ -176,6 +184,8 @@ namespace Sydalin4.Tests.UI
                 container.Resolve<GalleryViewModel>();
                 container.RegisterInstance<IAdjustmentManager>(new AdjustmentManager(null, null, Events));
                 container.Resolve<ToolsModel>();
+                _ = new DocumentFilesManager(new DocumentManager(), new ExportDialog(), Events);
+                _ = new HistoryStepsViewModel(Events, null);
                 _ = new ShowHotAndColdPixelsViewModel();
                 var mainContent = RuntimeHelpers.GetUninitializedObject(typeof(MainContentViewModel));
                 typeof(MainContentViewModel).GetMethod("JoinWindowCommands", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainContent, null);
@@ -216,7 +226,12 @@ namespace Sydalin4.Tests.UI
             switchView.Execute();
             Assert.True(NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.GalleryView));
 
-            var document = (ImageDocument)RuntimeHelpers.GetUninitializedObject(typeof(ImageDocument));
+            // As the open step announces a project opened, without its renderer.
+            var document = new ImageDocument((SimpleProcessingManager)RuntimeHelpers.GetUninitializedObject(typeof(SimpleProcessingManager)),
+                (CacheManager)RuntimeHelpers.GetUninitializedObject(typeof(CacheManager)), new ImageStorage(), Guid.NewGuid().ToString(), CancellationToken.None)
+            {
+                Name = Path.Combine(Path.GetTempPath(), "Opened.sydalin"),
+            };
             new UIController(program.Events).RaiseCurrentDocumentChanged(document);
             Assert.True(switchView.CanExecute());
             switchView.Execute();
