@@ -4,6 +4,7 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Sydalin.Core.Storages;
+using static Common.Infrastructure.Events.UIEvents;
 using System;
 
 namespace Common.GLImageView.Models
@@ -18,6 +19,8 @@ namespace Common.GLImageView.Models
         private readonly IRenderManager _renderManager;
         private ICommonCommandMediatorContainer _mediatorContainer;
         private readonly SydalinStorage _sydalinStorage;
+        private bool _isCompareVisible;
+        private bool _isQuickCompareVisible;
         public Action<double> ZoomScaleChanged;
         public Action<ZoomModeEnum> ZoomModeChanged;
         public Action<double> FitToScreenScaleChanged;
@@ -52,6 +55,9 @@ namespace Common.GLImageView.Models
             _mediatorContainer.ContentCommands.ZoomIn.FunctionCanExecute = IsCanZoomIn;
             _mediatorContainer.ContentCommands.ZoomOut.ActionExecute = ZoomOut;
             _mediatorContainer.ContentCommands.ZoomOut.FunctionCanExecute = IsCanZoomOut;
+            _renderManager.IsCompareVisibleChanged += isVisible => _isCompareVisible = isVisible;
+            _mediatorContainer.ContentCommands.Compare.ActionExecute = () => _renderManager.ImageState.SetIsCompareVisible(!_isCompareVisible);
+            _mediatorContainer.ContentCommands.QuickCompare.ActionExecute = QuickCompare;
 
             // Seeds listeners with the current state, since the render manager only raises events
             // on later changes.
@@ -59,6 +65,16 @@ namespace Common.GLImageView.Models
             OnFitToScreenScaleChanged(_renderManager.ImageState.GetFitToScreenScale());
             OnZoomScaleChanged(info.Scale);
             OnZoomModeChanged(info.ZoomMode);
+        }
+
+        /// <summary>
+        /// The shortcut runs on the key's press and on its release: the original shows while it is held.
+        /// </summary>
+        private void QuickCompare()
+        {
+            _isQuickCompareVisible = !_isQuickCompareVisible;
+            EventContainer.EventInstance.EventAggregator.GetEvent<ImageQuickCompareVisibilityChangedEvent>().Publish(_isQuickCompareVisible);
+            ImageQuickCompareExecute(_isQuickCompareVisible);
         }
 
         public void ImageQuickCompareExecute(bool isVisible)

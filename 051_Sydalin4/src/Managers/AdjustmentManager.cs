@@ -4,8 +4,10 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Enums.FlipRotate;
 using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
 using Prism.Events;
+using Sydalin.DAM.Core.Mediators;
 using static Common.Core.Events.DocumentEvents;
 
 namespace Sydalin4.Managers
@@ -28,6 +30,17 @@ namespace Sydalin4.Managers
 
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => _document = document, ThreadOption.UIThread, true);
             eventAggregator.GetEvent<DocumentUnloaded>().Subscribe(() => _document = null, ThreadOption.UIThread, true);
+
+            // The shortcuts' copy, paste, reset and sync of adjustments.
+            var galleryCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
+            galleryCommands.CopyAdjustment.ActionExecute = CopyAdjustmentFromSelectedImage;
+            galleryCommands.CopyAdjustment.FunctionCanExecute = () => _document != null;
+            galleryCommands.PasteAdjustment.ActionExecute = () => PasteAdjustmentAsync(CancellationToken.None);
+            galleryCommands.PasteAdjustment.FunctionCanExecute = CanPasteAdjustment;
+            galleryCommands.ResetAdjustment.ActionExecute = () => ResetAdjustmentAsync(CancellationToken.None);
+            galleryCommands.ResetAdjustment.FunctionCanExecute = CanResetAdjustment;
+            galleryCommands.SyncAdjustment.ActionExecute = () => SyncAdjustmentsAsync(CancellationToken.None);
+            galleryCommands.SyncAdjustment.FunctionCanExecute = CanSyncAdjustment;
         }
 
         public Task PasteAdjustmentAsync(CancellationToken token)

@@ -135,7 +135,8 @@ namespace Sydalin4.Tests.UI
                 nameof(S.SelectAll), nameof(S.DeselectAll), nameof(S.BrushModeCommand), nameof(S.CropCommand), nameof(S.RadialModeCommand),
                 nameof(S.TransformCommand), nameof(S.CloneCommand), nameof(S.EraseCommand), nameof(S.ColorPickerCommand),
                 nameof(S.InvertMaskCommand), nameof(S.RotateLeftCommand), nameof(S.RotateRightCommand),
-                nameof(S.ExportCommand), nameof(S.PrintImageCommand),
+                nameof(S.ExportCommand), nameof(S.PrintImageCommand), nameof(S.CopyAdjustmentCommand), nameof(S.PasteAdjustmentCommand),
+                nameof(S.ResetAdjustmentCommand), nameof(S.SyncAdjustmentCommand),
             }),
             ("Sydalin.DAM.Core", new[]
             {
