@@ -7,6 +7,7 @@ using Common.Infrastructure.Common;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Models.FlipRotate;
 using Prism.Events;
+using Sydalin.DAM.Core.Models;
 using static Common.Core.Events.DocumentEvents;
 
 namespace Sydalin4.Managers
@@ -18,8 +19,6 @@ namespace Sydalin4.Managers
     /// </summary>
     public class DocumentFilesManager
     {
-        public const string ProjectExtension = ".sydalin";
-
         private readonly IDocumentManager _documentManager;
         private readonly IExportDialog _exportDialog;
         private IImageDocument _document;
@@ -48,7 +47,7 @@ namespace Sydalin4.Managers
             _document = document;
             _projectPath = Path.IsPathRooted(document.Name)
                 ? document.Name
-                : Path.ChangeExtension(document.ImageStorage.ImageInfo.FileInfo.FullName, ProjectExtension);
+                : Path.ChangeExtension(document.ImageStorage.ImageInfo.FileInfo.FullName, OpenImagesModel.ProjectExtension);
         }
 
         private void Save()

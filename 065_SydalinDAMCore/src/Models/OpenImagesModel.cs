@@ -22,6 +22,11 @@ namespace Sydalin.DAM.Core.Models
     /// </summary>
     public class OpenImagesModel
     {
+        /// <summary>
+        /// The extension of a saved project, which the open dialog offers beside the images.
+        /// </summary>
+        public const string ProjectExtension = ".sydalin";
+
         private readonly IDBManager _dbManager;
         private readonly SydalinOpenManager _openManager;
 
@@ -92,7 +97,5 @@ namespace Sydalin.DAM.Core.Models
                 await _openManager.OpenAsync(paths[0]).ConfigureAwait(false);
             }
         }
-
-        private const string ProjectExtension = ".sydalin";
     }
 }
