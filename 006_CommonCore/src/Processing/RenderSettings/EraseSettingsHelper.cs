@@ -18,7 +18,7 @@ namespace Common.Core.Processing.RenderSettings
         /// Вариант заливки места для удаления объекта
         /// </summary>
         [Dependency]
-        public ImageInpaintMethodEnum ImageInpaintMethod { get; private set; }
+        public ImageInpaintMethodEnum ImageInpaintMethod { get; set; }
 
         /// <summary>
         /// Создание объекта настроек рендеринга для инструмента Щетка
