@@ -6,7 +6,7 @@ using Common.MVVM;
 using Common.Core.Helpers;
 using Common.Localizer.Helpers;
 using Common.Settings;
-using Common.Infrastructure.Interfaces.Plugin;
+using Common.Plugin;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.Abstract;
 using Common.Infrastructure.Helpers;
