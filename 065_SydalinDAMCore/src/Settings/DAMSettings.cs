@@ -1,5 +1,6 @@
 using System.IO;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Logics.Loggers;
 using Newtonsoft.Json;
 using Sydalin.DAM.Infrastructure.Enums;
 using Unity;
@@ -38,9 +39,18 @@ namespace Sydalin.DAM.Core.Settings
         public void Load()
         {
             var path = GetFilePath();
-            _data = path != null && File.Exists(path)
-                ? JsonConvert.DeserializeObject<Data>(File.ReadAllText(path)) ?? new Data()
-                : new Data();
+            try
+            {
+                _data = path != null && File.Exists(path)
+                    ? JsonConvert.DeserializeObject<Data>(File.ReadAllText(path)) ?? new Data()
+                    : new Data();
+            }
+            catch (Exception ex)
+            {
+                // A file that can't be read gives the defaults, as the other settings files do.
+                Log.Warning(ex);
+                _data = new Data();
+            }
         }
 
         public void Save()
