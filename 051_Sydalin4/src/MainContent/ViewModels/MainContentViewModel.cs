@@ -246,7 +246,7 @@ namespace Sydalin4.MainContent.ViewModels
 
         /// <summary>
         /// An image file named on the command line is opened in the editor, a look pack named there
-        /// goes to the looks list.
+        /// goes to the looks list. In plug-in mode the host's image is opened from the settings.
         /// </summary>
         public void CheckAppArgs()
         {
@@ -256,7 +256,7 @@ namespace Sydalin4.MainContent.ViewModels
             }
 
             var imagePath = _argumentsProvider.Args?.FirstOrDefault(File.Exists);
-            if (imagePath != null)
+            if (imagePath != null && !_pluginManager.IsPluginMode)
             {
                 _openImagesModel.OpenImagesAsync(new List<string> { imagePath }).DontAwaitLogError();
             }
