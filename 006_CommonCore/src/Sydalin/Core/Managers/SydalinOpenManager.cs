@@ -94,8 +94,8 @@ namespace Sydalin.Core.Managers
 
             _document?.CleanDocument();
             _document = document;
-            _uiController.RaiseCurrentDocumentChanged(document);
             _dispatcher.Invoke(() => NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Develop));
+            _uiController.RaiseCurrentDocumentChanged(document);
             return MiplReaderErrorCode.IR_OK;
         }
 
