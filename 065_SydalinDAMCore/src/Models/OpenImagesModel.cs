@@ -18,7 +18,7 @@ namespace Sydalin.DAM.Core.Models
     /// <summary>
     /// Opens image files by path: each one not yet in the catalog is added to it, all of them
     /// join the opened images, and the first one becomes the selected image and opens in the
-    /// editor (a project file opens as its project).
+    /// editor (a project file opens as its project and stays out of the catalog).
     /// </summary>
     public class OpenImagesModel
     {
@@ -59,7 +59,7 @@ namespace Sydalin.DAM.Core.Models
             {
                 var catalog = _dbManager.Catalog;
                 var opened = new List<DAMImageModel>();
-                foreach (var path in paths.Where(File.Exists).Select(Path.GetFullPath))
+                foreach (var path in paths.Where(File.Exists).Where(ImageFileTypes.CheckFileName).Select(Path.GetFullPath))
                 {
                     var image = catalog.Images.FirstOrDefault(x => string.Equals(x.FilePath, path, StringComparison.OrdinalIgnoreCase));
                     if (image == null)
