@@ -74,11 +74,17 @@ namespace Microsoft.Xaml.Behaviors
             set => SetValue(CommandProperty, value);
         }
 
+        /// <summary>
+        /// When set, the command gets the event's arguments as its parameter.
+        /// </summary>
+        public bool PassEventArgsToCommand { get; set; }
+
         protected internal override void Invoke(object parameter)
         {
-            if (Command?.CanExecute(null) == true)
+            var commandParameter = PassEventArgsToCommand ? parameter : null;
+            if (Command?.CanExecute(commandParameter) == true)
             {
-                Command.Execute(null);
+                Command.Execute(commandParameter);
             }
         }
 

@@ -310,8 +310,13 @@ namespace Common.GLImageView.ViewModels
 			_moveViewModel.StopMove();
 		}
 
+		/// <summary>
+		/// The view reports its grid's size through AvailableWidth and AvailableHeight, then runs
+		/// the command.
+		/// </summary>
 		void OnParentGridSizeChanged()
 		{
+			ControlSize = new Size(AvailableWidth, AvailableHeight);
 			_renderManager.ImageState?.ParentGridSizeChanged(ControlSize);
 			_partImageModel.GridSizeChanged(ControlSize);
 		}
