@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.Core.Interfaces;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 using Sydalin.Core.Containers;
@@ -25,8 +26,7 @@ namespace Sydalin.Filters.ViewModels.FiltersGroup
             _effectsFactory = effectsFactory;
 
             var eventAggregator = EventContainer.EventInstance.EventAggregator;
-            eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => Tabs = _filtersFactory.CreateTabs(document, _effectsFactory),
-                ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread, true);
             eventAggregator.GetEvent<CurrentStepChanged>().Subscribe(_ => _tabs?.ForEach(tab => tab.Filters.ForEach(filter => filter.RefreshValues())),
                 ThreadOption.UIThread, true);
         }
@@ -35,6 +35,18 @@ namespace Sydalin.Filters.ViewModels.FiltersGroup
         {
             get => _tabs;
             private set => SetProperty(ref _tabs, value);
+        }
+
+        /// <summary>
+        /// The first tab is chosen when the tabs are made, so its filters show without a click.
+        /// </summary>
+        private void OnNewDocumentCreated(IImageDocument document)
+        {
+            Tabs = _filtersFactory.CreateTabs(document, _effectsFactory);
+            if (Tabs.Count > 0)
+            {
+                Tabs[0].IsSelected = true;
+            }
         }
     }
 }
