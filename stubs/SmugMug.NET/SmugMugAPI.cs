@@ -1,4 +1,4 @@
-// Stand-in for SmugMug.NET (client of the SmugMug web service): plain, it reaches no service; calls that would fail.
+// Stand-in for SmugMug.NET (client of the SmugMug web service), written for this project: plain, it reaches no service, so every call that would need it fails.
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -10,13 +10,8 @@ namespace SmugMug.NET
     /// </summary>
     public class SmugMugAPI : ISmugMugAPI
     {
-        private readonly LoginType _loginType;
-        private readonly OAuthCredentials _credentials;
-
         public SmugMugAPI(LoginType loginType, OAuthCredentials credentials)
         {
-            _loginType = loginType;
-            _credentials = credentials;
         }
 
         public Task<User> GetAuthenticatedUser() => Task.FromException<User>(Unreachable());

@@ -1,4 +1,4 @@
-// Stand-in for SmugMug.NET (client of the SmugMug web service): plain, it reaches no service; calls that would fail.
+// Stand-in for SmugMug.NET (client of the SmugMug web service), written for this project: plain, it reaches no service, so every call that would need it fails.
 
 namespace SmugMug.NET
 {

@@ -254,7 +254,7 @@ namespace Common.Core.Services
 
         private void LoadPresetsFromFiles(List<string> presetFiles, int idGroup, ref AddPresetsResultEnum result, string presetName = null)
         {
-            // An empty file list counts as AllPresetsAdded, since 0 equals 0.
+            // An empty file list counts as AllOfPresetsAdded, since 0 equals 0.
             var count = 0;
             var needCount = presetFiles.Count;
 

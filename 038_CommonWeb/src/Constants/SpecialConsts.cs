@@ -7,7 +7,7 @@ namespace Common.Web.Constants
     {
         /// <summary>
         /// The key the request signatures and the local encrypted files are made with. It is shared
-        /// with the server, is not part of the sources and is set at start from the deployment.
+        /// with the server and is not part of the sources; nothing sets it, so it stays empty.
         /// </summary>
         public static string MD5HashKey { get; set; } = string.Empty;
     }

@@ -23,19 +23,16 @@ namespace MiplWrapper
         }
 
         private readonly IResultFactory _resultFactory;
-        private readonly IConvertImageHelper _helper;
         private readonly List<LayerState> _layers = new List<LayerState>();
         private readonly Dictionary<uint, List<byte>> _masks = new Dictionary<uint, List<byte>>();
         private List<byte> _copiedMask;
         private MiplImageData _original;
         private CropSettingWrapper _cropSetting;
         private ImageProcessorSettingsWrapper _lastSettings;
-        private Action _updateCallback;
 
         public MiplImageProcessor(IResultFactory resultFactory, IConvertImageHelper helper)
         {
             _resultFactory = resultFactory;
-            _helper = helper;
         }
 
         private Size LastSize => _lastSettings?.ProcessingSize ?? Size.Empty;
@@ -280,7 +277,7 @@ namespace MiplWrapper
 
         public void AbortProcessing() { }
 
-        public void SetUpdateCallback(Action action) => _updateCallback = action;
+        public void SetUpdateCallback(Action action) { }
 
         public void setShowColdPixels(bool show) { }
 
@@ -329,7 +326,7 @@ namespace MiplWrapper
 
         public MiplImageProcessor GetCopyProcessor()
         {
-            var copy = new MiplImageProcessor(_resultFactory, _helper)
+            var copy = new MiplImageProcessor(_resultFactory, null)
             {
                 _original = _original,
                 _cropSetting = _cropSetting,
@@ -379,7 +376,6 @@ namespace MiplWrapper
 
         public void Dispose()
         {
-            _updateCallback = null;
         }
     }
 }
