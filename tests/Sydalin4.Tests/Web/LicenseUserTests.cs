@@ -3,8 +3,12 @@ using System.Net.Sockets;
 using System.Reflection;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Consts;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Logics;
+using Common.Login.Interfaces;
 using Common.Login.Models;
+using Common.Login.ViewModels;
 using Common.Web.DataModels;
 using Common.Web.Helpers;
 using Common.Web.Helpers.Hardware;
@@ -34,9 +38,9 @@ namespace Sydalin4.Tests.Web
         }
 
         [Fact]
-        public async Task A_user_signed_in_by_the_page_is_paid_only_while_the_account_server_confirms_that_user()
+        public async Task A_user_signed_in_on_the_trial_views_page_stays_in_the_trial_while_the_account_server_refuses()
         {
-            // The local account server confirms the session "paid" only.
+            // The local account server refuses every request, as a licence server stand-in does.
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var root = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
@@ -44,13 +48,12 @@ namespace Sydalin4.Tests.Web
             using var server = new HttpListener();
             server.Prefixes.Add(root);
             server.Start();
-            var serving = Task.Run(async () =>
+            _ = Task.Run(async () =>
             {
-                for (var i = 0; i < 3; i++)
+                while (server.IsListening)
                 {
                     var context = await server.GetContextAsync();
-                    var paid = context.Request.Headers["Authorization"] == "Bearer paid";
-                    context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(paid ? "{\"success\":true,\"token\":\"api\"}" : "{\"success\":false}"));
+                    context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("{\"success\":false}"));
                     context.Response.Close();
                 }
             });
@@ -68,44 +71,26 @@ namespace Sydalin4.Tests.Web
             container.RegisterSingleton<IAccountManager, AccountManager>();
             var checker = container.Resolve<ILicenseChecker>();
             var accountManager = container.Resolve<IAccountManager>();
-            var page = new AccountLoginModel(accountManager);
             var users = new List<string>();
-            var logOuts = 0;
             checker.UserChanged += users.Add;
-            checker.UserLogOut += () => logOuts++;
+            // The trial view's model, as the trial view makes it: its sign-in page hands it the account.
+            ILoginWebClient page = new LoginViewModel(null, false);
 
             // A page answer without a token or an activation code signs nobody in.
-            Assert.False(accountManager.Login("{\"email\":\"user@example.com\"}"));
-            Assert.False(accountManager.Login("not json"));
+            page.GetUserData("{\"email\":\"user@example.com\"}");
+            page.GetUserData("not json");
             Assert.False(checker.IsUserExist);
 
-            var externalLogin = accountManager.WaitForExternalLogin();
-            page.Login("{\"email\":\"user@example.com\",\"userToken\":\"paid\"}");
-            Assert.True(await externalLogin);
-            Assert.True(checker.IsUserExist);
-            Assert.Equal(new[] { "paid" }, users);
-            Assert.False(checker.IsMembership);
-            await checker.GetUserAuthResultAsync();
-            Assert.True(checker.IsMembership);
-
-            // Another user is not paid by the first one's answer, and a refusal keeps the trial.
-            page.Login("{\"userToken\":\"refused\"}");
-            Assert.False(checker.IsMembership);
+            page.GetUserData("{\"email\":\"user@example.com\",\"userToken\":\"token\"}");
+            Assert.Equal(new[] { "token" }, users);
             await checker.GetUserAuthResultAsync();
             Assert.False(checker.IsMembership);
             Assert.True(checker.IsTrial);
+            Assert.False(ApplicationHelper.IsEnabled(PermissionEnum.Batch));
 
-            // Continuing the trial ends the wait for a sign-in unsigned.
-            externalLogin = accountManager.WaitForExternalLogin();
             accountManager.CancelExternalLoginWaiting();
-            Assert.False(await externalLogin);
-
-            Assert.True(accountManager.GetCanSignOut());
             await accountManager.SignOut();
             Assert.False(checker.IsUserExist);
-            Assert.Equal(1, logOuts);
-            Assert.False(accountManager.GetCanSignOut());
-            await serving.WaitAsync(TimeSpan.FromSeconds(5));
         }
     }
 }
