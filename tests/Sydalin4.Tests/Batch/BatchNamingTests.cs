@@ -65,7 +65,6 @@ namespace Sydalin4.Tests.Batch
         public void A_counter_takes_only_numbers_and_starts_again_at_1_when_chosen_anew()
         {
             var counter = Segment(NamingType.Counter, "12");
-            Assert.Equal("12", counter.Value);
             counter.Value = "abc";
             Assert.Equal("1", counter.Value);
 

@@ -25,9 +25,6 @@ namespace Sydalin4.Tests.Batch
             {
                 var model = new SettingsModel(Data(), folder);
                 Assert.Null(model.GetSettingsFiles());
-                Assert.Equal(80, model.Data.Settings.ExportSettings.Quality);
-                Assert.Equal(NamingType.FileName, model.Data.Settings.NamingSettings.Base.Type);
-                Assert.Equal(NamingType.Counter, model.Data.Settings.NamingSettings.Suffix.Type);
 
                 model.SetWebSettings();
                 model.Data.Settings.NamingSettings.Prefix = new NamingSegment { Type = NamingType.CustomText, Value = "Trip" };

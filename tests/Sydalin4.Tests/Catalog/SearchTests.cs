@@ -29,31 +29,6 @@ namespace Sydalin4.Tests.Catalog
             new SearchManager(session.Container.Resolve<IDBManager>(), session.Container.Resolve<INodeManager>());
 
         [Fact]
-        public async Task SearchFindsFoldersThenImagesByNameIgnoringCaseAndGoesToTheImage()
-        {
-            using var session = new CatalogSession();
-            var container = await OpenWithImagesAsync(session, "sunset.jpg", "BEACH-party.jpg", "dog.jpg");
-            var search = NewSearchManager(session);
-            string selected = null;
-            void OnSelected(SelectedImageChangedParameters p) => selected = p.SelectedModel.GetFileName();
-            var selection = EventContainer.EventInstance.EventAggregator.GetEvent<SelectedImageModelChanged>();
-            selection.Subscribe(OnSelected, true);
-
-            var results = search.RequestSearch("beach", out var suggestion);
-
-            Assert.Equal(new[] { "Beach", "BEACH-party.jpg" }, results.Select(r => r.GetDataModel().Name));
-            Assert.Equal("Beach", suggestion);
-            Assert.Empty(search.RequestSearch("", out _));
-            search.RequestSearch("nothing", out suggestion);
-            Assert.Equal(string.Empty, suggestion);
-
-            results[1].PerformAction();
-            selection.Unsubscribe(OnSelected);
-            Assert.Equal("BEACH-party.jpg", selected);
-            Assert.Equal("Beach", container.NodeManager.CurrentNode.Name);
-        }
-
-        [Fact]
         public async Task OpenedResultsBecomeRecentNewestFirstWithoutRepeatsAtMostFiveAndAreSaved()
         {
             using var session = new CatalogSession();

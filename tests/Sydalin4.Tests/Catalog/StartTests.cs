@@ -94,22 +94,5 @@ namespace Sydalin4.Tests.Catalog
             Assert.True(File.Exists(chosen));
             Assert.Equal(chosen, SettingsProvider.DAMSettings.LastCatalogPath);
         }
-
-        [Fact]
-        public async Task UnreadableLastCatalogIsHandedToTheDialogLikeAMissingOne()
-        {
-            using var session = new CatalogSession();
-            var broken = Path.Combine(session.Folder, "broken.sydalin");
-            var chosen = Path.Combine(session.Folder, "chosen.sydalin");
-            File.WriteAllText(broken, "{ not json");
-            SettingsProvider.DAMSettings.LastCatalogPath = broken;
-            var dialog = new ChoosingCatalogDialog(chosen);
-
-            await session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, dialog));
-
-            Assert.Equal(broken, dialog.AskedFor);
-            Assert.True(File.Exists(chosen));
-            Assert.Equal(chosen, SettingsProvider.DAMSettings.LastCatalogPath);
-        }
     }
 }

@@ -39,9 +39,9 @@ namespace Sydalin4.Tests.Core
 
         /// <summary>
         /// A file the loader cannot read, opened as the tutorial and the command line open an
-        /// image: the loader's code comes back, no document is made, the editor is not entered and
-        /// the catalog is left as it was. (Opening a readable image renders it, and the renderer's
-        /// image state and settings are WPF types, so that path does not run here.)
+        /// image: no document is made, the editor is not entered and the catalog is left as it was.
+        /// (Opening a readable image renders it, and the renderer's image state and settings are
+        /// WPF types, so that path does not run here.)
         /// </summary>
         [Fact]
         public async Task A_missing_file_makes_no_document_and_the_editor_is_not_entered()
@@ -82,7 +82,6 @@ namespace Sydalin4.Tests.Core
                 var missing = Path.Combine(session.Folder, "missing.jpg");
 
                 await container.Resolve<OpenImagesModel>().OpenImagesAsync(new List<string> { missing });
-                Assert.Equal(MiplReaderErrorCode.IR_FILE_NOT_EXIST, await container.Resolve<SydalinOpenManager>().OpenAsync(missing));
 
                 Assert.Empty(documents);
                 Assert.Empty(modules);

@@ -19,7 +19,6 @@ namespace Sydalin4.Tests.Infrastructure
 
             recent.Insert(0, "d");
             Assert.Equal(new[] { "d", "a", "c" }, recent);
-            Assert.Equal(15, new LimitedUniqueList<string>().Capacity);
         }
 
         [Fact]

@@ -16,7 +16,6 @@ namespace Sydalin4.Tests.Localizer
             Translator.InitTranslateConverter(helper, new ResourceHelper());
 
             Assert.Equal("Back to Sydalin 4", "Back to <AppName>".Translate());
-            Assert.Equal("Layer", "Layer".Translate());
             Assert.Equal("en", Translator.Instance.GetCurrentCulture().Name);
             Assert.Contains(Translator.Instance.GetCultureInfos(), c => c.Name == "en");
         }

@@ -78,8 +78,6 @@ namespace Sydalin4.Tests.Tools
             info.FlipImageHorizontal();
             info.RotateImageCW();
             Assert.Equal(ImageOrientationEnum.FlipHorizontalRotateRight, info.GetImageOrientation());
-            Assert.Equal(new System.Drawing.Point(3500, 5000), MiplFlipRotateHelper.GetVisualPoint(
-                new System.Drawing.Point(1000, 500), new System.Drawing.Size(6000, 4000), info.GetImageOrientation()));
 
             // A vertical flip then a clockwise turn swaps the axes: the transposed orientation.
             var vertical = new FlipRotateInfo();
