@@ -9,14 +9,25 @@ namespace Common.Files.Export
 	/// </summary>
 	public static class DataModelsToObservables
 	{
+		/// <summary>
+		/// Each format once, under its first name: the later names of a format (Jpg, Tiff, ...) and
+		/// the formats added for other callers (NativeRaw, Bmp, Webp) are not offered.
+		/// </summary>
 		public static ObservableCollection<KeyValuePair<FileFormats, string>> GetFileFormats()
 		{
-			return GetValues<FileFormats>();
+			var names = new[] { nameof(FileFormats.JPEG), nameof(FileFormats.JPEG_2000), nameof(FileFormats.PNG), nameof(FileFormats.TIFF), nameof(FileFormats.PSD), nameof(FileFormats.PDF) };
+			return new ObservableCollection<KeyValuePair<FileFormats, string>>(
+				names.Select(n => new KeyValuePair<FileFormats, string>(Enum.Parse<FileFormats>(n), n.Replace('_', ' '))));
 		}
 
+		/// <summary>
+		/// Only the kinds ImageResizer sizes an image by: it has no size for Native, Relative and
+		/// Absolute.
+		/// </summary>
 		public static ObservableCollection<KeyValuePair<ResizeTypes, string>> GetResizeTypes()
 		{
-			return GetValues<ResizeTypes>();
+			return new ObservableCollection<KeyValuePair<ResizeTypes, string>>(GetValues<ResizeTypes>()
+				.Where(r => r.Key is not (ResizeTypes.Native or ResizeTypes.Relative or ResizeTypes.Absolute)));
 		}
 
 		public static ObservableCollection<KeyValuePair<ColorSpaces, string>> GetColorSpaces()

@@ -1,7 +1,8 @@
 namespace Common.Infrastructure.DataModels.Export.Enums
 {
 	/// <summary>
-	/// The enum is serializable; new formats should go at the end to keep stored values.
+	/// The enum is serializable; new formats should go at the end to keep stored values. Jpg, Jpeg,
+	/// Tiff, Tif and BMP are other names of a format; NativeRaw, Bmp and Webp are formats of their own.
 	/// </summary>
 	[System.Serializable]
 	public enum FileFormats
@@ -13,12 +14,12 @@ namespace Common.Infrastructure.DataModels.Export.Enums
 		PSD,
 		PDF,
 		Jpg = JPEG,
-		NativeRaw,
+		NativeRaw = PDF + 1,
 		Jpeg = JPEG,
 		Tiff = TIFF,
 		Tif = TIFF,
-		Bmp,
+		Bmp = PDF + 2,
 		Webp,
-		BMP,
+		BMP = Bmp,
 	}
 }
