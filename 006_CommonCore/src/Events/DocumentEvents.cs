@@ -201,6 +201,13 @@ namespace Common.Core.Events
 		{
 		}
 
+		/// <summary>
+		/// The save command could not write the document, which keeps its unsaved changes.
+		/// </summary>
+		public class DocumentSaveFailed : PubSubEvent<IImageDocument>
+		{
+		}
+
 		public class EditingEnabledChanged : PubSubEvent<bool>
 		{
 		}

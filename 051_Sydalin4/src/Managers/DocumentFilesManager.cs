@@ -21,6 +21,7 @@ namespace Sydalin4.Managers
     {
         private readonly IDocumentManager _documentManager;
         private readonly IExportDialog _exportDialog;
+        private readonly IEventAggregator _eventAggregator;
         private IImageDocument _document;
         private string _projectPath;
 
@@ -28,6 +29,7 @@ namespace Sydalin4.Managers
         {
             _documentManager = documentManager;
             _exportDialog = exportDialog;
+            _eventAggregator = eventAggregator;
 
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread, true);
             eventAggregator.GetEvent<DocumentUnloaded>().Subscribe(() => _document = null, ThreadOption.UIThread, true);
@@ -50,11 +52,15 @@ namespace Sydalin4.Managers
                 : Path.ChangeExtension(document.ImageStorage.ImageInfo.FileInfo.FullName, OpenImagesModel.ProjectExtension);
         }
 
+        /// <summary>
+        /// A save that fails (its folder gone, no room) is announced: the document keeps its
+        /// changes, the main window tells the user and whatever waited on the save does not go on.
+        /// </summary>
         private void Save()
         {
-            if (_document != null)
+            if (_document != null && !_documentManager.SaveDocument(_projectPath, _document))
             {
-                _documentManager.SaveDocument(_projectPath, _document);
+                _eventAggregator.GetEvent<DocumentSaveFailed>().Publish(_document);
             }
         }
 

@@ -1,11 +1,14 @@
 using System.ComponentModel;
 using Common.Core.Interfaces;
+using Common.CustomMessageBox;
 using Common.FileSaveDialog.ViewModels;
 using Common.FileSaveDialog.Views;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.DataModels.Dialogs;
 using Common.Infrastructure.DataModels.Migration;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Logics;
+using Common.Localizer.Helpers;
 using Common.Native.Helpers;
 using Common.UI.Helpers;
 using Sydalin.DAM.AppBase.Interfaces;
@@ -41,6 +44,16 @@ namespace Sydalin.DAM.AppBase.Models
             var eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(document => _document = document, ThreadOption.UIThread, true);
             eventAggregator.GetEvent<DocumentUnloaded>().Subscribe(() => _document = null, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<DocumentSaveFailed>().Subscribe(ShowSaveFailed, ThreadOption.UIThread, true);
+        }
+
+        /// <summary>
+        /// A save that failed leaves this window open with the document's changes; the user is told.
+        /// </summary>
+        private void ShowSaveFailed(IImageDocument document)
+        {
+            var text = string.Format("The document {0} could not be saved.".Translate(), document.Name);
+            CustomMessageBox.ShowDialog(new MessageBoxInfo(text, "<AppName>".Translate()));
         }
 
         public Task InitializeAsync(MigrationResult migrationResult) => _viewModel.InitializeAsync(migrationResult);
