@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Common.Core.Interfaces;
 using Common.Infrastructure.Logics;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.Interfaces;
@@ -30,11 +31,13 @@ namespace Sydalin.DAM.Core.Managers
 
         private readonly IDBManager _dbManager;
         private readonly INodeManager _nodeManager;
+        private readonly IExifLoader _exifLoader;
 
-        public FolderImporter(IDBManager dbManager, INodeManager nodeManager)
+        public FolderImporter(IDBManager dbManager, INodeManager nodeManager, IExifLoader exifLoader)
         {
             _dbManager = dbManager;
             _nodeManager = nodeManager;
+            _exifLoader = exifLoader;
         }
 
         public virtual Task AddNewFolderAsync(string folderPath, FolderNodeModel targetNode, ImportImageActionType actionType,
@@ -114,13 +117,16 @@ namespace Sydalin.DAM.Core.Managers
                 }
 
                 var info = new FileInfo(filePath);
+                var size = _exifLoader.GetImageSize(filePath);
                 catalog.Images.Add(new DAMImageModel
                 {
                     FilePath = filePath,
                     FolderGuid = node.Guid,
+                    Width = size.Width,
+                    Height = size.Height,
                     Size = info.Length,
                     IsRaw = RawExtensions.Contains(info.Extension),
-                    ImageAttributesModel = new ImageAttributesModel { DateTaken = info.LastWriteTime }
+                    ImageAttributesModel = ReadAttributes(filePath, info)
                 });
             }
 
@@ -131,6 +137,25 @@ namespace Sydalin.DAM.Core.Managers
                     AddFolder(subfolder, node, true, true);
                 }
             }
+        }
+
+        /// <summary>
+        /// What the info panel shows of the image's EXIF; the file's date when it has no date taken.
+        /// </summary>
+        private ImageAttributesModel ReadAttributes(string filePath, FileInfo info)
+        {
+            var exif = _exifLoader.ReadMetadata(filePath);
+            var shot = _exifLoader.ReadBatchExif(filePath);
+            return new ImageAttributesModel
+            {
+                DateTaken = shot.DateTimeOriginal ?? info.LastWriteTime,
+                CameraModel = exif.CameraModel ?? string.Empty,
+                ISO = (int)exif.IsoSpeed,
+                Aperture = exif.FNumber,
+                ExposureValue = shot.ExposureBiasValue ?? 0,
+                FocalLength = exif.FocalLength,
+                ShutterSpeed = exif.ShutterSpeed
+            };
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using Common.Core.Interfaces;
 using Common.Infrastructure.Logics.Loggers;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Models.Import;
@@ -15,7 +16,7 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class FolderImporterWithLog : FolderImporter
     {
-        public FolderImporterWithLog(IDBManager dbManager, INodeManager nodeManager) : base(dbManager, nodeManager)
+        public FolderImporterWithLog(IDBManager dbManager, INodeManager nodeManager, IExifLoader exifLoader) : base(dbManager, nodeManager, exifLoader)
         {
         }
 

@@ -1,4 +1,7 @@
+using Common.Core.Interfaces;
+using Common.Core.MiplModels;
 using Common.Infrastructure.ApplicationEnvironment;
+using MiplWrapper;
 using Sydalin.DAM.Core;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Interfaces;
@@ -11,8 +14,8 @@ namespace Sydalin4.Tests.Catalog
 {
     /// <summary>
     /// One run of the program's catalog side: the registrations of AppInjectionModel (standalone,
-    /// no profiling) and L4InjectionModel in a child of the program container, with the catalog
-    /// settings in a temp folder.
+    /// no profiling) and L4InjectionModel, and the EXIF reader of BaseInjectionModel, in a
+    /// child of the program container, with the catalog settings in a temp folder.
     /// </summary>
     internal sealed class CatalogSession : IDisposable
     {
@@ -42,6 +45,8 @@ namespace Sydalin4.Tests.Catalog
             Container.RegisterSingleton<DAMContainer>();
             Container.RegisterSingleton<DAMStorage>();
             Container.RegisterFactory<IDispatcher>(_ => null);
+            Container.RegisterType<IExifLoader, ExifLoader>();
+            Container.RegisterType<IMiplExifReader, MiplExifReader>();
         }
 
         public DAMContainer Resolve() => Container.Resolve<DAMContainer>();
