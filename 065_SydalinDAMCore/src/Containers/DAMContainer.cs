@@ -9,11 +9,13 @@ using Sydalin.DAM.Core.Settings;
 namespace Sydalin.DAM.Core.Containers
 {
     /// <summary>
-    /// Holds the catalog managers; InitManagersAsync opens the catalog they share.
+    /// Holds the catalog managers; InitManagersAsync opens the catalog they share and backs it up
+    /// when the set backup frequency has come round.
     /// </summary>
     public class DAMContainer
     {
         private readonly IDBManager _dbManager;
+        private readonly CatalogBackupManager _catalogBackupManager;
 
         public INodeManager NodeManager { get; }
         public IImagesManager ImagesManager { get; }
@@ -25,9 +27,10 @@ namespace Sydalin.DAM.Core.Containers
 
         public DAMContainer(IDBManager dbManager, INodeManager nodeManager, IImagesManager imagesManager,
             IFolderImporter folderImporter, GalleryManager galleryManager, BlackListManager blackListManager,
-            ImageAttributesManager imageAttributesManager, IDispatcher uiDispatcher)
+            ImageAttributesManager imageAttributesManager, IDispatcher uiDispatcher, CatalogBackupManager catalogBackupManager)
         {
             _dbManager = dbManager;
+            _catalogBackupManager = catalogBackupManager;
             NodeManager = nodeManager;
             ImagesManager = imagesManager;
             FolderImporter = folderImporter;
@@ -48,6 +51,7 @@ namespace Sydalin.DAM.Core.Containers
         {
             var catalogPath = await pathCreator.GetCatalogPathAsync().ConfigureAwait(false);
             OpenCatalog(catalogPath);
+            _catalogBackupManager.BackUpIfDue(catalogPath);
         }
 
         /// <summary>

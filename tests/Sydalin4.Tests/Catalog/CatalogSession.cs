@@ -6,6 +6,7 @@ using Sydalin.DAM.Core;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Managers;
+using Sydalin.DAM.Core.Providers;
 using Sydalin.DAM.Core.Settings;
 using Sydalin.DAM.Core.Storages;
 using Unity;
@@ -14,7 +15,7 @@ namespace Sydalin4.Tests.Catalog
 {
     /// <summary>
     /// One run of the program's catalog side: the registrations of AppInjectionModel (standalone,
-    /// no profiling) and L4InjectionModel, and the EXIF reader of BaseInjectionModel, in a
+    /// no profiling) and L4InjectionModel, and the EXIF reader and paths of BaseInjectionModel, in a
     /// child of the program container, with the catalog settings in a temp folder.
     /// </summary>
     internal sealed class CatalogSession : IDisposable
@@ -47,6 +48,7 @@ namespace Sydalin4.Tests.Catalog
             Container.RegisterFactory<IDispatcher>(_ => null);
             Container.RegisterType<IExifLoader, ExifLoader>();
             Container.RegisterType<IMiplExifReader, MiplExifReader>();
+            Container.RegisterInstance<IPathsProvider>(new DAMPathsProvider("Sydalin4"));
         }
 
         public DAMContainer Resolve() => Container.Resolve<DAMContainer>();
