@@ -20,14 +20,9 @@ namespace Common.Files.Export
 				names.Select(n => new KeyValuePair<FileFormats, string>(Enum.Parse<FileFormats>(n), n.Replace('_', ' '))));
 		}
 
-		/// <summary>
-		/// Only the kinds ImageResizer sizes an image by: it has no size for Native, Relative and
-		/// Absolute.
-		/// </summary>
 		public static ObservableCollection<KeyValuePair<ResizeTypes, string>> GetResizeTypes()
 		{
-			return new ObservableCollection<KeyValuePair<ResizeTypes, string>>(GetValues<ResizeTypes>()
-				.Where(r => r.Key is not (ResizeTypes.Native or ResizeTypes.Relative or ResizeTypes.Absolute)));
+			return GetValues<ResizeTypes>();
 		}
 
 		public static ObservableCollection<KeyValuePair<ColorSpaces, string>> GetColorSpaces()

@@ -167,8 +167,10 @@ namespace Common.BatchProcessing.ViewModels.Settings
         private void Init()
         {
             // Each entry is replaced with an identical new pair, which makes the collection raise
-            // a replace notification per item.
-            Resizes = DataModelsToObservables.GetResizeTypes();
+            // a replace notification per item. Only the kinds ImageResizer sizes an image by are
+            // offered: it has no size for Native, Relative and Absolute.
+            Resizes = new ObservableCollection<KeyValuePair<ResizeTypes, string>>(DataModelsToObservables.GetResizeTypes()
+                .Where(r => r.Key is not (ResizeTypes.Native or ResizeTypes.Relative or ResizeTypes.Absolute)));
             for (int i = 0; i < Resizes.Count; i++)
             {
                 var resize = Resizes[i];
