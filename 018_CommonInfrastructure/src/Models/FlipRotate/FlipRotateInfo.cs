@@ -50,9 +50,13 @@ namespace Common.Infrastructure.Models.FlipRotate
             return GetImageOrientation(Angle, FlipVertical, FlipHorizontal);
         }
 
+        /// <summary>
+        /// True when width and height swap: a quarter turn, alone or with a flip (transpose,
+        /// transverse). Flips alone and a half turn keep the sides.
+        /// </summary>
         public bool IsOrientationChanged()
         {
-            return GetImageOrientation() != ImageOrientationEnum.Horizontal;
+            return GetImageOrientation() >= ImageOrientationEnum.FlipHorizontalRotateLeft;
         }
 
         /// <summary>
