@@ -1,5 +1,6 @@
 using Common.Core.Interfaces.ImageView;
 using Common.Crop.ViewModels;
+using Cropping;
 using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 
 using System.Windows;
@@ -26,6 +27,13 @@ public partial class DAMCropImageView
         var viewModel = ApplicationEnvironment.IOContainer.Instance.Resolve<ICropImageViewModel>();
 
         DataContext = viewModel;
+
+        // The crop surface is the view model's, and reports each change of its frame to it.
+        if (viewModel is CropImageViewModel cropViewModel)
+        {
+            cropViewModel.CropInstance = CropControl;
+            CropControl.Frame.Changed += () => ReportFrame(cropViewModel, CropControl.Frame);
+        }
     }
     #endregion
 
@@ -38,5 +46,19 @@ public partial class DAMCropImageView
         {
             viewModel.InitDefaultSettings();
         }
+    }
+
+    /// <summary>
+    /// The frame in the figures GetActualCropAdjustment reads, its angle and ratio for the toolbar.
+    /// </summary>
+    private static void ReportFrame(CropImageViewModel viewModel, CropFrame frame)
+    {
+        viewModel.CropWidthInPixel = frame.Size.Width;
+        viewModel.CropHeightInPixel = frame.Size.Height;
+        viewModel.CropCenterInPixel = frame.Center;
+        viewModel.CropLocationInPixel = frame.Location;
+        viewModel.CropAngle = frame.Angle;
+        viewModel.ImageAngle = frame.Angle;
+        viewModel.CropRatio = frame.Ratio;
     }
 }

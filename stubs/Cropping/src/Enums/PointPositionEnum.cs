@@ -1,4 +1,4 @@
-// Stand-in for the Cropping control library (plain: its names only, no crop control), written for this project: the crop frame point under the pointer.
+// Stand-in for the Cropping control library (a small working replacement, written for this project from the crop view model's calls): the crop frame point under the pointer.
 namespace Cropping.Enums
 {
     public enum PointPositionEnum

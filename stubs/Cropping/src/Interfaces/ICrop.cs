@@ -1,4 +1,4 @@
-// Stand-in for the Cropping control library (plain: its names only, no crop control), written for this project: the crop surface the view model drives.
+// Stand-in for the Cropping control library (a small working replacement, written for this project from the crop view model's calls): the crop surface the view model drives.
 using System.Drawing;
 using System.Windows.Media.Imaging;
 using Cropping.Enums;
