@@ -4,6 +4,7 @@ using System.Windows;
 using Common.BlurPopup.Views;
 using Common.Brush.ViewModels;
 using Common.Brush.Views;
+using Common.CloneAndStamp.Models;
 using Common.CloneAndStamp.Views;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.ImageView;
@@ -52,12 +53,13 @@ namespace Sydalin4.MainContent.Models
         };
 
         /// <summary>
-        /// The tools whose views take the image view's pointer with their own control settings.
+        /// The tools that take the image view's pointer with their own control settings.
         /// </summary>
         private static readonly NavigationToViewEnum[] DrawingTools =
         {
             NavigationToViewEnum.Brush, NavigationToViewEnum.Gradient, NavigationToViewEnum.Radial,
             NavigationToViewEnum.SetOrientation, NavigationToViewEnum.PlaceFocalLayerToolView,
+            NavigationToViewEnum.CloneStamp, NavigationToViewEnum.Erase,
         };
 
         private const int SoftnessStep = 10;
@@ -220,10 +222,12 @@ namespace Sydalin4.MainContent.Models
                 case NavigationToViewEnum.CloneStamp:
                     _cloneBrush ??= CreateInstrumentBrush(setting => _document?.CloneAndStampService?.SetBrushSetting(setting));
                     toolbar = new ToolBarCloneAndStampSydalin4View { DataContext = _cloneBrush };
+                    _tool = new CloneAndStampModel(EditorImageView.ViewModel, () => ToBrushSetting(_cloneBrush));
                     break;
                 case NavigationToViewEnum.Erase:
                     _eraseBrush ??= CreateInstrumentBrush(setting => _document?.EraseService?.SetBrushSetting(setting));
                     toolbar = new ToolBarCloneAndStampSydalin4View { DataContext = _eraseBrush };
+                    _tool = new EraseModel(EditorImageView.ViewModel, () => ToBrushSetting(_eraseBrush));
                     break;
                 case NavigationToViewEnum.DodgeBurn:
                     // One model follows the dodge and burn filter chosen between visits.
@@ -263,19 +267,23 @@ namespace Sydalin4.MainContent.Models
         /// </summary>
         private static InstrumentBrushPresetViewModel CreateInstrumentBrush(Action<BrushSettingWrapper> setBrushSetting)
         {
-            var renderManager = IOContainer.Instance.Resolve<IRenderManager>();
             var brush = new InstrumentBrushPresetViewModel(new DynamicRoundCursor())
             {
                 Size = InstrumentBrushPresetViewModel.DefaultSize,
                 Softness = InstrumentBrushPresetViewModel.DefaultSoftness,
                 Opacity = InstrumentBrushPresetViewModel.DefaultOpacity
             };
-            Action apply = () => setBrushSetting(brush.Model.ToMiplType(renderManager));
+            Action apply = () => setBrushSetting(ToBrushSetting(brush));
             brush.SizeChanged += apply;
             brush.SoftnessChanged += apply;
             brush.OpacityChanged += apply;
             apply();
             return brush;
+        }
+
+        private static BrushSettingWrapper ToBrushSetting(InstrumentBrushPresetViewModel brush)
+        {
+            return brush.Model.ToMiplType(IOContainer.Instance.Resolve<IRenderManager>());
         }
     }
 }
