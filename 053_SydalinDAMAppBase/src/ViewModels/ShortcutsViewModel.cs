@@ -353,7 +353,7 @@ namespace Sydalin.DAM.AppBase.ViewModels
 
     public void DecreaseBrushSoftnessExecute()
     {
-      // Only the DAM and CnSTest modules change softness. In any other module the shortcut does
+      // Only the DAM and CloneStamp modules change softness. In any other module the shortcut does
       // nothing.
       var currentMode = NavigationManager.Instance.GetCurrentModule();
 
@@ -362,7 +362,7 @@ namespace Sydalin.DAM.AppBase.ViewModels
         case NavigationToViewEnum.DAM:
           _modesCommandManager.DecreaseBrushSoftness.Execute();
           break;
-        case NavigationToViewEnum.CnSTest:
+        case NavigationToViewEnum.CloneStamp:
           _modesCommandManager.DecreaseBrushSoftnessCnS.Execute();
           break;
       }
@@ -376,7 +376,7 @@ namespace Sydalin.DAM.AppBase.ViewModels
         case NavigationToViewEnum.DAM:
           _modesCommandManager.IncreaseBrushSoftness.Execute();
           break;
-        case NavigationToViewEnum.CnSTest:
+        case NavigationToViewEnum.CloneStamp:
           _modesCommandManager.IncreaseBrushSoftnessCnS.Execute();
           break;
       }
