@@ -14,14 +14,16 @@ using Prism.Events;
 namespace Common.GLImageView.ViewModels
 {
 	/// <summary>
-	/// Zoom and pan of the image view: forwards mouse, wheel and touch input to the move view model
-	/// and mirrors the render manager's scale, zoom mode and part image size.
+	/// Zoom and pan of the image view: forwards mouse, wheel and touch input to the move view model,
+	/// or to the brush view model while a drawing tool's settings are loaded, and mirrors the render
+	/// manager's scale, zoom mode and part image size.
 	/// </summary>
 	public class ZoomImageViewModel : ObservableItem, IZoomImageViewModel
 	{
 		private readonly IRenderManager _renderManager;
 		private readonly PartImageModel _partImageModel;
 		private readonly MoveViewModel _moveViewModel;
+		private readonly BrushViewModel _brushViewModel;
 
 		private IControlSettings _controlSettings;
 
@@ -30,7 +32,14 @@ namespace Common.GLImageView.ViewModels
 			_renderManager = renderManager;
 			_partImageModel = new PartImageModel(renderManager);
 			_moveViewModel = new MoveViewModel(renderManager, _partImageModel);
+			_brushViewModel = new BrushViewModel(renderManager);
 		}
+
+		/// <summary>
+		/// A tool that draws on the image (brush, gradients, clone, erase) loads settings with
+		/// drawing callbacks; the hand loads none.
+		/// </summary>
+		bool IsDrawing => _controlSettings?.StartDraw != null;
 
 		public event Action<Size> PartImageSizeChanged;
 
@@ -177,6 +186,7 @@ namespace Common.GLImageView.ViewModels
 			_renderManager.ZoomModeChanged += OnZoomModeChanged;
 
 			_moveViewModel.LoadControlSettings(controlSettings);
+			_brushViewModel.LoadControlSettings(controlSettings);
 			_partImageModel.LoadModel();
 			SetCurrentValues();
 		}
@@ -185,6 +195,7 @@ namespace Common.GLImageView.ViewModels
 		{
 			_partImageModel.UnloadModel();
 			_moveViewModel.ResetControlSettings();
+			_brushViewModel.ResetControlSettings();
 
 			_renderManager.ScaleChanged -= OnScaleChanged;
 			_renderManager.ZoomModeChanged -= OnZoomModeChanged;
@@ -233,6 +244,11 @@ namespace Common.GLImageView.ViewModels
 
 		void OnMouseEnter(MouseEventArgs args)
 		{
+			if (IsDrawing)
+			{
+				_brushViewModel.Enter(default, args);
+			}
+
 			if (PickerViewModel != null)
 			{
 				PickerViewModel.IsMouseOver = true;
@@ -241,6 +257,11 @@ namespace Common.GLImageView.ViewModels
 
 		void OnMouseLeave(MouseEventArgs args)
 		{
+			if (IsDrawing)
+			{
+				_brushViewModel.Leave(default, args);
+			}
+
 			if (PickerViewModel != null)
 			{
 				PickerViewModel.IsMouseOver = false;
@@ -255,11 +276,23 @@ namespace Common.GLImageView.ViewModels
 				return;
 			}
 
+			if (IsDrawing)
+			{
+				_brushViewModel.StartBrush(ZoomMode, args, _controlSettings.ControlType);
+				return;
+			}
+
 			_moveViewModel.StartMove(ZoomMode, args);
 		}
 
 		void OnMouseLeftButtonUp(MouseButtonEventArgs args)
 		{
+			if (IsDrawing)
+			{
+				_brushViewModel.StopBrush(ZoomMode, args);
+				return;
+			}
+
 			_moveViewModel.StopMove(ZoomMode, args);
 		}
 
@@ -268,6 +301,12 @@ namespace Common.GLImageView.ViewModels
 			var info = _renderManager.ImageState?.ImageStateInfo;
 			if (info == null)
 			{
+				return;
+			}
+
+			if (IsDrawing)
+			{
+				_brushViewModel.MoveMouse(info.Position, args);
 				return;
 			}
 
@@ -286,6 +325,12 @@ namespace Common.GLImageView.ViewModels
 
 		void OnManipulationStarted(ManipulationStartedEventArgs args)
 		{
+			if (IsDrawing)
+			{
+				_brushViewModel.StartBrush(ZoomMode, args);
+				return;
+			}
+
 			_moveViewModel.StartMove(ZoomMode, args);
 		}
 
@@ -294,6 +339,12 @@ namespace Common.GLImageView.ViewModels
 			var info = _renderManager.ImageState?.ImageStateInfo;
 			if (info == null)
 			{
+				return;
+			}
+
+			if (IsDrawing)
+			{
+				_brushViewModel.HandleManipulation(info.Position, args);
 				return;
 			}
 
@@ -307,6 +358,12 @@ namespace Common.GLImageView.ViewModels
 
 		void OnManipulationCompleted(ManipulationCompletedEventArgs args)
 		{
+			if (IsDrawing)
+			{
+				_brushViewModel.StopBrush(ZoomMode, args);
+				return;
+			}
+
 			_moveViewModel.StopMove();
 		}
 
