@@ -24,6 +24,7 @@ using Sydalin.Core.Documents;
 using Sydalin.Core.Storages;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.RightPanel.ViewModels;
+using Sydalin.Layers.Models;
 using Sydalin.DAM.Core.Mediators;
 using Sydalin.DAM.Core.Models;
 using Sydalin4.Gallery.ViewModels;
@@ -135,7 +136,8 @@ namespace Sydalin4.MainContent.ViewModels
         /// mediators; the news window answers the news the main window asks for at start; the phone
         /// sharing starts (it keeps the editor's latest image and answers the share command); save,
         /// export and print answer for the open image, and the looks list (with its adjustment
-        /// manager) is made now, so it hears of the first image opened.
+        /// manager) and the layers of the open document (which answer the layer commands) are made
+        /// now, so they hear of the first image opened.
         /// </summary>
         private static void JoinParts()
         {
@@ -146,6 +148,7 @@ namespace Sydalin4.MainContent.ViewModels
             batchCommands.CloseBatch.ActionExecute = batch.CloseBatch;
             IOContainer.Instance.Resolve<DocumentFilesManager>();
             IOContainer.Instance.Resolve<PresetsListViewModel>();
+            IOContainer.Instance.Resolve<LayersModel>();
 
             var webHelper = new WebHelper(IOContainer.Instance.Resolve<IHardwareHelper>(), IOContainer.Instance.Resolve<IApplicationInfo>().AppName, null, null, null);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowEvderiaNews>()
