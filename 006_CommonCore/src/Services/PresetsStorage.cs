@@ -22,6 +22,7 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Localizer.Helpers;
 using Common.Settings;
+using Common.Web.Licensing;
 
 using PListNet;
 using PListNet.Nodes;
@@ -121,6 +122,20 @@ namespace Common.Core.Services
                 // failing startup.
                 Log.Warning(ex);
             }
+        }
+
+        /// <summary>
+        /// The user's looks are read only for a member: every look is read again whenever the
+        /// licence state changes, after the groups, made before this storage, were made again.
+        /// </summary>
+        [InjectionMethod]
+        public void ReloadOnLicenseChange(ILicenseChecker licenseChecker)
+        {
+            licenseChecker.LicenseStateChanged += () =>
+            {
+                _storage.Clear();
+                LoadPresetsFromStorage();
+            };
         }
 
         /// <summary>Добавляет новый стиль в хранилище и папку пользовательских стилей</summary>

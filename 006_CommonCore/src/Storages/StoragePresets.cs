@@ -29,6 +29,15 @@ namespace Common.Core.Storages
         }
 
         /// <summary>
+        /// Every look goes, before they are read again.
+        /// </summary>
+        internal void Clear()
+        {
+            _standardPresets.Clear();
+            _userPresets.Clear();
+        }
+
+        /// <summary>
         /// Removes only built-in looks; user looks in the group are kept. Works on clones, so
         /// matching is by ID.
         /// </summary>

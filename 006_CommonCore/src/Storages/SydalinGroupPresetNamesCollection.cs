@@ -2,9 +2,11 @@ using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
+using Common.Web.Licensing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Unity;
 
 namespace Common.Core.Storages
 {
@@ -68,6 +70,16 @@ namespace Common.Core.Storages
                 _fixedData.Add(new GroupPreset((int)SydalinGroupPresets.User, _groupNameUser, true, false, false, "user", true));
             }
             _fixedData.Add(new GroupPreset((int)SydalinGroupPresets.MoreSydalinLooks, _groupNameMore, true, false, false, "more_sydalin_looks", true));
+        }
+
+        /// <summary>
+        /// The user group is listed only for a member: the groups are made again whenever the
+        /// licence state changes (the looks storage then adds the packs' groups again).
+        /// </summary>
+        [InjectionMethod]
+        public void ReloadOnLicenseChange(ILicenseChecker licenseChecker)
+        {
+            licenseChecker.LicenseStateChanged += InitData;
         }
 
         private void Add(GroupPreset group)

@@ -34,6 +34,7 @@ using Common.PresetsList.Models.Interfaces;
 using Common.PresetsList.ViewModels;
 using Common.Settings;
 using Common.Web.Interfaces;
+using Common.Web.Licensing;
 using MiplWrapper;
 using Prism.Events;
 using System;
@@ -332,6 +333,25 @@ namespace Common.PresetsList.Models
             {
                 OnLoadNewGroup();
             }
+        }
+
+        /// <summary>
+        /// The looks storage reads the looks and their groups again when the licence state changes
+        /// (the user's only for a member); the list then takes the groups, and the looks of the
+        /// group it shows are made again from the storage.
+        /// </summary>
+        [InjectionMethod]
+        public void ReloadOnLicenseChange(ILicenseChecker licenseChecker)
+        {
+            licenseChecker.LicenseStateChanged += () => Application.Current.Dispatcher.BeginInvoke(new Action(OnLicenseStateChanged));
+        }
+
+        private void OnLicenseStateChanged()
+        {
+            RaiseGroupPresetChanged(new PresetsGroupChangedParameters(GetSelectedPresetGroup(), AddPresetsResultEnum.None, GetGroups(), string.Empty));
+            // No group built yet, so the one shown is built again from the storage's new looks.
+            _idGroupSelected = 0;
+            RaiseForceUpdatePreviewPresets();
         }
 
         private void OnPresetsPanelVisibilityChanged(bool isVisible)

@@ -17,6 +17,12 @@ namespace Common.Web.Licensing
         /// </summary>
         event Action<string> UserChanged;
 
+        /// <summary>
+        /// Raised when the paid state may have changed: another user is signed in, the user is
+        /// signed out, or the server's answer confirms the current user or no longer does.
+        /// </summary>
+        event Action LicenseStateChanged;
+
         bool IsTrial { get; }
 
         bool IsFreemium { get; }

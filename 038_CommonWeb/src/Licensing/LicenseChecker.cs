@@ -40,6 +40,8 @@ namespace Common.Web.Licensing
 
         public event Action<string> UserChanged;
 
+        public event Action LicenseStateChanged;
+
         public bool IsMembership => IsUserExist && _confirmedUser == CurrentUser;
 
         public bool IsTrial => !IsMembership;
@@ -76,11 +78,13 @@ namespace Common.Web.Licensing
         public void RaiseUserChanged()
         {
             UserChanged?.Invoke(_userData.UserToken);
+            LicenseStateChanged?.Invoke();
         }
 
         public void RaiseUserLogOut()
         {
             UserLogOut?.Invoke();
+            LicenseStateChanged?.Invoke();
         }
 
         public string GetUserToken()
@@ -100,7 +104,7 @@ namespace Common.Web.Licensing
         {
             if (!IsUserExist)
             {
-                _confirmedUser = null;
+                SetConfirmedUser(null);
                 return null;
             }
 
@@ -108,13 +112,13 @@ namespace Common.Web.Licensing
             try
             {
                 var result = await _evderiaApiHelper.GetUserAuthResultAsync(_userData);
-                _confirmedUser = result?.Data?.IsSuccessful == true ? user : null;
+                SetConfirmedUser(result?.Data?.IsSuccessful == true ? user : null);
                 return result;
             }
             catch (Exception ex)
             {
                 Log.Error(ex);
-                _confirmedUser = null;
+                SetConfirmedUser(null);
                 return null;
             }
         }
@@ -145,6 +149,15 @@ namespace Common.Web.Licensing
         public Task UpdateUserExtensionsLicenseDataAsync()
         {
             return GetUserAuthResultAsync();
+        }
+
+        private void SetConfirmedUser(string user)
+        {
+            if (_confirmedUser != user)
+            {
+                _confirmedUser = user;
+                LicenseStateChanged?.Invoke();
+            }
         }
     }
 }
