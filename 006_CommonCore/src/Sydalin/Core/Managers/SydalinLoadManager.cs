@@ -75,9 +75,10 @@ namespace Sydalin.Core.Managers
         }
 
         /// <summary>
-        /// Gives the document its image and prepares its rendering; a new document gets the image
-        /// as its base layer, starts its history with the original step and takes the running
-        /// application's document info.
+        /// Gives the document its image and prepares its rendering (by the render manager given; a
+        /// document beside the editor's is given none); a new document gets the image as its base
+        /// layer, starts its history with the original step and takes the running application's
+        /// document info.
         /// </summary>
         public async Task InitDocumentWithImageAsync(ISydalinImageDocument document, IRenderManager renderManager, IMiplImage image,
             ImageInfo imageInfo, bool isNewDocument, CancellationToken token)
@@ -86,7 +87,7 @@ namespace Sydalin.Core.Managers
             document.InitOriginal(image);
             document.ImageStorage.SetImageInfo(imageInfo);
             document.ImageStorage.UpdateImageSize();
-            renderManager.SetupRender(document.ImageStorage, document.ProcessingManager, document.FlipRotateImageService, token);
+            renderManager?.SetupRender(document.ImageStorage, document.ProcessingManager, document.FlipRotateImageService, token);
 
             if (isNewDocument)
             {

@@ -11,9 +11,11 @@ using Common.Core.Services;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Image;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Loggers;
 using MiplWrapper;
+using Prism.Events;
 using Sydalin.Core.Documents;
 using Unity;
 
@@ -64,7 +66,7 @@ namespace Sydalin.Core.Managers
             ISydalinImageDocument document;
             if (_loadManager.CheckLoadingFileDocument(path))
             {
-                document = CreateDocument(guid);
+                document = CreateDocument(guid, _renderManager.ImageState);
                 // The current document's rendering ends before the new one's starts.
                 _renderManager.ClearRender();
                 var result = await _loadManager.LoadDocument(path, _documentManager, document, _deserializeSpecific, _renderManager,
@@ -85,7 +87,7 @@ namespace Sydalin.Core.Managers
                     return loaded.LoadResult;
                 }
 
-                document = CreateDocument(guid);
+                document = CreateDocument(guid, _renderManager.ImageState);
                 document.Name = Path.GetFileName(path);
                 _renderManager.ClearRender();
                 await _loadManager.InitDocumentWithImageAsync(document, _renderManager, loaded.Image,
@@ -100,14 +102,40 @@ namespace Sydalin.Core.Managers
         }
 
         /// <summary>
-        /// A document with its own processing and cache, and every manager and service it names.
+        /// The image at path in a document of its own beside the editor's, made as an image's
+        /// document is made above but with an image state of its own and no renderer: the editor
+        /// goes on showing the open document. Null when the file cannot be read.
         /// </summary>
-        private ISydalinImageDocument CreateDocument(string guid)
+        public async Task<ISydalinImageDocument> LoadImageDocumentAsync(string path)
+        {
+            var guid = Guid.NewGuid().ToString();
+            var loaded = _imageLoader.OpenImage(path, guid, Size.Empty, CancellationToken.None, _appSettings.IsRawDevelopApplyInLoadImage);
+            if (loaded.LoadResult != MiplReaderErrorCode.IR_OK)
+            {
+                Log.Warning($"The image {path} was not opened: {loaded.LoadResult}");
+                return null;
+            }
+
+            var imageInfo = _imageLoader.CreateImageInfo(loaded.Image, path, CancellationToken.None);
+            var imageState = new ImageState(IOContainer.Instance.Resolve<IImageSizeCalculator>(), IOContainer.Instance.Resolve<IEventAggregator>());
+            // The view sets the editor's image state up; this one is set up for the image alone.
+            imageState.InitImageState(imageInfo.ImageSize);
+            var document = CreateDocument(guid, imageState);
+            document.Name = Path.GetFileName(path);
+            await _loadManager.InitDocumentWithImageAsync(document, null, loaded.Image, imageInfo, true, CancellationToken.None).ConfigureAwait(false);
+            return document;
+        }
+
+        /// <summary>
+        /// A document with its own processing and cache, and every manager and service it names, over
+        /// the image state given (the editor's renderer's, or one of its own).
+        /// </summary>
+        private ISydalinImageDocument CreateDocument(string guid, IImageState imageState)
         {
             var container = IOContainer.Instance;
             var settings = _appSettings.ProcessingSettings;
             var processing = new ProcessingManager(settings);
-            var imageStorage = new ImageStorage { ImageState = _renderManager.ImageState };
+            var imageStorage = new ImageStorage { ImageState = imageState };
             var document = new ImageDocument(processing, container.Resolve<CacheManager>(), imageStorage, guid, CancellationToken.None);
             var numbers = document.NumberGeneratorService;
 
