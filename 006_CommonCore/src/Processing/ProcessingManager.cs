@@ -461,6 +461,8 @@ namespace Common.Core.Processing
             {
                 return Task.FromResult<IRenderResult>(null);
             }
+            // Only fit-to-screen results carry the histogram the render manager shows.
+            renderSetting.ProcessingRender |= ProcessingRenderEnum.RenderHistogram;
             RenderOperation operation = GetRenderOperation(renderSetting);
             return GetProcessing(_processingFitToScreenGuid)?.EnqueueOperationAsync(operation) ??
                    Task.FromResult<IRenderResult>(null);
