@@ -320,7 +320,7 @@ namespace Common.GLImageView.ViewModels
 
 		void OnDpiChanged(DpiChangedEventArgs args)
 		{
-			_renderManager.ImageState?.DpiChanged(args.NewDpi.DpiScaleX);
+			_renderManager.ImageState?.DpiChanged(args.NewDpi.PixelsPerInchX);
 		}
 
 		void OnManipulationStarted(ManipulationStartedEventArgs args)
