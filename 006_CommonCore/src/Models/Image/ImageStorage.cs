@@ -10,7 +10,8 @@ namespace Common.Core.Models.Image
 {
     /// <summary>
     /// What a document knows about its image: the loaded image info, its view state, crop and
-    /// orientation. The current size is the loaded size turned by the orientation.
+    /// orientation. The current size is the crop's size, or the loaded size without a crop, turned
+    /// by the orientation.
     /// </summary>
     public class ImageStorage : IImageStorage
     {
@@ -45,7 +46,7 @@ namespace Common.Core.Models.Image
                 FlipRotateInfo = flipRotateInfo;
             }
 
-            var size = ImageInfo.ImageSize;
+            var size = CropAdjustment?.CropSize ?? ImageInfo.ImageSize;
             var isTurned = FlipRotateInfo.Angle == RotationAngle.Rotate90 || FlipRotateInfo.Angle == RotationAngle.Rotate270;
             ImageInfo.CurrentImageSize = isTurned ? new Size(size.Height, size.Width) : size;
         }
