@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Common.Crop.Models;
 using Common.Infrastructure.DataModels;
+using Common.Infrastructure.Enums;
 using Common.MVVM;
 using Prism.Commands;
 
@@ -84,10 +87,24 @@ namespace Common.Crop.ViewModels
 
         public string CropModeName => _cropMode?.GetCropModeName(false);
 
+        /// <summary>
+        /// The modes the crop view model reports back, each shown by its name.
+        /// </summary>
+        public Dictionary<CropMode, string> CropModes { get; } = new[]
+        {
+            CropModeEnum.Free, CropModeEnum.Square, CropModeEnum.RatioLanscape_2_3, CropModeEnum.RatioLanscape_3_4,
+            CropModeEnum.RatioPortrait_3_4, CropModeEnum.RatioLanscape_3_5, CropModeEnum.RatioLanscape_4_6,
+            CropModeEnum.RatioLanscape_5_7, CropModeEnum.RatioPortrait_6_8, CropModeEnum.RatioPortrait_8_10,
+            CropModeEnum.RatioLanscape_10_14, CropModeEnum.RatioPortrait_11_14, CropModeEnum.RatioPortrait_14_18,
+            CropModeEnum.RatioLanscape_16_19
+        }.Select(mode => new CropMode(mode, 0, 0)).ToDictionary(mode => mode, mode => mode.GetCropModeName(false));
+
         public DelegateCommand ResetCommand => _resetCommand ??= new DelegateCommand(_model.CropReset);
 
         private void OnCropModeChanged(CropMode cropMode)
         {
+            // The listed mode of the same kind, so the list shows it as chosen.
+            cropMode = CropModes.Keys.FirstOrDefault(mode => mode.Mode == cropMode.Mode) ?? cropMode;
             if (SetProperty(ref _cropMode, cropMode, nameof(CropMode)))
                 RaisePropertyChanged(nameof(CropModeName));
         }
