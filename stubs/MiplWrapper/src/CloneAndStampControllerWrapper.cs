@@ -1,13 +1,17 @@
 // Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: clones one part of a layer onto another.
-// Nothing is cloned: images are blank or absent and update areas empty.
+// Nothing is cloned: the full result is a blank image of the layer's size, the other images are
+// blank or absent and update areas empty.
 using System.Drawing;
 
 namespace MiplWrapper
 {
     public class CloneAndStampControllerWrapper : System.IDisposable
     {
+        private readonly MiplCloneAndStampController _controller;
+
         public CloneAndStampControllerWrapper(MiplCloneAndStampController controller, uint idLayer)
         {
+            _controller = controller;
         }
 
         public void SetBrushSetting(BrushSettingWrapper setting) { }
@@ -21,7 +25,7 @@ namespace MiplWrapper
         public void Preview(System.Windows.Point point) { }
         public void CancelPreview() { }
 
-        public IMiplImage GetFullResult() => null;
+        public IMiplImage GetFullResult() => new MiplImage(_controller.ResultFactory, _controller.LayerSize);
 
         public MiplGLImage GetFullGLResultLowRes() => null;
 

@@ -1,7 +1,7 @@
 // Stand-in for the MiplWrapper image engine library (plain: it processes nothing), written for this project: the layer stack and its rendering.
 // Keeps the stack the callers build (layers, filters, flags, opacity, transforms, masks, crop) so
-// it reads back what was set. Nothing is rendered: results are blank images of the size asked for,
-// and processing results that would need rendering (erase, luminosity mask) are absent.
+// it reads back what was set. Nothing is rendered: results are blank images of the size asked for
+// (an erase's, of its layer's image), and the luminosity mask, which would need rendering, is absent.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -244,7 +244,8 @@ namespace MiplWrapper
 
         public MiplBrushController CreateMiplBrushController(uint idLayer) => new MiplBrushController();
 
-        public MiplCloneAndStampController CreateMiplCloneAndStampController(uint idLayer) => new MiplCloneAndStampController();
+        public MiplCloneAndStampController CreateMiplCloneAndStampController(uint idLayer) =>
+            new MiplCloneAndStampController(_resultFactory, GetLayerMiplImage(idLayer).GetSize());
 
         #endregion
 
@@ -314,7 +315,8 @@ namespace MiplWrapper
 
         public IMiplImage PrepareErase(Rectangle imageProcessingRect, Size imageResultSize, bool applyCrop) => new MiplImage(_resultFactory, imageResultSize);
 
-        public IMiplImage Erase(uint operateOnLayerID, ImageInpaintProgressDelegate progress, ImageInpaintMethodEnum method) => null;
+        public IMiplImage Erase(uint operateOnLayerID, ImageInpaintProgressDelegate progress, ImageInpaintMethodEnum method) =>
+            new MiplImage(_resultFactory, GetLayerMiplImage(operateOnLayerID).GetSize());
 
         public IMiplImage PrepareCloneAndStamp() => new MiplImage(_resultFactory, LastSize);
 
