@@ -116,18 +116,9 @@ namespace Sydalin.DAM.Core.Managers
                     continue;
                 }
 
-                var info = new FileInfo(filePath);
-                var size = _exifLoader.GetImageSize(filePath);
-                catalog.Images.Add(new DAMImageModel
-                {
-                    FilePath = filePath,
-                    FolderGuid = node.Guid,
-                    Width = size.Width,
-                    Height = size.Height,
-                    Size = info.Length,
-                    IsRaw = RawExtensions.Contains(info.Extension),
-                    ImageAttributesModel = ReadAttributes(filePath, info)
-                });
+                var image = CreateImageModel(filePath);
+                image.FolderGuid = node.Guid;
+                catalog.Images.Add(image);
             }
 
             if (includeSubfolders)
@@ -137,6 +128,21 @@ namespace Sydalin.DAM.Core.Managers
                     AddFolder(subfolder, node, true, true);
                 }
             }
+        }
+
+        public DAMImageModel CreateImageModel(string filePath)
+        {
+            var info = new FileInfo(filePath);
+            var size = _exifLoader.GetImageSize(filePath);
+            return new DAMImageModel
+            {
+                FilePath = filePath,
+                Width = size.Width,
+                Height = size.Height,
+                Size = info.Length,
+                IsRaw = RawExtensions.Contains(info.Extension),
+                ImageAttributesModel = ReadAttributes(filePath, info)
+            };
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using Sydalin.Core.Managers;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.DataModels;
 using Sydalin.DAM.Core.Interfaces;
-using Sydalin.DAM.Core.Managers;
 
 namespace Sydalin.DAM.Core.Models
 {
@@ -29,11 +28,13 @@ namespace Sydalin.DAM.Core.Models
 
         private readonly IDBManager _dbManager;
         private readonly SydalinOpenManager _openManager;
+        private readonly IFolderImporter _folderImporter;
 
-        public OpenImagesModel(IDBManager dbManager, SydalinOpenManager openManager)
+        public OpenImagesModel(IDBManager dbManager, SydalinOpenManager openManager, IFolderImporter folderImporter = null)
         {
             _dbManager = dbManager;
             _openManager = openManager;
+            _folderImporter = folderImporter;
         }
 
         /// <summary>
@@ -64,14 +65,7 @@ namespace Sydalin.DAM.Core.Models
                     var image = catalog.Images.FirstOrDefault(x => string.Equals(x.FilePath, path, StringComparison.OrdinalIgnoreCase));
                     if (image == null)
                     {
-                        var info = new FileInfo(path);
-                        image = new DAMImageModel
-                        {
-                            FilePath = path,
-                            Size = info.Length,
-                            IsRaw = FolderImporter.RawExtensions.Contains(info.Extension),
-                            ImageAttributesModel = new ImageAttributesModel { DateTaken = info.LastWriteTime }
-                        };
+                        image = _folderImporter.CreateImageModel(path);
                         catalog.Images.Add(image);
                     }
 

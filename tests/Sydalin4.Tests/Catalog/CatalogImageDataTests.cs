@@ -1,3 +1,4 @@
+using Sydalin.Core.Managers;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.DataModels;
 using Sydalin.DAM.Core.Interfaces;
@@ -40,6 +41,37 @@ namespace Sydalin4.Tests.Catalog
             Select("camera.jpg");
             Assert.Equal((3, 2), (shown[0].Width, shown[0].Height));
             Assert.Equal("Model X", shown[1].ImageAttributesModel.CameraModel);
+            GC.KeepAlive(panel);
+        }
+
+        /// <summary>
+        /// Images chosen in the open dialog join the catalog as imported ones do, and the first is
+        /// selected. The open step that then renders it is not built here.
+        /// </summary>
+        [Fact]
+        public async Task The_info_panel_is_given_the_pixel_size_and_the_camera_of_an_image_opened_from_the_open_dialog()
+        {
+            using var session = new CatalogSession();
+            var folder = session.WriteFiles("Desk");
+            var small = Path.Combine(folder, "small.png");
+            var camera = Path.Combine(folder, "camera.jpg");
+            File.WriteAllBytes(small, Png);
+            File.WriteAllBytes(camera, Jpeg);
+            await session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null, Path.Combine(session.Folder, "c.sydalin")));
+            session.Container.RegisterFactory<SydalinOpenManager>(_ => null);
+            var events = TestProgram.NewEventAggregator();
+            using var scope = new ContainerScope();
+            scope.Container.RegisterInstance(events);
+            var shown = new List<IDAMImageModel>();
+            var panel = new InfoModel(events);
+            panel.CurrentImageChanged += shown.Add;
+
+            await Assert.ThrowsAsync<NullReferenceException>(() =>
+                session.Container.Resolve<OpenImagesModel>().OpenImagesAsync(new List<string> { small, camera }));
+
+            Assert.Equal((3, 2), (shown.Single().Width, shown.Single().Height));
+            var images = session.Container.Resolve<IDBManager>().Catalog.Images;
+            Assert.Equal("Model X", images.Single(i => i.GetFileName() == "camera.jpg").ImageAttributesModel.CameraModel);
             GC.KeepAlive(panel);
         }
     }
