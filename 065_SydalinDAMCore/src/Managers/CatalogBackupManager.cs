@@ -16,6 +16,8 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class CatalogBackupManager
     {
+        private const string TimeFormat = "yyyy-MM-dd HH-mm-ss-fff";
+
         private readonly IPathsProvider _pathsProvider;
 
         public CatalogBackupManager(IPathsProvider pathsProvider)
@@ -39,14 +41,14 @@ namespace Sydalin.DAM.Core.Managers
                 var folder = new FileInfo(catalogFilePath).Directory;
                 var name = Path.GetFileNameWithoutExtension(catalogFilePath);
                 var extension = _pathsProvider.SydalinBackupExtension;
-                var backups = folder.GetFiles(name + " *" + extension).OrderByDescending(f => f.LastWriteTime).ToList();
+                var backups = folder.GetFiles(name + " *" + extension).Where(f => IsBackupOf(name, f)).OrderByDescending(f => f.LastWriteTime).ToList();
                 var now = DateTime.Now;
                 if (!IsDue(settings.BackupFrequency, backups.FirstOrDefault()?.LastWriteTime, now))
                 {
                     return;
                 }
 
-                var backup = new FileInfo(Path.Combine(folder.FullName, $"{name} {now:yyyy-MM-dd HH-mm-ss-fff}{extension}"));
+                var backup = new FileInfo(Path.Combine(folder.FullName, $"{name} {now.ToString(TimeFormat)}{extension}"));
                 File.Copy(catalogFilePath, backup.FullName, true);
                 backup.LastWriteTime = now;
                 backups.Insert(0, backup);
@@ -66,6 +68,16 @@ namespace Sydalin.DAM.Core.Managers
                 // A backup that cannot be made does not keep the catalog from opening.
                 Log.Warning(e);
             }
+        }
+
+        /// <summary>
+        /// Only a copy named as this catalog's copies are named: the catalog's name, then the time;
+        /// "My Trip 2024-..." is another catalog's copy, not one of "My".
+        /// </summary>
+        private static bool IsBackupOf(string name, FileInfo file)
+        {
+            return DateTime.TryParseExact(Path.GetFileNameWithoutExtension(file.Name).Substring(name.Length + 1), TimeFormat,
+                CultureInfo.CurrentCulture, DateTimeStyles.None, out _);
         }
 
         /// <summary>

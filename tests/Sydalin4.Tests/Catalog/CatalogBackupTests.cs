@@ -48,5 +48,29 @@ namespace Sydalin4.Tests.Catalog
             await Open(session, catalogPath);
             Assert.Equal(2, Backups(catalogPath).Length);
         }
+
+        [Fact]
+        public async Task The_backup_of_a_catalog_leaves_out_the_copies_of_another_whose_name_begins_with_its_own()
+        {
+            using var session = new CatalogSession();
+            var myPath = Path.Combine(session.Folder, "Catalog", "My.sydalin");
+            var tripPath = Path.Combine(session.Folder, "Catalog", "My Trip.sydalin");
+            SettingsProvider.DAMSettings.BackupFrequency = BackupFrequencyEnum.Daily;
+
+            // "My Trip" backed up today does not stand for a backup of "My" today.
+            await Open(session, tripPath);
+            var trip = Assert.Single(Backups(tripPath));
+            await Open(session, myPath);
+            var my = Assert.Single(Backups(myPath), f => f.Name != trip.Name);
+
+            // Room for one copy: the next one of "My" drops its older one, not the copy of "My Trip".
+            SettingsProvider.DAMSettings.MaxCacheBackupsSizeInBytes = my.Length;
+            my.LastWriteTime = DateTime.Now.AddDays(-2);
+            await Open(session, myPath);
+            var kept = Backups(myPath).Select(f => f.Name).ToArray();
+            Assert.Equal(2, kept.Length);
+            Assert.Contains(trip.Name, kept);
+            Assert.DoesNotContain(my.Name, kept);
+        }
     }
 }
