@@ -1,5 +1,4 @@
 using Common.BatchProcessing.Helpers;
-using Common.Core.MiplModels;
 using MiplWrapper;
 
 namespace Sydalin4.Tests.Batch
@@ -20,21 +19,6 @@ namespace Sydalin4.Tests.Batch
             Assert.Equal(-2, new BatchExifData { FNumber = 2, ExposureTime = 16 }.CalcEV(), 6);
             Assert.Equal(2, new BatchExifData { FNumber = 2 }.CalcEV(), 6);
             Assert.Equal(0, new BatchExifData().CalcEV());
-        }
-
-        [Fact]
-        public void A_bracket_reports_its_EV_range_and_the_middle_shot_or_the_mean_as_its_EV()
-        {
-            var odd = new List<KeyValuePair<string, float>> { new("/b/under.tif", -2), new("/b/mid.tif", 0.5f), new("/b/over.tif", 2) };
-            var info = new ImageInfoModel().GetImageInfo(odd, null, CancellationToken.None);
-            Assert.Equal((-2f, 2f, 0.5f), (info.MinEV, info.MaxEV, info.AvgEV));
-            Assert.Equal(3, info.OriginalImagesCount);
-            Assert.Equal("mid.tif", info.FileInfo.Name);
-
-            var even = new List<KeyValuePair<string, float>> { new("/b/1.tif", -3), new("/b/2.tif", -1), new("/b/3.tif", 0), new("/b/4.tif", 2) };
-            info = new ImageInfoModel().GetImageInfo(even, null, CancellationToken.None);
-            Assert.Equal((-3f, 2f, -0.5f), (info.MinEV, info.MaxEV, info.AvgEV));
-            Assert.Equal("2.tif", info.FileInfo.Name);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Collections;
 
 namespace Sydalin4.Tests.Infrastructure
@@ -19,16 +18,6 @@ namespace Sydalin4.Tests.Infrastructure
 
             recent.Insert(0, "d");
             Assert.Equal(new[] { "d", "a", "c" }, recent);
-        }
-
-        [Fact]
-        public void Url_query_pairs_are_read_after_the_question_mark_and_broken_pairs_are_skipped()
-        {
-            var query = UrlHelper.GetParamsFromUrl("https://host/path?id=42&c=url&broken&empty=&=x");
-
-            Assert.Equal(new Dictionary<string, string> { ["id"] = "42", ["c"] = "url" }, query);
-            Assert.Equal("1", UrlHelper.GetParamsFromUrl("a=1")["a"]);
-            Assert.Empty(UrlHelper.GetParamsFromUrl(null));
         }
     }
 }

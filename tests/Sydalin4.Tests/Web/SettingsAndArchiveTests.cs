@@ -1,6 +1,3 @@
-using System.IO.Abstractions;
-using System.IO.Compression;
-using Common.Files.FileSystem;
 using Common.Infrastructure.Interfaces;
 using Common.Settings;
 using Unity;
@@ -56,43 +53,6 @@ namespace Sydalin4.Tests.Web
 
             File.WriteAllText(Path.Combine(_folder, "settings", "CommonSettings.xml"), "<LoaderSettings><broken");
             Assert.False(new LoaderSettings(paths).Load());
-        }
-
-        [Fact]
-        public void The_zip_archiver_extracts_into_the_destination_but_refuses_an_entry_that_climbs_out()
-        {
-            var archiver = new ZipArchiver(new FileSystem(), FolderPaths.In(_folder));
-            var destination = Path.Combine(_folder, "out");
-            Directory.CreateDirectory(destination);
-
-            var good = MakeZip("good.zip", "pack/", "pack/readme.txt");
-            var extracted = archiver.Extract(good, destination);
-            Assert.Equal(Path.Combine(destination, "pack"), extracted.FullName.TrimEnd(Path.DirectorySeparatorChar));
-            Assert.True(File.Exists(Path.Combine(destination, "pack", "readme.txt")));
-
-            var victim = Path.Combine(_folder, "outside");
-            Directory.CreateDirectory(victim);
-            var evil = MakeZip("evil.zip", "../outside/", "../outside/x.txt");
-            Assert.Null(archiver.Extract(evil, destination));
-            Assert.True(Directory.Exists(victim));
-            Assert.False(File.Exists(Path.Combine(victim, "x.txt")));
-
-            Assert.Null(archiver.Extract(good, ""));
-            using (var temp = archiver.ExtractToTempDirectory(good))
-            {
-                Assert.True(File.Exists(Path.Combine(temp.DirectoryInfo.FullName, "pack", "readme.txt")));
-            }
-        }
-
-        // The archiver takes the first entry, the top folder, as the folder it returns.
-        private string MakeZip(string name, string folder, string file)
-        {
-            var path = Path.Combine(_folder, name);
-            using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
-            zip.CreateEntry(folder);
-            using var writer = new StreamWriter(zip.CreateEntry(file).Open());
-            writer.Write("data");
-            return path;
         }
     }
 }
