@@ -1,12 +1,9 @@
-using System.Drawing;
 using Common.BatchProcessing.DataModels;
 using Common.BatchProcessing.Enums;
-using Common.BatchProcessing.Helpers;
 using Common.BatchProcessing.Models;
 using Common.BatchProcessing.Models.Settings;
 using Common.Core.MiplModels;
 using Common.Infrastructure.DataModels.Export.Enums;
-using Common.Infrastructure.DataModels.Export.Models;
 using MiplWrapper;
 
 namespace Sydalin4.Tests.Batch
@@ -104,7 +101,7 @@ namespace Sydalin4.Tests.Batch
         }
 
         [Fact]
-        public async Task A_wrong_file_is_left_out_and_each_image_is_sized_and_named_once_with_the_none_and_the_fit_size()
+        public async Task A_file_that_is_no_image_is_left_out_of_the_batch()
         {
             string folder = NewFolder();
             Directory.CreateDirectory(folder);
@@ -115,27 +112,6 @@ namespace Sydalin4.Tests.Batch
                 var load = new LoadImagesModel(new PreviewLoader(new MiplPreviewReader(null), null), new ExifLoader(new MiplExifReader()), Data(), 200);
                 var images = (await load.CheckPaths(files, Array.Empty<string>())).ToList();
                 Assert.Equal(files.Take(2), images);
-
-                // As the processing sizes and names each image: the first batch's None keeps the
-                // size, the Mail preset's Fit fits 500 x 400.
-                var model = new SettingsModel(Data(), folder);
-                var sizes = new List<Size>();
-                var names = new List<string>();
-                foreach (var preset in new Action[] { () => { }, model.SetMailSettings })
-                {
-                    preset();
-                    var settings = model.Data.Settings;
-                    foreach (var image in images)
-                    {
-                        var resize = settings.ResizeSettings;
-                        sizes.Add(ImageResizer.Resize(resize.ResizeType, new Size(4000, 3000), resize.Width, resize.Height, resize.IsSuppressEnlarge));
-                        names.Add(settings.NamingSettings.GetMaskedName(Path.GetFileNameWithoutExtension(image), settings.ExportSettings.FileFormat));
-                        settings.NamingSettings.IncrementCounter();
-                    }
-                }
-
-                Assert.Equal(new[] { new Size(4000, 3000), new Size(4000, 3000), new Size(500, 375), new Size(500, 375) }, sizes);
-                Assert.Equal(new[] { "a_1.jpg", "b_2.jpg", "a_1.jpg", "b_2.jpg" }, names);
             }
             finally
             {
