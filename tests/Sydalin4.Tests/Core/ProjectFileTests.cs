@@ -7,6 +7,7 @@ using Common.Core.Controllers;
 using Common.Core.DataModels;
 using Common.Core.DataModels.History;
 using Common.Core.Helpers.Files;
+using Common.Core.Interfaces;
 using Common.Core.Managers;
 using Common.Core.Managers.SpecialProcessing;
 using Common.Core.Models.Document;
@@ -85,16 +86,29 @@ namespace Sydalin4.Tests.Core
         }
 
         [Fact]
-        public void A_saved_project_opens_again_with_its_history_steps_current_step_and_layers()
+        public void The_save_command_writes_the_open_image_as_a_project_beside_it_and_an_opened_project_back_to_its_file_unless_the_folder_is_gone()
         {
-            var source = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
-            var project = Path.ChangeExtension(source, ".project");
+            var folder = Directory.CreateTempSubdirectory("sydalin-save-").FullName;
+            var source = Path.Combine(folder, "trip.jpg");
+            var project = Path.ChangeExtension(source, ".sydalin");
             File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
             var (document, steps, layers, texture) = EditedDocument(source);
+            // As the open step names an image's document and gives it its image info.
+            document.Name = Path.GetFileName(source);
+            document.ImageStorage.ImageInfo = new ImageInfo { FileInfo = new FileInfo(source) };
+            var commands = new DAMCommandMediatorContainer();
+            CommandMediatorContainer.Instance.RegisterMediatorContainer(commands);
+            // Its own aggregator: the manager stays subscribed after the test.
+            var events = TestProgram.NewEventAggregator();
+            new DocumentFilesManager(new DocumentManager(), new ExportDialog(), events);
+            var failed = new List<IImageDocument>();
+            events.GetEvent<DocumentSaveFailed>().Subscribe(failed.Add, true);
 
-            Assert.True(new DocumentManager().SaveDocument(project, document));
+            events.GetEvent<NewDocumentCreated>().Publish(document);
+            commands.FilesCommands.Save.Execute();
+
             Assert.True(LoadManager.CheckLoadingFileDocument(project));
-
+            Assert.False(document.GetUnsavedChangesPresent());
             var opened = NewDocument(NewCache());
             var result = LoadManager.UnpackDocument(project, new DocumentManager(), opened.CacheManager, new DocumentInfoFactory(AppInfo));
             Assert.True(result.IsSuccess, result.ErrorInfo);
@@ -115,39 +129,6 @@ namespace Sydalin4.Tests.Core
             Assert.Equal(new[] { Path.GetFileName(texture), null }, savedLayers.Select(l => l.GetValueStringNode("TexturePath")));
             Assert.Equal(1, state.GetValueLongNode("ActiveLayerIndex"));
 
-            document.CacheManager.Dispose();
-            opened.CacheManager.Dispose();
-            File.Delete(source);
-            File.Delete(project);
-        }
-
-        [Fact]
-        public void The_save_command_writes_the_open_image_as_a_project_beside_it_and_an_opened_project_back_to_its_file()
-        {
-            var source = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
-            var project = Path.ChangeExtension(source, ".sydalin");
-            File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
-            var (document, steps, _, _) = EditedDocument(source);
-            // As the open step names an image's document and gives it its image info.
-            document.Name = Path.GetFileName(source);
-            document.ImageStorage.ImageInfo = new ImageInfo { FileInfo = new FileInfo(source) };
-            var commands = new DAMCommandMediatorContainer();
-            CommandMediatorContainer.Instance.RegisterMediatorContainer(commands);
-            // Its own aggregator: the manager stays subscribed after the test.
-            var events = TestProgram.NewEventAggregator();
-            new DocumentFilesManager(new DocumentManager(), new ExportDialog(), events);
-
-            events.GetEvent<NewDocumentCreated>().Publish(document);
-            commands.FilesCommands.Save.Execute();
-
-            Assert.True(LoadManager.CheckLoadingFileDocument(project));
-            Assert.False(document.GetUnsavedChangesPresent());
-            var opened = NewDocument(NewCache());
-            var result = LoadManager.UnpackDocument(project, new DocumentManager(), opened.CacheManager, new DocumentInfoFactory(AppInfo));
-            Assert.True(result.IsSuccess, result.ErrorInfo);
-            opened.HistoryService.CreateHistory(result.HistorySteps, result.ActiveHistoryStepIndex);
-            Assert.Equal(steps.Select(s => s.Guid), opened.HistoryService.GetHistoryList().Reverse().Select(s => s.Guid));
-
             // The document manager names a document opened from a project after the project's path.
             opened.Name = project;
             opened.DocumentInfo = result.DocumentInfo;
@@ -155,11 +136,17 @@ namespace Sydalin4.Tests.Core
             events.GetEvent<NewDocumentCreated>().Publish(opened);
             commands.FilesCommands.Save.Execute();
             Assert.True(LoadManager.CheckLoadingFileDocument(project));
+            Assert.Empty(failed);
+
+            // The same document saved again once its folder is gone: nothing is written and the
+            // failure is announced with the document.
+            Directory.Delete(folder, true);
+            commands.FilesCommands.Save.Execute();
+            Assert.Same(opened, Assert.Single(failed));
+            Assert.False(File.Exists(project));
 
             document.CacheManager.Dispose();
             opened.CacheManager.Dispose();
-            File.Delete(source);
-            File.Delete(project);
         }
 
         [Fact]

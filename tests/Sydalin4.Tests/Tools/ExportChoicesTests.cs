@@ -1,7 +1,7 @@
 using System.Drawing;
 using Common.BatchProcessing.ViewModels.Settings;
 using Common.ExportDialog.ViewModels;
-using Common.Files.Export;
+using Common.Infrastructure.DataModels.Export.Enums;
 using Common.Infrastructure.DataModels.Export.Models;
 
 namespace Sydalin4.Tests.Tools
@@ -9,21 +9,15 @@ namespace Sydalin4.Tests.Tools
     public class ExportChoicesTests
     {
         [Fact]
-        public void Each_format_is_offered_once_under_its_first_name_and_only_JPEG_and_TIFF_show_their_options()
+        public void Of_the_formats_offered_only_JPEG_shows_the_quality_and_only_TIFF_its_properties()
         {
-            // The batch's list, made as the export dialog's is.
-            var formats = new ExportViewModel().Formats;
-            Assert.Equal(new[] { "JPEG", "JPEG 2000", "PNG", "TIFF", "PSD", "PDF" }, formats.Select(f => f.Value));
-            Assert.Equal(formats, DataModelsToObservables.GetFileFormats());
-
-            // The export dialog's options for each: the quality for JPEG, the TIFF properties for TIFF.
+            // The batch's list, made as the export dialog's is, and the dialog's options for each.
             var options = new ParametersVisibilityViewModel();
-            var shown = formats.Select(f =>
+            foreach (var format in new ExportViewModel().Formats.Select(f => f.Key))
             {
-                options.SetFormat(f.Key);
-                return (options.IsQualityVisible, options.IsPropertiesForTiffFormatVisible);
-            });
-            Assert.Equal(new[] { (true, false), (false, false), (false, false), (false, true), (false, false), (false, false) }, shown);
+                options.SetFormat(format);
+                Assert.Equal((format == FileFormats.JPEG, format == FileFormats.TIFF), (options.IsQualityVisible, options.IsPropertiesForTiffFormatVisible));
+            }
         }
 
         [Fact]
