@@ -30,7 +30,7 @@ namespace Sydalin.DAM.Core.Models
         private readonly SydalinOpenManager _openManager;
         private readonly IFolderImporter _folderImporter;
 
-        public OpenImagesModel(IDBManager dbManager, SydalinOpenManager openManager, IFolderImporter folderImporter = null)
+        public OpenImagesModel(IDBManager dbManager, SydalinOpenManager openManager, IFolderImporter folderImporter)
         {
             _dbManager = dbManager;
             _openManager = openManager;
