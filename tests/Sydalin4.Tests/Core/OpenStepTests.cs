@@ -38,23 +38,17 @@ namespace Sydalin4.Tests.Core
         }
 
         /// <summary>
-        /// A file the loader cannot read, opened as the tutorial and the command line open an
-        /// image: no document is made, the editor is not entered and the catalog is left as it was.
-        /// (Opening a readable image renders it, and the renderer's image state and settings are
-        /// WPF types, so that path does not run here.)
+        /// The open step's registrations of the injection model, in the session's container, and
+        /// the session's catalog opened at <paramref name="catalogFile"/>.
         /// </summary>
-        [Fact]
-        public async Task A_missing_file_makes_no_document_and_the_editor_is_not_entered()
+        internal static Task OpenStep(CatalogSession session, string catalogFile)
         {
-            using var session = new CatalogSession();
             var container = session.Container;
             container.RegisterType<IResultFactory, ResultFactory>();
             container.RegisterType<IConvertImageHelper, ConvertImageHelper>();
             container.RegisterType<IPreviewReader, MiplPreviewReader>();
-            container.RegisterType<IExifLoader, ExifLoader>();
             container.RegisterType<IImageReader, MiplImageReader>();
             container.RegisterType<IImageReaderWrapper, ImageReaderWrapper>();
-            container.RegisterType<IMiplExifReader, MiplExifReader>();
             container.RegisterType<IPreviewLoader, PreviewLoader>();
             container.RegisterType<IImageLoader, ImageLoader>();
             container.RegisterSingleton<IPreviewImageFactory, PreviewImageFactory>();
@@ -68,8 +62,22 @@ namespace Sydalin4.Tests.Core
             container.RegisterFactory<IRenderManager>(_ => null);
             container.RegisterFactory<ILayersManager>(_ => null);
             container.RegisterFactory<IBrushService>(_ => null);
-            await session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null,
-                Path.Combine(session.Folder, "c.sydalin")));
+            return session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null,
+                catalogFile));
+        }
+
+        /// <summary>
+        /// A file the loader cannot read, opened as the tutorial and the command line open an
+        /// image: no document is made, the editor is not entered and the catalog is left as it was.
+        /// (Opening a readable image renders it, and the renderer's image state and settings are
+        /// WPF types, so that path does not run here.)
+        /// </summary>
+        [Fact]
+        public async Task A_missing_file_makes_no_document_and_the_editor_is_not_entered()
+        {
+            using var session = new CatalogSession();
+            var container = session.Container;
+            await OpenStep(session, Path.Combine(session.Folder, "c.sydalin"));
 
             var documents = new List<IImageDocument>();
             var modules = new List<NavigationToViewEnum>();
