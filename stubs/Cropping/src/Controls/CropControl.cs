@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Shapes;
 using Cropping.Enums;
 using Cropping.Interfaces;
 using DrawingPoint = System.Drawing.Point;
