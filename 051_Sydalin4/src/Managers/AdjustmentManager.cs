@@ -185,7 +185,7 @@ namespace Sydalin4.Managers
                 return new List<string>();
             }
 
-            var openProject = Path.IsPathRooted(document.Name) ? document.Name : GetProjectPath(document.ImageStorage.ImageInfo.FileInfo.FullName);
+            var openProject = DocumentFilesManager.GetProjectPath(document);
             return IOContainer.Instance.Resolve<DAMStorage>().SelectedModels.Select(x => x.FilePath)
                               .Where(path => !string.Equals(GetProjectPath(path), openProject, StringComparison.OrdinalIgnoreCase)).ToList();
         }

@@ -40,14 +40,19 @@ namespace Sydalin4.Managers
             filesCommands.Print.ActionExecute = Print;
         }
 
-        /// <summary>
-        /// The document manager names a document opened from a project after the project's full
-        /// path; an image's document has the file name only.
-        /// </summary>
         private void OnNewDocumentCreated(IImageDocument document)
         {
             _document = document;
-            _projectPath = Path.IsPathRooted(document.Name)
+            _projectPath = GetProjectPath(document);
+        }
+
+        /// <summary>
+        /// The document manager names a document opened from a project after the project's full
+        /// path; an image's document has the file name only, its project sits beside the image.
+        /// </summary>
+        public static string GetProjectPath(IImageDocument document)
+        {
+            return Path.IsPathRooted(document.Name)
                 ? document.Name
                 : Path.ChangeExtension(document.ImageStorage.ImageInfo.FileInfo.FullName, OpenImagesModel.ProjectExtension);
         }
