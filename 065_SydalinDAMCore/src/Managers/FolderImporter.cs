@@ -20,7 +20,7 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class FolderImporter : IFolderImporter
     {
-        internal static readonly HashSet<string> RawExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        private static readonly HashSet<string> RawExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             ".cr2", ".cr3", ".nef", ".arw", ".dng", ".orf", ".raf", ".rw2", ".pef", ".srw"
         };
