@@ -1,12 +1,8 @@
-using System.Runtime.CompilerServices;
 using Common.Core.Interfaces;
-using Common.Core.Managers;
-using Common.Core.Managers.SpecialProcessing;
 using Common.Core.Models.History;
 using Common.Core.Models.Image;
 using Common.Core.Services;
 using Common.Infrastructure.Mediators;
-using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.Layers.Models;
 using Sydalin4.Managers;
@@ -17,8 +13,6 @@ namespace Sydalin4.Tests.Core
 {
     public class LayerCommandsTests
     {
-        private static T Unbuilt<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-
         /// <summary>
         /// The layer commands as the right panel's buttons run them, over the layers model the main
         /// content makes at start. Opening a readable image renders it, and the renderer's image
@@ -40,9 +34,8 @@ namespace Sydalin4.Tests.Core
             var all = adding.Concat(new[] { layers.MergeVisible, layers.MergeAll }).ToList();
             Assert.All(all, command => Assert.False(command.CanExecute()));
 
-            var document = new ImageDocument(Unbuilt<SimpleProcessingManager>(), Unbuilt<CacheManager>(), new ImageStorage(),
-                Guid.NewGuid().ToString(), CancellationToken.None);
-            document.LayersService = new LayersService(Unbuilt<HistoryService>(), Unbuilt<L4LayersManager>());
+            var document = OpenStepTests.UnrenderedDocument(new ImageStorage());
+            document.LayersService = new LayersService(OpenStepTests.Unbuilt<HistoryService>(), OpenStepTests.Unbuilt<L4LayersManager>());
             events.GetEvent<NewDocumentCreated>().Publish(document);
             Assert.All(all, command => Assert.True(command.CanExecute()));
 

@@ -1,9 +1,11 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Common.Core.Controllers;
 using Common.Core.Images;
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
 using Common.Core.Managers;
+using Common.Core.Managers.SpecialProcessing;
 using Common.Core.MiplModels;
 using Common.Core.Models.Document;
 using Common.Core.Models.Image;
@@ -65,6 +67,16 @@ namespace Sydalin4.Tests.Core
             return session.Resolve().InitManagersAsync(new CatalogPathCreator(new DAMPathsProvider("Sydalin4"), null, null,
                 catalogFile));
         }
+
+        internal static T Unbuilt<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+
+        /// <summary>
+        /// A document as the open step announces it, without its renderer (its processing and cache
+        /// unbuilt): opening a readable image renders it, and the renderer's image state is made of
+        /// WPF types.
+        /// </summary>
+        internal static ImageDocument UnrenderedDocument(ImageStorage storage) =>
+            new ImageDocument(Unbuilt<SimpleProcessingManager>(), Unbuilt<CacheManager>(), storage, Guid.NewGuid().ToString(), CancellationToken.None);
 
         /// <summary>
         /// A file the loader cannot read, opened as the tutorial and the command line open an

@@ -1,10 +1,6 @@
-using System.Runtime.CompilerServices;
 using Common.Core.DataModels;
-using Common.Core.Managers;
-using Common.Core.Managers.SpecialProcessing;
 using Common.Core.Models.Image;
 using Common.Infrastructure.Mediators;
-using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.Models;
 using Sydalin.DAM.Core.Storages;
@@ -16,8 +12,6 @@ namespace Sydalin4.Tests.Core
 {
     public class SyncAdjustmentsTests
     {
-        private static T Unbuilt<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-
         /// <summary>
         /// Sync as the shortcut runs it, over the adjustment manager and the images the gallery
         /// chooses (it keeps them in DAMStorage). The open image is announced as the open step
@@ -41,11 +35,8 @@ namespace Sydalin4.Tests.Core
             gallery.SelectedModels = new[] { open, other };
             Assert.False(sync.CanExecute());
 
-            var document = new ImageDocument(Unbuilt<SimpleProcessingManager>(), Unbuilt<CacheManager>(),
-                new ImageStorage { ImageInfo = new ImageInfo { FileInfo = new FileInfo(open.FilePath) } }, Guid.NewGuid().ToString(), CancellationToken.None)
-            {
-                Name = "open.jpg",
-            };
+            var document = OpenStepTests.UnrenderedDocument(new ImageStorage { ImageInfo = new ImageInfo { FileInfo = new FileInfo(open.FilePath) } });
+            document.Name = "open.jpg";
             events.GetEvent<NewDocumentCreated>().Publish(document);
             Assert.True(sync.CanExecute());
 

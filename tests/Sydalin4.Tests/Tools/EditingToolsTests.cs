@@ -1,6 +1,3 @@
-using System.Runtime.CompilerServices;
-using Common.Core.Managers;
-using Common.Core.Managers.SpecialProcessing;
 using Common.Core.Models.Image;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
@@ -8,10 +5,10 @@ using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Prism.Events;
-using Sydalin.Core.Documents;
 using Sydalin.DAM.Core.Containers;
 using Sydalin4.Managers;
 using Sydalin4.MainContent.Models;
+using Sydalin4.Tests.Core;
 using Unity;
 using static Common.Core.Events.DocumentEvents;
 
@@ -19,8 +16,6 @@ namespace Sydalin4.Tests.Tools
 {
     public class EditingToolsTests
     {
-        private static T Unbuilt<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-
         /// <summary>
         /// The tool commands as the shortcuts run them. Opening a readable image renders it, and the
         /// renderer's image state is made of WPF types, so the document is announced here as the
@@ -51,8 +46,7 @@ namespace Sydalin4.Tests.Tools
             var rotateAbility = events.GetEvent<RotateAbilityChangeEvent>().Subscribe(turnable.Add, ThreadOption.PublisherThread, true);
             try
             {
-                var document = new ImageDocument(Unbuilt<SimpleProcessingManager>(), Unbuilt<CacheManager>(), new ImageStorage(),
-                    Guid.NewGuid().ToString(), CancellationToken.None);
+                var document = OpenStepTests.UnrenderedDocument(new ImageStorage());
                 events.GetEvent<NewDocumentCreated>().Publish(document);
                 NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Develop);
 
