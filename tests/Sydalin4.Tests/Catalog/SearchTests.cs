@@ -1,7 +1,6 @@
 using Common.Infrastructure.Logics;
 using Sydalin.DAM.Core.Containers;
 using Sydalin.DAM.Core.DAMEvents;
-using Sydalin.DAM.Core.DataModels;
 using Sydalin.DAM.Core.Interfaces;
 using Sydalin.DAM.Core.Logics;
 using Sydalin.DAM.Core.Managers;
