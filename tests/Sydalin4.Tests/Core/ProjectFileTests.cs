@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 using Common.Core;
 using Common.Core.Containers.Models;
 using Common.Core.Controllers;
@@ -39,17 +38,15 @@ namespace Sydalin4.Tests.Core
         private static CacheManager NewCache() =>
             new CacheManager(new DAMPathsProvider("Sydalin4"), new FiltersPreviewCollection(), new FileSystemApi());
 
-        // Building these reads the WPF colour settings or layer transforms; saving and opening use
+        // The editor's document with its history service. Building the processing manager and the
+        // step serializer reads the WPF colour settings or layer transforms; saving and opening use
         // neither, so they are passed unbuilt.
-        private static T Unbuilt<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-
-        // The editor's document with its history service.
         private static ImageDocument NewDocument(CacheManager cache)
         {
-            var document = new ImageDocument(Unbuilt<SimpleProcessingManager>(), cache, new ImageStorage(), Guid.NewGuid().ToString(), CancellationToken.None);
+            var document = new ImageDocument(OpenStepTests.Unbuilt<SimpleProcessingManager>(), cache, new ImageStorage(), Guid.NewGuid().ToString(), CancellationToken.None);
             document.HistoryService = new HistoryService(document,
                 new HistoryManager(new UIController(TestProgram.Container.Resolve<IEventAggregator>()), new HistoryStateLoader()),
-                Unbuilt<HistoryStepSerializer>(), null, null, null);
+                OpenStepTests.Unbuilt<HistoryStepSerializer>(), null, null, null);
             return document;
         }
 

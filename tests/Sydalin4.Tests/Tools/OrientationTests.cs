@@ -3,7 +3,7 @@ using MiplWrapper;
 
 namespace Sydalin4.Tests.Tools
 {
-    public class CropFrameTests
+    public class OrientationTests
     {
         /// <summary>
         /// The crop tool folds a 2:3 ratio into the image's shape after its flips and turns, taking
