@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
+using Common.Files.Helpers;
 using Common.Infrastructure.Logics;
 using Sydalin.DAM.Core.DAMEvents;
 using Sydalin.DAM.Core.Interfaces;
@@ -20,15 +21,6 @@ namespace Sydalin.DAM.Core.Managers
     /// </summary>
     public class FolderImporter : IFolderImporter
     {
-        private static readonly HashSet<string> RawExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-        {
-            ".cr2", ".cr3", ".nef", ".arw", ".dng", ".orf", ".raf", ".rw2", ".pef", ".srw"
-        };
-
-        private static readonly HashSet<string> ImageExtensions = new HashSet<string>(
-            new[] { ".jpg", ".jpeg", ".png", ".tif", ".tiff", ".bmp", ".heic", ".webp" }.Concat(RawExtensions),
-            StringComparer.OrdinalIgnoreCase);
-
         private readonly IDBManager _dbManager;
         private readonly INodeManager _nodeManager;
         private readonly IExifLoader _exifLoader;
@@ -140,7 +132,7 @@ namespace Sydalin.DAM.Core.Managers
                 Width = size.Width,
                 Height = size.Height,
                 Size = info.Length,
-                IsRaw = RawExtensions.Contains(info.Extension),
+                IsRaw = ImageFileTypes.IsRawExtension(info.Extension.ToLower()),
                 ImageAttributesModel = ReadAttributes(filePath, info)
             };
         }
@@ -206,6 +198,6 @@ namespace Sydalin.DAM.Core.Managers
             return destination;
         }
 
-        private static bool IsImageFile(string path) => ImageExtensions.Contains(Path.GetExtension(path));
+        private static bool IsImageFile(string path) => ImageFileTypes.CheckFileName(path);
     }
 }

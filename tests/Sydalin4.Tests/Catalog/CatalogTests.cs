@@ -20,7 +20,7 @@ namespace Sydalin4.Tests.Catalog
         {
             using var session = new CatalogSession();
             var catalogPath = Path.Combine(session.Folder, "Catalog", "My.sydalin");
-            var folder = session.WriteFiles("Trip", "a.jpg", "b.PNG", "c.nef", "notes.txt");
+            var folder = session.WriteFiles("Trip", "a.jpg", "b.PNG", "c.CRW", "notes.txt");
 
             var container = session.Resolve();
             await container.InitManagersAsync(PathCreator(catalogPath));
@@ -41,6 +41,7 @@ namespace Sydalin4.Tests.Catalog
 
             Assert.Equal(catalogPath, SettingsProvider.DAMSettings.LastCatalogPath);
             Assert.Equal(3, reopened.ImagesManager.GetTotalImagesCount());
+            Assert.Equal("c.CRW", session.Container.Resolve<IDBManager>().Catalog.Images.Single(i => i.IsRaw).GetFileName());
             var node = Assert.Single(reopened.NodeManager.RootFolder.Children);
             Assert.Equal("Trip", node.Name);
             Assert.Same(reopened.NodeManager.RootFolder, node.Parent);
