@@ -82,6 +82,11 @@ namespace Common.BatchProcessing.Behaviors
         {
             if (e.LeftButton != MouseButtonState.Pressed)
             {
+                if (sender is UIElement releasedElement && GetImagePreviewDragBehavior(releasedElement) is ImagePreviewDragBehavior releasedBehavior)
+                {
+                    releasedBehavior._isDragging = false;
+                }
+
                 return;
             }
 
@@ -104,21 +109,21 @@ namespace Common.BatchProcessing.Behaviors
 
         private void InitDrag(object sender, MouseEventArgs e)
         {
-            // _isDragging is never reset here, so later drags measure from the first start point.
+            // _isDragging is reset once the button is released or the drop ends, so each drag records its own start point.
             if (_isDragging)
             {
                 return;
             }
 
-            // The start point is taken relative to the element but compared with a window-relative
-            // position in Drag, so the threshold test mixes coordinate spaces.
+            // The start point is taken relative to the element, and Drag compares it with a position
+            // relative to the same element.
             _dragStartPoint = e.GetPosition(sender as UIElement);
             _isDragging = true;
         }
 
         private void Drag(object sender, MouseEventArgs e)
         {
-            var currentPosition = e.GetPosition(null);
+            var currentPosition = e.GetPosition(sender as IInputElement);
             var diff = _dragStartPoint - currentPosition;
         // Below the system drag threshold a plain click doesn't start a drag.
         if (Math.Abs(diff.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(diff.Y) < SystemParameters.MinimumVerticalDragDistance)
@@ -155,6 +160,7 @@ namespace Common.BatchProcessing.Behaviors
                      DragDropEffects.Move);
 
             _dragAdorner.RemoveSelf();
+            _isDragging = false;
         }
 
         /// <summary>
