@@ -94,7 +94,7 @@ namespace Common.BatchProcessing.Behaviors
 
         private void Unloaded(object sender, RoutedEventArgs e)
         {
-            var viewModel = AssociatedObject.DataContext as BatchWindowViewModel;
+            var viewModel = ((FrameworkElement)sender).DataContext as BatchWindowViewModel;
             if (viewModel == null)
             {
                 return;
