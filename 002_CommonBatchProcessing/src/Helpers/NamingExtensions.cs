@@ -76,6 +76,10 @@ namespace Common.BatchProcessing.Helpers
             do
             {
                 result = settings.GetMaskedFullName($"{fileName}({number})", format);
+                if (result == settings.GetMaskedFullName(fileName, format))
+                {
+                    result = Path.Combine(settings.ExportDirectory, settings.GetExampleName(fileName) + $"({number})" + FileFormatToFileExtension.GetFileExtension(format));
+                }
                 number++;
             }
             while (File.Exists(result));
