@@ -86,8 +86,8 @@ namespace Common.BatchProcessing.Models
                 last = collection.FirstOrDefault(i => ((HDRPreviewViewModel)i).Timestamp >= preview.Timestamp) as HDRPreviewViewModel;
             }
 
-            // Exposure data is required on both shots, but the checks below also read ExifData on
-            // every item in the collection without a null check.
+            // Exposure data is required on both shots. The checks below compare only the items in
+            // the collection that have exposure data.
             if (last.ExifData == null || preview.ExifData == null)
             {
                 return false;
@@ -95,15 +95,15 @@ namespace Common.BatchProcessing.Models
 
             // When every shot in the bracket shares this bias and ISO, the bracket varies by
             // shutter speed, so a shot is rejected only if its calculated EV is already present.
-            if (collection.All(i => ((HDRPreviewViewModel)i).ExifData.ExposureBiasValue == preview.ExifData.ExposureBiasValue &&
+            if (collection.Where(i => ((HDRPreviewViewModel)i).ExifData != null).All(i => ((HDRPreviewViewModel)i).ExifData.ExposureBiasValue == preview.ExifData.ExposureBiasValue &&
                 ((HDRPreviewViewModel)i).ExifData.ISOSpeedRatings == preview.ExifData.ISOSpeedRatings))
             {
-                if (collection.Any(i => ((HDRPreviewViewModel)i).ExifData.CalcEV() == preview.ExifData.CalcEV()))
+                if (collection.Where(i => ((HDRPreviewViewModel)i).ExifData != null).Any(i => ((HDRPreviewViewModel)i).ExifData.CalcEV() == preview.ExifData.CalcEV()))
                 {
                     return false;
                 }
             }
-            else if (collection.Any(i => ((HDRPreviewViewModel)i).ExifData.ExposureBiasValue == preview.ExifData.ExposureBiasValue &&
+            else if (collection.Where(i => ((HDRPreviewViewModel)i).ExifData != null).Any(i => ((HDRPreviewViewModel)i).ExifData.ExposureBiasValue == preview.ExifData.ExposureBiasValue &&
                 ((HDRPreviewViewModel)i).ExifData.ISOSpeedRatings == preview.ExifData.ISOSpeedRatings))
             {
                 return false;
