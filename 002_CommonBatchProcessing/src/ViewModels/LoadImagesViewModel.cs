@@ -324,22 +324,32 @@ namespace Common.BatchProcessing.ViewModels
             this.IsProcessing = true;
             // Paths already shown are handed to CheckPaths together with the new ones; when it
             // returns nothing, loading is skipped and only the processing flag is cleared.
-            var currents = this._previews.Select(p => p.FullName).ToArray();
-            var paths = await this._model.CheckPaths(filePathes, currents);
-
-            if (paths.Any())
+            try
             {
-                // Progress<T> created on the UI thread posts each loaded preview back to that
-                // thread, so AddPeview can change the bound Previews collection directly.
-                var progress = new Progress<PreviewViewModel>(this.AddPeview);
-                if (IsRawDevelopApply)
-                    this.Brackets = await this._model.LoadBrackets(paths, this._previews, progress);
-                else
-                    await this._model.LoadPreviews(paths, progress);
+                var currents = this._previews.Select(p => p.FullName).ToArray();
+                var paths = await this._model.CheckPaths(filePathes, currents);
+
+                if (paths.Any())
+                {
+                    // Progress<T> created on the UI thread posts each loaded preview back to that
+                    // thread, so AddPeview can change the bound Previews collection directly.
+                    var progress = new Progress<PreviewViewModel>(this.AddPeview);
+                    if (IsRawDevelopApply)
+                        this.Brackets = await this._model.LoadBrackets(paths, this._previews, progress);
+                    else
+                        await this._model.LoadPreviews(paths, progress);
+                }
             }
-            // Reached only when the awaits complete; if loading throws, IsProcessing stays true
-            // and Continue and Browse stay disabled.
-            this.IsProcessing = false;
+            catch (Exception)
+            {
+                // Loading stops; previews already added stay listed.
+            }
+            finally
+            {
+                // Cleared whether loading completes or throws, so Continue and Browse are
+                // enabled again.
+                this.IsProcessing = false;
+            }
 
             //Scroll the scroll bar to the top after the file is loaded.            
             this.IsScrollTop = true;
@@ -444,7 +454,7 @@ namespace Common.BatchProcessing.ViewModels
             if (args.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 paths = args.Data.GetData(DataFormats.FileDrop, true) as string[];
-                if (paths != null)
+                if (paths != null && !this.IsProcessing)
                 {
                     this.ProcessFiles(paths);
                 }
