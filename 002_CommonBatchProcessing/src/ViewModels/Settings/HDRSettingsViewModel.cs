@@ -195,6 +195,7 @@ public class HDRSettingsViewModel : ObservableItem
         {
             RaisePropertyChanged(nameof(UseAlingment));
             RaisePropertyChanged(nameof(UseGhostReduction));
+            RaisePropertyChanged(nameof(IsGhostReductionSettingsEnabled));
         }
 
         RaisePropertyChanged(nameof(IsBracketedData));
