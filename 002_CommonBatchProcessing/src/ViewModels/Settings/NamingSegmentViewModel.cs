@@ -32,6 +32,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
             _segment = segment;
             // Runs after both fields are set because the list building reads _segment and _format.
             Init();
+            SetVisibility(_segment.Type);
         }
         #endregion
 
@@ -166,6 +167,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
         public NamingSegmentViewModel Init(NamingSegment segment)
         {
             _segment = segment;
+            SetVisibility(_segment.Type);
 
             RaisePropertyChanged(nameof(NamingType));
             RaisePropertyChanged(nameof(Timestamp));
