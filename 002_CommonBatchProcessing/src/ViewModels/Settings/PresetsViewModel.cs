@@ -115,10 +115,9 @@ namespace Common.BatchProcessing.ViewModels.Settings
 
             PresetAmount = _settings.Amount;
 
-            // If no group matches the stored ID this sets null, and the change handler then throws
-            // on its Id access.
+            // If no group matches the stored ID the first group is used, as in the default setup.
             SelectedPresetGroup = PresetGroups
-                .FirstOrDefault(g => g.Id == _settings.GroupID);
+                .FirstOrDefault(g => g.Id == _settings.GroupID) ?? PresetGroups.FirstOrDefault();
 
             // Runs after the group is chosen, since that loads Presets; it overrides the default
             // first preset with the saved one.
