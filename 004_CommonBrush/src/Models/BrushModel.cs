@@ -448,8 +448,8 @@ namespace Common.Brush.Models
         {
             CleanBrush(isSaveChange);
             InitBrush(modeReinit);
-            // Fails if InitBrush found no current layout, since _currentLayout would then be null.
-            UpdateLayerMask(_currentLayout.ID);
+            // Skipped if InitBrush found no current layout, since _currentLayout would then be null.
+            if (_currentLayout != null) UpdateLayerMask(_currentLayout.ID);
         }
 
         private void UpdateLayerMask(uint layerID)
