@@ -374,6 +374,7 @@ namespace Common.Brush.ViewModels
         private void OnLayoutChanged(ILayout layout)
         {
             SelectedLayoutName = layout?.Name;
+            CopyMaskCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
