@@ -112,7 +112,9 @@ public class PaintBrushSettingsViewModel : BaseBrushSettingsViewModel
 
     public void SetSelectedOption(BrushPresetViewModel selectedOption)
     {
+        UnsubscribeBrushPreset();
         SelectedOption = selectedOption;
+        SubscribeBrushPreset();
     }
 
     public override void OnNavigateFrom()
