@@ -235,8 +235,8 @@ namespace Common.Core.Managers
 
                         isEditFound = true;
                         break;
-                    // This branch resumes drawing but leaves isEditFound false, so local history
-                    // is finished below anyway.
+                    // This branch resumes drawing on the same edit and keeps local history
+                    // open.
                     case FilterType.Mask:
                         if (edit != null && edit.Id == _lastEditId)
                         {
@@ -248,6 +248,8 @@ namespace Common.Core.Managers
                             {
                                 composer.BeginDrawingForEffectMask(edit.Id, layer.Id, 0);
                             }
+
+                            isEditFound = true;
                         }
 
                         break;
@@ -256,7 +258,14 @@ namespace Common.Core.Managers
                         {
                             if (composer != null)
                             {
-                                composer.BeginDrawingForEffectMask(edit.Id, layer.Id, 0);
+                                if (instrumentModel.IsMaskTab)
+                                {
+                                    composer.BeginDrawingForEdit(edit.Id, layer.Id);
+                                }
+                                else
+                                {
+                                    composer.BeginDrawingForEffectMask(edit.Id, layer.Id, instrumentModel.BrushSettings.EffectMaskID);
+                                }
                             }
 
                             isEditFound = true;
