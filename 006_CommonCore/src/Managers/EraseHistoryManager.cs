@@ -111,8 +111,8 @@ public class EraseHistoryManager : ILocalHistoryManager
             return;
         }
 
-        // With no mask yet, both ids come from separate StoreErase calls.
-        _currentHistoryInfo = new EraseHistoryInfo(ImageComposer?.StoreErase(), ImageComposer?.StoreErase(), _currentEditStateId);
+        // With no mask id yet, both the mask and the erase are stored.
+        _currentHistoryInfo = new EraseHistoryInfo(ImageComposer?.StoreMask(), ImageComposer?.StoreErase(), _currentEditStateId);
     }
 
     /// <summary>
