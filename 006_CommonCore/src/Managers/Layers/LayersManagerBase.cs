@@ -2040,9 +2040,9 @@ namespace Common.Core.Managers.Layers
 
         private bool IsFirstAdjustmentLayer(IImageDocument document, Layer layer)
         {
-            // The first adjustment layer is defined by position 1. This requires at least two
-            // layers.
-            return layer == document.Layers[1];
+            // The first adjustment layer is defined by position 1. With fewer than two layers
+            // there is none.
+            return document.Layers.Count > 1 && layer == document.Layers[1];
         }
 
         private void InternalSetFilterValues(IImageDocument document, uint layerID, IFilterDTO filterSource, IFilterDTO filterDestination,
