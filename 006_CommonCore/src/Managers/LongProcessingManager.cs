@@ -33,7 +33,7 @@ public class LongProcessingManager : ILongProcessingManager
         if (type == FilterType.BackgroundRemove || type == FilterType.PortraitReshape || type == FilterType.ObjectReshape)
         {
             IsProcessRunning = isProcessRunning;
-            _filterType = type;
+            _filterType = isProcessRunning ? type : FilterType.None;
         }
     }
 
