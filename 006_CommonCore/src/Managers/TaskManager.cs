@@ -89,9 +89,9 @@ namespace Common.Core.Managers
 		public Task ScheduleAsync(string id, Action action, PriorityEnum priority = PriorityEnum.P300,
 			SubPriorityEnum subPriority = SubPriorityEnum.SubPriority400)
 		{
-			// The id is not passed on here, so this operation is created without it, unlike the
-			// other id overloads.
-			var pair = OperationFactory.CreateAwaitable(action, (int)priority);
+			// The id is passed on here, so this operation can be found by it, like the other id
+			// overloads.
+			var pair = OperationFactory.CreateAwaitable(id, action, (int)priority);
 			EnqueueOperation(priority, subPriority, pair.Item1);
 
 			return pair.Item2;
