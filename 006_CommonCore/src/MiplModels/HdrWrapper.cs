@@ -85,6 +85,10 @@ namespace Common.Core.MiplModels
                 // callers must catch that type rather than AccessViolationException.
                 throw new NullReferenceException("Mipl failed to open image file(s)");
             }
+            finally
+            {
+                mipl.Dispose();
+            }
         }
 
         private string ParseError(MiplReaderErrorCode code, string fileName)
