@@ -142,14 +142,14 @@ namespace Common.Core.Models.BatchProcessing
                     if (hdrSettings.Deghost)
                     {
                         // Reference index: 0 for one image or the darkest, Count-1 for the
-                        // brightest, otherwise Count/2+1. For example, 3 paths give 2 and 5 paths
-                        // give 3.
+                        // brightest, otherwise Count/2. For example, 3 paths give 1 and 5 paths
+                        // give 2.
                         hdrSettings.DeghostReferenceImageIndex =
                             paths.Count() == 1 || settings.EVReference == EVReference.Darkest
                                 ? 0
                                 : settings.EVReference == EVReference.Brightest
                                     ? paths.Count() - 1
-                                    : paths.Count() / 2 + 1;
+                                    : paths.Count() / 2;
                     }
                     // Single-image HDR stays on only when it was requested and there is exactly
                     // one path.
