@@ -236,13 +236,13 @@ namespace Common.Core.Models
                 (int) Math.Round(cropAdjustment.CropLocation.X * stretchWidth),
                 (int) Math.Round(cropAdjustment.CropLocation.Y * stretchHeight));
 
-            // Angle and center are copied as they are; the center is not rescaled.
+            // The angle is copied as it is; the center is derived from the rescaled rectangle.
             return new CropAdjustment
             {
                 CropAngle = cropAdjustment.CropAngle,
                 CropLocation = newCropLocation,
                 CropSize = newCropSize,
-                CropCenter = cropAdjustment.CropCenter
+                CropCenter = CropDataConverter.GetCenterCrop(newCropSize, newCropLocation)
             };
         }
 
