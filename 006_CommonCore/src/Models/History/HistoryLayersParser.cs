@@ -62,7 +62,7 @@ namespace Common.Core.Models.History
             {
                 var layers = new ArrayNode();
 
-                foreach (var layer in parsedDocumentState.Layers)
+                foreach (var layer in initialLayer != null ? parsedDocumentState.Layers.Skip(1) : parsedDocumentState.Layers)
                 {
                     layers.Add(SerializeLayer(layer));
                 }
