@@ -64,7 +64,7 @@ namespace Common.Core.Models.History
 
 
         /// <summary>
-        /// Returns the loader's error code without finishing the UI transition when the step cannot
+        /// Returns the loader's error code after leaving the loading state when the step cannot
         /// be parsed. On success the orientation is applied before the crop, because the crop is
         /// rescaled to the image size that results from the orientation.
         /// </summary>
@@ -84,19 +84,30 @@ namespace Common.Core.Models.History
             //Загрузка состояния истории и анализ данных
             DocumentErrorsEnum result;
             // When the step file is missing, the history service's default step is loaded instead.
-            if (File.Exists(pathToStep))
+            try
             {
-                cancellationToken.ThrowIfCancellationRequested();
-                result = this._setHistoryStepModel.SetStep(document, deserializeSpecific, pathToStep, cancellationToken);
+                if (File.Exists(pathToStep))
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    result = this._setHistoryStepModel.SetStep(document, deserializeSpecific, pathToStep, cancellationToken);
+                }
+                else
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    result = this._setHistoryStepModel.SetStep(document, deserializeSpecific, document.HistoryService.DefaultStep, cancellationToken);
+                }
             }
-            else
+            catch (OperationCanceledException)
             {
-                cancellationToken.ThrowIfCancellationRequested();
-                result = this._setHistoryStepModel.SetStep(document, deserializeSpecific, document.HistoryService.DefaultStep, cancellationToken);
+                this._uiController.StopHistoryStepChange();
+                this._layersManager.EndUpdate(document);
+                throw;
             }
-            // On error, StopHistoryStepChange is not called and the layer batch is not ended.
+            // On error, the history change is stopped and the layer batch is ended.
             if (result != DocumentErrorsEnum.NoErrors)
             {
+                this._uiController.StopHistoryStepChange();
+                this._layersManager.EndUpdate(document);
                 return result;
             }
 
