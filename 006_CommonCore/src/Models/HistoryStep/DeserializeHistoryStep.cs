@@ -49,8 +49,8 @@ namespace Common.Core.Models.HistoryStep
             this.SetDocumentToLoadingState(document, canSetDocumentLoading);
             var result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken)
                 .ConfigureAwait(false);
-            // Skipped on cancellation, so a cancelled restore leaves the document in its loading
-            // or history-change state.
+            // On cancellation only the loading or history-change state is ended and render
+            // operations restarted.
             await this.SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken)
                 .ConfigureAwait(false);
             return result;
@@ -94,12 +94,6 @@ namespace Common.Core.Models.HistoryStep
         private async Task SetDocumentToNormalState<T>(T document, int currentLayerPos, bool orientationChanged, bool canSetDocumentLoading, CancellationToken cancellationToken)
             where T : IImageDocument
         {
-            // Once cancelled, none of the cleanup below runs, including restarting render
-            // operations.
-            if (cancellationToken.IsCancellationRequested)
-            {
-                return;
-            }
             if (canSetDocumentLoading)
             {
                 _layersManager.StopDocumentLoad();
@@ -107,6 +101,13 @@ namespace Common.Core.Models.HistoryStep
             else
             {
                 _uiController.StopHistoryStepChange();
+            }
+            // Once cancelled, the loading state is still ended and render operations restarted,
+            // but the rest of the cleanup below is skipped.
+            if (cancellationToken.IsCancellationRequested)
+            {
+                document.ProcessingManager.StartAddRenderOperations();
+                return;
             }
             this.SelectActiveLayer(document, currentLayerPos);
             document.ProcessingManager.StartAddRenderOperations(); 
