@@ -189,18 +189,18 @@ namespace Common.Core.Models.HistoryStep.mipl
 
 						// Adding a layer can leave the canvas at the image size, so it is reset to
 						// the stored size after each add.
-						if (document.ImageStorage.ImageInfo.ImageSize != preferredCanvasSize)
+						if (!preferredCanvasSize.IsEmpty && document.ImageStorage.ImageInfo.ImageSize != preferredCanvasSize)
 						{
 							layersManager.ChangeCanvasSize(document, preferredCanvasSize);
 						}
-
-						// The active index and orientation flag are only copied into results made
-						// by ParseLayer. With one stored layer they stay at 0 and false.
-						result.CurrentLayerPosition = (int)curLayerIndexV;
-						result.OrientationCanged = orientationChanged;
 					}
 				}
 			}
+
+			// The active index and orientation flag are copied into the result after all layers
+			// are parsed.
+			result.CurrentLayerPosition = (int)curLayerIndexV;
+			result.OrientationCanged = orientationChanged;
 
 			return result;
 		}
@@ -261,16 +261,16 @@ namespace Common.Core.Models.HistoryStep.mipl
 							return result;
 						}
 
-						if (document.ImageStorage.ImageInfo.ImageSize != prefSize)
+						if (!prefSize.IsEmpty && document.ImageStorage.ImageInfo.ImageSize != prefSize)
 						{
 							layersManager.ChangeCanvasSize(document, prefSize);
 						}
-
-						result.CurrentLayerPosition = curLayerIndexV;
-						result.OrientationCanged = orientationChanged;
 					}
 				}
 			}
+
+			result.CurrentLayerPosition = curLayerIndexV;
+			result.OrientationCanged = orientationChanged;
 
 			return result;
 		}
