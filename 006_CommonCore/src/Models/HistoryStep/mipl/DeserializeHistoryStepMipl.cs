@@ -42,7 +42,16 @@ namespace Common.Core.Models.HistoryStep.mipl
 			// see the restored state.
 			_filtersIds = document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID).ToList();
 			SetDocumentToLoadingState(document, canSetDocumentLoading);
-			var result = await _stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken).ConfigureAwait(false);
+			IDeserializeHistoryStepResult result;
+			try
+			{
+				result = await _stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken).ConfigureAwait(false);
+			}
+			catch
+			{
+				LeaveLoadingStateAfterError(document, canSetDocumentLoading, cancellationToken);
+				throw;
+			}
 			await SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken).ConfigureAwait(false);
 			return result;
 		}
@@ -52,7 +61,16 @@ namespace Common.Core.Models.HistoryStep.mipl
 		{
 			_filtersIds = document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID).ToList();
 			SetDocumentToLoadingState(document, canSetDocumentLoading);
-			var result = await _stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, pathToStep, cancellationToken).ConfigureAwait(false);
+			IDeserializeHistoryStepResult result;
+			try
+			{
+				result = await _stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, pathToStep, cancellationToken).ConfigureAwait(false);
+			}
+			catch
+			{
+				LeaveLoadingStateAfterError(document, canSetDocumentLoading, cancellationToken);
+				throw;
+			}
 			await SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken).ConfigureAwait(false);
 			return result;
 		}
@@ -116,6 +134,23 @@ namespace Common.Core.Models.HistoryStep.mipl
 			{
 				_layersManager?.UpdateLayersPreviewAfterFlipRotate(document, document.FlipRotateImageManager.FlipRotateInfo);
 				document.FlipRotateImageManager?.RaiseUIUpdate();
+			}
+		}
+
+		private void LeaveLoadingStateAfterError<T>(T document, bool canSetDocumentLoading, CancellationToken cancellationToken) where T : IImageDocument
+		{
+			if (canSetDocumentLoading)
+			{
+				_layersManager.StopDocumentLoad();
+			}
+			else
+			{
+				_uiController.StopHistoryStepChange();
+			}
+
+			if (!cancellationToken.IsCancellationRequested)
+			{
+				document.ProcessingManager.StartAddRenderOperations();
 			}
 		}
 
