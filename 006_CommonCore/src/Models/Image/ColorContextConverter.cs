@@ -49,7 +49,7 @@ namespace Common.Core.Models.Image
             catch (Exception e)
             {
                 Log.Warning(e);
-                return null;
+                return frame;
             }
         }
 
