@@ -13,9 +13,8 @@ namespace Common.Core.Models.Mask
         public override bool CanExecute()
         {
             var document = GetCurrentDocument();
-            // Unlike the copy check, this dereferences the document and layout before the base
-            // null checks run.
-            if (document.CurrentLayout.Mask == null)
+            // There is nothing to clear without a mask on the current layout.
+            if (document?.CurrentLayout?.Mask == null)
             {
                 return false;
             }
