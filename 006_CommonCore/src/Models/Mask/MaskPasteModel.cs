@@ -13,9 +13,8 @@ namespace Common.Core.Models.Mask
         public override bool CanExecute()
         {
             var document = GetCurrentDocument();
-            // Paste needs something already copied; the document is dereferenced before the base
-            // null checks.
-            if (!document.MasksService.CanCopy)
+            // Paste needs something already copied; with no document open there is nothing to paste into.
+            if (document == null || !document.MasksService.CanCopy)
             {
                 return false;
             }
