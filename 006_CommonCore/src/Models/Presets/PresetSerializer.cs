@@ -85,7 +85,7 @@ namespace Common.Core.Models.Presets
         private DictionaryNode SerializeCachedResources()
         {
             var dictionary = new DictionaryNode();
-            _listResources.ForEach(x => dictionary.Add(x.Item1, new StringNode(x.Item2)));
+            _listResources.ForEach(x => { if (!dictionary.ContainsKey(x.Item1)) dictionary.Add(x.Item1, new StringNode(x.Item2)); });
             return dictionary;
         }
 
