@@ -37,7 +37,7 @@ namespace Common.Core.Models.Zoom
 			var gridWidth = (parentGridSize.Width) * _imageStateInfo.DpiScale - _fitToScreenHorizontalMargin;
 			// The vertical margin is taken off both top and bottom: at DpiScale 1.5 a height of
 			// 600 gives 900 - 80 = 820.
-			var gridHeight = (parentGridSize.Height) * _imageStateInfo.DpiScale - _fitToScreenVerticalMargin * 2;
+			var gridHeight = Math.Max(0, (parentGridSize.Height) * _imageStateInfo.DpiScale - _fitToScreenVerticalMargin * 2);
 
 			return new Size(gridWidth, gridHeight);
 		}
