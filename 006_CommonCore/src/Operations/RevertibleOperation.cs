@@ -26,10 +26,15 @@ namespace Common.Core.Operations
             {
                 var innerResult = await _continuationOperation.ExecuteAsync().ConfigureAwait(false);
                 // If the continuation returns a result, it is returned with this result attached
-                // as PartResult; a null result falls back to this one.
+                // at the end of its PartResult chain; a null result falls back to this one.
                 if (innerResult != null)
                 {
-                    innerResult.PartResult = result;
+                    IRevertibleOperationResult tail = innerResult;
+                    while (tail.PartResult != null)
+                    {
+                        tail = tail.PartResult;
+                    }
+                    tail.PartResult = result;
                     return innerResult;
                 }
             }
