@@ -1149,8 +1149,8 @@ namespace Common.Core.Processing
             // go over the layers, each time setting all other layers to 0 opacity except the current layer
             foreach (var layer in layers)
             {
-                // A layer is not hidden again after its export, so opacities accumulate: the third
-                // image contains layers 0 to 2.
+                // A layer is hidden again after its export, so each image holds only that layer
+                // over the base layer.
                 SetLayerOpacity(layer.ID, 1);
 
                 var image = ProcessorWrapper?.GetExportImage(imageProcessorSettings);
@@ -1159,6 +1159,10 @@ namespace Common.Core.Processing
                     images.Add(image);
                 }
 
+                if (layer != layers[0])
+                {
+                    SetLayerOpacity(layer.ID, 0);
+                }
             }
 
             // return all layers to their' original opacity setting
