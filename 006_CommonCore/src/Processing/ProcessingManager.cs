@@ -116,8 +116,8 @@ namespace Common.Core.Processing
         #region IProcessingManager
         /// <summary>
         /// Sends one operation to main, fit-to-screen, low and zoom in that order. In
-        /// clone-and-stamp or erase mode, main and low drop it, and zoom redirects it to the mode's
-        /// processing.
+        /// clone-and-stamp or erase mode, main and low drop it and it reaches the mode's processing
+        /// once: through zoom in clone-and-stamp mode, through fit-to-screen in erase mode.
         /// </summary>
         public void EnqueueOperationAllMain(ProcessingOperation operation)
         {
@@ -129,7 +129,11 @@ namespace Common.Core.Processing
             EnqueueOperationMain(operation);
             EnqueueOperationFitToScreen(operation);
             EnqueueOperationLow(operation);
-            EnqueueOperationZoomAsync(operation);
+            // In erase mode the fit-to-screen call above already forwarded it to erase.
+            if (_isInCloneAndStampMode || !_isInEraseMode)
+            {
+                EnqueueOperationZoomAsync(operation);
+            }
         }
 
         public void EnqueueOperationsAllMain(IEnumerable<ProcessingOperation> operations)
@@ -142,7 +146,11 @@ namespace Common.Core.Processing
             EnqueueOperationsMain(operations);
             EnqueueOperationsFitToScreen(operations);
             EnqueueOperationsLow(operations);
-            EnqueueOperationsZoom(operations);
+            // In erase mode the fit-to-screen call above already forwarded them to erase.
+            if (_isInCloneAndStampMode || !_isInEraseMode)
+            {
+                EnqueueOperationsZoom(operations);
+            }
         }
 
         /// <summary>
@@ -196,9 +204,8 @@ namespace Common.Core.Processing
         }
 
         /// <summary>
-        /// Unlike the single-operation overload, this does not return after redirecting, so in
-        /// clone-and-stamp or erase mode the operations reach both the mode's processing and the
-        /// zoom processing.
+        /// Like the single-operation overload, in clone-and-stamp or erase mode the operations go
+        /// only to that mode's processing and the zoom queue never sees them.
         /// </summary>
         public void EnqueueOperationsZoom(IEnumerable<ProcessingOperation> operations)
         {
@@ -210,11 +217,13 @@ namespace Common.Core.Processing
             if (_isInCloneAndStampMode)
             {
                 EnqueueOperationsCloneAndStamp(operations);
+                return;
             }
 
             if (_isInEraseMode)
             {
                 EnqueueOperationsErase(operations);
+                return;
             }
             
             GetProcessing(_processingZoomGuid)?.EnqueueOperations(operations);
