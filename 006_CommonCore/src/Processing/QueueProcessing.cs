@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Common.Infrastructure.Logics.Loggers;
 
 namespace Common.Core.Processing
 {
@@ -126,7 +127,14 @@ namespace Common.Core.Processing
 
             foreach (var operation in operations)
             {
-                operation.Execute(ProcessingManager);
+                try
+                {
+                    operation.Execute(ProcessingManager);
+                }
+                catch (Exception ex)
+                {
+                    Log.Warning(ex);
+                }
             }
         }
 
