@@ -228,7 +228,7 @@ namespace Common.Core.Services
                 // Skips the unchangeable drop target and any unchangeable filters right after it,
                 // landing on the first changeable filter that follows. If none follows, overFilter
                 // ends up null and nothing moves.
-                overFilter = lst.SkipWhile(x => x.ID == moveOverFilter.ID)
+                overFilter = lst.SkipWhile(x => x.ID != moveOverFilter.ID)
                     .SkipWhile(x => x.IsFilterUnchangeable)
                     .FirstOrDefault();
             }
