@@ -366,24 +366,30 @@ namespace Common.Core.Services
             string collageFilePath = document.CacheManager.AddMiplImageToCache(resultImage);
 
             // BeginUpdate and EndUpdate bracket removing and re-adding, so the change applies as
-            // one update. An exception in between skips EndUpdate.
+            // one update. EndUpdate runs even if an exception occurs in between.
             _layersManager.BeginUpdate(document);
-            // The returned ID is the anchor after which the merged layer is inserted.
-            var currentID = _layersManager.RemoveLayers(document, onlyVisible);
-            // The name is chosen after removal, so names held only by removed layers can be
-            // reused.
-            string layerName = GetMergedLayerName(document);
-            AddImageLayerParameters parameters;
-            parameters = new AddImageLayerParameters(resultImage,
-                layerName,
-                collageFilePath,
-                currentID,
-                ImageMappingModes.ZoomFill,
-                true,
-                false);
+            try
+            {
+                // The returned ID is the anchor after which the merged layer is inserted.
+                var currentID = _layersManager.RemoveLayers(document, onlyVisible);
+                // The name is chosen after removal, so names held only by removed layers can be
+                // reused.
+                string layerName = GetMergedLayerName(document);
+                AddImageLayerParameters parameters;
+                parameters = new AddImageLayerParameters(resultImage,
+                    layerName,
+                    collageFilePath,
+                    currentID,
+                    ImageMappingModes.ZoomFill,
+                    true,
+                    false);
 
-            _layersManager.AddImageLayerAfterLayer(document, parameters, cancellationToken);
-            _layersManager.EndUpdate(document);
+                _layersManager.AddImageLayerAfterLayer(document, parameters, cancellationToken);
+            }
+            finally
+            {
+                _layersManager.EndUpdate(document);
+            }
 
             var label = string.Format(TranslatorExtension.Translate("{0}: Added Merged Layer "), document.CurrentLayer.Name);
             _historyService.AddStep(label, cancellationToken);
