@@ -100,7 +100,7 @@ namespace Common.Core.Services
             if (selectedLayer == null)
                 return;
 
-            var selectedWorkspace = _workspacesList.GetWorkspace(workspaceId);
+            var selectedWorkspace = _workspacesList?.GetWorkspace(workspaceId);
 
             if (selectedWorkspace == null)
                 return;
@@ -156,7 +156,7 @@ namespace Common.Core.Services
 
                 // The default is set only when the layer's workspace identifier is still in the
                 // list.
-                var selectedWorkspace = _workspacesList.GetWorkspace(selectedLayer.WorkspaceIdentifier);
+                var selectedWorkspace = _workspacesList?.GetWorkspace(selectedLayer.WorkspaceIdentifier);
 
                 if (selectedWorkspace == null)
                     return;
