@@ -201,7 +201,7 @@ namespace Common.Core.Storages
         {
             // Returns the name of the group with this id; an id found in neither list gives null
             // here.
-            return GetGroupPreset(value).Name;
+            return GetGroupPreset(value)?.Name;
         }
 
         public GroupPreset GetGroupPreset(int value)
