@@ -35,6 +35,7 @@ namespace Common.Core.Storages
         private static string _adobeAdobeStandardNameAdditionCanonized;
         private static string _adobeCameraDefaultNameAdditionCanonized;
         private static string _defaultsPath;
+        private static bool _defaultProfilesLoadFailed;
 
         private static string _standardPathesStart;
         private static string _standardPath;
@@ -83,8 +84,9 @@ namespace Common.Core.Storages
 
             LoadDefaultProfiles();
             // Saving right after loading rewrites the file with only the accepted entries, which
-            // drops duplicates and empty names.
-            SaveDefaultProfiles();
+            // drops duplicates and empty names. A file that could not be read is left untouched.
+            if (!_defaultProfilesLoadFailed)
+                SaveDefaultProfiles();
         }
 
         /// <summary>
@@ -440,6 +442,7 @@ namespace Common.Core.Storages
             catch (Exception exception)
             {
                 Log.Warning(exception);
+                _defaultProfilesLoadFailed = true;
                 // Escape if settings file is absent or incorrect.
             }
         }
