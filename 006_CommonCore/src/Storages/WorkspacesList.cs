@@ -262,7 +262,7 @@ namespace Common.Core.Storages
             // Face retouch layers are dropped unless that permission is enabled.
             if (!ApplicationHelper.IsEnabled(PermissionEnum.SfxFaceRetouch))
             {
-                filters.RemoveAll(f=>f.FilterType == FilterType.FaceRetouch);
+                filters.RemoveAll(f=>f != null && f.FilterType == FilterType.FaceRetouch);
             }
             var result = _filtersGroupFactory.CreateFiltersGroupDTO();
             result.SetFilters(filters);
