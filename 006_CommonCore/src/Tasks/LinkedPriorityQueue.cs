@@ -102,10 +102,10 @@ namespace Common.Core.Tasks
       // An item whose data is already in use keeps its priority, and false is returned.
       if (priority != newPriority && !linkedListNode.Value.IsDataUsed)
         {
-        // Both levels are locked while the node moves. Two concurrent moves in opposite directions
-        // take these locks in opposite order.
-        lock (_itemsQueueLocker[priority])
-        lock (_itemsQueueLocker[newPriority])
+        // Both levels are locked while the node moves, always the lower level first, so concurrent
+        // moves in opposite directions take these locks in the same order.
+        lock (_itemsQueueLocker[Math.Min(priority, newPriority)])
+        lock (_itemsQueueLocker[Math.Max(priority, newPriority)])
           {
           InternalRemove(priority, linkedListNode);
           // The moved node goes to the tail of its new level, behind items already waiting there.
