@@ -93,9 +93,9 @@ namespace Common.Core.Tasks
 
       if (useFreeThreadsWithHigherPriorities)
         {
-        // The last, highest priority value is never scanned. For priorities {0, 1, 2} starting at
-        // 0, only queues 0 and 1 are tried.
-        for (var i = priorityIndex; i < _prioritiesCount - 1; i++)
+        // Scans from the given priority up to and including the last, highest priority value.
+        // For priorities {0, 1, 2} starting at 0, queues 0, 1 and 2 are tried.
+        for (var i = priorityIndex; i < _prioritiesCount; i++)
           {
           if (TryDequeOperation(out operation, _priorities[i]))
             {
