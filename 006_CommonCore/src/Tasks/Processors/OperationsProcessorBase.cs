@@ -22,6 +22,9 @@ namespace Common.Core.Tasks.Processors
         private CancellationTokenSource _stopThreadTokenSource;
         private Thread _thread;
         private volatile bool _disposed;
+        private readonly object _threadLock = new object();
+        [ThreadStatic]
+        private static CancellationToken _runQueueToken;
 
         protected readonly ThreadPriority ThreadPriority;
         protected readonly IOperationItemProvider OperationProvider;
@@ -112,10 +115,13 @@ namespace Common.Core.Tasks.Processors
 
         protected virtual void OnNewOperationAvailable()
         {
-            // A worker that has stopped or never started is replaced with a fresh thread and a
-            // fresh cancellation source.
-            if (!IsAlive)
-                StartThread();
+            // A worker that has stopped, is stopping or never started is replaced with a fresh
+            // thread and a fresh cancellation source.
+            lock (_threadLock)
+            {
+                if (!IsAlive || _stopThreadTokenSource.IsCancellationRequested)
+                    StartThread();
+            }
 
             WakeUpQueueRunner();
         }
@@ -143,7 +149,8 @@ namespace Common.Core.Tasks.Processors
             // Cleared first, so IsAlive reports false until the new thread has actually been
             // started.
             _thread = null;
-            Thread thread = new Thread(RunQueue)
+            CancellationToken token = _stopThreadTokenSource.Token;
+            Thread thread = new Thread(() => { _runQueueToken = token; RunQueue(); })
             {
                 IsBackground = true,
                 Priority = ThreadPriority
@@ -161,7 +168,7 @@ namespace Common.Core.Tasks.Processors
             if (_disposed)
                 return;
 
-            while (!_stopThreadTokenSource.Token.IsCancellationRequested)
+            while (!_runQueueToken.IsCancellationRequested)
             {
                 // Called on every pass, including each idle timeout, not only after a batch of
                 // work.
