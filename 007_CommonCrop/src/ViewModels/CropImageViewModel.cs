@@ -1005,7 +1005,7 @@ namespace Common.Crop.ViewModels
                 FlipRotateInfo flipRotateInfo = document.ImageStorage.FlipRotateInfo;
                 // A change of orientation swaps width and height, so the landscape answer flips. A
                 // square image stays null either way.
-                if (flipRotateInfo.IsOrientationChanged() && isLandscape != null)
+                if (flipRotateInfo != null && flipRotateInfo.IsOrientationChanged() && isLandscape != null)
                 {
                     isLandscape = !isLandscape.GetValueOrDefault();
                 }
