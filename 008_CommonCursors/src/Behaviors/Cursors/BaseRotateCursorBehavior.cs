@@ -28,7 +28,7 @@ namespace Common.Cursors.Behaviors.Cursors
 
         /// <summary>
         /// Set on the first lookup that returns a bitmap. Later calls return it directly without
-        /// looking up again.
+        /// looking up again until Cursor changes.
         /// </summary>
         private ImageDrawing _cursorImage;
 
@@ -104,6 +104,11 @@ namespace Common.Cursors.Behaviors.Cursors
         private static void OnCursorPropertyChanged(DependencyObject dp, DependencyPropertyChangedEventArgs args)
         {
             BaseRotateCursorBehavior behavior = dp as BaseRotateCursorBehavior;
+            if (behavior != null)
+            {
+                behavior._cursorImage = null;
+            }
+
             behavior?.RotateCursor();
         }
 
