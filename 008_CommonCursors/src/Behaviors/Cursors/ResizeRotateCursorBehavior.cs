@@ -29,9 +29,9 @@ namespace Common.Cursors.Behaviors.Cursors
             double angle = 0;
             Window mainWindow = Application.Current.MainWindow;
             FrameworkElement element = this.AssociatedObject ?? this.RotatoryElement;
-            // Returns 0 when there is no main window or the transform is not a MatrixTransform.
-            // TransformToAncestor throws if the main window is not an ancestor of the element.
-            if (mainWindow != null && element.TransformToAncestor(mainWindow) is System.Windows.Media.MatrixTransform matrixTransform)
+            // Returns 0 when there is no main window, the element is not inside it, or the
+            // transform is not a MatrixTransform.
+            if (mainWindow != null && element.IsDescendantOf(mainWindow) && element.TransformToAncestor(mainWindow) is System.Windows.Media.MatrixTransform matrixTransform)
             {
                 double currentAngle = matrixTransform.Matrix.GetAngleInDegrees();
                 double flip = matrixTransform.Matrix.GetFlip();
