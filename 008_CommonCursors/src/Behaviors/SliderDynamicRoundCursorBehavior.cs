@@ -21,6 +21,7 @@ namespace Common.Cursors.Behaviors
         /// </summary>
         protected override void SetCursor(bool isEnabled, double radius, double softness, Enums.HotspotType hotspotIcon)
         {
+            this._thumb = this._thumb ?? UIHelper.FindChild(this.AssociatedObject, "Thumb") as Thumb;
             this.SetCursor(
                             this._thumb,
                             this.CursorRadius,
