@@ -354,7 +354,8 @@ namespace Common.DodgeBurn.Models
                 UpdateLayerMask(brushService.IDLayer);
                 // This needs _filterDodgeBurn to be set; its name is the key the brush is saved
                 // under.
-                brushService.SaveBrush(_filterDodgeBurn.Name, _imageDocument);
+                if (_filterDodgeBurn != null)
+                    brushService.SaveBrush(_filterDodgeBurn.Name, _imageDocument);
             }
             catch (OperationCanceledException)
             {
