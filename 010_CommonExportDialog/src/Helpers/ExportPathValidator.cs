@@ -46,7 +46,7 @@ public class ExportPathValidator
 
         string directory = Path.GetDirectoryName(exportFilePath);
 
-        if (directory != null)
+        if (!string.IsNullOrEmpty(directory))
         {
             if (Directory.Exists(directory))
             {
