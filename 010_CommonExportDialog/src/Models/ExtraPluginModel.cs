@@ -109,7 +109,7 @@ namespace Common.ExportDialog.Models
             // that image has already replaced the temporary file.
             if (ApplyPsPlugin(filePath, pluginTitle, pluginPath))
             {
-                AddImageLayerAfterCurrent(filePath, pluginTitle);
+                AddImageLayerAfterCurrent(filePath, pluginName);
                 _eventAggregator.GetEvent<RefreshExtraPluginsEvent>().Publish();
             }
 
