@@ -308,7 +308,7 @@ public class ResizeParametersViewModel : ObservableItem
     /// </summary>
     private void CalculateImageSize()
     {
-        if (_ratio == 0)
+        if (_ratio == 0 || _edgeSize <= 0)
         {
             return;
         }
