@@ -98,9 +98,12 @@ namespace Common.Filters.Helpers
         /// </summary>
         public static double[] CreateSplineCurve(List<Point> points, int numElements)
         {
-            // Null for fewer than two points, so the Length read below throws instead of returning
-            // null.
+            // Null for fewer than two points, in which case null is returned.
             var derivatives = SecondDerivative(points);
+            if (derivatives == null)
+            {
+                return null;
+            }
             var derivativesDim = derivatives.Length;
             if (derivativesDim < 1)
             {
@@ -153,7 +156,7 @@ namespace Common.Filters.Helpers
 
             // Flat extension of the last knot's level; the final slot is set unconditionally
             // below.
-            if (end < numElements - 1)
+            if (end < numElements)
             {
                 for (var i = end; i < numElements; ++i)
                 {
@@ -190,6 +193,8 @@ namespace Common.Filters.Helpers
             }
 
             var spline = CreateSplineCurve(calibratedKnots, numElements);
+            if (spline == null)
+                return null;
 
             var interpolatedPoints = new List<Point>(numElements + 1);
             for (var i = 0; i < numElements + 1; i++)
