@@ -48,6 +48,7 @@ namespace Common.Filters.UserControls
         {
             // Drops any locally set Text before the inlines are appended.
             ClearValue(TextProperty);
+            this.Inlines.Clear();
  
             // With either value null or empty, no inlines are added.
             if (!String.IsNullOrEmpty(this.Info) && !String.IsNullOrEmpty(this.Recommendation))
