@@ -102,6 +102,7 @@ namespace Common.GLImageView.Models
             _eventAggregator.GetEvent<FlipRotateChanged>().Unsubscribe(_subscribeImageOrientation);
             _eventAggregator.GetEvent<ShowGridLines>().Unsubscribe(_subscribeGridLinesVisibilityChanged);
             _eventAggregator.GetEvent<DocumentContentChangedEvent>().Unsubscribe(_subscribeDocumentContentChanged);
+            _imageSize = Size.Empty;
         }
 
         #endregion
