@@ -144,6 +144,12 @@ namespace Common.GLImageView.UserControls.Models
         /// </summary>
         public void SetFiltering(MiplGLTextureFilter minFilter, MiplGLTextureFilter magFilter)
         {
+            // Unchanged filters need no new texture.
+            if (_minFilter == minFilter && _magFilter == magFilter)
+            {
+                return;
+            }
+
             _minFilter = minFilter;
             _magFilter = magFilter;
             _needUpdateFiltering = true;
@@ -281,10 +287,16 @@ namespace Common.GLImageView.UserControls.Models
                 _needUpdateTextureFromPbo = false;
             }
 
-            // The flag is cleared without reapplying the filters to the existing texture. The new
-            // filters take effect only when CreateResources next runs.
+            // An existing texture is recreated with the new filters and the current image is
+            // uploaded into it again.
             if (_needUpdateFiltering)
             {
+                if (_textureID != 0 && _glImage != null)
+                {
+                    DeleteResources(gl);
+                    CreateResources(_width, _height);
+                    MiplGLRenderer.UpdateTexture(_textureID, _glImage, 0u, 0u);
+                }
                 _needUpdateFiltering = false;
             }
         }
