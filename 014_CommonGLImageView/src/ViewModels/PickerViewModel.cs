@@ -240,9 +240,9 @@ namespace Common.GLImageView.ViewModels
         private void UpdateCurrentPixel()
         {
             // Only while the popup is visible and more than one sample exists is a pixel picked,
-            // at Count / 2 + 1 (for 9 samples, index 5); otherwise the index is -1 and the current
+            // at Count / 2 (for 9 samples, index 4); otherwise the index is -1 and the current
             // pixel becomes null.
-            int index = IsPopupVisible && _pixelsData != null && _pixelsData.Count > 1 ? _pixelsData.Count / 2 + 1 : -1;
+            int index = IsPopupVisible && _pixelsData != null && _pixelsData.Count > 1 ? _pixelsData.Count / 2 : -1;
             // A null current pixel makes CurrentColor fall back to red.
             _currentPixel = index > 0 && _pixelsData != null ? _pixelsData[index] : null;
 
