@@ -92,11 +92,13 @@ namespace Common.ImageView.UserControls
         #region Events
 
         /// <summary>
-        /// Changing the text starts the show-up delay even when IsProcessingInfoVisible is false.
+        /// Changing the text starts the show-up delay only while IsProcessingInfoVisible is true.
         /// </summary>
         private static void OnProcessingInfoTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as ProcessingInfo).StartShowUp();
+            var processingInfo = d as ProcessingInfo;
+            if (processingInfo.IsProcessingInfoVisible)
+                processingInfo.StartShowUp();
         }
 
         private static void OnIsProcessingInfoVisibleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
