@@ -24,7 +24,7 @@ namespace Common.Infrastructure.Comparers
 
         public int GetHashCode(Point obj)
         {
-            return obj.GetHashCode();
+            return 0;
         }
     }
 }
