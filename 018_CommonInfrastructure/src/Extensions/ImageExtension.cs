@@ -13,7 +13,7 @@ namespace Common.Infrastructure.Extensions
         {
             var bitmapData = bitmap.LockBits(
                 new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height),
-                ImageLockMode.ReadOnly, bitmap.PixelFormat);
+                ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             // Pixels are read as 24-bit BGR at 96 DPI. The buffer length is stride times height,
             // e.g. stride 300 × height 100 = 30000 bytes.
