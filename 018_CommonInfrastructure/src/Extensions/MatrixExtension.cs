@@ -12,8 +12,8 @@ namespace Common.Infrastructure.Extensions
         /// <returns>The angle the <see cref="Matrix"/> is rotated (in degrees)</returns>
         public static double GetAngleInDegrees(this Matrix matrix)
         {
-            // Result lies in -180..180 degrees; e.g. M21 = 1 and M11 = 0 give 90.
-            return Math.Atan2(matrix.M21, matrix.M11) * 180 / Math.PI;
+            // Result lies in -180..180 degrees; e.g. M12 = 1 and M11 = 0 give 90.
+            return Math.Atan2(matrix.M12, matrix.M11) * 180 / Math.PI;
         }
 
         /// <summary>
