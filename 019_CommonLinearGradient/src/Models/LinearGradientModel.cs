@@ -81,6 +81,7 @@ namespace Common.LinearGradient.Models
 
             if (_imageDocument != null)
             {
+                _isUnsubscribedFromEvents = false;
                 // Tokens exist only when a document was given. NavigateFrom unsubscribes only in
                 // that case.
                 _layoutChangedSubcriptionToken = _eventAggregator.GetEvent<CurrentLayoutChanged>().Subscribe(OnCurrentLayoutChanged, ThreadOption.UIThread, false);
