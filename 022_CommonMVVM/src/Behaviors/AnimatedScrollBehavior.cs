@@ -231,6 +231,7 @@ namespace Common.MVVM.Behaviors
             {
                 _middleButtonPressed = true;
                 _mouseStartMovePoin = e.GetPosition(AssociatedObject);
+                _mouseLastMovePoin = _mouseStartMovePoin;
                 _defaultCursor = AssociatedObject.Cursor;
                 AssociatedObject.Cursor = Cursors.ScrollAll;
                 _animationTimer.Start();
