@@ -45,9 +45,21 @@ namespace Common.MVVM.Behaviors
             var newBinding = new System.Windows.Data.Binding();
             if (bindingExpression != null)
             {
-                // Only the Path of the existing binding is copied; its Source, Mode and other
+                // Only the Path and source of the existing binding are copied; its Mode and other
                 // settings are not carried over.
                 newBinding.Path = bindingExpression.ParentBinding.Path;
+                if (bindingExpression.ParentBinding.ElementName != null)
+                {
+                    newBinding.ElementName = bindingExpression.ParentBinding.ElementName;
+                }
+                else if (bindingExpression.ParentBinding.RelativeSource != null)
+                {
+                    newBinding.RelativeSource = bindingExpression.ParentBinding.RelativeSource;
+                }
+                else if (bindingExpression.ParentBinding.Source != null)
+                {
+                    newBinding.Source = bindingExpression.ParentBinding.Source;
+                }
             }
             else
             {
