@@ -59,6 +59,7 @@ public class PlaceBlurCenterModel
         CleanBrush();
         _eventAggregator.GetEvent<ZoomEnabled>().Publish(true);
         _eventAggregator.GetEvent<SplitCompareEnabled>().Publish(true);
+        _eventAggregator.GetEvent<QuickCompareEnabled>().Publish(true);
         // Clearing the stored size means a non-empty grid size on the next visit always raises
         // ImageSizeChanged.
         _imagesGridSize = new Size();
