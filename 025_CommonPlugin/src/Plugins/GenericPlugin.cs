@@ -39,9 +39,9 @@ namespace Common.Plugin.Plugins
             string replaceApp = _appName.Replace(" ", "");
             // For "photo.png" with app name "My App", this gives "photo_MyApp-edit".
             string fileAlias = $"{fileName}_{replaceApp}-edit";
-            // Replace acts on every match of the file name in the full path, including any folder
-            // with that same text.
-            return targetPath.Replace(fileName, fileAlias);
+            // Only the file name part is rewritten; the folder part of the path is kept as it is.
+            string folderPart = targetPath.Substring(0, targetPath.Length - Path.GetFileName(targetPath).Length);
+            return folderPart + fileAlias + Path.GetExtension(targetPath);
         }
     }
 }
