@@ -79,11 +79,12 @@ public class BasePresetPreviewManager
             if (TryGetFromCache(key, out var image))
             {
                 previewImage = _previewImageFactory.CreatePreview(image);
-                // Assistant previews dispose the cached image once wrapped, yet it stays in the
-                // cache under its key.
+                // Assistant previews dispose the cached image once wrapped, and its cache entry
+                // is emptied so it is generated again.
                 if (isAssistantPreset)
                 {
                     image.Dispose();
+                    AddToCache(key, null);
                 }
             }
         }
@@ -135,7 +136,7 @@ public class BasePresetPreviewManager
     private bool TryGetFromCache(string preset, out ICommonImageInfo image)
     {
         image = null;
-        if (_cache.TryGetValue(preset, out var value))
+        if (_cache.TryGetValue(preset, out var value) && value is not null)
         {
             image = value;
             return true;
