@@ -426,9 +426,20 @@ namespace Common.PresetsList.Models
             }
 
             // One-shot timer: the due time is tickDelay and the period is infinite, so the
-            // callback fires once. It runs on a thread-pool thread, not the UI thread. Replacing
-            // the timer drops any pending tick, so only the latest scheduled step runs.
-            _timer = new Timer(_ => { timerTickCallback(previewImageModel); });
+            // callback fires once. The tick is passed to the UI thread before the step runs.
+            // Replacing the timer drops any pending tick, so only the latest scheduled step runs.
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (_timer == timer)
+                    {
+                        timerTickCallback(previewImageModel);
+                    }
+                }));
+            });
+            _timer = timer;
             _timer.Change(tickDelay, Timeout.Infinite);
         }
 
