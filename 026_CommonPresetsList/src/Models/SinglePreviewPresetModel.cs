@@ -20,7 +20,7 @@ namespace Common.PresetsList.Models
 		/// <summary>
 		/// Источник задачи для ожидания инициализации документа
 		/// </summary>
-		private TaskCompletionSource<IImageDocument> _reinitDocumentTaskSource;
+		private TaskCompletionSource<IImageDocument> _reinitDocumentTaskSource = new TaskCompletionSource<IImageDocument>();
 
 		/// <summary>
 		/// Документ для которого применяются пресеты
