@@ -130,10 +130,10 @@ namespace Common.PresetsList.ViewModels
             catch(Exception e)
             {
                 Log.Warning(e);
+                return null;
             }
             
-            // A missing file returns null even if loading failed earlier and only logged a
-            // warning.
+            // A missing file returns null.
             return System.IO.File.Exists(group.PathToImage) ? image : null;
         }
         #endregion
