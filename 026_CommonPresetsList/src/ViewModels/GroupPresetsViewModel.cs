@@ -221,11 +221,13 @@ namespace Common.PresetsList.ViewModels
             {
                 MoreGroupCommand();
                 if(_previousSelected!= null)
+                {
                     SelectGroupInUi(_previousSelected.IdGroup);
 
-                // Through recursion this raises the restored group; with no earlier selection,
-                // SelectedGroup keeps "more" and the recursion repeats until it overflows.
-                GroupChangeCommandExecute();
+                    // Through recursion this raises the restored group; with no earlier selection,
+                    // nothing is raised.
+                    GroupChangeCommandExecute();
+                }
                 return;
             }
 
