@@ -120,6 +120,7 @@ namespace Common.PresetsList.ViewModels {
                 if (_selectedIndex != value) {
                     _selectedIndex = value;
                     RaisePropertyChanged(nameof(SelectedIndex));
+                    OverlayPresetCommand.RaiseCanExecuteChanged();
                 }
             }
         }
