@@ -51,6 +51,7 @@ namespace Common.PresetsList.ViewModels {
                 if (_name != value) {
                     _name = value;
                     RaisePropertyChanged(nameof(Name));
+                    RenameCommand.RaiseCanExecuteChanged();
                 }
             }
         }
