@@ -417,7 +417,17 @@ namespace Common.SetOrientation.Models
                 blend = Math.Min(Math.Max(0, blend), 2.0);
                 angle = Math.Min(Math.Max(-Math.PI, angle), Math.PI);
 
-                UpdateOrientation(hShift, vShift, blend, angle);
+                try
+                {
+                    if (_imageDocument?.FiltersService != null)
+                        _imageDocument.FiltersService.UpdateEffects(_imageDocument,
+                            _filter.Name, TranslatorExtension.Translate("Orientation changed"),
+                            GetEffectsList(hShift, vShift, blend, angle));
+                }
+                catch (OperationCanceledException)
+                {
+
+                }
             }
 
             // Clamping happens before the inverse flip/rotate mapping, so the ranges apply in the
@@ -562,12 +572,14 @@ namespace Common.SetOrientation.Models
         /// <param name="imageVary">Параметры обновления размера.</param>
         private void OnImageCurrentPartChanged(ImageVary imageVary)
         {
-            // This reads the document before the null check below, so it throws when there is no
-            // document. The non-short-circuit | also evaluates both sides.
+            // The document and the zoom parameters are checked before they are read.
+            if (IsImageVaryOrDocumentNull(imageVary))
+                return;
+
             var partSize = _imageDocument.ImageStorage.ImageState.GetZoomImageSize();
             var updateRect = imageVary.UpdateRect;
 
-            if (IsImageVaryOrDocumentNull(imageVary) | !IsSizeAndRectangleValid(partSize, updateRect))
+            if (!IsSizeAndRectangleValid(partSize, updateRect))
                 return;
 
             // Parts are passed on only for the full frame last accepted by OnImageCurrentChanged.
