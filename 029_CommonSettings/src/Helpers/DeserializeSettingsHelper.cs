@@ -35,9 +35,12 @@ namespace Common.Settings.Helpers
 
                 using (var inputFile = new StreamReader(path))
                 {
-                    // Running builds older than 1.23.0 go through migration and rewrite the file;
-                    // newer builds deserialize as is.
-                    if (_applicationInfo.AppVersion < new Version(1, 23, 0))
+                    // Files whose preset lists are still plain string lists go through migration
+                    // and rewrite the file; newer files deserialize as is.
+                    var hasPlainPresetLists = root != null &&
+                        new[] { "FavoritePresets", "FavoritePresetCollections", "UserPresets" }
+                            .Any(name => root.Descendants(name).Elements("string").Any());
+                    if (hasPlainPresetLists)
                     {
                         var xs = new XmlSerializer(typeof(LoaderSettings));
                         // If deserialization yields nothing, settings stays null yet the method
