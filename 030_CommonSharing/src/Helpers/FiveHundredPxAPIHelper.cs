@@ -75,8 +75,8 @@ namespace Common.Sharing.Helpers
 
             request.AddParameterIfNotNull("name", parameters.Title);
             request.AddParameterIfNotNull("description", parameters.Description);
-            // Category 1 is used when none is chosen.
-            request.AddParameterIfNotNull("category", parameters.Category?.Id ?? 1);
+            // Category 0 (Uncategorized) is used when none is chosen.
+            request.AddParameterIfNotNull("category", parameters.Category?.Id ?? 0);
             // Privacy 0 (Public) is used when none is chosen.
             request.AddParameterIfNotNull("privacy", parameters.Privacy?.Id ?? 0);
             request.AddParameterIfNotNull("tags", parameters.Tags);
