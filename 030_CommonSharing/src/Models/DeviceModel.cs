@@ -155,6 +155,11 @@ namespace Common.Sharing.Models
                 return;
             }
 
+            if (!IsDeviceConnected || !_isMirroringRequested)
+            {
+                _bitmapQueue.Clear();
+            }
+
             _bitmapQueue.Enqueue(bitmap);
             _lastBitmap = bitmap;
             // Fire and forget; SendMirror returns at once if a send is already running, and that
