@@ -67,7 +67,7 @@ namespace Common.Sharing.Models
                     RaiseShowImageUploadForm();
                 }
             }
-            return true;
+            return result;
         }
 
         protected override void ClearCredentials()
