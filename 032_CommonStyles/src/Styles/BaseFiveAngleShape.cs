@@ -44,7 +44,7 @@ public abstract class BaseFiveAngleShape : Shape
     {
         if (d is BaseFiveAngleShape shape)
         {
-            shape.ContentWidth = (double)e.NewValue;
+            shape.SetCurrentValue(ContentWidthProperty, (double)e.NewValue);
             // Points must be recomputed before redrawing, since RedrawShape reads only Points and
             // Radii.
             shape.Points = shape.UpdatePoints();
