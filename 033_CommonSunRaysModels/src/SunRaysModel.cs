@@ -216,7 +216,9 @@ namespace Common.SunRays.Models
 			if (x < 0 || x > 1 || y < 0 || y > 1)
 			{
         centerPoint = new Point(Math.Min(Math.Max(0, x), 1), Math.Min(Math.Max(0, y), 1));
-        UpdateCenterPoint(centerPoint);
+        UpdateCenterPoint(FlipRotateHelper.CheckForFlipRotate(_imageDocument?.FlipRotateImageManager?.FlipRotateInfo)
+          ? FlipRotateHelper.InvertFlipRotateTransformPoint(centerPoint, _imageDocument.FlipRotateImageManager.FlipRotateInfo)
+          : centerPoint);
       }
 			// The effect keeps the point in untransformed image space, while the view shows the
 			// flipped or rotated image, so the point is inverted before it reaches the view.
