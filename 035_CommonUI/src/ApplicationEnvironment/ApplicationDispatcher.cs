@@ -83,7 +83,7 @@ namespace Common.UI.ApplicationEnvironment
         /// <param name="priority">The priority.</param>
         public void BeginInvoke(Action action, DispatcherPriority priority)
         {
-            if (priority == DispatcherPriority.Normal)
+            if (priority == DispatcherPriority.Normal && CheckIsUIThread())
                 action.Invoke();
             else
                 _dispatcher.BeginInvoke(action, GetPriority(priority));
