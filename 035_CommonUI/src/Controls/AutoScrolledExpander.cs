@@ -59,8 +59,9 @@ namespace Common.UI.Controls
 							toOffset = _inertedScrollViewer.VerticalOffset + offset;
 						}
 				
-						// The handler is added on each scroll and never removed, so
-						// AutoScrollFinished can fire more than once per scroll.
+						// The handler is removed before it is added, so it is subscribed
+						// only once.
+						_inertedScrollViewer.AutoScrollFinished -= OnAutoScrollFinished;
 						_inertedScrollViewer.AutoScrollFinished += OnAutoScrollFinished;
 						_inertedScrollViewer.ScrollToVerticalOffset( toOffset );
 					}
