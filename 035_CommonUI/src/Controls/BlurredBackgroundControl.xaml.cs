@@ -56,7 +56,8 @@ namespace Common.UI.Controls
 		{
 			// Each assignment adds a handler and none is ever removed, so an earlier Visual keeps
 			// raising it.
-			Visual.SizeChanged += OnVisualSizeChanged;
+			if ( Visual != null )
+				Visual.SizeChanged += OnVisualSizeChanged;
 		}
 
 		private void OnSizeChanged( object sender, SizeChangedEventArgs e )
