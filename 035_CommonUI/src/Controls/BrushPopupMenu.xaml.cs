@@ -241,8 +241,8 @@ public partial class BrushPopupMenu
 
     /// <summary>
     /// Sets the flag before touching IsBrushButtonChecked so CheckMode treats the change as
-    /// navigation-driven. If the checked state does not actually change, no callback clears the
-    /// flag and it stays set until the next check change.
+    /// navigation-driven. The flag is cleared afterwards, also when the checked state does not
+    /// actually change.
     /// </summary>
     private void SetSelectionByNaviagtion(bool state)
     {
@@ -255,6 +255,7 @@ public partial class BrushPopupMenu
         }
         else
             UncheckedButton();
+        _changeBrushButtonCheckedByNavigation = false;
     }
 
     /// <summary>
