@@ -44,7 +44,7 @@ namespace Common.UI.Controls.GalaxyLoader
         }
 
         public static readonly DependencyProperty HighlightDistanceProperty =
-            DependencyProperty.Register(nameof(HighlightDistance), typeof(double), typeof(GalaxyLoader), new PropertyMetadata(0.1, OnHighlightDistancePropertyChanged));
+            DependencyProperty.Register(nameof(HighlightDistance), typeof(double), typeof(GalaxyLoader), new PropertyMetadata(80.0, OnHighlightDistancePropertyChanged));
 
         public double HighlightDistance
         {
@@ -59,7 +59,7 @@ namespace Common.UI.Controls.GalaxyLoader
         }
 
         public static readonly DependencyProperty ConnectDistanceProperty =
-            DependencyProperty.Register(nameof(ConnectDistance), typeof(double), typeof(GalaxyLoader), new PropertyMetadata(0.1, OnConnectDistancePropertyChanged));
+            DependencyProperty.Register(nameof(ConnectDistance), typeof(double), typeof(GalaxyLoader), new PropertyMetadata(60.0, OnConnectDistancePropertyChanged));
 
         public double ConnectDistance
         {
