@@ -102,7 +102,7 @@ namespace Common.UI.Controls.History.ViewModel
             _selectedHistoryStepGuid = id;
             // Lookup uses the current list, so the list must be delivered before the current-step
             // id or the selection ends up null.
-            var historyItem = HistoryStepsList.FirstOrDefault(x => x.Guid == id);
+            var historyItem = HistoryStepsList?.FirstOrDefault(x => x.Guid == id);
             SelectedHistoryStep = historyItem;
             RaiseCanExecuteHistoryCommandChanged();
         }
@@ -129,9 +129,9 @@ namespace Common.UI.Controls.History.ViewModel
 
         private bool ResetHistoryCommandCanExecute()
         {
-            // Reset is available whenever the selection is not the last step, including when
-            // nothing is selected.
-            return HistoryStepsList != null && SelectedHistoryStep != HistoryStepsList[HistoryStepsList.Count - 1];
+            // Reset is available whenever there are steps and the selection is not the last step,
+            // including when nothing is selected.
+            return HistoryStepsList != null && HistoryStepsList.Count > 0 && SelectedHistoryStep != HistoryStepsList[HistoryStepsList.Count - 1];
         }
 
         private void HistoryStepCommandExecute()
