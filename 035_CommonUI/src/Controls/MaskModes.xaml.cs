@@ -141,9 +141,9 @@ public partial class MaskModes
 
     private void OnModeComboBoxSelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        // Navigation happens only while the flag is set. It is cleared after every selection
+        // Navigation happens only while the flag is clear. It is cleared after every selection
         // change, whether or not the manager was called.
-        if (_isChangedByCurrentModeProperty)
+        if (!_isChangedByCurrentModeProperty)
         {
             var selectedMode = (sender as ComboBox)!.SelectedItem as MaskModeComboboxItem;
             if (selectedMode!.ModeName == brush)
@@ -181,25 +181,29 @@ public partial class MaskModes
                 case NavigationToViewEnum.Brush:
                     // FindIndex returns -1 when no item has the name, and that clears the
                     // selection.
-                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == brush);
-                    // Set after SelectedIndex, so any selection change raised by that assignment
-                    // sees the flag as it was, and only a later change can navigate.
                     _isChangedByCurrentModeProperty = true;
+                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == brush);
+                    // Cleared after SelectedIndex, so any selection change raised by that assignment
+                    // does not navigate, and a later user change can.
+                    _isChangedByCurrentModeProperty = false;
                     break;
 
                 case NavigationToViewEnum.GradientMask:
-                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == gradient);
                     _isChangedByCurrentModeProperty = true;
+                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == gradient);
+                    _isChangedByCurrentModeProperty = false;
                     break;
 
                 case NavigationToViewEnum.RadialMask:
-                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == radial);
                     _isChangedByCurrentModeProperty = true;
+                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == radial);
+                    _isChangedByCurrentModeProperty = false;
                     break;
 
                 case NavigationToViewEnum.LuminosityMask:
-                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == luminosity);
                     _isChangedByCurrentModeProperty = true;
+                    control.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == luminosity);
+                    _isChangedByCurrentModeProperty = false;
                     break;
             }
         }
