@@ -31,6 +31,23 @@ namespace Common.UI.Controls.Placeholders
                 c.GotKeyboardFocus += OnGotKeyboardFocus;
                 c.LostKeyboardFocus += OnLostKeyboardFocus;
                 c.TextChanged += OnTextChanged;
+                c.Loaded += OnLoaded;
+                if (c.IsLoaded)
+                {
+                    OnLoaded(c, null);
+                }
+            }
+        }
+
+        private static void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (sender is Control control)
+            {
+                RemovePlaceholder(control);
+                if (ShouldShowPlaceholder(control) && !control.IsFocused)
+                {
+                    ShowPlaceholder(control);
+                }
             }
         }
 
