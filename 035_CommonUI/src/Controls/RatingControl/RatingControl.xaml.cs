@@ -283,7 +283,7 @@ public partial class RatingControl
             ratingControlItem.MouseEnter += ItemOnMouseEnter;
             // The colour uses the current RatingItemsCount, so the gradient spans the row as it
             // stands at creation.
-            ratingControlItem.HoverColor = GetBackgroundColor(index + 1);
+            ratingControlItem.HoverColor = GetBackgroundColor(index);
             ratingControlItem.Click += OnRatingItemClick;
             ItemsControl.Items.Add(ratingControlItem);
         }
