@@ -189,12 +189,13 @@ namespace Common.UI.Controls.ScrollViewers
         /// </summary>
         public void ScrollToVerticalOffset(double offset)
         {
-            // Seeds the target from the current offset, shows the bars so that HandleDelta sees a
-            // Visible bar, then moves by the difference. Example: at offset 100, asking for 300
-            // adds a delta of 100 - 300 = -200, so the target becomes 300.
-            HandleDelta(VerticalOffset);
+            // Shows the bars so that HandleDelta sees a Visible bar, seeds the target from the
+            // current offset, then moves by the difference, divided by SpeedRatio to cancel the
+            // scaling in HandleDelta. Example: at target 100, asking for 300 adds a delta of
+            // 100 - 300 = -200, so the target becomes 300.
             ShowHiddenScrollBars();
-            HandleDelta(_totalDelta - offset);
+            HandleDelta(0d);
+            HandleDelta((_totalDelta - offset) / SpeedRatio);
             HideVisibleScrollBars();
         }
 
@@ -206,7 +207,10 @@ namespace Common.UI.Controls.ScrollViewers
             // While the render loop is driving the offset, clamping and fade updates are skipped.
             // This stops them fighting the animated values every frame.
             if (_isRunning)
+            {
+                base.OnScrollChanged(e);
                 return;
+            }
 
             if (VerticalOffset > ScrollableHeight)
                 base.ScrollToVerticalOffset(ScrollableHeight);
@@ -280,8 +284,8 @@ namespace Common.UI.Controls.ScrollViewers
             if (e.Handled)
                 return;
 
-            // The preview override also calls HandleDelta. When neither handler marks the event
-            // handled, a single notch is applied twice.
+            // The preview override marks the event handled when it starts a glide, so this runs
+            // only for a notch that the preview did not take.
             HandleDelta(e.Delta);
         }
 
@@ -296,6 +300,7 @@ namespace Common.UI.Controls.ScrollViewers
                 return;
 
             HandleDelta(e.Delta);
+            e.Handled = _isVerticalScrollingEnabled || _isHorizontalScrollingEnabled;
         }
 
         /// <summary>
