@@ -273,11 +273,13 @@ public class SmoothScrollViewer : System.Windows.Controls.ScrollViewer
             {
                 BeginAnimation(ScrollHorizontalOffsetProperty, null);
                 ScrollToHorizontalOffset(currentOffset);
+                SetValue(ScrollHorizontalOffsetProperty, currentOffset);
             }
             else
             {
                 BeginAnimation(ScrollVerticalOffsetProperty, null);
                 ScrollToVerticalOffset(currentOffset);
+                SetValue(ScrollVerticalOffsetProperty, currentOffset);
             }
 
             _infiniteScrolling = 0;
