@@ -38,6 +38,23 @@ namespace Common.UI.Controls.TextBlocks
             set { SetValue(SourceTextProperty, value); }
         }
 
+        public TextBlockMiddleTrimmer()
+        {
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            BlockTextChangedEvent();
+            UnblockTextChangedEvent();
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            BlockTextChangedEvent();
+        }
+
         protected override void OnContentChanged(object oldContent, object newContent)
         {
             if (oldContent is TextBlock old)
@@ -49,9 +66,8 @@ namespace Common.UI.Controls.TextBlocks
             {
                 _textBlock = newBlock;
                 _textPropertyDescriptor.AddValueChanged(newBlock, OnTextBlockTextChanged);
-                // Assigning the text fires the handler just added, so the current text is trimmed
-                // right away.
-                _textBlock.Text = newBlock.Text;
+                // Calling the handler directly captures the current text and trims it right away.
+                OnTextBlockTextChanged(newBlock, EventArgs.Empty);
             }
             else
             {
