@@ -127,7 +127,7 @@ internal class DragHintWindow : Window
 		_hideStoryboard.Children.Add(opacity);
 		// The window is hidden only when the animation completes.
 		_hideStoryboard.Completed += OnStoryboardCompleted;
-		_hideStoryboard.Begin(this);
+		_hideStoryboard.Begin(this, true);
 	}
 
 	/// <summary>
@@ -137,7 +137,9 @@ internal class DragHintWindow : Window
 	public void Show(Rect targetRect)
 	{
 		// Stops a pending fade so its completion does not hide the window being shown.
-		_hideStoryboard?.Stop();
+		_hideStoryboard?.Stop(this);
+		if (_hWnd == IntPtr.Zero)
+			new System.Windows.Interop.WindowInteropHelper(this).EnsureHandle();
 		SetPositionThreadSafe(targetRect.Left, targetRect.Top, targetRect.Width, targetRect.Height);
 		Show();
 	}
