@@ -51,7 +51,7 @@ public static class ControlExtensions
 		// False when either element is null or the transform to parent is not a MatrixTransform;
 		// callers then return angle 0 or scale (0, 0).
 		var result = child.TryGetMatrixTransformWithParent(parent, out var matrixTransform);
-		matrix = matrixTransform.Value;
+		matrix = result ? matrixTransform.Value : default;
 
 		return result;
 	}
