@@ -16,9 +16,9 @@ public static class ImageExtension
 	/// <returns><see cref="BitmapImage"/></returns>
 	public static BitmapImage ToBitmapImage(this System.Drawing.Bitmap bitmap)
 	{
-		// The locked bytes are read below as Bgr24 with this stride, so the source must be 24 bits
+		// The locked bytes are read below as Bgr24 with this stride, so they are locked as 24 bits
 		// per pixel, blue first.
-		var bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, bitmap.PixelFormat);
+		var bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 		// Buffer length is stride times height, e.g. a 100x50 bitmap with stride 300 gives 15000
 		// bytes; output is fixed at 96 DPI.
 		var bitmapSource = BitmapSource.Create(bitmapData.Width, bitmapData.Height, 96, 96, PixelFormats.Bgr24, null, bitmapData.Scan0,
