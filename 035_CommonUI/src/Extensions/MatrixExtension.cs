@@ -14,7 +14,7 @@ public static class MatrixExtension
 	/// </summary>
 	/// <param name="matrix">Given <see cref="Matrix"/></param>
 	/// <returns>Angle in degrees</returns>
-	public static double GetAngleInDegrees(this Matrix matrix) => AngleHelper.RadiansToDegrees(Math.Atan2(matrix.M21, matrix.M11));
+	public static double GetAngleInDegrees(this Matrix matrix) => AngleHelper.RadiansToDegrees(Math.Atan2(matrix.M12, matrix.M11));
 
 	/// <summary>
 	/// Gets flip values of <see cref="Matrix"/>
