@@ -102,7 +102,7 @@ public static class WindowInputBindingsExtension
 			if (e.NewValue is InputBindingCollection collection)
 			{
 				// A single static field holds the latest collection set on any element; enabling
-				// later reapplies this one.
+				// reapplies the element's own collection.
 				_inputBindingCollection = collection;
 
 				// While disabled the collection is only stored; it is applied when enabling.
@@ -124,7 +124,7 @@ public static class WindowInputBindingsExtension
 			// True reapplies the stored collection; false clears every input binding on the
 			// element, including ones not added here.
 			if ((bool)e.NewValue)
-				SetInputBindings(element, _inputBindingCollection);
+				SetInputBindings(element, GetRegisterInputBindings(element));
 			else
 				ClearInputBindings(element);
 		}
