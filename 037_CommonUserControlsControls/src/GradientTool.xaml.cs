@@ -266,6 +266,7 @@ namespace Common.UserControls.Controls
 
 		private void InitialThumbOnDragStarted(object sender, DragStartedEventArgs e)
 		{
+			_isResized = false;
 			_startPoint = Mouse.GetPosition(canvas);
 			SetCenterLocationByAbsolute(_startPoint);
 			SetAbslouteLocationByCenterLocation();
