@@ -81,6 +81,10 @@ namespace Common.UserControls.Controls
                     comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == radial);
                     _isChangedByCurrentModeProperty = true;
                     break;
+                case NavigationToViewEnum.MaskLuminosityMode:
+                    comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == luminosity);
+                    _isChangedByCurrentModeProperty = true;
+                    break;
             }
         }
 
