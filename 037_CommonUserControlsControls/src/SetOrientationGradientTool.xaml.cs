@@ -518,7 +518,16 @@ namespace Common.UserControls.Controls
 
             if (angleModulus > 180)
             {
-                angle = angleModulus / angle * (angleModulus % 180 - 180);
+                angle %= 360;
+
+                if (angle > 180)
+                {
+                    angle -= 360;
+                }
+                else if (angle < -180)
+                {
+                    angle += 360;
+                }
             }
 
             _rotateTransform.Angle = angle;
