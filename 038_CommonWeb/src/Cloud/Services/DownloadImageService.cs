@@ -190,6 +190,7 @@ public class DownloadImageService
             {
                 bool imageDownloaded = false;
                 bool skipFinally = false;
+                bool imageSlotTaken = false;
                 System.Collections.Generic.List<Task> resourceTasks = new();
 
                 try
@@ -204,6 +205,7 @@ public class DownloadImageService
                         }
 
                         await _imageSemaphore.WaitAsync(cancellationToken);
+                        imageSlotTaken = true;
                         imageDownloaded = await DownloadImageAsync(imageData, cancellationToken);
                     }
 
@@ -232,7 +234,10 @@ public class DownloadImageService
                 }
                 finally
                 {
-                    _imageSemaphore.Release();
+                    if (imageSlotTaken)
+                    {
+                        _imageSemaphore.Release();
+                    }
 
                     // Reported when downloaded, or when it failed and was not requeued as offline.
                     if (!skipFinally && (imageDownloaded || !TryAddImageToDownloadQueueIfOffline(imageData)))
@@ -388,7 +393,8 @@ public class DownloadImageService
             string resourceKey = GetResourceKey(resource);
             // A key already in the map is not queued again; the image just waits on the existing
             // task.
-            if (!_resourceCompletionSources.TryGetValue(resourceKey, out TaskCompletionSource completionSource))
+            if (!_resourceCompletionSources.TryGetValue(resourceKey, out TaskCompletionSource completionSource) ||
+                completionSource.Task.IsFaulted)
             {
                 completionSource = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
                 _resourceCompletionSources[resourceKey] = completionSource;
@@ -518,11 +524,16 @@ public class DownloadImageService
             try { Task.WaitAll(resW, TimeSpan.FromSeconds(5)); } catch { }
         }
 
-        _imageSemaphore?.Dispose();
-        _imageSemaphore = null;
+        bool workersStopped = (imgW?.All(t => t.IsCompleted) ?? false) &&
+                              (resW?.All(t => t.IsCompleted) ?? false);
+        if (workersStopped)
+        {
+            _imageSemaphore?.Dispose();
+            _imageSemaphore = null;
 
-        _resourceSemaphore?.Dispose();
-        _resourceSemaphore = null;
+            _resourceSemaphore?.Dispose();
+            _resourceSemaphore = null;
+        }
 
         cts?.Dispose();
 
