@@ -88,6 +88,11 @@ public class GenAPIHelper
             while (!linkedCts.IsCancellationRequested)
             {
                 var line = await reader.ReadLineAsync(linkedCts.Token);
+                if (line == null)
+                {
+                    error = GenerativeErrorType.ConnectionLost;
+                    break;
+                }
                 // Only the first line containing "data" is examined; every branch below ends the
                 // loop.
                 if (line?.Contains("data") == true)
