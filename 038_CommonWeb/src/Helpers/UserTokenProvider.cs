@@ -12,6 +12,8 @@ public class UserTokenProvider
 {
     private readonly ILicenseChecker _licenseChecker;
     private readonly SemaphoreSlim _semaphore = new(1, 1);
+    private readonly object _sync = new();
+    private int _generation;
     private string? _token;
     private DateTimeOffset? _tokenExpiration;
 
@@ -31,7 +33,21 @@ public class UserTokenProvider
         {
             if (string.IsNullOrEmpty(_token) || !IsTokenValid())
             {
-                _token = await RequestNewTokenAsync();
+                int generation;
+                lock (_sync)
+                {
+                    generation = _generation;
+                }
+
+                var token = await RequestNewTokenAsync();
+
+                lock (_sync)
+                {
+                    if (generation == _generation)
+                    {
+                        _token = token;
+                    }
+                }
             }
         }
         finally
@@ -46,8 +62,12 @@ public class UserTokenProvider
 
     public void InvalidateToken()
     {
-        _token = null;
-        _tokenExpiration = null;
+        lock (_sync)
+        {
+            _generation++;
+            _token = null;
+            _tokenExpiration = null;
+        }
     }
 
     private bool IsTokenValid()
