@@ -37,7 +37,8 @@ namespace Common.Web.Scheduling
             // The timer is halted before the request is awaited, so it cannot fire again
             // meanwhile.
             Stop();
-            await _schedulingRequest.GetNextIntervalAsync();
+            var interval = await _schedulingRequest.GetNextIntervalAsync();
+            _timer.Change(interval.Value * 1000, -1);
         }
 
         public void Dispose()
