@@ -98,6 +98,8 @@ namespace Common.RadialGradient.Models
             _imageDocument = document;
             if (_imageDocument != null)
             {
+                _isUnsubscribedFromEvents = false;
+
                 _layoutChangedSubcriptionToken = _eventAggregator.GetEvent<CurrentLayoutChanged>().Subscribe(
                     OnCurrentLayoutChanged, ThreadOption.UIThread, false);
 
