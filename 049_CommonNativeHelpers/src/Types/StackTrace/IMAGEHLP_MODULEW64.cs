@@ -76,7 +76,7 @@ namespace Common.Native.Helpers.Types.StackTrace {
         /// <summary>
         /// Set to the full path to the module's symbol file.
         /// </summary>
-        public char* LoadedPdbName;
+        public fixed char LoadedPdbName[256];
 
         /// <summary>
         /// Set to the CodeView signature.
@@ -86,7 +86,7 @@ namespace Common.Native.Helpers.Types.StackTrace {
         /// <summary>
         /// Set to the CodeView record.
         /// </summary>
-        public char* CVData;
+        public fixed char CVData[780];
 
         /// <summary>
         /// Reserved for future use.
@@ -106,43 +106,43 @@ namespace Common.Native.Helpers.Types.StackTrace {
         /// <summary>
         /// Set to TRUE if the PDB file is unmatched; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool PdbUnmatched;
 
         /// <summary>
         /// Set to TRUE if the DBG file is unmatched; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool DbgUnmatched;
 
         /// <summary>
         /// Set to TRUE if line information is available; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool LineNumbers;
 
         /// <summary>
         /// Set to TRUE if global symbol information is available; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool GlobalSymbols;
 
         /// <summary>
         /// Set to TRUE if type information is available; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool TypeInfo;
 
         /// <summary>
         /// Set to TRUE if source indexing is available; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool SourceIndexed;
         
         /// <summary>
         /// Set to TRUE if public symbols are available; otherwise, set to FALSE.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool Publics;
 
         /// <summary>
