@@ -64,6 +64,6 @@ namespace Common.Native.Helpers.Types.StackTrace {
         /// <summary>
         /// A reserved area of memory.
         /// </summary>
-        public fixed int Reserved[5];
+        public fixed int Reserved[17];
     }
 }
