@@ -375,6 +375,8 @@ namespace Sydalin.DAM.Search.ViewModels
 				Results.Replace(_recentSearchResults);
 			}
 			IsResultsVisible = Results.HasItems();
+			_navigateToNextSearchResultCommand?.RaiseCanExecuteChanged();
+			_navigateToPreviousSearchResultCommand?.RaiseCanExecuteChanged();
 		}
 	}
 }
