@@ -124,16 +124,21 @@ namespace Sydalin.PreviewImage.Models
 
             // A cached preview no larger than 900 px is shown at once, and sharper previews arrive
             // later through the prediction callback.
+            var model = SelectedModel;
             var preview = await _previewManager.GetEqualOrLesserPreviewFromMemoryCacheAsync(
-                SelectedModel, PreviewSizeEnum.Size900Px);
+                model, PreviewSizeEnum.Size900Px);
+            if (!ReferenceEquals(SelectedModel, model)) {
+                return;
+            }
+
             UpdatePreview(preview);
 
-            _previewPredictionService.GetPreviewsWithPrediction(SelectedModel, preview,
+            _previewPredictionService.GetPreviewsWithPrediction(model, preview,
                 OnSingleImagePreviewUpdated);
 
             // The guid is recorded only after the request is issued, so an exception earlier
             // leaves it open for a retry.
-            _previewRequestedGuid = SelectedModel.Guid;
+            _previewRequestedGuid = model.Guid;
         }
 
         public void LoadModel() {
@@ -178,9 +183,6 @@ namespace Sydalin.PreviewImage.Models
                 return;
             }
 
-            // The color context update starts even for previews of other images. Its continuation
-            // then shows that preview with the size of whichever model is selected at that time.
-            preview.UpdateColorContextAsync().ContinueWith(_ => OnUpdateColorContext(preview));
             if (SelectedModel?.Guid != args.ImageGuid) {
                 return;
             }
@@ -194,6 +196,14 @@ namespace Sydalin.PreviewImage.Models
             }
 
             UpdatePreview(args);
+
+            // The color context update runs only for the shown preview, and its continuation
+            // shows it again only while it is still the current one.
+            preview.UpdateColorContextAsync().ContinueWith(_ => {
+                if (ReferenceEquals(_currentArgs, args)) {
+                    OnUpdateColorContext(preview);
+                }
+            });
         }
 
         /// <summary>
