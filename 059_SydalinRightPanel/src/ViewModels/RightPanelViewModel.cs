@@ -162,9 +162,9 @@ namespace Sydalin.RightPanel.ViewModels
             ImageInfoIsVisible = !IsExtendedNavigation;
 
             // These calls publish unconditionally, because the setters above stay silent when the
-            // value equals the field's default false. Image info is published as true even when
-            // the property was set to false.
-            _rightPanelModel.ImageInfoVisibilityChanged(true);
+            // value equals the field's default false. Image info is published with the value the
+            // property was set to.
+            _rightPanelModel.ImageInfoVisibilityChanged(ImageInfoIsVisible);
             _rightPanelModel.HistogramVisibilityChanged(HistogramIsVisible);
             _rightPanelModel.LayersVisibilityChanged(true);
         }
