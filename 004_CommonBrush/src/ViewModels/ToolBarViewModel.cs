@@ -398,6 +398,7 @@ namespace Common.Brush.ViewModels
         private void OnLayoutChanged(ILayout layout)
 		{
 			SelectedLayoutName = layout?.Name;
+			CopyMaskCommand.RaiseCanExecuteChanged();
         }
 
 		/// <summary>
