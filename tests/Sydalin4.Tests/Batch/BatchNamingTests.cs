@@ -103,6 +103,13 @@ namespace Sydalin4.Tests.Batch
                 File.WriteAllText(Path.Combine(folder, "a(0).jpg"), "x");
                 File.WriteAllText(Path.Combine(folder, "a(1).jpg"), "x");
                 Assert.Equal(Path.Combine(folder, "a(2).jpg"), naming.GetNewMaskedFullName("a", FileFormats.Jpeg));
+
+                // A name made without the file's own name is numbered as well.
+                naming.Base = Segment(NamingType.CustomText, "Trip");
+                File.WriteAllText(Path.Combine(folder, "Trip.jpg"), "x");
+                var numbered = Task.Run(() => naming.GetNewMaskedFullName("a", FileFormats.Jpeg));
+                Assert.True(numbered.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal(Path.Combine(folder, "Trip(0).jpg"), numbered.Result);
             }
             finally
             {
