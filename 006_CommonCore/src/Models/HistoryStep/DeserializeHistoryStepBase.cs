@@ -167,18 +167,15 @@ namespace Common.Core.Models.HistoryStep
                         }
                         // Adding image layers can change the canvas, so it is set back to the
                         // saved size after each layer.
-                        if (document.ImageStorage.ImageInfo.ImageSize != imageSize)
+                        if (!imageSize.IsEmpty && document.ImageStorage.ImageInfo.ImageSize != imageSize)
                         {
                             layersManager.ChangeCanvasSize(document, imageSize);
                         }
-                        // These values are set only in the append branch. A state with one layer
-                        // or none returns position 0 and an unchanged orientation even if the
-                        // orientation was changed.
-                        result.CurrentLayerPosition = (int) activeLayerIndex;
-                        result.OrientationCanged = orientationChanged;
                     }
                 }
             }
+            result.CurrentLayerPosition = (int) activeLayerIndex;
+            result.OrientationCanged = orientationChanged;
             return result;
         }
 
