@@ -47,8 +47,17 @@ namespace Common.Core.Models.HistoryStep
             // comparison would see no change.
             _filtersIds = new List<uint>(document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID));
             this.SetDocumentToLoadingState(document, canSetDocumentLoading);
-            var result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken)
-                .ConfigureAwait(false);
+            IDeserializeHistoryStepResult result;
+            try
+            {
+                result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken)
+                    .ConfigureAwait(false);
+            }
+            catch
+            {
+                this.LeaveLoadingStateAfterError(document, canSetDocumentLoading);
+                throw;
+            }
             // On cancellation only the loading or history-change state is ended and render
             // operations restarted.
             await this.SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken)
@@ -61,9 +70,18 @@ namespace Common.Core.Models.HistoryStep
         {
             _filtersIds = new List<uint>(document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID));
             this.SetDocumentToLoadingState(document, canSetDocumentLoading);
-            var result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager,
-                    layersManager, pathToStep, cancellationToken)
-                .ConfigureAwait(false);
+            IDeserializeHistoryStepResult result;
+            try
+            {
+                result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager,
+                        layersManager, pathToStep, cancellationToken)
+                    .ConfigureAwait(false);
+            }
+            catch
+            {
+                this.LeaveLoadingStateAfterError(document, canSetDocumentLoading);
+                throw;
+            }
             await this.SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken)
                 .ConfigureAwait(false);
             return result;
@@ -120,6 +138,19 @@ namespace Common.Core.Models.HistoryStep
                 _layersManager?.UpdateLayersPreviewAfterFlipRotate(document, document.FlipRotateImageManager.FlipRotateInfo);
                 document.FlipRotateImageManager?.RaiseUIUpdate();
             }
+        }
+
+        private void LeaveLoadingStateAfterError<T>(T document, bool canSetDocumentLoading) where T : IImageDocument
+        {
+            if (canSetDocumentLoading)
+            {
+                _layersManager.StopDocumentLoad();
+            }
+            else
+            {
+                _uiController.StopHistoryStepChange();
+            }
+            document.ProcessingManager.StartAddRenderOperations();
         }
 
         /// <summary>
