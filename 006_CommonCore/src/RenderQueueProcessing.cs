@@ -159,9 +159,21 @@ namespace Common.Core
         // Execute.
         foreach (var oper in opList)
           {
-          // An exception stops the rest of the batch, and those operations are lost because the
-          // queue was already cleared.
-          oper.Execute(this.ProcessingManager);
+          // A failing operation is reported and the rest of the batch still runs.
+          try
+            {
+            oper.Execute(this.ProcessingManager);
+            }
+          catch (OperationCanceledException)
+            {
+            // Do nothing.
+            }
+          catch (Exception exception)
+            {
+            Log.Warning(exception);
+
+            OperationFailed?.Invoke(exception);
+            }
           }
         }
       catch (OperationCanceledException)
