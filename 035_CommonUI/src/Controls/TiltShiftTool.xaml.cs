@@ -359,7 +359,7 @@ namespace Common.UI.Controls
 
         /// <summary>
         /// Folds a sum of start angle and drag delta back into -180..180. For example, 190 becomes
-        /// 10 - 180 = -170, and -190 becomes -10 + 180 = 170.
+        /// 370 % 360 - 180 = -170, -190 becomes -370 % 360 + 180 = 170, and 360 becomes 0.
         /// </summary>
         private static double GetNormalizedAngle(double angle)
         {
@@ -367,11 +367,11 @@ namespace Common.UI.Controls
             
             if (angle > 180)
             {
-                normAngle = (angle % 180) - 180;
+                normAngle = (angle + 180) % 360 - 180;
             }
             else if (angle < -180)
             {
-                normAngle = (angle % 180) + 180;
+                normAngle = (angle - 180) % 360 + 180;
             }
 
             return normAngle;
