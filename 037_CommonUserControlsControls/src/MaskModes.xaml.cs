@@ -64,28 +64,25 @@ namespace Common.UserControls.Controls
 
             // FindIndex gives -1 for a mode left out by permissions, and SelectedIndex -1 clears
             // the selection.
+            // Set before the index changes, so the SelectionChanged raised by these assignments
+            // does not navigate, and cleared after, so a later user change does.
+            _isChangedByCurrentModeProperty = true;
             switch (e.NewValue)
             {
                 case NavigationToViewEnum.BrushMode:
                     comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == brush);
-                    // Set after the index changes, so the SelectionChanged raised by this
-                    // assignment sees false and does not navigate; only the next selection change
-                    // does.
-                    _isChangedByCurrentModeProperty = true;
                     break;
                 case NavigationToViewEnum.GradientMaskMode:
                     comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == gradient);
-                    _isChangedByCurrentModeProperty = true;
                     break;
                 case NavigationToViewEnum.RadialMaskMode:
                     comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == radial);
-                    _isChangedByCurrentModeProperty = true;
                     break;
                 case NavigationToViewEnum.MaskLuminosityMode:
                     comboBox.SelectedIndex = _newModeList.FindIndex(p => p.ModeName == luminosity);
-                    _isChangedByCurrentModeProperty = true;
                     break;
             }
+            _isChangedByCurrentModeProperty = false;
         }
 
         public MaskModes()
@@ -157,12 +154,12 @@ namespace Common.UserControls.Controls
         }
     
         /// <summary>
-        /// Navigates only when the flag is set and an item is selected; the flag is always cleared
-        /// afterwards, so it allows at most one navigation.
+        /// Navigates only when the flag is clear and an item is selected; the flag is always cleared
+        /// afterwards.
         /// </summary>
         private void OnModeComboBoxSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_isChangedByCurrentModeProperty
+            if (!_isChangedByCurrentModeProperty
                 && (sender as ComboBox)?.SelectedItem is MaskModeComboboxItem modeItem)
             {
                 // Maps by translated name, so these names must stay the same strings used to build
