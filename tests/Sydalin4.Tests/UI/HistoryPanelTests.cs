@@ -105,5 +105,19 @@ namespace Sydalin4.Tests.UI
                 NavigationManager.Instance.ResetNavigation();
             }
         }
+
+        [Fact]
+        public void A_step_before_any_list_and_an_empty_list_leave_nothing_selected_and_reset_off()
+        {
+            var (panel, history, _) = Start();
+            var ui = new UIController(TestProgram.Container.Resolve<IEventAggregator>());
+
+            ui.HistoryCurrentStepChanged(Crop.Guid);
+            Assert.Null(panel.SelectedHistoryStep);
+
+            history.HistoryStepsChanged(new IHistoryStepInfo[0], null);
+            Assert.Null(panel.SelectedHistoryStep);
+            Assert.False(panel.ResetHistoryCommand.CanExecute());
+        }
     }
 }
