@@ -12,16 +12,17 @@ namespace Common.Cursors.Behaviors.Cursors
     {
         /// <summary>
         /// Points the cursor along the line from the mouse to the element's top-left corner,
-        /// measured in main-window coordinates. Returns 0 while there is no main window.
+        /// measured in main-window coordinates. Returns 0 while there is no main window or the
+        /// element is not inside it.
         /// </summary>
         protected override double GetAngle()
         {
             Window window = System.Windows.Application.Current.MainWindow;
 
             double angle = 0;
-            if (window != null)
+            FrameworkElement element = this.RotatoryElement ?? this.AssociatedObject;
+            if (window != null && element.IsDescendantOf(window))
             {
-                FrameworkElement element = this.RotatoryElement ?? this.AssociatedObject;
                 var posMouse = Mouse.GetPosition(window);
                 Vector vector = element.TransformToAncestor(window).Transform(new Point(0, 0)) - posMouse;
 
