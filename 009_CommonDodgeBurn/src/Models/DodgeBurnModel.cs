@@ -154,7 +154,7 @@ namespace Common.DodgeBurn.Models
             var size = _imageDocument.ImageStorage.ImageState.GetZoomImageSize();
             // The update rectangle is mapped through the image's flip and rotation first, so the
             // bounds check compares it in the same orientation as the zoomed size.
-            var rect = MiplFlipRotateHelper.GeVisualUpdateRect(imageVary.UpdateRect, size, _imageDocument.ImageStorage.FlipRotateInfo.GetImageOrientation());
+            var rect = MiplFlipRotateHelper.GeVisualUpdateRect(imageVary.UpdateRect, size, _imageDocument.ImageStorage.FlipRotateInfo?.GetImageOrientation() ?? ImageOrientationEnum.Identity);
             // A partial update that falls even partly outside the zoomed image is ignored rather
             // than clipped.
             if (size.Width < rect.Left + rect.Width || size.Height < rect.Top + rect.Height || rect.Left < 0 || rect.Top < 0)
