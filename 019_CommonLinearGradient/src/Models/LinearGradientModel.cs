@@ -171,7 +171,7 @@ namespace Common.LinearGradient.Models
             if (imageVary == null || _imageDocument?.ImageStorage == null) { return; }
 
             System.Drawing.Size zoomImageSize = _imageDocument.ImageStorage.ImageState.GetZoomImageSize();
-            Rectangle visualUpdateRect = MiplFlipRotateHelper.GeVisualUpdateRect(imageVary.UpdateRect, zoomImageSize, _imageDocument.ImageStorage.FlipRotateInfo.GetImageOrientation());
+            Rectangle visualUpdateRect = MiplFlipRotateHelper.GeVisualUpdateRect(imageVary.UpdateRect, zoomImageSize, _imageDocument.ImageStorage.FlipRotateInfo?.GetImageOrientation() ?? ImageOrientationEnum.Identity);
             // Drops part updates whose visual rect leaves the zoomed image. For example, with
             // width 800, Left 700 and Width 150, the right edge is 850, which is more than 800, so
             // the update is dropped.
