@@ -62,6 +62,10 @@ namespace Sydalin4.Tests.Tools
                 Assert.True(new ExportPathValidator(FileOverwriteEnum.None).ValidateExportPath(fresh, out var made));
                 Assert.Equal(fresh, made);
                 Assert.True(Directory.Exists(Path.GetDirectoryName(fresh)));
+
+                // A bare file name has no folder to make; the path is taken as it is.
+                Assert.True(new ExportPathValidator(FileOverwriteEnum.None).ValidateExportPath("c.jpg", out var bare));
+                Assert.Equal("c.jpg", bare);
             }
             finally
             {
