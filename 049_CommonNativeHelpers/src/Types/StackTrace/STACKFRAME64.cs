@@ -54,14 +54,14 @@ namespace Common.Native.Helpers.Types.StackTrace {
         /// the stack trace. At each level of the stackwalk, the presence of a far call can indicate a change in the search
         /// strategy.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool Far;
 
         /// <summary>
         /// Set to true if this is a "virtual" frame. Virtual frames are used to simulate calls from kernel mode to user mode
         /// for a user-mode callback function.
         /// </summary>
-        [MarshalAs( UnmanagedType.I1 )]
+        [MarshalAs( UnmanagedType.Bool )]
         public bool Virtual;
 
         /// <summary>
