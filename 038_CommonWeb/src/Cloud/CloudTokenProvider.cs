@@ -20,7 +20,9 @@ public class CloudTokenProvider
     private static readonly TimeSpan DefaultTokenExpiry = TimeSpan.FromHours(2);
 
     private readonly SemaphoreSlim _lock = new(1, 1);
+    private readonly object _sync = new();
     private readonly ILicenseChecker _licenseChecker;
+    private int _generation;
 
     private DateTime _expiresAtUtc = DateTime.MinValue;
     private DateTime _lastRefreshAttemptUtc = DateTime.MinValue;
@@ -55,10 +57,14 @@ public class CloudTokenProvider
 
     public void InvalidateToken()
     {
-        _token = null;
-        _expiresAtUtc = default;
-        _tokenExpiresAtUtc = default;
-        _tokenIssuedAtUtc = default;
+        lock (_sync)
+        {
+            _generation++;
+            _token = null;
+            _expiresAtUtc = default;
+            _tokenExpiresAtUtc = default;
+            _tokenIssuedAtUtc = default;
+        }
     }
 
     public bool ShouldRefresh()
@@ -103,17 +109,26 @@ public class CloudTokenProvider
             // Stamped before the request so a failing or throwing request still starts the
             // cooldown.
             _lastRefreshAttemptUtc = DateTime.UtcNow;
+            int generation = _generation;
 
             var auth = await _licenseChecker.GetCloudApiTokenAsync().FreeContext();
             if (auth?.IsSuccessful == true && !string.IsNullOrWhiteSpace(auth.Token))
             {
-                _token = auth.Token;
-                _expiresAtUtc = CalculateExpiryUtc(auth);
+                // A token requested before an invalidation belongs to the signed-out user and is
+                // not kept.
+                lock (_sync)
+                {
+                    if (generation == _generation)
+                    {
+                        _token = auth.Token;
+                        _expiresAtUtc = CalculateExpiryUtc(auth);
 
-                // Parse JWT timestamps for time validation
-                var (issuedAt, expiresAt) = JwtDateTimeHelper.ParseTokenTimestamps(auth.Token);
-                _tokenIssuedAtUtc = issuedAt;
-                _tokenExpiresAtUtc = expiresAt;
+                        // Parse JWT timestamps for time validation
+                        var (issuedAt, expiresAt) = JwtDateTimeHelper.ParseTokenTimestamps(auth.Token);
+                        _tokenIssuedAtUtc = issuedAt;
+                        _tokenExpiresAtUtc = expiresAt;
+                    }
+                }
 
                 // On failure the old token and expiry are kept; exceptions are logged, not
                 // rethrown.

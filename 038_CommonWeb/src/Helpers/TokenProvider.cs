@@ -29,6 +29,8 @@ namespace Common.Web.Helpers
         private readonly ILicenseChecker _licenseChecker;
         private readonly IPathsProvider _pathsProvider;
         private readonly SemaphoreSlim _lock = new(1, 1);
+        private readonly object _sync = new();
+        private int _generation;
 
         private string _token;
         private DateTime _tokenIssuedAtUtc = DateTime.MinValue;
@@ -80,11 +82,15 @@ namespace Common.Web.Helpers
 
         public void InvalidateToken()
         {
-            _token = null;
-            _expiresAtUtc = DateTime.MinValue;
-            _tokenExpiresAtUtc = DateTime.MinValue;
-            _tokenIssuedAtUtc = DateTime.MinValue;
-            TryDeletePersistedToken();
+            lock (_sync)
+            {
+                _generation++;
+                _token = null;
+                _expiresAtUtc = DateTime.MinValue;
+                _tokenExpiresAtUtc = DateTime.MinValue;
+                _tokenIssuedAtUtc = DateTime.MinValue;
+                TryDeletePersistedToken();
+            }
             Log.CloudInfo("[CloudToken] Token invalidated");
         }
 
@@ -160,6 +166,7 @@ namespace Common.Web.Helpers
                     ? (_expiresAtUtc - DateTime.UtcNow).ToString(@"hh\:mm\:ss")
                     : "expired/none";
                 Log.CloudInfo($"[CloudToken] Requesting new token from auth server (current expires in {cacheInfo})");
+                int generation = _generation;
                 var authResult = await _licenseChecker.GetUserAuthResultAsync().FreeContext();
 
                 if (authResult?.HttpStatusCode == HttpStatusCode.TooManyRequests)
@@ -176,17 +183,27 @@ namespace Common.Web.Helpers
 
                 if (tokenInfo?.IsSuccessful == true && !string.IsNullOrWhiteSpace(tokenInfo.Token))
                 {
-                    _token = tokenInfo.Token;
-                    _expiresAtUtc = CalculateExpiryUtc(tokenInfo);
-                    var parsedTimestamps = JwtDateTimeHelper.ParseTokenTimestamps(tokenInfo.Token);
-                    _tokenIssuedAtUtc = parsedTimestamps.IssuedAtUtc;
-                    _tokenExpiresAtUtc = parsedTimestamps.ExpiresAtUtc;
+                    // A token requested before an invalidation belongs to the signed-out user and
+                    // is neither kept nor persisted.
+                    lock (_sync)
+                    {
+                        if (generation != _generation)
+                        {
+                            return;
+                        }
+
+                        _token = tokenInfo.Token;
+                        _expiresAtUtc = CalculateExpiryUtc(tokenInfo);
+                        var parsedTimestamps = JwtDateTimeHelper.ParseTokenTimestamps(tokenInfo.Token);
+                        _tokenIssuedAtUtc = parsedTimestamps.IssuedAtUtc;
+                        _tokenExpiresAtUtc = parsedTimestamps.ExpiresAtUtc;
+                        TryPersistToken();
+                    }
                     // Clearing the failure time lets the next refresh run without waiting out the
                     // error cooldown.
                     _lastFailedAttemptUtc = DateTime.MinValue;
                     var refreshedRemaining = _expiresAtUtc - DateTime.UtcNow;
                     Log.CloudInfo($"[CloudToken] Token refreshed successfully. Expires at {_expiresAtUtc:u} (in {refreshedRemaining.TotalMinutes:F1} min)");
-                    TryPersistToken();
                 }
                 else
                 {
