@@ -9,6 +9,7 @@ using Common.Infrastructure.Logics;
 using Common.Login.Interfaces;
 using Common.Login.Models;
 using Common.Login.ViewModels;
+using Common.Web.Cloud.DataModels;
 using Common.Web.DataModels;
 using Common.Web.Helpers;
 using Common.Web.Helpers.Hardware;
@@ -35,6 +36,72 @@ namespace Sydalin4.Tests.Web
 
             protected override object Invoke(MethodInfo targetMethod, object[] args) =>
                 targetMethod.Name == "get_IsWindowsStore" ? false : targetMethod.Invoke(_info, args);
+        }
+
+        /// <summary>A signed-in user whose token requests wait until the test answers them.</summary>
+        public class WaitingAccount : DispatchProxy
+        {
+            public event Action UserLogOut;
+            public readonly Queue<TaskCompletionSource<WebApiResult<UserAuthDataModel>>> Requests = new();
+
+            public void SignOut() => UserLogOut?.Invoke();
+
+            public void Answer(string token) => Requests.Dequeue().SetResult(new WebApiResult<UserAuthDataModel>
+            {
+                HttpStatusCode = HttpStatusCode.OK,
+                Data = new UserAuthDataModel { IsSuccessful = true, Token = token, ExpiresIn = 3600 }
+            });
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                switch (targetMethod.Name)
+                {
+                    case "add_UserLogOut": UserLogOut += (Action)args[0]; return null;
+                    case "get_IsUserExist": return true;
+                    case "GetUserAuthResultAsync":
+                        var request = new TaskCompletionSource<WebApiResult<UserAuthDataModel>>();
+                        Requests.Enqueue(request);
+                        return request.Task;
+                }
+                return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void)
+                    ? Activator.CreateInstance(targetMethod.ReturnType) : null;
+            }
+        }
+
+        private static string Jwt(string user)
+        {
+            var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            string Part(string json) => Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(json)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            return Part("{\"alg\":\"none\"}") + "." + Part($"{{\"sub\":\"{user}\",\"iat\":{now},\"exp\":{now + 3600}}}") + ".sig";
+        }
+
+        [Fact]
+        public async Task A_cloud_token_asked_for_before_a_sign_out_is_not_kept_for_the_next_user()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "tp-" + Guid.NewGuid().ToString("N"));
+            var checker = DispatchProxy.Create<ILicenseChecker, WaitingAccount>();
+            var account = (WaitingAccount)(object)checker;
+            var provider = new TokenProvider(checker, FolderPaths.In(folder));
+            try
+            {
+                var first = provider.GetTokenAsync();
+                account.SignOut();
+                account.Answer(Jwt("old"));
+                await first;
+
+                var second = provider.GetTokenAsync();
+                Assert.Single(account.Requests);
+                var newToken = Jwt("new");
+                account.Answer(newToken);
+                Assert.Equal(newToken, await second);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
         }
 
         [Fact]
