@@ -1183,7 +1183,7 @@ namespace Common.Core.Managers.Layers
             (layer as Layer)?.SetWorkspaceId(workspace?.Identifier);
             var filters = new List<IFilterDTO>();
             // A missing workspace group produces an empty filter group, not a null result.
-            foreach (var filter in (group?.Filters).OrEmptyIfNull())
+            foreach (var filter in (group?.Filters).OrEmptyIfNull().Where(f => f != null))
             {
                 var createdFilter = CreateNewFilterBase(document, layer, layer.ID, filter.Name, filter.NameOriginal, filter.FilterType, filter.OrderNumber,
                     filter.Effects.ToList(), filter.EffectsGroups, filter.SubFilters, null);
@@ -1535,7 +1535,7 @@ namespace Common.Core.Managers.Layers
             // Develop filters on image layers are hidden and reset rather than removed.
             // AddFilterBase below then unhides the existing one instead of creating a duplicate.
             RemoveAllFiltersBase(document, layer, cancellationToken);
-            foreach (var filter in workspace.Filters)
+            foreach (var filter in workspace.Filters.Where(f => f != null))
             {
                 var newFilter = AddFilterBase(document, layerID, filter.FilterType, null);
                 if (newFilter != null)
