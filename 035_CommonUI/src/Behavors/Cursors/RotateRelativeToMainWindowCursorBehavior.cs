@@ -14,15 +14,14 @@ namespace Common.UI.Behavors.Cursors
         {
             Window mainWindow = Application.Current.MainWindow;
 
-            // Without a main window the angle stays 0.
+            // Without a main window, or for an element outside it, the angle stays 0.
             double angle = 0;
-            if (mainWindow != null)
+            var rotatableElement = RotatoryElement ?? AssociatedObject;
+            if (mainWindow != null && rotatableElement.IsDescendantOf(mainWindow))
             {
-                var rotatableElement = RotatoryElement ?? AssociatedObject;
                 Point mousePoint = Mouse.GetPosition(mainWindow);
                 // Vector from the mouse to the element's top-left corner in main-window
-                // coordinates. TransformToAncestor throws if the element is not inside the main
-                // window.
+                // coordinates.
                 Vector vec = rotatableElement.TransformToAncestor(mainWindow).Transform(new Point(0, 0)) - mousePoint;
 
                 angle = (90 - Vector.AngleBetween(vec, PointsHelper.HorizontalVector));
