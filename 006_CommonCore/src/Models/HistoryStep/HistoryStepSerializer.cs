@@ -76,14 +76,14 @@ namespace Common.Core.Models.HistoryStep
 				ID = layer.HistoryId
 			};
 			(string, string) tuple = SerializeMask(document, layer);
-			string item = tuple.Item1;
-			string item2 = tuple.Item2;
+			string maskState = tuple.Item1;
+			string historyMaskName = tuple.Item2;
 			// Each Guid string may be null when the mask is unset; TryParse then gives Guid.Empty
 			// instead of throwing.
-			Guid.TryParse(item, out var result);
-			Guid.TryParse(item2, out var result2);
-			historyLayerInfo.MaskState = result;
-			historyLayerInfo.HistoryMaskName = result2;
+			Guid.TryParse(maskState, out var maskStateGuid);
+			Guid.TryParse(historyMaskName, out var historyMaskNameGuid);
+			historyLayerInfo.MaskState = maskStateGuid;
+			historyLayerInfo.HistoryMaskName = historyMaskNameGuid;
 			historyLayerInfo.Node = SerializeLayer(document, layer);
 			historyLayerInfo.IsHidden = layer.IsHidden;
 			return historyLayerInfo;
@@ -113,7 +113,7 @@ namespace Common.Core.Models.HistoryStep
 			System.Drawing.Size preferredCanvasSize = _layersManager.GetPreferredCanvasSize(document);
 			// Enabled is false only for NoImageOverwritten; every other LayerEnabled value saves
 			// as true.
-			bool flag = layer.LayerEnabled != Infrastructure.Enums.LayerEnabledEnum.NoImageOverwritten;
+			bool enabled = layer.LayerEnabled != Infrastructure.Enums.LayerEnabledEnum.NoImageOverwritten;
 			SerializeFiltersGroup serializeFiltersGroup = new SerializeFiltersGroup(document, preferredCanvasSize);
 			ArrayNode subLayersStates = serializeFiltersGroup.Serialize(layer.FiltersGroup);
 			// The cached file names from the filter group are copied into the step, so the step
@@ -139,7 +139,7 @@ namespace Common.Core.Models.HistoryStep
 				},
 				{
 					"Enabled",
-					new BooleanNode(flag)
+					new BooleanNode(enabled)
 				},
 				{
 					"Hidden",
@@ -232,29 +232,29 @@ namespace Common.Core.Models.HistoryStep
 			// step, so a hidden first layer shifts the index down by one, e.g. 3 becomes 2. A
 			// current layer that is not in the list gives -1, or -2 after the shift. An empty
 			// layer list throws at First().
-			int num = layers.ToList().IndexOf(currentLayer);
+			int position = layers.ToList().IndexOf(currentLayer);
 			if (layers.First().IsHidden)
 			{
-				num--;
+				position--;
 			}
-			return num;
+			return position;
 		}
 
 		private (string historyMaskState, string historyMaskName) SerializeMask(IImageDocument document, ILayer layer)
 		{
-			string text = ((layer.MaskState != Guid.Empty) ? layer.MaskState.ToString() : null);
-			string text2 = ((layer.HistoryMaskName != Guid.Empty) ? layer.HistoryMaskName.ToString() : null);
+			string maskState = ((layer.MaskState != Guid.Empty) ? layer.MaskState.ToString() : null);
+			string historyMaskName = ((layer.HistoryMaskName != Guid.Empty) ? layer.HistoryMaskName.ToString() : null);
 			// Once the mask is ready for caching, the current mask state becomes the history mask
 			// name. Its cached file is then listed for the step, and the mask cache is refreshed.
 			if (layer.MaskState != Guid.Empty && layer.MaskHistoryInfo.IsReadyForCaching)
 			{
 				layer.HistoryMaskName = layer.MaskState;
-				text2 = layer.HistoryMaskName.ToString();
+				historyMaskName = layer.HistoryMaskName.ToString();
 				string maskCachedFile = document.CacheManager.GetMaskCachedFile(layer.HistoryMaskName);
 				_result.CachedFilesNames.Add(maskCachedFile);
 				document.MasksService.MaskCacheUpdate(document, layer.ID);
 			}
-			return (historyMaskState: text, historyMaskName: text2);
+			return (historyMaskState: maskState, historyMaskName: historyMaskName);
 		}
 
 		private string SerializeHistoryTexturePath(ILayer layer)

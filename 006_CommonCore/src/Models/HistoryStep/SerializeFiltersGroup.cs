@@ -78,10 +78,10 @@ namespace Common.Core.Models.HistoryStep
 				effects.Add(item);
 			});
 			ArrayNode arrayNode = SerializeSubFilters(filter);
-			bool flag = true;
+			bool enabled = true;
 			if (filter.LayerEnabled == LayerEnabledEnum.NoImageOverwritten)
 			{
-				flag = false;
+				enabled = false;
 			}
 			string description = filter.FilterType.GetDescription();
 			DictionaryNode dictionaryNode = new DictionaryNode
@@ -92,7 +92,7 @@ namespace Common.Core.Models.HistoryStep
 				},
 				{
 					"Enabled",
-					new BooleanNode(flag)
+					new BooleanNode(enabled)
 				},
 				{
 					"Hidden",
@@ -154,10 +154,10 @@ namespace Common.Core.Models.HistoryStep
 
 		private (StringNode, StringNode) SerializeMask(IFilterDTO filter)
 		{
-			StringNode item = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.MaskState.ToString()) : null);
+			StringNode maskState = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.MaskState.ToString()) : null);
 			// The history mask name is written only when a mask state exists, even though it comes
 			// from HistoryMaskName.
-			StringNode item2 = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.HistoryMaskName.ToString()) : null);
+			StringNode historyMaskName = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.HistoryMaskName.ToString()) : null);
 			if (filter.MaskState != Guid.Empty && filter.MaskHistoryInfo.IsReadyForCaching)
 			{
 				filter.HistoryMaskName = filter.MaskState;
@@ -166,9 +166,9 @@ namespace Common.Core.Models.HistoryStep
 				_document.MasksService.MaskCacheUpdate(_document, filter.ID);
 				// After caching, the saved mask name is the cached file's name rather than the
 				// Guid text.
-				item2 = new StringNode(System.IO.Path.GetFileName(maskCachedFile));
+				historyMaskName = new StringNode(System.IO.Path.GetFileName(maskCachedFile));
 			}
-			return (item, item2);
+			return (maskState, historyMaskName);
 		}
 
 		private DictionaryNode SerializeEffects(IGrouping<string, IEffectDTO> effects)
@@ -211,7 +211,7 @@ namespace Common.Core.Models.HistoryStep
 		private DictionaryNode SerializeParamValue(IEffectDTO effectDTO)
 		{
 			IEffectMIPL effectMIPL = (IEffectMIPL)effectDTO;
-			float num = effectMIPL.GetValue();
+			float value = effectMIPL.GetValue();
 			Infrastructure.Enums.OptionalDataTypes optionalDataType = effectDTO.OptionalDataType;
 			object optionalData = effectMIPL.OptionalData;
 			string optionalDataInfo = effectDTO.OptionalDataInfo;
@@ -234,7 +234,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)num)
+						new RealNode((double)value)
 					}
 				};
 				break;
@@ -251,7 +251,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)num)
+						new RealNode((double)value)
 					}
 				};
 				break;
@@ -265,7 +265,7 @@ namespace Common.Core.Models.HistoryStep
 					result.Add("NormalizedValue", new RealNode(EffectDTONormalizeValueHelper.NormalizeValue((NormalizedEffectDTO)effectDTO)));
 				}
 				result.Add("OptionalDataType", new IntegerNode((int)optionalDataType));
-				result.Add("Value", new RealNode((double)num));
+				result.Add("Value", new RealNode((double)value));
 				break;
 			}
 			return result;
@@ -273,16 +273,16 @@ namespace Common.Core.Models.HistoryStep
 
 		private DictionaryNode SerializeNamedStringParameter(object optionalData, object optionalDataInfo)
 		{
-			string text = string.Empty;
+			string origFileName = string.Empty;
 			if (optionalDataInfo != null)
 			{
-				text = optionalDataInfo as string;
+				origFileName = optionalDataInfo as string;
 			}
 			return new DictionaryNode
 			{
 				{
 					"MPParameterOptionalDataOrigFileNameKey",
-					new StringNode(text)
+					new StringNode(origFileName)
 				},
 				{
 					"MPCachedFileNameOptionalDataKey",
@@ -293,14 +293,14 @@ namespace Common.Core.Models.HistoryStep
 
 		private string LoadTexture(object optionalData)
 		{
-			string text = optionalData as string;
+			string texturePath = optionalData as string;
 			// Only a non-empty texture path is listed as a needed file. SerializeCacheName still
 			// receives the empty or null value.
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(texturePath))
 			{
-				CachedFilesNames.Add(text);
+				CachedFilesNames.Add(texturePath);
 			}
-			return _document.CacheManager.SerializeCacheName(text);
+			return _document.CacheManager.SerializeCacheName(texturePath);
 		}
 
 		private ArrayNode GetArrayNodeFromArrayReal(object arrayReal)

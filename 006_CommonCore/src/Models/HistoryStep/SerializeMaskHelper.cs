@@ -105,19 +105,19 @@ namespace Common.Core.Models.HistoryStep
 								// Brush settings are taken from the stroke's first point only.
 								if (brushStroke.BrushSettings == null)
 								{
-									float num = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativeBrushRadius"));
-									float num2 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "opacity"));
-									float num3 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "softness"));
+									float radius = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativeBrushRadius"));
+									float opacity = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "opacity"));
+									float softness = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "softness"));
 									brushStroke.BrushSettings = new BrushSettingWrapper
 									{
-										Radius = num,
-										Softness = num3,
-										Opacity = num2
+										Radius = radius,
+										Softness = softness,
+										Opacity = opacity
 									};
 								}
-								float num4 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointX"));
-								float num5 = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointY"));
-								brushStroke.Points.Add(new System.Windows.Point(num4, num5));
+								float x = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointX"));
+								float y = Convert.ToSingle(PListParseHelper.GetValueRealNode(dictionaryNode, "relativePointY"));
+								brushStroke.Points.Add(new System.Windows.Point(x, y));
 							}
 							break;
 						}

@@ -11,13 +11,13 @@ namespace Common.Core.Models.HistoryStep
 	{
 		public ImageOrientationEnum GetImageOrientation(DictionaryNode rootNode)
 		{
-			int num = (int)PListParseHelper.GetValueLongNode(rootNode, "kMPHistoryDictionaryOrientationKey");
+			int orientation = (int)PListParseHelper.GetValueLongNode(rootNode, "kMPHistoryDictionaryOrientationKey");
 			// Stored values that are not defined orientations fall back to ImageOrientation0.
-			if (!Enum.IsDefined(typeof(ImageOrientationEnum), num))
+			if (!Enum.IsDefined(typeof(ImageOrientationEnum), orientation))
 			{
 				return ImageOrientationEnum.ImageOrientation0;
 			}
-			return (ImageOrientationEnum)num;
+			return (ImageOrientationEnum)orientation;
 		}
 
 		public System.Drawing.Size GetPreferredCanvasSize(DictionaryNode rootNode)

@@ -12,12 +12,12 @@ namespace Common.Core.Models.HistoryStep.mipl
 	{
 		public ImageOrientationEnum GetImageOrientation(StateTemplateWrapper stateTemplate)
 		{
-			int num = stateTemplate.GetIntParam("kMPHistoryDictionaryOrientationKey");
-			if (!Enum.IsDefined(typeof(ImageOrientationEnum), num))
+			int orientation = stateTemplate.GetIntParam("kMPHistoryDictionaryOrientationKey");
+			if (!Enum.IsDefined(typeof(ImageOrientationEnum), orientation))
 			{
 				return ImageOrientationEnum.ImageOrientation0;
 			}
-			return (ImageOrientationEnum)num;
+			return (ImageOrientationEnum)orientation;
 		}
 
 		/// <summary>
