@@ -234,7 +234,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)value)
+						new RealNode(value)
 					}
 				};
 				break;
@@ -251,7 +251,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)value)
+						new RealNode(value)
 					}
 				};
 				break;
@@ -265,7 +265,7 @@ namespace Common.Core.Models.HistoryStep
 					result.Add("NormalizedValue", new RealNode(EffectDTONormalizeValueHelper.NormalizeValue((NormalizedEffectDTO)effectDTO)));
 				}
 				result.Add("OptionalDataType", new IntegerNode((int)optionalDataType));
-				result.Add("Value", new RealNode((double)value));
+				result.Add("Value", new RealNode(value));
 				break;
 			}
 			return result;
