@@ -1,31 +1,19 @@
 using System;
 using Common.Core.Interfaces;
-using Common.Infrastructure.Logics.Loggers;
+using Common.Infrastructure.Extensions;
 
 namespace Common.Core.Operations
 {
     /// <summary>
-    /// Задание для паузирования операций
+    /// Operation like a virtual pause. This means that all operations after pause will be executed after it. 
+    /// Pause it is specialized operation that work in other window in term of OperationFork
     /// </summary>
-    /// <typeparam name="T"></typeparam>
-    public class PauseOperation<T> : ProcessingOperationWaitable<T>
+    public class PauseOperation : PauseOperation<bool>
     {
         /// <summary>
-        /// Мередача в качестве параметра функцию, с помощью которой будут
-        /// происходить паузирующие операции
+        /// The action returns no value, so it is wrapped into a function that always yields true.
         /// </summary>
-        Func<IProcessingExtended, T> Function { get; set; }
-
-        public PauseOperation(Func<IProcessingExtended, T> func)
-        {
-            Function = func;
-        }
-
-        protected override T ExecuteOperation(IProcessingExtended processingManager)
-        {
-            // Runs on the processing queue, so the caller's function executes while other queued
-            // operations wait.
-            return Function.Invoke(processingManager);
-        }
+        public PauseOperation(Action<IProcessingExtended> action) : base(action.ToFunc(true))
+        {}
     }
 }
