@@ -366,8 +366,8 @@ namespace Sydalin.DAM.Info.ViewModels
         /// </summary>
         private string GetFocalLengthAsString(IDAMImageModel imageModel)
         {
-            var res1 = imageModel?.ImageAttributesModel.FocalLength ?? 0;
-            var res = FocalLengthIsEmpty ? "-" : string.Format("{0:0.##}", res1);
+            var focalLength = imageModel?.ImageAttributesModel.FocalLength ?? 0;
+            var res = FocalLengthIsEmpty ? "-" : string.Format("{0:0.##}", focalLength);
 
             return $"{res} mm";
         }
