@@ -99,7 +99,7 @@ namespace Common.Brush.ViewModels
                 _featherSliderValue = value;
                 // Maps 0..100 linearly onto 2..9, e.g. 50 gives 5.5, then applies the mapper's
                 // exponential curve and truncates to int.
-                var res = (int)_mapper.MapValueExponential(_mapper.MapValue(FeatherSliderValue, 0, 100, 2, 9));
+                var res = (int)_mapper.MapValueExponential(_mapper.MapValue(FeatherSliderValue, SliderMin, SliderMax, InternalMin, InternalMax));
                 // Several slider positions can truncate to the same feather; then no change
                 // notification is raised.
                 if (res == Model.Feather) return;
