@@ -77,7 +77,7 @@ namespace Common.Core.Models.HistoryStep
 			{
 				effects.Add(item);
 			});
-			ArrayNode arrayNode = SerializeSubFilters(filter);
+			ArrayNode subLayersStates = SerializeSubFilters(filter);
 			bool enabled = true;
 			if (filter.LayerEnabled == LayerEnabledEnum.NoImageOverwritten)
 			{
@@ -131,23 +131,23 @@ namespace Common.Core.Models.HistoryStep
 					new StringNode($"{{{_preferredCanvasSize.Width}, {_preferredCanvasSize.Height}}}")
 				}
 			};
-			var (stringNode, stringNode2) = SerializeMask(filter);
-			if (stringNode2 != null)
+			var (maskState, historyMaskName) = SerializeMask(filter);
+			if (historyMaskName != null)
 			{
-				dictionaryNode.Add("HistoryMaskName", stringNode2);
+				dictionaryNode.Add("HistoryMaskName", historyMaskName);
 			}
-			if (stringNode != null)
+			if (maskState != null)
 			{
-				dictionaryNode.Add("HistoryMaskState", stringNode);
+				dictionaryNode.Add("HistoryMaskState", maskState);
 			}
-			ArrayNode arrayNode2 = SerializeMaskHelper.SerializeMaskHistory(filter.MaskHistoryInfo);
-			if (arrayNode2 != null)
+			ArrayNode brushStack = SerializeMaskHelper.SerializeMaskHistory(filter.MaskHistoryInfo);
+			if (brushStack != null)
 			{
-				dictionaryNode.Add("HistoryBrushStack", arrayNode2);
+				dictionaryNode.Add("HistoryBrushStack", brushStack);
 			}
-			if (arrayNode != null)
+			if (subLayersStates != null)
 			{
-				dictionaryNode.Add(new KeyValuePair<string, PNode>("SubLayersStates", arrayNode));
+				dictionaryNode.Add(new KeyValuePair<string, PNode>("SubLayersStates", subLayersStates));
 			}
 			return dictionaryNode;
 		}
@@ -192,12 +192,12 @@ namespace Common.Core.Models.HistoryStep
 			DictionaryNode dictionaryNode = new DictionaryNode();
 			foreach (IEffectDTO parameter in parameters)
 			{
-				DictionaryNode dictionaryNode2 = SerializeParamValue(parameter);
-				if (dictionaryNode2 != null)
+				DictionaryNode parameterNode = SerializeParamValue(parameter);
+				if (parameterNode != null)
 				{
 					// A repeated parameter name within one effect group would be a duplicate key
 					// in the dictionary.
-					dictionaryNode.Add(parameter.ParamName, dictionaryNode2);
+					dictionaryNode.Add(parameter.ParamName, parameterNode);
 				}
 			}
 			return dictionaryNode;

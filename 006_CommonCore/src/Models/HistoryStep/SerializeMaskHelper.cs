@@ -27,35 +27,35 @@ namespace Common.Core.Models.HistoryStep
 				arrayNode = new ArrayNode();
 				if (maskHistoryInfo.MaskSettings != null)
 				{
-					DictionaryNode dictionaryNode = new DictionaryNode();
-					dictionaryNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("MaskSettings")));
-					dictionaryNode.Add(new KeyValuePair<string, PNode>("Feather", new RealNode(maskHistoryInfo.MaskSettings.Feather)));
-					dictionaryNode.Add(new KeyValuePair<string, PNode>("Density", new RealNode(maskHistoryInfo.MaskSettings.Density)));
-					arrayNode.Add(dictionaryNode);
+					DictionaryNode maskSettingsNode = new DictionaryNode();
+					maskSettingsNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("MaskSettings")));
+					maskSettingsNode.Add(new KeyValuePair<string, PNode>("Feather", new RealNode(maskHistoryInfo.MaskSettings.Feather)));
+					maskSettingsNode.Add(new KeyValuePair<string, PNode>("Density", new RealNode(maskHistoryInfo.MaskSettings.Density)));
+					arrayNode.Add(maskSettingsNode);
 				}
 				// Strokes are iterated over a copy of the list.
 				foreach (BrushStroke item in new List<BrushStroke>(maskHistoryInfo.BrushStrokes))
 				{
-					DictionaryNode dictionaryNode2 = new DictionaryNode();
-					dictionaryNode2.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BeginStroke")));
-					dictionaryNode2.Add(new KeyValuePair<string, PNode>("BrushMode", new IntegerNode((int)item.Mode)));
-					arrayNode.Add(dictionaryNode2);
+					DictionaryNode beginStrokeNode = new DictionaryNode();
+					beginStrokeNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BeginStroke")));
+					beginStrokeNode.Add(new KeyValuePair<string, PNode>("BrushMode", new IntegerNode((int)item.Mode)));
+					arrayNode.Add(beginStrokeNode);
 					foreach (System.Windows.Point point in item.Points)
 					{
-						DictionaryNode dictionaryNode3 = new DictionaryNode();
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BrushAtPoint")));
+						DictionaryNode pointNode = new DictionaryNode();
+						pointNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("BrushAtPoint")));
 						// Every point repeats the stroke's brush settings, because the format has
 						// no per-stroke settings entry.
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("opacity", new RealNode(item.BrushSettings.Opacity)));
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativeBrushRadius", new RealNode(item.BrushSettings.Radius)));
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativePointX", new RealNode(point.X)));
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("relativePointY", new RealNode(point.Y)));
-						dictionaryNode3.Add(new KeyValuePair<string, PNode>("softness", new RealNode(item.BrushSettings.Softness)));
-						arrayNode.Add(dictionaryNode3);
+						pointNode.Add(new KeyValuePair<string, PNode>("opacity", new RealNode(item.BrushSettings.Opacity)));
+						pointNode.Add(new KeyValuePair<string, PNode>("relativeBrushRadius", new RealNode(item.BrushSettings.Radius)));
+						pointNode.Add(new KeyValuePair<string, PNode>("relativePointX", new RealNode(point.X)));
+						pointNode.Add(new KeyValuePair<string, PNode>("relativePointY", new RealNode(point.Y)));
+						pointNode.Add(new KeyValuePair<string, PNode>("softness", new RealNode(item.BrushSettings.Softness)));
+						arrayNode.Add(pointNode);
 					}
-					DictionaryNode dictionaryNode4 = new DictionaryNode();
-					dictionaryNode4.Add(new KeyValuePair<string, PNode>("ID", new StringNode("EndStroke")));
-					arrayNode.Add(dictionaryNode4);
+					DictionaryNode endStrokeNode = new DictionaryNode();
+					endStrokeNode.Add(new KeyValuePair<string, PNode>("ID", new StringNode("EndStroke")));
+					arrayNode.Add(endStrokeNode);
 				}
 			}
 			return arrayNode;
