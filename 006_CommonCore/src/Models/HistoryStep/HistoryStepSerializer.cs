@@ -75,9 +75,7 @@ namespace Common.Core.Models.HistoryStep
 				LayerType = layer.LayerType,
 				ID = layer.HistoryId
 			};
-			(string, string) tuple = SerializeMask(document, layer);
-			string maskState = tuple.Item1;
-			string historyMaskName = tuple.Item2;
+			var (maskState, historyMaskName) = SerializeMask(document, layer);
 			// Each Guid string may be null when the mask is unset; TryParse then gives Guid.Empty
 			// instead of throwing.
 			Guid.TryParse(maskState, out var maskStateGuid);
@@ -178,41 +176,39 @@ namespace Common.Core.Models.HistoryStep
 			{
 				dictionaryNode.Add("PresetUUID", new StringNode(layer.FiltersGroup.Uuid));
 			}
-			ArrayNode arrayNode = SerializeMaskHelper.SerializeMaskHistory(layer.MaskHistoryInfo);
-			ArrayNode arrayNode2 = arrayNode;
-			if (arrayNode2 != null)
+			ArrayNode brushStack = SerializeMaskHelper.SerializeMaskHistory(layer.MaskHistoryInfo);
+			if (brushStack != null)
 			{
-				dictionaryNode.Add("HistoryBrushStack", arrayNode2);
+				dictionaryNode.Add("HistoryBrushStack", brushStack);
 			}
 			// Blocks on the async transform lookup; when it yields no matrix the identity is
 			// stored.
 			global::System.Windows.Media.Matrix matrix = _layersManager.GetTransformMatrix(document, layer.ID, true).Result ?? global::System.Windows.Media.Matrix.Identity;
-			global::System.Windows.Media.Matrix matrix2 = matrix;
 			DictionaryNode value = new DictionaryNode
 			{
 				{
 					"m11",
-					new RealNode(matrix2.M11)
+					new RealNode(matrix.M11)
 				},
 				{
 					"m12",
-					new RealNode(matrix2.M21)
+					new RealNode(matrix.M21)
 				},
 				{
 					"m21",
-					new RealNode(matrix2.M12)
+					new RealNode(matrix.M12)
 				},
 				{
 					"m22",
-					new RealNode(matrix2.M22)
+					new RealNode(matrix.M22)
 				},
 				{
 					"tX",
-					new RealNode(matrix2.OffsetX)
+					new RealNode(matrix.OffsetX)
 				},
 				{
 					"tY",
-					new RealNode(matrix2.OffsetY)
+					new RealNode(matrix.OffsetY)
 				}
 			};
 			dictionaryNode.Add("Transform", value);
