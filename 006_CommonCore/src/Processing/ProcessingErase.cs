@@ -29,7 +29,7 @@ namespace Common.Core.Processing
             // does not cancel this one.
             _canAbortRendering = renderSettings.GetIsRenderAbortable();
             _isRenderAborted = false;
-            using (MiplScopeProfiler miplScopeProfiler = new MiplScopeProfiler("MiplRender"))
+            using (new MiplScopeProfiler("MiplRender"))
             {
                 RaiseRenderStarted(renderSettings);
                 RenderResult renderResult = new RenderResult(operationId, renderSettings.RenderLogger);
@@ -53,14 +53,14 @@ namespace Common.Core.Processing
                 // during output assembly.
                 _canAbortRendering = false;
                 renderResult.ImageCurrent = GetRenderResultImage(imageProcessorSettings.ProcessingROI, imageProcessorSettings.FinalRect, renderSettings.ImageResultSize, renderSettings.FlipRotateInfo);
-                using (MiplScopeProfiler miplScopeProfiler2 = new MiplScopeProfiler("RenderOriginalImage"))
+                using (new MiplScopeProfiler("RenderOriginalImage"))
                 {
                     if (renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.ReturnOriginalImage))
                     {
                         renderResult.ImageOriginal = RenderOriginalImage(imageProcessorSettings.ProcessingROI, imageProcessorSettings.ProcessingSize, renderSettings.FlipRotateInfo);
                     }
                 }
-                using (MiplScopeProfiler miplScopeProfiler3 = new MiplScopeProfiler("RenderHistogram"))
+                using (new MiplScopeProfiler("RenderHistogram"))
                 {
                     if (renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.ReturnHistogram))
                     {
@@ -69,7 +69,7 @@ namespace Common.Core.Processing
                 }
                 if (_isRenderMask)
                 {
-                    using (MiplScopeProfiler miplScopeProfiler4 = new MiplScopeProfiler("RenderMask"))
+                    using (new MiplScopeProfiler("RenderMask"))
                     {
                         // A mask render clears OnlyNonZoomedRender on the result, so the result is
                         // not limited to the non-zoomed view.
@@ -84,14 +84,14 @@ namespace Common.Core.Processing
                 // ProcessingType is LayerEffect.
                 if (ProcessingType == ProcessingTypeEnum.LayerEffect && _firstRenderFitToScreen)
                 {
-                    using (MiplScopeProfiler miplScopeProfiler5 = new MiplScopeProfiler("RenderBitmapSourceForFitToScreen"))
+                    using (new MiplScopeProfiler("RenderBitmapSourceForFitToScreen"))
                     {
                         renderResult.ImageCurrent?.CreateBitmap();
                         renderResult.ImageOriginal?.CreateBitmap();
                         _firstRenderFitToScreen = false;
                     }
                 }
-                using (MiplScopeProfiler miplScopeProfiler6 = new MiplScopeProfiler("RaiseRenderFinished"))
+                using (new MiplScopeProfiler("RaiseRenderFinished"))
                 {
                     RaiseRenderFinished(renderResult);
                     return renderResult;
