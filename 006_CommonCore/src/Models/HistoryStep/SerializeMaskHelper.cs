@@ -74,8 +74,8 @@ namespace Common.Core.Models.HistoryStep
 				{
 					if (item is DictionaryNode dictionaryNode)
 					{
-						string valueStringNode = PListParseHelper.GetValueStringNode(dictionaryNode, "ID");
-						switch (valueStringNode)
+						string entryId = PListParseHelper.GetValueStringNode(dictionaryNode, "ID");
+						switch (entryId)
 						{
 						case "MaskSettings":
 							maskSettingWrapper = new MaskSettingWrapper
@@ -89,8 +89,8 @@ namespace Common.Core.Models.HistoryStep
 							// A BeginStroke without a matching EndStroke is dropped. A point
 							// before any BeginStroke is ignored.
 							brushStroke = new BrushStroke();
-							long valueLongNode = PListParseHelper.GetValueLongNode(dictionaryNode, "BrushMode");
-							brushStroke.Mode = (BrushModeEnum)valueLongNode;
+							long brushMode = PListParseHelper.GetValueLongNode(dictionaryNode, "BrushMode");
+							brushStroke.Mode = (BrushModeEnum)brushMode;
 							break;
 						}
 						case "EndStroke":

@@ -28,8 +28,8 @@ namespace Common.Core.Models.HistoryStep
 			// document-wide size. No layers gives Size.Empty.
 			if ((int?)arrayNode?.Count > 0 && arrayNode[0] is DictionaryNode dictionaryNode)
 			{
-				string valueStringNode = PListParseHelper.GetValueStringNode(dictionaryNode, "PreferredCanvasSize");
-				result = CommonHelper.ParseSizeFromString(valueStringNode);
+				string preferredCanvasSize = PListParseHelper.GetValueStringNode(dictionaryNode, "PreferredCanvasSize");
+				result = CommonHelper.ParseSizeFromString(preferredCanvasSize);
 			}
 			return result;
 		}
