@@ -26,7 +26,7 @@ namespace Common.Core.Models.HistoryStep
 			ArrayNode arrayNode = PListParseHelper.GetArrayNode(rootNode, "Layers");
 			// The canvas size is read from the first layer only, since every layer stores the same
 			// document-wide size. No layers gives Size.Empty.
-			if ((int?)arrayNode?.Count > 0 && arrayNode[0] is DictionaryNode dictionaryNode)
+			if (arrayNode?.Count > 0 && arrayNode[0] is DictionaryNode dictionaryNode)
 			{
 				string preferredCanvasSize = PListParseHelper.GetValueStringNode(dictionaryNode, "PreferredCanvasSize");
 				result = CommonHelper.ParseSizeFromString(preferredCanvasSize);
