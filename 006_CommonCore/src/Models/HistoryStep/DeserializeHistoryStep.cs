@@ -47,10 +47,19 @@ namespace Common.Core.Models.HistoryStep
             // comparison would see no change.
             _filtersIds = new List<uint>(document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID));
             this.SetDocumentToLoadingState(document, canSetDocumentLoading);
-            var result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken)
-                .ConfigureAwait(false);
-            // Skipped on cancellation, so a cancelled restore leaves the document in its loading
-            // or history-change state.
+            IDeserializeHistoryStepResult result;
+            try
+            {
+                result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager, layersManager, rootNode, cancellationToken)
+                    .ConfigureAwait(false);
+            }
+            catch
+            {
+                this.LeaveLoadingStateAfterError(document, canSetDocumentLoading);
+                throw;
+            }
+            // On cancellation only the loading or history-change state is ended and render
+            // operations restarted.
             await this.SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken)
                 .ConfigureAwait(false);
             return result;
@@ -61,9 +70,18 @@ namespace Common.Core.Models.HistoryStep
         {
             _filtersIds = new List<uint>(document.CurrentLayer.FiltersGroup.Filters.Select(x => x.ID));
             this.SetDocumentToLoadingState(document, canSetDocumentLoading);
-            var result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager,
-                    layersManager, pathToStep, cancellationToken)
-                .ConfigureAwait(false);
+            IDeserializeHistoryStepResult result;
+            try
+            {
+                result = await this._stepExt.SetHistoryStep(document, deserializeSpecific, renderManager,
+                        layersManager, pathToStep, cancellationToken)
+                    .ConfigureAwait(false);
+            }
+            catch
+            {
+                this.LeaveLoadingStateAfterError(document, canSetDocumentLoading);
+                throw;
+            }
             await this.SetDocumentToNormalState(document, result.CurrentLayerPosition, result.OrientationCanged, canSetDocumentLoading, cancellationToken)
                 .ConfigureAwait(false);
             return result;
@@ -94,12 +112,6 @@ namespace Common.Core.Models.HistoryStep
         private async Task SetDocumentToNormalState<T>(T document, int currentLayerPos, bool orientationChanged, bool canSetDocumentLoading, CancellationToken cancellationToken)
             where T : IImageDocument
         {
-            // Once cancelled, none of the cleanup below runs, including restarting render
-            // operations.
-            if (cancellationToken.IsCancellationRequested)
-            {
-                return;
-            }
             if (canSetDocumentLoading)
             {
                 _layersManager.StopDocumentLoad();
@@ -107,6 +119,13 @@ namespace Common.Core.Models.HistoryStep
             else
             {
                 _uiController.StopHistoryStepChange();
+            }
+            // Once cancelled, the loading state is still ended and render operations restarted,
+            // but the rest of the cleanup below is skipped.
+            if (cancellationToken.IsCancellationRequested)
+            {
+                document.ProcessingManager.StartAddRenderOperations();
+                return;
             }
             this.SelectActiveLayer(document, currentLayerPos);
             document.ProcessingManager.StartAddRenderOperations(); 
@@ -119,6 +138,19 @@ namespace Common.Core.Models.HistoryStep
                 _layersManager?.UpdateLayersPreviewAfterFlipRotate(document, document.FlipRotateImageManager.FlipRotateInfo);
                 document.FlipRotateImageManager?.RaiseUIUpdate();
             }
+        }
+
+        private void LeaveLoadingStateAfterError<T>(T document, bool canSetDocumentLoading) where T : IImageDocument
+        {
+            if (canSetDocumentLoading)
+            {
+                _layersManager.StopDocumentLoad();
+            }
+            else
+            {
+                _uiController.StopHistoryStepChange();
+            }
+            document.ProcessingManager.StartAddRenderOperations();
         }
 
         /// <summary>

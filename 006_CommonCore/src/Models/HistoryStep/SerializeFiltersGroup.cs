@@ -77,11 +77,11 @@ namespace Common.Core.Models.HistoryStep
 			{
 				effects.Add(item);
 			});
-			ArrayNode arrayNode = SerializeSubFilters(filter);
-			bool flag = true;
+			ArrayNode subLayersStates = SerializeSubFilters(filter);
+			bool enabled = true;
 			if (filter.LayerEnabled == LayerEnabledEnum.NoImageOverwritten)
 			{
-				flag = false;
+				enabled = false;
 			}
 			string description = filter.FilterType.GetDescription();
 			DictionaryNode dictionaryNode = new DictionaryNode
@@ -92,7 +92,7 @@ namespace Common.Core.Models.HistoryStep
 				},
 				{
 					"Enabled",
-					new BooleanNode(flag)
+					new BooleanNode(enabled)
 				},
 				{
 					"Hidden",
@@ -131,33 +131,33 @@ namespace Common.Core.Models.HistoryStep
 					new StringNode($"{{{_preferredCanvasSize.Width}, {_preferredCanvasSize.Height}}}")
 				}
 			};
-			var (stringNode, stringNode2) = SerializeMask(filter);
-			if (stringNode2 != null)
+			var (maskState, historyMaskName) = SerializeMask(filter);
+			if (historyMaskName != null)
 			{
-				dictionaryNode.Add("HistoryMaskName", stringNode2);
+				dictionaryNode.Add("HistoryMaskName", historyMaskName);
 			}
-			if (stringNode != null)
+			if (maskState != null)
 			{
-				dictionaryNode.Add("HistoryMaskState", stringNode);
+				dictionaryNode.Add("HistoryMaskState", maskState);
 			}
-			ArrayNode arrayNode2 = SerializeMaskHelper.SerializeMaskHistory(filter.MaskHistoryInfo);
-			if (arrayNode2 != null)
+			ArrayNode brushStack = SerializeMaskHelper.SerializeMaskHistory(filter.MaskHistoryInfo);
+			if (brushStack != null)
 			{
-				dictionaryNode.Add("HistoryBrushStack", arrayNode2);
+				dictionaryNode.Add("HistoryBrushStack", brushStack);
 			}
-			if (arrayNode != null)
+			if (subLayersStates != null)
 			{
-				dictionaryNode.Add(new KeyValuePair<string, PNode>("SubLayersStates", arrayNode));
+				dictionaryNode.Add(new KeyValuePair<string, PNode>("SubLayersStates", subLayersStates));
 			}
 			return dictionaryNode;
 		}
 
 		private (StringNode, StringNode) SerializeMask(IFilterDTO filter)
 		{
-			StringNode item = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.MaskState.ToString()) : null);
+			StringNode maskState = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.MaskState.ToString()) : null);
 			// The history mask name is written only when a mask state exists, even though it comes
 			// from HistoryMaskName.
-			StringNode item2 = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.HistoryMaskName.ToString()) : null);
+			StringNode historyMaskName = ((filter.MaskState != Guid.Empty) ? new StringNode(filter.HistoryMaskName.ToString()) : null);
 			if (filter.MaskState != Guid.Empty && filter.MaskHistoryInfo.IsReadyForCaching)
 			{
 				filter.HistoryMaskName = filter.MaskState;
@@ -166,9 +166,9 @@ namespace Common.Core.Models.HistoryStep
 				_document.MasksService.MaskCacheUpdate(_document, filter.ID);
 				// After caching, the saved mask name is the cached file's name rather than the
 				// Guid text.
-				item2 = new StringNode(System.IO.Path.GetFileName(maskCachedFile));
+				historyMaskName = new StringNode(System.IO.Path.GetFileName(maskCachedFile));
 			}
-			return (item, item2);
+			return (maskState, historyMaskName);
 		}
 
 		private DictionaryNode SerializeEffects(IGrouping<string, IEffectDTO> effects)
@@ -192,12 +192,12 @@ namespace Common.Core.Models.HistoryStep
 			DictionaryNode dictionaryNode = new DictionaryNode();
 			foreach (IEffectDTO parameter in parameters)
 			{
-				DictionaryNode dictionaryNode2 = SerializeParamValue(parameter);
-				if (dictionaryNode2 != null)
+				DictionaryNode parameterNode = SerializeParamValue(parameter);
+				if (parameterNode != null)
 				{
 					// A repeated parameter name within one effect group would be a duplicate key
 					// in the dictionary.
-					dictionaryNode.Add(parameter.ParamName, dictionaryNode2);
+					dictionaryNode.Add(parameter.ParamName, parameterNode);
 				}
 			}
 			return dictionaryNode;
@@ -211,7 +211,7 @@ namespace Common.Core.Models.HistoryStep
 		private DictionaryNode SerializeParamValue(IEffectDTO effectDTO)
 		{
 			IEffectMIPL effectMIPL = (IEffectMIPL)effectDTO;
-			float num = effectMIPL.GetValue();
+			float value = effectMIPL.GetValue();
 			Infrastructure.Enums.OptionalDataTypes optionalDataType = effectDTO.OptionalDataType;
 			object optionalData = effectMIPL.OptionalData;
 			string optionalDataInfo = effectDTO.OptionalDataInfo;
@@ -234,7 +234,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)num)
+						new RealNode(value)
 					}
 				};
 				break;
@@ -251,7 +251,7 @@ namespace Common.Core.Models.HistoryStep
 					},
 					{
 						"Value",
-						new RealNode((double)num)
+						new RealNode(value)
 					}
 				};
 				break;
@@ -265,7 +265,7 @@ namespace Common.Core.Models.HistoryStep
 					result.Add("NormalizedValue", new RealNode(EffectDTONormalizeValueHelper.NormalizeValue((NormalizedEffectDTO)effectDTO)));
 				}
 				result.Add("OptionalDataType", new IntegerNode((int)optionalDataType));
-				result.Add("Value", new RealNode((double)num));
+				result.Add("Value", new RealNode(value));
 				break;
 			}
 			return result;
@@ -273,16 +273,16 @@ namespace Common.Core.Models.HistoryStep
 
 		private DictionaryNode SerializeNamedStringParameter(object optionalData, object optionalDataInfo)
 		{
-			string text = string.Empty;
+			string origFileName = string.Empty;
 			if (optionalDataInfo != null)
 			{
-				text = optionalDataInfo as string;
+				origFileName = optionalDataInfo as string;
 			}
 			return new DictionaryNode
 			{
 				{
 					"MPParameterOptionalDataOrigFileNameKey",
-					new StringNode(text)
+					new StringNode(origFileName)
 				},
 				{
 					"MPCachedFileNameOptionalDataKey",
@@ -293,14 +293,14 @@ namespace Common.Core.Models.HistoryStep
 
 		private string LoadTexture(object optionalData)
 		{
-			string text = optionalData as string;
+			string texturePath = optionalData as string;
 			// Only a non-empty texture path is listed as a needed file. SerializeCacheName still
 			// receives the empty or null value.
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(texturePath))
 			{
-				CachedFilesNames.Add(text);
+				CachedFilesNames.Add(texturePath);
 			}
-			return _document.CacheManager.SerializeCacheName(text);
+			return _document.CacheManager.SerializeCacheName(texturePath);
 		}
 
 		private ArrayNode GetArrayNodeFromArrayReal(object arrayReal)

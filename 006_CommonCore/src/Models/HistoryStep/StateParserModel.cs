@@ -11,13 +11,13 @@ namespace Common.Core.Models.HistoryStep
 	{
 		public ImageOrientationEnum GetImageOrientation(DictionaryNode rootNode)
 		{
-			int num = (int)PListParseHelper.GetValueLongNode(rootNode, "kMPHistoryDictionaryOrientationKey");
+			int orientation = (int)PListParseHelper.GetValueLongNode(rootNode, "kMPHistoryDictionaryOrientationKey");
 			// Stored values that are not defined orientations fall back to ImageOrientation0.
-			if (!Enum.IsDefined(typeof(ImageOrientationEnum), num))
+			if (!Enum.IsDefined(typeof(ImageOrientationEnum), orientation))
 			{
 				return ImageOrientationEnum.ImageOrientation0;
 			}
-			return (ImageOrientationEnum)num;
+			return (ImageOrientationEnum)orientation;
 		}
 
 		public System.Drawing.Size GetPreferredCanvasSize(DictionaryNode rootNode)
@@ -26,10 +26,10 @@ namespace Common.Core.Models.HistoryStep
 			ArrayNode arrayNode = PListParseHelper.GetArrayNode(rootNode, "Layers");
 			// The canvas size is read from the first layer only, since every layer stores the same
 			// document-wide size. No layers gives Size.Empty.
-			if ((int?)arrayNode?.Count > 0 && arrayNode[0] is DictionaryNode dictionaryNode)
+			if (arrayNode?.Count > 0 && arrayNode[0] is DictionaryNode dictionaryNode)
 			{
-				string valueStringNode = PListParseHelper.GetValueStringNode(dictionaryNode, "PreferredCanvasSize");
-				result = CommonHelper.ParseSizeFromString(valueStringNode);
+				string preferredCanvasSize = PListParseHelper.GetValueStringNode(dictionaryNode, "PreferredCanvasSize");
+				result = CommonHelper.ParseSizeFromString(preferredCanvasSize);
 			}
 			return result;
 		}
