@@ -198,6 +198,7 @@ namespace Common.Plugin.Plugins
 
 			var appPath = GetSavedApplicationPath();
 			PluginsPathes = _psPluginModel.GetPathsToInstallPlugins(appPath);
+			_targetPathes.Clear();
 			foreach (var item in PluginsPathes)
 			{
 				_targetPathes.Add(Path.Combine(item, _pluginFile));
