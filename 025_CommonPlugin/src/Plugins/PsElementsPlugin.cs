@@ -194,8 +194,9 @@ namespace Common.Plugin.Plugins
 
 			var appPath = GetSavedApplicationPath();
 			// Target folders depend on the saved executable path, so changing the path reruns
-			// this.
+			// this and replaces the old targets.
 			PluginsPathes = _psPluginModel.GetPathsToInstallPlugins(appPath);
+			_targetPaths.Clear();
 			foreach (var item in PluginsPathes)
 			{
 				_targetPaths.Add(Path.Combine(item, _pluginFile));
