@@ -729,14 +729,18 @@ namespace Common.Update.Models
             }
             else
             {
-                if (_canShowDialogAfterCheck)
+                // Run once the UI thread is free: the views are built and SetDialogState has set the flag.
+                InvokeOnUIThread(() =>
                 {
-                    SetCurrentView(_updatedView, new UpdatedViewModel(_updatedModel));
-                }
-                else
-                {
-                    OnUpdateFinished();
-                }
+                    if (_canShowDialogAfterCheck)
+                    {
+                        SetCurrentView(_updatedView, new UpdatedViewModel(_updatedModel));
+                    }
+                    else
+                    {
+                        OnUpdateFinished();
+                    }
+                });
             }
         }
         
