@@ -1,3 +1,4 @@
+using Common.Core.Storages.Files;
 using Common.Infrastructure.Interfaces;
 using Common.Settings;
 using Unity;
@@ -53,6 +54,14 @@ namespace Sydalin4.Tests.Web
 
             File.WriteAllText(Path.Combine(_folder, "settings", "CommonSettings.xml"), "<LoaderSettings><broken");
             Assert.False(new LoaderSettings(paths).Load());
+        }
+
+        [Fact]
+        public void The_lut_resources_have_no_custom_folder_and_yield_an_empty_custom_list()
+        {
+            var lut = new LutResourcesProvider(FolderPaths.In(_folder));
+
+            Assert.Empty(lut.GetCustomResources());
         }
     }
 }

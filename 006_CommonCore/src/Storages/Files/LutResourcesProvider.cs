@@ -23,8 +23,8 @@ namespace Common.Core.Storages.Files
 
         public override string GetCustomResourcesDirectoryPath()
         {
-            // An empty custom path is passed on to GetResources as a directory path, so custom
-            // resources are taken from whatever that path resolves to.
+            // There is no custom LUT folder: the empty path makes GetCustomResources yield an
+            // empty list.
             return string.Empty;
         }
 

@@ -49,10 +49,16 @@ namespace Common.Core.Storages.Files
         public abstract IEnumerable<string> GetSupportedTextureExtensions();
 
         /// <summary>
-        /// A folder that does not exist yields an empty read-only list rather than an error.
+        /// A folder that does not exist, or an empty path, yields an empty read-only list rather
+        /// than an error.
         /// </summary>
         protected virtual ReadOnlyCollection<ResourceInfo> GetResources(string skyTexturesFolderPath)
         {
+            if (string.IsNullOrEmpty(skyTexturesFolderPath))
+            {
+                return new List<ResourceInfo>().AsReadOnly();
+            }
+
             var directory = new DirectoryInfo(skyTexturesFolderPath);
             var resources = new List<ResourceInfo>();
             if (directory.Exists)
