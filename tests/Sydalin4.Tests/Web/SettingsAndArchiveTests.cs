@@ -63,5 +63,17 @@ namespace Sydalin4.Tests.Web
 
             Assert.Empty(lut.GetCustomResources());
         }
+
+        [Fact]
+        public void The_light_textures_are_only_the_image_files_of_the_light_folder()
+        {
+            Directory.CreateDirectory(_folder);
+            File.WriteAllText(Path.Combine(_folder, "glow.png"), "x");
+            File.WriteAllText(Path.Combine(_folder, "notes.txt"), "x");
+
+            var light = new LightResourcesProvider(FolderPaths.In(_folder));
+
+            Assert.Equal(new[] { Path.Combine(_folder, "glow.png") }, light.GetResources().Select(r => r.FilePath));
+        }
     }
 }

@@ -3,10 +3,10 @@ using Common.Infrastructure.ApplicationEnvironment;
 namespace Common.Core.Storages.Files
 {
     /// <summary>
-    /// Derives from ResourcesProvider, not FilteredResourcesProvider, so this extension list is not
-    /// applied by the overrides shown here.
+    /// Derives from FilteredResourcesProvider, so only files with the extensions listed here count
+    /// as light textures.
     /// </summary>
-    public class LightResourcesProvider : ResourcesProvider
+    public class LightResourcesProvider : FilteredResourcesProvider
     {
         private const string FolderName = "LightTextures";
         private readonly string[] _supportedExtensions = { ".jpg", ".jpeg", ".png", ".tif", ".tiff" };
