@@ -789,8 +789,8 @@ namespace Common.Core.Services
                 return true;
             }
 
-            // The name comparison is ordinal and case-sensitive.
-            return filesPath.Any(path => Path.GetFileNameWithoutExtension(path).Equals(fileName));
+            // The name comparison ignores case, as the file system does, so "warm" finds "Warm".
+            return filesPath.Any(path => Path.GetFileNameWithoutExtension(path).Equals(fileName, StringComparison.OrdinalIgnoreCase));
         }
         
         /// <summary>
