@@ -735,7 +735,7 @@ namespace Common.Core.Services
             try
             {
                 DictionaryNode stylePListFile;
-                using(var stylePListStream = File.Open(preset.PresetFilePath, FileMode.Open))
+                using(var stylePListStream = File.Open(preset.PresetFilePath, FileMode.Open, FileAccess.Read))
                 {
                     stylePListFile = PList.Load(stylePListStream) as DictionaryNode;
                     // The exported copy gets a new uuid so it never clashes with the source preset
