@@ -237,8 +237,8 @@ namespace Common.Core.Services
         }
 
         /// <summary>
-        /// Returns the combined result for this folder's top-level files and for folders named like
-        /// preset files. Results from plain subfolders loaded by the recursion are discarded.
+        /// Returns the combined result for this folder's top-level files, for folders named like
+        /// preset files and for plain subfolders loaded by the recursion; None when none was found.
         /// </summary>
         private AddPresetsResultEnum LoadPresetsFromFolder(string path, int idGroup)
         {
@@ -261,7 +261,12 @@ namespace Common.Core.Services
                 }
                 else
                 {
-                    LoadPresetsFromFolder(directoryPath, idGroup);
+                    // A subfolder with no presets (None) leaves the result as it is.
+                    var folderResult = LoadPresetsFromFolder(directoryPath, idGroup);
+                    if(folderResult != 0)
+                    {
+                        result = result == 0 || result == folderResult ? folderResult : AddPresetsResultEnum.SomeOfPresetsAdded;
+                    }
                 }
             }
             return result;
@@ -269,9 +274,14 @@ namespace Common.Core.Services
 
         private void LoadPresetsFromFiles(List<string> presetFiles, int idGroup, ref AddPresetsResultEnum result, string presetName = null)
         {
-            // An empty file list counts as AllOfPresetsAdded, since 0 equals 0.
+            // An empty file list adds nothing and leaves the result as it is.
             var count = 0;
             var needCount = presetFiles.Count;
+
+            if(needCount == 0)
+            {
+                return;
+            }
 
             foreach(var presetFilePath in presetFiles)
             {
