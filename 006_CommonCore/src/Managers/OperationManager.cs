@@ -218,11 +218,12 @@ namespace Common.Core.Managers
             using (await _semaphore.UseWaitAsync(CancellationToken.None))
             {
                 var succeeded = false;
+                IRevertibleOperationResult top = null;
                 try
                 {
                     // The entry is peeked, not popped, so a cancelled execution leaves it on the
                     // source stack and it can be tried again.
-                    if (source.TryPeek(out var top))
+                    if (source.TryPeek(out top))
                     {
                         // The stored memento is restored into the operation before it runs, and
                         // running it applies that state. The result it returns is the inverse
@@ -242,9 +243,15 @@ namespace Common.Core.Managers
 
                 if (succeeded)
                 {
-                    // The entry is popped only after its result is on the target stack, so a
-                    // cancelled step changes neither stack.
-                    source.TryPop(out var _);
+                    // The entry is removed only after its result is on the target stack, so a
+                    // cancelled step changes neither stack. Steps added while it ran stay on top,
+                    // in their order.
+                    var rest = source.Where(x => x != top).Reverse().ToArray();
+                    source.Clear();
+                    if (rest.Any())
+                    {
+                        source.PushRange(rest);
+                    }
                 }
             }
         }

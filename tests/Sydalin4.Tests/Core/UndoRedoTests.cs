@@ -42,6 +42,42 @@ namespace Sydalin4.Tests.Core
             Assert.True(manager.CanUndo());
         }
 
+        private sealed class PendingState : IStatefullObject<double>
+        {
+            public readonly TaskCompletionSource Entered = new();
+            public readonly TaskCompletionSource<IMemento<double>> Release = new();
+
+            public Task<IMemento<double>> SetStateAsync(IMemento<double> state)
+            {
+                Entered.TrySetResult();
+                return Release.Task;
+            }
+
+            public void MergeState(IMemento<double> state)
+            {
+            }
+        }
+
+        [Fact]
+        public async Task A_step_added_while_an_undo_runs_stays_on_the_undo_stack()
+        {
+            var manager = new OperationManager(null);
+            var applied = new List<double>();
+            var pending = new PendingState();
+            var memento = new Memento<double>(0.5);
+            manager.Add(new LocalRevertibleOperation<double>(pending, memento), memento);
+
+            var undo = Task.Run(() => manager.UndoAsync());
+            await pending.Entered.Task;
+            manager.Add(Edit(0.8, 0.9, applied, out var added), added);
+            pending.Release.SetResult(new Memento<double>(0.8));
+            await undo;
+
+            await manager.UndoAsync();
+            Assert.Equal(new[] { 0.8 }, applied);
+            Assert.False(manager.CanUndo());
+        }
+
         [Fact]
         public async Task Removing_a_target_drops_only_its_steps_and_keeps_the_others_in_order()
         {
