@@ -57,9 +57,10 @@ namespace Common.Core.Managers
             // false is returned.
             if (CanChangeTiledImageData(state, tiledDataDestination))
             {
-                // Unlike reset, the cache clear goes to the zoom queue instead of all main queues.
+                // As in reset, the data is set on the zoom queue and cached output is cleared on
+                // all main queues.
                 document.ProcessingManager.EnqueueOperationZoomAsync(new SetTiledImageDataOperation(tiledDataDestination.ID, null, state));
-                document.ProcessingManager.EnqueueOperationZoomAsync(new ClearCacheOperation(true));
+                document.ProcessingManager.EnqueueOperationAllMain(new ClearCacheOperation(true));
                 result = true;
                 SetTiledImageDataToDocument(document, tiledDataDestination, state);
             }
