@@ -113,9 +113,9 @@ namespace Common.Core.Models.Document
             ImageStorage = null;
             CacheManager = null;
             Original = null;
-            // Layers is created in the constructor and never reassigned here, so clearing it
-            // cannot throw on null unless a caller sets it to null.
-            Layers.Clear();
+            // Layers may already be null, as the gallery preview sets it before this runs, or
+            // after an earlier call.
+            Layers?.Clear();
         }
 
         /// <summary>
