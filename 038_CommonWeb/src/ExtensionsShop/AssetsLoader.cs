@@ -131,20 +131,30 @@ public class AssetsLoader : IAssetsLoader
     private async Task OnDownloadFileCompleted(AssetInstallInfo installInfo, System.ComponentModel.AsyncCompletedEventArgs args,
             string tempPath, AssetWebType assetType, AssetWebPage assetWebPage)
     {
-        // A failed or cancelled download may leave a partial file, so it is deleted before failure
-        // is reported.
-        if (args.Error != null || args.Cancelled)
+        try
         {
-            CleanUpFiles(tempPath);
-            AssetDownloadFailed?.Invoke(installInfo.Id);
+            // A failed or cancelled download may leave a partial file, so it is deleted before
+            // failure is reported.
+            if (args.Error != null || args.Cancelled)
+            {
+                CleanUpFiles(tempPath);
+                AssetDownloadFailed?.Invoke(installInfo.Id);
+            }
+            else
+            {
+                await OnAssetDownloadedAsync(installInfo, tempPath, assetType, assetWebPage);
+            }
         }
-        else
+        catch (Exception e)
         {
-            await OnAssetDownloadedAsync(installInfo, tempPath, assetType, assetWebPage);
+            // The handler awaiting this is async void, so a failed install must not escape it.
+            Log.Error($"Installing of {assetType} asset has failed.", e);
         }
-        // Reached only after the whole install finishes; an exception in OnAssetDownloadedAsync
-        // skips this decrement.
-        _numberOfDownloadsInProgress--;
+        finally
+        {
+            // Reached after the whole install finishes, whether it succeeded or threw.
+            _numberOfDownloadsInProgress--;
+        }
     }
 
     private async Task OnAssetDownloadedAsync(AssetInstallInfo installInfo, string tempPath,

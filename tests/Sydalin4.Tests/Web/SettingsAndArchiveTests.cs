@@ -1,5 +1,10 @@
+using System.IO.Abstractions;
+using System.Reflection;
+using Common.Files.FileSystem;
 using Common.Infrastructure.Interfaces;
 using Common.Settings;
+using Common.Web.DataModels.Assets;
+using Common.Web.ExtensionsShop;
 using Unity;
 
 namespace Sydalin4.Tests.Web
@@ -53,6 +58,61 @@ namespace Sydalin4.Tests.Web
 
             File.WriteAllText(Path.Combine(_folder, "settings", "CommonSettings.xml"), "<LoaderSettings><broken");
             Assert.False(new LoaderSettings(paths).Load());
+        }
+
+        /// <summary>An archive that cannot be unpacked.</summary>
+        private class BrokenArchiver : IArchiver
+        {
+            public IDisposableDirectoryInfo ExtractToTempDirectory(string path) => throw new InvalidDataException("Broken archive");
+            public IDirectoryInfo Extract(string path, string destinationPath) => throw new InvalidDataException("Broken archive");
+        }
+
+        /// <summary>A UI thread's context: posts run at once, and what they throw is kept.</summary>
+        private class KeepingContext : SynchronizationContext
+        {
+            public List<Exception> Thrown { get; } = new List<Exception>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                var previous = Current;
+                SetSynchronizationContext(this);
+                try
+                {
+                    d(state);
+                }
+                catch (Exception e)
+                {
+                    Thrown.Add(e);
+                }
+                finally
+                {
+                    SetSynchronizationContext(previous);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task A_downloaded_asset_that_cannot_be_unpacked_ends_the_download_without_an_escaping_exception()
+        {
+            Directory.CreateDirectory(_folder);
+            var source = Path.Combine(_folder, "asset.zip");
+            File.WriteAllText(source, "not an archive");
+            var loader = new AssetsLoader(new BrokenArchiver(), FolderPaths.In(Path.Combine(_folder, "assets")),
+                DispatchProxy.Create<IAppSettings, Tools.ExportTests.NoSettings>(), null, null, null);
+            var context = new KeepingContext();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                await loader.InstallAssetAsync(new AssetInstallInfo { Id = "1", Url = new Uri(source).AbsoluteUri, Type = "overlays", Page = "marketplace" });
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+
+            Assert.False(loader.IsDownloadInProgress);
+            Assert.Empty(context.Thrown);
         }
     }
 }
