@@ -35,6 +35,7 @@ public class AssetsLoader : IAssetsLoader
     private readonly IPurchasedTemplatesLoader _purchasedTemplatesLoader;
     private readonly List<System.Net.WebClient> _webClients;
     private int _numberOfDownloadsInProgress;
+    private int _discardCount;
 
     public event Action<AssetWebType, AssetWebPage>? AssetLoaded;
     public event Action<AssetType>? PurchaseAssetLoaded;
@@ -67,6 +68,7 @@ public class AssetsLoader : IAssetsLoader
         // Incremented before the download starts and decremented in OnDownloadFileCompleted, so
         // the flag covers unpacking as well as transfer.
         _numberOfDownloadsInProgress++;
+        var discardCount = _discardCount;
         var client = new System.Net.WebClient();
         try
         {
@@ -81,7 +83,7 @@ public class AssetsLoader : IAssetsLoader
 
             // Install work runs in the completion handler, not after the await, so it also runs
             // for errors and cancellations.
-            client.DownloadFileCompleted += async (_, args) => { await OnDownloadFileCompleted(installInfo, args, tempPath, assetType, assetPage); };
+            client.DownloadFileCompleted += async (_, args) => { await OnDownloadFileCompleted(installInfo, args, tempPath, assetType, assetPage, discardCount); };
             try
             {
                 await client.DownloadFileTaskAsync(new Uri(installInfo.Url), tempPath);
@@ -124,12 +126,13 @@ public class AssetsLoader : IAssetsLoader
             // ignored
         }
         // Forced to zero so IsDownloadInProgress turns false at once, even before the cancelled
-        // handlers run.
+        // handlers run; those handlers then leave the count alone.
         _numberOfDownloadsInProgress = 0;
+        _discardCount++;
     }
 
     private async Task OnDownloadFileCompleted(AssetInstallInfo installInfo, System.ComponentModel.AsyncCompletedEventArgs args,
-            string tempPath, AssetWebType assetType, AssetWebPage assetWebPage)
+            string tempPath, AssetWebType assetType, AssetWebPage assetWebPage, int discardCount)
     {
         try
         {
@@ -152,8 +155,10 @@ public class AssetsLoader : IAssetsLoader
         }
         finally
         {
-            // Reached after the whole install finishes, whether it succeeded or threw.
-            _numberOfDownloadsInProgress--;
+            // Reached after the whole install finishes, whether it succeeded or threw; a download
+            // discarded meanwhile was already uncounted by DiscardDownloads.
+            if (discardCount == _discardCount)
+                _numberOfDownloadsInProgress--;
         }
     }
 

@@ -114,5 +114,29 @@ namespace Sydalin4.Tests.Web
             Assert.False(loader.IsDownloadInProgress);
             Assert.Empty(context.Thrown);
         }
+
+        [Fact]
+        public async Task A_download_started_after_the_shop_discarded_one_being_installed_counts_as_in_progress()
+        {
+            Directory.CreateDirectory(_folder);
+            var source = Path.Combine(_folder, "asset.zip");
+            File.WriteAllText(source, "not an archive");
+            var loader = new AssetsLoader(new BrokenArchiver(), FolderPaths.In(Path.Combine(_folder, "assets")),
+                DispatchProxy.Create<IAppSettings, Tools.ExportTests.NoSettings>(), null, null, null);
+            var info = new AssetInstallInfo { Id = "1", Url = new Uri(source).AbsoluteUri, Type = "overlays", Page = "marketplace" };
+
+            // The shop closes while the first asset is being installed.
+            Action<string> close = _ => loader.DiscardDownloads();
+            loader.AssetDownloadFinished += close;
+            await loader.InstallAssetAsync(info);
+            loader.AssetDownloadFinished -= close;
+
+            var inProgress = new List<bool>();
+            loader.AssetDownloadFinished += _ => inProgress.Add(loader.IsDownloadInProgress);
+            await loader.InstallAssetAsync(info);
+
+            Assert.Equal(new[] { true }, inProgress);
+            Assert.False(loader.IsDownloadInProgress);
+        }
     }
 }
