@@ -35,6 +35,7 @@ public class AssetsLoader : IAssetsLoader
     private readonly IPurchasedTemplatesLoader _purchasedTemplatesLoader;
     private readonly List<System.Net.WebClient> _webClients;
     private int _numberOfDownloadsInProgress;
+    private int _discardCount;
 
     public event Action<AssetWebType, AssetWebPage>? AssetLoaded;
     public event Action<AssetType>? PurchaseAssetLoaded;
@@ -67,6 +68,7 @@ public class AssetsLoader : IAssetsLoader
         // Incremented before the download starts and decremented in OnDownloadFileCompleted, so
         // the flag covers unpacking as well as transfer.
         _numberOfDownloadsInProgress++;
+        var discardCount = _discardCount;
         var client = new System.Net.WebClient();
         try
         {
@@ -81,7 +83,7 @@ public class AssetsLoader : IAssetsLoader
 
             // Install work runs in the completion handler, not after the await, so it also runs
             // for errors and cancellations.
-            client.DownloadFileCompleted += async (_, args) => { await OnDownloadFileCompleted(installInfo, args, tempPath, assetType, assetPage); };
+            client.DownloadFileCompleted += async (_, args) => { await OnDownloadFileCompleted(installInfo, args, tempPath, assetType, assetPage, discardCount); };
             try
             {
                 await client.DownloadFileTaskAsync(new Uri(installInfo.Url), tempPath);
@@ -124,27 +126,40 @@ public class AssetsLoader : IAssetsLoader
             // ignored
         }
         // Forced to zero so IsDownloadInProgress turns false at once, even before the cancelled
-        // handlers run.
+        // handlers run; those handlers then leave the count alone.
         _numberOfDownloadsInProgress = 0;
+        _discardCount++;
     }
 
     private async Task OnDownloadFileCompleted(AssetInstallInfo installInfo, System.ComponentModel.AsyncCompletedEventArgs args,
-            string tempPath, AssetWebType assetType, AssetWebPage assetWebPage)
+            string tempPath, AssetWebType assetType, AssetWebPage assetWebPage, int discardCount)
     {
-        // A failed or cancelled download may leave a partial file, so it is deleted before failure
-        // is reported.
-        if (args.Error != null || args.Cancelled)
+        try
         {
-            CleanUpFiles(tempPath);
-            AssetDownloadFailed?.Invoke(installInfo.Id);
+            // A failed or cancelled download may leave a partial file, so it is deleted before
+            // failure is reported.
+            if (args.Error != null || args.Cancelled)
+            {
+                CleanUpFiles(tempPath);
+                AssetDownloadFailed?.Invoke(installInfo.Id);
+            }
+            else
+            {
+                await OnAssetDownloadedAsync(installInfo, tempPath, assetType, assetWebPage);
+            }
         }
-        else
+        catch (Exception e)
         {
-            await OnAssetDownloadedAsync(installInfo, tempPath, assetType, assetWebPage);
+            // The handler awaiting this is async void, so a failed install must not escape it.
+            Log.Error($"Installing of {assetType} asset has failed.", e);
         }
-        // Reached only after the whole install finishes; an exception in OnAssetDownloadedAsync
-        // skips this decrement.
-        _numberOfDownloadsInProgress--;
+        finally
+        {
+            // Reached after the whole install finishes, whether it succeeded or threw; a download
+            // discarded meanwhile was already uncounted by DiscardDownloads.
+            if (discardCount == _discardCount)
+                _numberOfDownloadsInProgress--;
+        }
     }
 
     private async Task OnAssetDownloadedAsync(AssetInstallInfo installInfo, string tempPath,
