@@ -16,9 +16,9 @@ namespace Common.OverwriteDialog
 
         public FileOverwriteEnum ShowDialog(string fileName, bool showApplyToAllOption = false)
         {
-            // If the window closes without a button, no result is raised and Overwrite is
-            // returned.
-            var result = FileOverwriteEnum.Overwrite;
+            // If the window closes without a button, no result is raised and Skip is returned, so
+            // no file is replaced without the user's choice.
+            var result = FileOverwriteEnum.Skip;
             // Invoke blocks until the modal dialog closes, so any thread may call this and get the
             // choice back.
             Application.Current.Dispatcher.Invoke(() =>
