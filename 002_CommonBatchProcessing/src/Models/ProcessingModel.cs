@@ -97,10 +97,17 @@ namespace Common.BatchProcessing.Models
                         // Brackets whose images are not loaded yet go to the back of the queue and
                         // are retried later; this spins until loading finishes or a token is
                         // cancelled.
-                        if (bracket.Images.Any(i => !i.IsLoaded || i.Image == null))
+                        if (bracket.Images.Any(i => !i.IsLoaded))
                         {
                             queue.Enqueue(bracket);
 
+                            continue;
+                        }
+
+                        // An image whose load failed is dropped with its bracket, as the load step
+                        // drops its preview; requeued, it would never load.
+                        if (bracket.Images.Any(i => i.Image == null))
+                        {
                             continue;
                         }
 

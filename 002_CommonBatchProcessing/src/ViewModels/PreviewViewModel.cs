@@ -154,9 +154,7 @@ namespace Common.BatchProcessing.ViewModels
             Image = result.Image;
             IsRaw = result.IsRaw;
 
-            IsLoaded = this.Image != null;
-
-            if (IsLoaded)
+            if (this.Image != null)
             {
                 PreviewPopupMenu.Add(new MenuSelectableItem(TranslatorExtension.Translate("Delete"), RemovePreviewCommand));
                 PreviewPopupMenu.Add(new MenuSelectableItem(TranslatorExtension.Translate("Reveal in folder"), ShowInFolderCommand));
@@ -167,6 +165,10 @@ namespace Common.BatchProcessing.ViewModels
                 // to Init.
                 RemovePreview();
             }
+
+            // Set once the load has ended, with or without an image; a failed preview has left
+            // its bracket by then.
+            IsLoaded = true;
         }
 
         private void ShowInFolder()
