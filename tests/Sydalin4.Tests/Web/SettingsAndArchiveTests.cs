@@ -112,20 +112,27 @@ namespace Sydalin4.Tests.Web
             }
         }
 
-        [Fact]
-        public async Task A_downloaded_asset_that_cannot_be_unpacked_ends_the_download_without_an_escaping_exception()
+        /// <summary>A shop loader whose one asset, a file here, cannot be unpacked.</summary>
+        private (AssetsLoader Loader, AssetInstallInfo Info) BrokenAsset()
         {
             Directory.CreateDirectory(_folder);
             var source = Path.Combine(_folder, "asset.zip");
             File.WriteAllText(source, "not an archive");
             var loader = new AssetsLoader(new BrokenArchiver(), FolderPaths.In(Path.Combine(_folder, "assets")),
                 DispatchProxy.Create<IAppSettings, Tools.ExportTests.NoSettings>(), null, null, null);
+            return (loader, new AssetInstallInfo { Id = "1", Url = new Uri(source).AbsoluteUri, Type = "overlays", Page = "marketplace" });
+        }
+
+        [Fact]
+        public async Task A_downloaded_asset_that_cannot_be_unpacked_ends_the_download_without_an_escaping_exception()
+        {
+            var (loader, info) = BrokenAsset();
             var context = new KeepingContext();
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                await loader.InstallAssetAsync(new AssetInstallInfo { Id = "1", Url = new Uri(source).AbsoluteUri, Type = "overlays", Page = "marketplace" });
+                await loader.InstallAssetAsync(info);
             }
             finally
             {
@@ -139,12 +146,7 @@ namespace Sydalin4.Tests.Web
         [Fact]
         public async Task A_download_started_after_the_shop_discarded_one_being_installed_counts_as_in_progress()
         {
-            Directory.CreateDirectory(_folder);
-            var source = Path.Combine(_folder, "asset.zip");
-            File.WriteAllText(source, "not an archive");
-            var loader = new AssetsLoader(new BrokenArchiver(), FolderPaths.In(Path.Combine(_folder, "assets")),
-                DispatchProxy.Create<IAppSettings, Tools.ExportTests.NoSettings>(), null, null, null);
-            var info = new AssetInstallInfo { Id = "1", Url = new Uri(source).AbsoluteUri, Type = "overlays", Page = "marketplace" };
+            var (loader, info) = BrokenAsset();
 
             // The shop closes while the first asset is being installed.
             Action<string> close = _ => loader.DiscardDownloads();
