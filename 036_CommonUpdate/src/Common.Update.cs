@@ -729,7 +729,8 @@ namespace Common.Update.Models
             }
             else
             {
-                // Run once the UI thread is free: the views are built and SetDialogState has set the flag.
+                // Run once the UI thread is free: the views are built and SetDialogState has set
+                // the flag.
                 InvokeOnUIThread(() =>
                 {
                     if (_canShowDialogAfterCheck)
