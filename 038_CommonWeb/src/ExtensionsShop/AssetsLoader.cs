@@ -158,7 +158,9 @@ public class AssetsLoader : IAssetsLoader
             // Reached after the whole install finishes, whether it succeeded or threw; a download
             // discarded meanwhile was already uncounted by DiscardDownloads.
             if (discardCount == _discardCount)
+            {
                 _numberOfDownloadsInProgress--;
+            }
         }
     }
 
