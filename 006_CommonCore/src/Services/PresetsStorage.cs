@@ -485,6 +485,7 @@ namespace Common.Core.Services
 
             GroupPreset existGroup;
             var localGroupId = AddGroupPreset(fullUserExternalPresets, false);
+            var isNewGroup = localGroupId != -1;
 
             // -1 from Add is handled as a group that is already registered; it is looked up by
             // name so the pack's presets load into that group instead.
@@ -505,9 +506,9 @@ namespace Common.Core.Services
             var result = LoadPresetsFromFolder(fullUserExternalPresets, localGroupId);
             addResult = new AddPresetGroupResult(localGroupId, result);
 
-            // A pack that added no presets is removed again, folder included. This can also remove
-            // a group that existed before the import.
-            if(result == AddPresetsResultEnum.NoneOfPresetsAdded && existGroup != default)
+            // A pack that added no presets is removed again, folder included, unless its group
+            // existed before the import.
+            if(result == AddPresetsResultEnum.NoneOfPresetsAdded && isNewGroup && existGroup != default)
             {
                 DeleteGroup(existGroup);
             }
