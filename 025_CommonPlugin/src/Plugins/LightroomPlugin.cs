@@ -86,7 +86,7 @@ namespace Common.Plugin.Plugins
 			foreach (var item in files)
 			{
 				var currentPath = item.Replace(_sourcePluginPath, tmpDirectoryPath);
-				ReplacePlaceholders(item, currentPath);
+				ReplacePlaceholders(item, currentPath, item.Replace(_sourcePluginPath, _targetPluginPath));
 
 				var hash = EncodingHelper.GetFileHash(currentPath);
 				result.Add(hash);
@@ -304,7 +304,7 @@ namespace Common.Plugin.Plugins
 			}
 		}
 
-		private void ReplacePlaceholders(string sourceFile, string targetFile)
+		private void ReplacePlaceholders(string sourceFile, string targetFile, string installedFile = null)
 		{
 			var content = File.ReadAllText(sourceFile);
 			// An empty source file produces no target file.
@@ -320,8 +320,19 @@ namespace Common.Plugin.Plugins
 			appName = appName.Replace(".", "");
 			content = content.Replace("<spacelessAppName>", appName);
 
-			// Each write gets a fresh GUID.
-			content = content.Replace("<GUID>", Guid.NewGuid().ToString());
+			// Each install gets a fresh GUID. The update check's scratch copy takes the one that the
+			// installed copy holds in the same place, so an unchanged script hashes the same.
+			var guid = Guid.NewGuid().ToString();
+			var guidIndex = content.IndexOf("<GUID>", StringComparison.Ordinal);
+			if (guidIndex >= 0 && File.Exists(installedFile))
+			{
+				var installedContent = File.ReadAllText(installedFile);
+				if (installedContent.Length >= guidIndex + guid.Length)
+				{
+					guid = installedContent.Substring(guidIndex, guid.Length);
+				}
+			}
+			content = content.Replace("<GUID>", guid);
 
 			try
 			{
